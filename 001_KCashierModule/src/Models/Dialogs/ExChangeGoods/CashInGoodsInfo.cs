@@ -1,0 +1,100 @@
+using K.Core.Models;
+using System.Windows;
+
+namespace K.CashierModule.Models.Dialogs.ExChangeGoods
+{
+    /// <summary>
+    /// A goods line in an exchange. Every numeric field is a string, and Item_type defaults to "0".
+    /// </summary>
+    public class CashInGoodsInfo : BaseModel
+    {
+        private string item_type = "0";
+        public string Item_type
+        {
+            get { return item_type; }
+            set
+            {
+                item_type = value;
+                this.OnPropertyChanged("Item_type");
+            }
+        }
+
+        private string item_code;
+        public string Item_code
+        {
+            get { return item_code; }
+            set
+            {
+                item_code = value;
+                this.OnPropertyChanged("Item_code");
+            }
+        }
+        private string name;
+        public string Name
+        {
+            get { return name; }
+            set
+            {
+                name = value;
+                this.OnPropertyChanged("Name");
+            }
+        }
+        private string item_no;
+        public string Item_no
+        {
+            get { return item_no; }
+            set
+            {
+                item_no = value;
+                this.OnPropertyChanged("Item_no");
+            }
+        }
+        private string price;
+        public string Price
+        {
+            get { return price; }
+            set
+            {
+                price = value;
+                this.OnPropertyChanged("Price");
+            }
+        }
+
+        /// <summary>
+        /// Kept as text like the rest; no amount is derived from quantity and price here, so Amt
+        /// must be set explicitly.
+        /// </summary>
+        private string factor_qty;
+        public string Factor_qty
+        {
+            get { return factor_qty; }
+            set
+            {
+                factor_qty = value;
+                this.OnPropertyChanged("Factor_qty");
+            }
+        }
+
+        private string qty;
+        public string Qty
+        {
+            get { return qty; }
+            set
+            {
+                qty = value;
+                this.OnPropertyChanged("Qty");
+            }
+        }
+
+        private string amt;
+        public string Amt
+        {
+            get { return amt; }
+            set
+            {
+                amt = value;
+                this.OnPropertyChanged("Amt");
+            }
+        }
+    }
+}

@@ -1,0 +1,630 @@
+using J.Core.Common;
+using J.Core.Definition;
+using J.Core.ExpressionExtensions;
+using J.Core.Ioc;
+using J.Wpf.Commands;
+using J.Wpf.Converters;
+using J.Wpf.Regions;
+using J.Wpf.Services.Dialogs;
+using K.CashierModule.Common;
+using K.CashierModule.Events;
+using K.CashierModule.Helpers;
+using K.CashierModule.Manager;
+using K.CashierModule.Models;
+using K.CashierModule.Models.Adapters.V2;
+using K.CashierModule.Models.Dialogs;
+using K.CashierModule.Models.Dialogs.Cart;
+using K.CashierModule.Models.Dialogs.eTicketVoid;
+using K.CashierModule.Models.Dialogs.Item;
+using K.CashierModule.Models.Dialogs.Keys;
+using K.CashierModule.Models.Dialogs.Member;
+using K.CashierModule.Models.Dialogs.Member.ConvertReturn;
+using K.CashierModule.Models.Dialogs.Member.MixAndMatch;
+using K.CashierModule.Models.Dialogs.Payment;
+using K.CashierModule.Models.Dialogs.Payment.Alipay;
+using K.CashierModule.Models.Dialogs.Payment.AmazonAlipay;
+using K.CashierModule.Models.Dialogs.Payment.AmazonWechatPay;
+using K.CashierModule.Models.Dialogs.Payment.Bestpay;
+using K.CashierModule.Models.Dialogs.Payment.BilaUSD;
+using K.CashierModule.Models.Dialogs.Payment.BilaUSDT;
+using K.CashierModule.Models.Dialogs.Payment.ChinaUnionPay;
+using K.CashierModule.Models.Dialogs.Payment.ChinaUnionPayFace;
+using K.CashierModule.Models.Dialogs.Payment.ChinaUnionPayLocalSign;
+using K.CashierModule.Models.Dialogs.Payment.ChinaUnionPayScan;
+using K.CashierModule.Models.Dialogs.Payment.Credits;
+using K.CashierModule.Models.Dialogs.Payment.DigitCurrencies;
+using K.CashierModule.Models.Dialogs.Payment.DigitCurrencySolana;
+using K.CashierModule.Models.Dialogs.Payment.DigitCurrencyTron;
+using K.CashierModule.Models.Dialogs.Payment.HangKongPay;
+using K.CashierModule.Models.Dialogs.Payment.JetDigital;
+using K.CashierModule.Models.Dialogs.Payment.JETIXRMB;
+using K.CashierModule.Models.Dialogs.Payment.JETIXUSD;
+using K.CashierModule.Models.Dialogs.Payment.OTY;
+using K.CashierModule.Models.Dialogs.Payment.PaymentIn;
+using K.CashierModule.Models.Dialogs.Payment.PayNow;
+using K.CashierModule.Models.Dialogs.Payment.PayPal;
+using K.CashierModule.Models.Dialogs.Payment.QianBao;
+using K.CashierModule.Models.Dialogs.Payment.SumPay;
+using K.CashierModule.Models.Dialogs.Payment.WechatPay;
+using K.CashierModule.Models.Dialogs.Payment.ZMB;
+using K.CashierModule.Models.Dialogs.Report;
+using K.CashierModule.Models.Dialogs.Report_V2;
+using K.CashierModule.Models.Dialogs.Report.Inventory;
+using K.CashierModule.Models.Dialogs.Report.StockIn;
+using K.CashierModule.Models.Dialogs.Return;
+using K.CashierModule.Models.Dialogs.Setting;
+using K.CashierModule.Models.Dialogs.SetUp;
+using K.CashierModule.Models.Dialogs.SetUp.Certificate;
+using K.CashierModule.Models.Dialogs.Vip;
+using K.CashierModule.Models.Responses;
+using K.CashierModule.Printers;
+using K.CashierModule.Properties;
+using K.CashierModule.ViewModels.V2.Adapters;
+using K.CashierModule.ViewModels.V2.Alipays;
+using K.CashierModule.ViewModels.V2.Ams;
+using K.CashierModule.ViewModels.V2.AmazonAlipays;
+using K.CashierModule.ViewModels.V2.AmazonWechatPays;
+using K.CashierModule.ViewModels.V2.Bestpays;
+using K.CashierModule.ViewModels.V2.CartControl;
+using K.CashierModule.ViewModels.V2.ChinaUnionPays;
+using K.CashierModule.ViewModels.V2.ChinaUnionPayFace;
+using K.CashierModule.ViewModels.V2.ChinaUnionPayLocalSign;
+using K.CashierModule.ViewModels.V2.ChinaUnionPayScan;
+using K.CashierModule.ViewModels.Controls;
+using K.CashierModule.ViewModels.V2.Coupons;
+using K.CashierModule.ViewModels.V2.Credits;
+using K.CashierModule.ViewModels.V2.Dialogs.Fruit;
+using K.CashierModule.ViewModels.V2.Dialogs.Home;
+using K.CashierModule.ViewModels.V2.Dictionaries;
+using K.CashierModule.ViewModels.V2.DigitCurrencies;
+using K.CashierModule.ViewModels.V2.DigitCurrencySolanas;
+using K.CashierModule.ViewModels.V2.DigitCurrencyTrons;
+using K.CashierModule.ViewModels.V2.HangKongPay;
+using K.CashierModule.ViewModels.V2.Home;
+using K.CashierModule.ViewModels.V2.JetDigitals;
+using K.CashierModule.ViewModels.V2.JETIXRMBs;
+using K.CashierModule.ViewModels.V2.JETIXUSDs;
+using K.CashierModule.ViewModels.V2.OTY;
+using K.CashierModule.ViewModels.V2.PaymentIn;
+using K.CashierModule.ViewModels.V2.PayNows;
+using K.CashierModule.ViewModels.V2.PayPals;
+using K.CashierModule.ViewModels.V2.QianBaos;
+using K.CashierModule.ViewModels.V2.Reports;
+using K.CashierModule.ViewModels.V2.Returns;
+using K.CashierModule.ViewModels.V2.Scan;
+using K.CashierModule.ViewModels.V2.Setting;
+using K.CashierModule.ViewModels.V2.SetUp;
+using K.CashierModule.ViewModels.V2.SetUp.Certificate;
+using K.CashierModule.ViewModels.V2.SumPays;
+using K.CashierModule.ViewModels.V2.UnionPayNfcs;
+using K.CashierModule.ViewModels.V2.UnionPayTaps;
+using K.CashierModule.ViewModels.V2.UnionPayTaps.Signatures;
+using K.CashierModule.ViewModels.V2.Vip;
+using K.CashierModule.ViewModels.V2.Vip.BalanceRecharge;
+using K.CashierModule.Views;
+using K.CashierModule.Views.Controls;
+using K.CashierModule.Views.Dialogs;
+using K.CashierModule.Views.Dialogs.eTicketVoid;
+using K.CashierModule.Views.Dialogs.Item;
+using K.CashierModule.Views.Dialogs.Keys;
+using K.CashierModule.Views.Dialogs.Member;
+using K.CashierModule.Views.Dialogs.Member.BalanceRechargeOperate;
+using K.CashierModule.Views.Dialogs.Payment.ChinaUnionPayFace;
+using K.CashierModule.Views.Dialogs.Report.Inventory;
+using K.CashierModule.Views.Dialogs.Report.StockIn;
+using K.CashierModule.Views.Dialogs.SetUp;
+using K.CashierModule.Views.Dialogs.SetUp.Certificate;
+using K.CashierModule.Views.Dialogs.Vip;
+using K.CashierModule.Views.V2;
+using K.Controls;
+using K.Controls.Common;
+using K.Controls.Controls.Helper;
+using K.Controls.Properties;
+using K.Controls.Tools;
+using K.Controls.UserControls;
+using K.Core.Common;
+using K.Core.Events;
+using K.Core.Regions.Interactivity;
+using K.Core.Tools;
+using K.Core.ViewModels;
+using K.Model.Requests;
+using K.Model.Responses;
+using K.Service;
+using K.Service.Dtos;
+using K.Service.Dtos.Nfc;
+using Mapster;
+using NLog;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.IO.Ports;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Contexts;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Timers;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Forms;
+using System.Windows.Threading;
+using CGOfferModel = K.Model.Responses.CGOfferModel;
+using COfferModel = K.Model.Responses.COfferModel;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using Environment = System.Environment;
+using HatDescModel = K.Model.Responses.HatDescModel;
+using HeadDiscountModel = K.Model.Responses.HeadDiscountModel;
+using IPEndPoint = System.Net.IPEndPoint;
+using ItemDiscountModel = K.Model.Responses.ItemDiscountModel;
+using ItemDtaModel = K.CashierModule.Models.Dialogs.ItemDtaModel;
+using JDHead = K.Model.Responses.JDHead;
+using JDItem = K.Model.Responses.JDItem;
+using KeyBoardAlphabet = K.CashierModule.Views.Controls.KeyBoardAlphabet;
+using KeyBoardTabControl = K.CashierModule.Views.Controls.KeyBoardTabControl;
+using KeyBoardTabItem = K.CashierModule.Views.Controls.KeyBoardTabItem;
+using KeyCLSModel = K.CashierModule.Models.KeyCLSModel;
+using KeyControl = K.CashierModule.Views.Controls.KeyControl;
+using KeyDataModel = K.CashierModule.Models.KeyDataModel;
+using KeyModel = K.CashierModule.Models.KeyModel;
+using KeyModel_V2 = K.CashierModule.Models.KeyModel_V2;
+using KeyResModel = K.CashierModule.Models.KeyResModel;
+using KeyResModel_V2 = K.CashierModule.Models.KeyResModel_V2;
+using KeyValue = K.Model.Responses.KeyValue;
+using NetworkHelper = K.CashierModule.Helpers.NetworkHelper;
+using NetworkInfo = K.CashierModule.Models.Dialogs.NetworkInfo;
+using NumberKeyboard = K.CashierModule.Views.Controls.NumberKeyboard;
+using PrintDataModel = K.Model.Responses.PrintDataModel;
+using PrintItem = K.CashierModule.Models.PrintItem;
+using PrintModel = K.Model.Responses.PrintModel;
+using PromDiscModel = K.Model.Responses.PromDiscModel;
+using PromotionDis = K.CashierModule.Models.Dialogs.PromotionDis;
+using PrompHeadModel = K.Model.Responses.PrompHeadModel;
+using PromoteTipModel = K.Model.Responses.PromoteTipModel;
+using QueryDataModel = K.Model.Responses.QueryDataModel;
+using ReportTableModel = K.Model.Responses.ReportTableModel;
+using ResetEvent = K.Core.Events.ResetEvent;
+using SetupAutoPrintDwDialog = K.CashierModule.Views.Dialogs.Setting.SetupAutoPrintDwDialog;
+using SwitchTabEvent = K.CashierModule.Events.SwitchTabEvent;
+using TabDataModel = K.CashierModule.Models.TabDataModel;
+using Task = System.Threading.Tasks.Task;
+using Timer = System.Timers.Timer;
+using Visibility = System.Windows.Visibility;
+namespace K.CashierModule.ViewModels.V2 {
+    public partial class CashViewModel : BaseViewModel, INavigationAware {
+        /// <summary>
+        /// Builds comma-joined parallel lists, one entry per cart line, in the same order. Quantity
+        /// and price are made absolute. For example, lines (qty "-2", price "5.5") and (qty "1",
+        /// price "3") give SaleQty "2,1" and SalePrice "5.5,3". Convert.ToDecimal throws on
+        /// non-numeric text. On failure or an empty cart, the model comes back with its fields
+        /// unset.
+        /// </summary>
+        private UnionRequestModel GetUnionPayGoodsInfo() {
+            UnionRequestModel model = new UnionRequestModel();
+            Response<List<OrderCartListModel>> info1 = dataService.GetUnionPayCashInfo(GlobalClass.User.Token);
+            if (info1 != null && info1.Code == CodeType.Success && info1 != null) {
+                if (info1.Data?.Count > 0) {
+                    model.ItemNo = string.Join(",", info1.Data.Select(p => p.Code));
+                    model.ItemName = string.Join(",", info1.Data.Select(p => p.Name));
+                    model.SaleQty = string.Join(",", info1.Data.Select(p => Math.Abs(Convert.ToDecimal(p.Qty))));
+                    model.SalePrice = string.Join(",", info1.Data.Select(p => Math.Abs(Convert.ToDecimal(p.Price))));
+                }
+            }
+            return model;
+        }
+        /// <summary>
+        /// Unlike GetUnionPayGoodsInfo, this copies Price and Qty as they are, without taking
+        /// absolute values. It returns an empty list on failure or an empty cart.
+        /// </summary>
+        private List<NfcGoodsInfo> GetGoodsInfo() {
+            List<NfcGoodsInfo> infoList = new List<NfcGoodsInfo>();
+            Response<List<OrderCartListModel>> info1 = dataService.GetUnionPayCashInfo(GlobalClass.User.Token);
+            if (info1 != null && info1.Code == CodeType.Success && info1 != null) {
+                if (info1.Data?.Count > 0) {
+                    foreach (OrderCartListModel orderCartListModel in info1?.Data) {
+                        infoList.Add(new NfcGoodsInfo() {
+                            Title = orderCartListModel.Name,
+                            Price = orderCartListModel.Price,
+                            OutGoodsId = orderCartListModel.Code,
+                            Quantity = orderCartListModel.Qty
+                        });
+                    }
+                }
+            }
+            return infoList;
+        }
+        /// <summary>
+        /// Runs only when is_vip_pay_first is "1". The detail dialog opens only after an OK from
+        /// the query dialog. Focus returns to the input whatever the result.
+        /// </summary>
+        private void InitVipBilling() {
+            logger?.Info("会员开单：" + GlobalClass.Config.is_vip_pay_first);
+            if (GlobalClass.Config.is_vip_pay_first == "1") {
+                dialogService.ShowDialog(
+                    nameof(QueryVIPSmallView),
+                    new DialogParameters($"title=" + Lang.label_member_consumption_statement + "&type=" + ShowPageType.VipBilling),
+                    dr => {
+                        if (dr.Result == ButtonResult.OK) {
+                            string queryTxt = dr.Parameters.GetValue<string>("queryTxt");
+                            string operate = dr.Parameters.GetValue<string>("operate");
+                            dialogService.ShowDialog(
+                                nameof(QueryVipView),
+                                new DialogParameters("code=" + queryTxt + "&operate=" + operate + "&btnwidth=" + BtnVipWidth.ToString("F2")),
+                                dr1 => { }
+                            );
+                        }
+                        SetTextFocus();
+                    });
+            }
+        }
+        /// <summary>
+        /// Returns the exchange info on success and null otherwise. After a no-power reply it shows
+        /// AuthorizeDialog and, on OK, repeats the whole check recursively. The retry's result is
+        /// taken only if the callback runs before this method returns.
+        /// </summary>
+        private ExchangeInfoModel CheckExchangeItem() {
+            ExchangeInfoModel exchangeInfo = null;
+            Response<ExchangeInfoModel> info = dataService.GetExchangeInfo(GlobalClass.User.Token);
+            if (info != null && info.Code == CodeType.Success) {
+                exchangeInfo = info.Data;
+            } else if (info != null && info.Code == CodeType.OnNoPower) {
+                string funName = Lang.bt_credits_exchange;
+                string type = "vip_buy";
+                string value = "";
+                dialogService.ShowDialog("AuthorizeDialog", new DialogParameters("type=" + type + "&value=" + value + "&name=" + funName), (drs) => {
+                    if (drs.Result == ButtonResult.OK) {
+                        exchangeInfo = CheckExchangeItem();
+                    }
+                });
+            } else if (info != null && info.Code == CodeType.NotSelectableGoods) {
+                string title = "";
+                string itemlist = "";
+                if (info.Data != null) {
+                    title = info.Data.Title;
+                    // Data is cast to ExchangeMsgModel to reach its Items. The serialized list is
+                    // then passed through ReplaceOrRestoreExceptionString, because it is embedded
+                    // in a DialogParameters string built with "&" and "=" separators.
+                    itemlist = JsonConvert.SerializeObject(((ExchangeMsgModel)info.Data)?.Items);
+                    itemlist = CommHelper.ReplaceOrRestoreExceptionString(itemlist, true);
+                }
+                dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters("icontype=" + IconTypes.warn + "&title=" + title + "&message=" + info.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc&itemlist=" + itemlist));
+                // The cart is reloaded after the notice, since some goods in it cannot be
+                // exchanged.
+                RefreshCart();
+            } else {
+                // Falls back to a generic message when the reply is null or carries no message.
+                string tips = string.IsNullOrEmpty(info?.Message) ? Lang.tip_credits_exchange_cannot_support_this_operation : info?.Message;
+                dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters("icontype=" + IconTypes.fail + "&message=" + tips + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"));
+            }
+            return exchangeInfo;
+        }
+        /// <summary>
+        /// A PosVipType of "1" selects the Renronia card-opening dialog; any other value uses the
+        /// standard one.
+        /// </summary>
+        private void ShowVipCardPage() {
+            if (GlobalClass.PosVipType == "1") {
+                dialogService.ShowDialog(nameof(VipCardOpenRenroniaView), new DialogParameters("showdialogtype=" + ShowPageType.VipCardOpenRenronia), dr => { });
+            } else {
+                dialogService.ShowDialog(nameof(VipCardOpenView), null, dr => { });
+            }
+        }
+        private UserPowerModel GetUserPowerAuthority(string operate_type) {
+            UserPowerModel data = null;
+            Response<UserPowerModel> reason = dataService.GetUserPower(GlobalClass.User.Token, operate_type);
+            if (reason != null && reason.Code == CodeType.Success) {
+                data = reason?.Data;
+            } else {
+                SetTopTips(IconTypes.fail, reason?.Message);
+            }
+            return data;
+        }
+        /// <summary>
+        /// Returns true straight away unless the power lookup reports operate "0". In that case the
+        /// result is true only if AuthorizeDialog's callback reports OK before this method returns.
+        /// A failed lookup gives null data, which counts as granted here; GetUserPowerAuthority has
+        /// already shown the failure notice.
+        /// </summary>
+        private bool CheckFunctionGrant(string name, string type) {
+            bool flag = false;
+            UserPowerModel data = GetUserPowerAuthority(type);
+            if (data?.operate == "0") {
+                // The flag is set inside the dialog callback, so the returned value depends on
+                // that callback running before the return statement.
+                dialogService.ShowDialog("AuthorizeDialog", new DialogParameters("type=" + type + "&value=&name=" + data?.auth_name), (drs) => {
+                    if (drs.Result == ButtonResult.OK) {
+                        flag = true;
+                    }
+                });
+            } else {
+                flag = true;
+            }
+            return flag;
+        }
+        /// <summary>
+        /// Posts to the UI dispatcher with BeginInvoke, so callers on any thread can raise a notice
+        /// without blocking. It uses the non-modal Show, so the notice does not stop the flow that
+        /// raised it.
+        /// </summary>
+        private void SetTopTips(IconTypes iconType, string msg) {
+            System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)(() => {
+                dialogService.Show("InfoDialog", new DialogParameters("icontype=" + iconType + "&message=" + msg));
+            }), System.Windows.Threading.DispatcherPriority.Render);
+        }
+        /// <summary>
+        /// Runs synchronously on the view's dispatcher. IsReStart is set before the reset event is
+        /// published, so subscribers see the restart flag. Practice mode is cleared unless
+        /// isPractice is true. Sale printing is re-enabled only when no user is passed.
+        /// </summary>
+        private void Reset(string user = "", bool isPractice = false) {
+            CurrentView.Dispatcher.Invoke((Action)(() => {
+                GlobalClass.IsReStart = true;
+                CommHelper.KillProcess("km_readcard");
+                if (ResoucesHelper.IsPracticeModel()) {
+                    K.Controls.Controls.Helper.PracticeWinHelper.Instance.SetWindowVisible(false);
+                }
+                if (!isPractice) {
+                    ResoucesHelper.SetPracticeVal("False");
+                }
+                // The device is closed before ResetEvent is published, so handlers start without
+                // it open.
+                this.containerExtension.Resolve<DeviceHelper>().CloseDevice();
+                eventAggregator.GetEvent<ResetEvent>().Publish(user);
+                GC.Collect();
+                if (string.IsNullOrEmpty(user)) {
+                    GlobalClass.EnableSalePrint = true;               
+                }
+                // Quick keys and member info are reloaded after the reset event, so they reflect
+                // the state that handlers leave behind.
+                UpdateQuickKey();
+                UpdateVipInfo();
+                isResetApp = true;
+            }));
+        }
+        public bool IsItemQueryMode() {
+            return false;
+        }
+        //设置CurrentView.txtQuery文本框聚焦
+        private bool SetTextFocus() {
+            bool ret = false;
+            CurrentView.Focus();
+            if (!DataModel.ShowKeyQuery) {
+                CurrentView.txtQuery.Focus();
+            } else {
+                CurrentView.keycontrol.FocusEx();
+            }
+            return ret;
+        }
+        private void ClearText() {
+            if (DataModel.ShowKeyQuery) {
+                CurrentView.keycontrol.FocusAndClear();
+            }
+        }
+        private void ShowPracticeTipModel() {
+            if (ResoucesHelper.IsPracticeModel()) {
+                eventAggregator.GetEvent<ChangePracticeEvent>().Publish();
+                if (GlobalClass.Is_Show_Practice_Title == "1") {
+                    List<string> tiplist = new List<string>();
+                    tiplist.Add(Lang.tip_do_not_cash_register_only_practice);
+                    tiplist.Add(Lang.tip_to_practice);
+                    dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters("icontype=" + IconTypes.warn + "&title=" + Lang.label_only_practice_no_cash_register + "&itemlist=" + JsonConvert.SerializeObject(tiplist) + "&text=" + Lang.label_practice_cash_register + "&EnterKeyText=Esc"),
+                    (dr) => {
+                    });
+                }
+            }
+        }
+        /// <summary>
+        /// Pre-pack mode always hides quick pay. The saved position is applied only when both
+        /// VipFastpayX and VipFastpayY parse as doubles; otherwise the current position is kept.
+        /// </summary>
+        private void ShowVipFastPay() {
+            if (GlobalClass.IsPrePackType) {
+                DataModel.IsShowVipFastPay = Visibility.Collapsed;
+                return;
+            }
+            if (GlobalClass.IsVipFastPay) {
+                DataModel.IsShowVipFastPay = Visibility.Visible;
+                string VipFastpayX = K.Controls.Controls.Helper.ConfigHelper.ReadValue("VipFastpayX");
+                string VipFastpayY = K.Controls.Controls.Helper.ConfigHelper.ReadValue("VipFastpayY");
+                if (double.TryParse(VipFastpayX, out double _x) && double.TryParse(VipFastpayY, out double _y)) {
+                    DataModel.VipFastpayX = _x;
+                    DataModel.VipFastpayY = _y;
+                }
+            } else {
+                DataModel.IsShowVipFastPay = Visibility.Collapsed;
+            }
+        }
+        /// <summary>
+        /// A width of 800 gives 250, anything above 1440 gives 400, and every other width gives
+        /// 300.
+        /// </summary>
+        private double ComputeBtnWidthMehtod() {
+            double width = 300;
+            double screenWidth = SystemParameters.PrimaryScreenWidth;
+            if (screenWidth > 1440) {
+                width = 400;
+            } else if (screenWidth == 800) {
+                width = 250;
+            } else if (screenWidth <= 1440) {
+                width = 300;
+            }
+            return width;
+        }
+        /// <summary>
+        /// Returns false when no workplace hotkey data is loaded. It takes the first child whose No
+        /// matches the mapped key and is granted only if Is_open is "1". When nothing matches,
+        /// FirstOrDefault leaves null, so the result is false and the notice has no message.
+        /// </summary>
+        private bool CheckWorkHotkeyMethod(string _key) {
+            bool result = false;
+            if (GlobalClass.WorkhotkeyListData == null) { return result; }
+
+            // The indexer lookup assumes _key exists in WorkplaceMap.
+            string _workKey = QuickKeyManager.Instance.WorkplaceMap[_key];
+            HotKeyInfo hotkeyResModel = new HotKeyInfo();
+            foreach (var item in GlobalClass.WorkhotkeyListData) {
+                hotkeyResModel = item.Children.FirstOrDefault(p => p.No == _workKey);
+                if (hotkeyResModel != null) {
+                    break;
+                }
+            }
+            if (hotkeyResModel?.Is_open == "1") {
+                result = true;
+            } else {
+                SetTopTips(IconTypes.fail, hotkeyResModel?.Not_open_msg);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Formats with the zh-CN culture so the day name is matched the same way whatever the
+        /// machine's culture is. The name is then mapped to the localized label. If no case
+        /// matches, CurrentWeek keeps its previous value.
+        /// </summary>
+        private void SetWeek() {
+            string dayOfWeek = DateHelper.Instance().GetDt().ToString("dddd", new CultureInfo("zh-CN"));
+            switch (dayOfWeek) {
+                case "星期一": {
+                        DataModel.CurrentWeek = Lang.label_monday;
+                        break;
+                    }
+                case "星期二": {
+                        DataModel.CurrentWeek = Lang.label_tuesday;
+                        break;
+                    }
+                case "星期三": {
+                        DataModel.CurrentWeek = Lang.label_wednesday;
+                        break;
+                    }
+                case "星期四": {
+                        DataModel.CurrentWeek = Lang.label_thursday;
+                        break;
+                    }
+                case "星期五": {
+                        DataModel.CurrentWeek = Lang.label_friday;
+                        break;
+                    }
+                case "星期六": {
+                        DataModel.CurrentWeek = Lang.label_saturday;
+                        break;
+                    }
+                case "星期日": {
+                        DataModel.CurrentWeek = Lang.label_sunday;
+                        break;
+                    }
+            }
+        }
+        /// <summary>
+        /// The order matters here. ShowPreImg and ShowEndTabList must be set before
+        /// JudgePreGoodsRow reads them. TabList must be refreshed before IsSmallResolution and the
+        /// secondary tabs read it. The page is reset to 1 before the goods are loaded.
+        /// </summary>
+        private void InitPreData() {
+            if (!GlobalClass.HasPreItem) {
+                DataModel.IsSmallResolution = false;
+                return;
+            }
+            DataModel.ShowPreImg = GlobalClass.Setting.is_show_item_image == "1";
+            DataModel.IsSmallFont = GlobalClass.Setting.is_show_small_font == "1";
+            DataModel.ShowEndTabList = GlobalClass.Config.is_preset_item_secondary == "1";
+            DataModel.ShowPreImg_RowStr = JudgePreGoodsRow();
+            CalculatePrePanelWidth();
+            RefreshTabListData();
+            // True when tabs exist and label_column parses above 3, or when the screen is at most
+            // 1440 wide. For example, a 1920-wide screen with label_column "4" gives true, while
+            // "3" or a non-numeric value gives false.
+            DataModel.IsSmallResolution = ((DataModel.TabList?.Count > 0) && int.TryParse(GlobalClass.Config.label_column, out int columnNum) && columnNum > 3) || (SystemParameters.PrimaryScreenWidth <= 1440);
+            if (DataModel.ShowEndTabList) {
+                RefreshEndTabListData(DataModel.CurrentTabItem?.TabNo);
+            }
+            DataModel.CurrentPage_PreGoods = 1;
+            RefreshCurrentTabGoodsData(DataModel.CurrentTabItem?.TabNo, DataModel.CurrentEndTabItem?.TabNo);
+        }
+        /// <summary>
+        /// "2" means images with no secondary tab row, "1" means images with the secondary row, and
+        /// "0" means no images.
+        /// </summary>
+        private string JudgePreGoodsRow() {
+            string result = "0";
+            if (DataModel.ShowPreImg && !DataModel.ShowEndTabList) {
+                result = "2";
+            } else if (DataModel.ShowPreImg && DataModel.ShowEndTabList) {
+                result = "1";
+            } else {
+                result = "0";
+            }
+            return result;
+        }
+        private void PreImgClickMethod() {
+            if (!DataModel.ShowKeyQuery) {
+                ShowPreGoodsKeybard();
+            } else {
+                ExitPreQueryMethod();
+            }
+        }
+        /// <summary>
+        /// Leaving key query here makes the tab's goods visible again. A null item clears both
+        /// goods lists and hides paging.
+        /// </summary>
+        private void SelectTabItemMethod(TabDataModel item) {
+            if (DataModel.ShowKeyQuery) {
+                DataModel.ShowKeyQuery = false;
+            }
+            DataModel.IsTabAllCheck = false;
+            DataModel.CurrentTabItem = item;
+            if (DataModel.CurrentTabItem != null) {
+                // AIFlag is computed but not read in this method.
+                bool AIFlag = DataModel.CurrentTabItem.TabNo == AITabNo;
+                // IndexOf gives -1 when the item is not in TabList.
+                DataModel.CurrentTabIndex = DataModel.TabList.IndexOf(DataModel.CurrentTabItem);
+                if (DataModel.ShowEndTabList) {
+                    RefreshEndTabListData(DataModel.CurrentTabItem?.TabNo);
+                }
+                DataModel.CurrentPage_PreGoods = 1;
+                RefreshCurrentTabGoodsData(DataModel.CurrentTabItem?.TabNo, DataModel.CurrentEndTabItem?.TabNo);
+            } else {
+                DataModel.PreGoodsList?.Clear();
+                DataModel.PreGoodsAIList?.Clear();
+                DataModel.ShowPage = false;
+            }
+            if (!CurrentView.txtQuery.IsFocused) {
+                SetTextFocus();
+            }
+        }
+        /// <summary>
+        /// Scrolls the chosen tab into view first, then applies the normal selection path.
+        /// </summary>
+        private void AllTabListSelectMethod(TabDataModel item) {
+            DataModel.IsTabAllCheck = false;
+            DataModel.CurrentTabItem = item;
+            if (DataModel.CurrentTabItem != null) {
+                CurrentView.tabList?.ScrollIntoView(DataModel.CurrentTabItem);
+            }
+            SelectTabItemMethod(DataModel.CurrentTabItem);
+        }
+        private void SelectEndTabItemMethod(TabDataModel item) {
+            if (DataModel.ShowKeyQuery) {
+                DataModel.ShowKeyQuery = false;
+                // On leaving key query, the primary tab is restored from CurrentTabIndex. That
+                // index must still be within TabList.
+                DataModel.CurrentTabItem = DataModel.TabList[DataModel.CurrentTabIndex];
+            }
+            DataModel.CurrentEndTabItem = item;
+            // The index is updated only when secondary tabs exist; otherwise it keeps its old
+            // value.
+            if (DataModel.EndTabList?.Count > 0) {
+                DataModel.CurrentEndTabIndex = DataModel.EndTabList.IndexOf(DataModel.CurrentEndTabItem);
+            }
+            DataModel.CurrentPage_PreGoods = 1;
+            RefreshCurrentTabGoodsData(DataModel.CurrentTabItem?.TabNo, DataModel.CurrentEndTabItem?.TabNo);
+            if (!CurrentView.txtQuery.IsFocused) {
+                SetTextFocus();
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using J.Core.Helpers;
+using J.Core.View.Implements;
+using J.Model;
+using J.Model.Request;
+using J.Service.HttpClients.Implements;
+using K.CashierModule.ViewModels.Dialogs.SettingView;
+using K.Controls.Controls;
+using K.Core.Constants;
+using System.Drawing.Printing;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace K.CashierModule.Views.Dialogs.SettingView
+{
+    /// <summary>
+    /// 顾客屏显设置界面
+    /// </summary>
+    public partial class Setting_CustomerDisplayView : UserControl
+    {
+        public Setting_CustomerDisplayView()
+        {
+            InitializeComponent();
+        }
+        /// <summary>
+        /// Scaling runs on Loaded, once the grid and the test and save buttons exist in the visual
+        /// tree.
+        /// </summary>
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            AutoControl.Apply(this.grid);
+        }
+    }
+}

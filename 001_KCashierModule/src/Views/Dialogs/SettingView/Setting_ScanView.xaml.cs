@@ -1,0 +1,29 @@
+using K.Controls.Controls;
+using K.CashierModule.Base;
+using K.CashierModule.ComCommunication;
+using K.CashierModule.Controls;
+using K.CashierModule.Global;
+using K.CashierModule.Utils;
+using K.CashierModule.ViewCore;
+using K.CashierModule.ViewModels.Dialogs.SettingView;
+using System.IO.Ports;
+using System.Windows.Controls;
+using System.Windows;
+
+namespace K.CashierModule.Views.Dialogs.SettingView
+{
+    public partial class Setting_ScanView : UserControl
+    {
+        public Setting_ScanView()
+        {
+            InitializeComponent();
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Only applies the layout; the serial port settings are handled through the view model
+            // bindings.
+            grid.Apply();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+ namespace K.Core.Definition
+ {
+     /// <summary>
+     /// Separate is 0 and the default, One is 1.
+     /// </summary>
+     public enum SacleType{Separate,One};
+ }

@@ -1,0 +1,11 @@
+using J.Core.Events;
+
+namespace K.Core.Events
+{
+    /// <summary>
+    /// 通用的消息代理
+    /// </summary>
+    public class CommonEvent:PubSubEvent<string>
+    {
+    }
+}

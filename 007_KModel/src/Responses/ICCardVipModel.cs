@@ -1,0 +1,64 @@
+using System;
+
+namespace K.Model.Responses
+{
+    /// <summary>
+    /// IC card member fields. Compared with CardVipModel it has no e_change, preferential_ext,
+    /// is_iccard or user_id.
+    /// </summary>
+    public class ICCardVipModel
+    {
+        /// <summary>
+        /// 会员编号
+        /// </summary>
+        public String vip_no { get; set; }
+        /// <summary>
+        /// 会员卡余额
+        /// </summary>
+        public String balance { get; set; }
+        /// <summary>
+        /// 会员类别编号
+        /// </summary>
+        public String category_no { get; set; }
+        /// <summary>
+        /// 会员类别名称
+        /// </summary>
+        public String category_name { get; set; }
+        /// <summary>
+        /// 会员电话
+        /// </summary>
+        public String telephone { get; set; }
+        /// <summary>
+        /// 会员姓名
+        /// </summary>
+        public String name { get; set; }
+        /// <summary>
+        /// 会员卡号
+        /// </summary>
+        public String card_number { get; set; }
+        /// <summary>
+        /// 积分
+        /// </summary>
+        public String integral { get; set; }
+        /// <summary>
+        /// 积分增加
+        /// </summary>
+        public String integral_add { get; set; }
+        /// <summary>
+        /// 充值余额
+        /// </summary>
+        public String recharge_balance { get; set; }
+        /// <summary>
+        /// 赠送余额
+        /// </summary>
+        public String gift_balance { get; set; }
+        /// <summary>
+        /// 优惠券个数
+        /// </summary>
+        public String coupon_num { get; set; }
+        /// <summary>
+        /// 优惠
+        /// </summary>
+        public String preferential { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace K.Service.CommandPrint.EscPos
+{ 
+
+    /// <summary>
+    /// Int-backed rather than byte; Normal is the default value 0.
+    /// </summary>
+    public enum PlainStringAlignment
+    {
+        Normal,
+        Left,
+        Right,
+        Center,
+    }
+}

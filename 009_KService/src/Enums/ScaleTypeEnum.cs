@@ -1,0 +1,17 @@
+namespace K.Service.Enums
+{
+    /// <summary>
+    /// 电子秤类型
+    /// </summary>
+    public enum ScaleTypeEnum:short
+    {
+        /// <summary>
+        /// 计重
+        /// </summary>
+        Pc,
+        /// <summary>
+        /// 计价
+        /// </summary>
+        Price
+    }
+}
