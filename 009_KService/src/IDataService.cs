@@ -240,6 +240,14 @@ namespace K.Service
         /// </summary>
         /// <returns></returns>
         Response<PayDataModel> OrderFullPay();
+
+        /// <summary>
+        /// 整单确认收款（无会员也可以走整单折让确认收款）
+        /// </summary>
+        /// <param name="vip_no">会员号，无会员传空</param>
+        /// <param name="amount">金额</param>
+        /// <returns></returns>
+        Response<PayDataModel> WholeOrderPay(string vip_no, string amount);
         
 
         /// <summary>
@@ -248,6 +256,13 @@ namespace K.Service
         /// <param name="payRemoteOrder"></param>
         /// <returns></returns>
         Response<object> UnionPayFail(string payRemoteOrder, string scene = "0");
+
+        /// <summary>
+        /// 上报银联终端异常（异常码不当作支付）
+        /// </summary>
+        /// <param name="model"></param>
+        /// <returns></returns>
+        Response<object> PosException(PosExceptionModel model);
         /// <summary>
         /// 其他支付方式
         /// </summary>
@@ -445,7 +460,7 @@ namespace K.Service
         /// 退货
         /// </summary>
         /// <returns></returns>
-        Response<OrderRefundDataModel> OrderRefund(OrderRefundModel orderRefundModel);
+        Response<K.Model.Responses.OrderRefundDataModel> OrderRefund(OrderRefundModel orderRefundModel);
 
 
         #endregion
@@ -784,6 +799,13 @@ namespace K.Service
         /// <param name="model"></param>
         /// <returns></returns>
         Response<OrderPayInfoModel> PayInfo(InputModel model);
+
+        /// <summary>
+        /// 快捷支付前的单据信息（pay/preinfo）
+        /// </summary>
+        /// <param name="model"></param>
+        /// <returns></returns>
+        Response<PayPreInfoModel> PayPreInfo(InputModel model);
      
         #endregion
         #region 最新单据模板
@@ -1183,6 +1205,10 @@ namespace K.Service
         /// 获取类别列表
         /// </summary>
         Response<PresetItemTabsResultModel> GetTabsInfoList();
+        /// <summary>
+        /// 获取类别列表：1.预设品项；2.末级类别
+        /// </summary>
+        Response<PresetItemTabsResultModel> GetPresetItemTabs(string tab_type);
         /// <summary>
         /// 获取截止类别列表
         /// </summary>

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using SnShare.Components.VideoSuperposer;
 using System.Data;
-using SnShare.Components;
 
 namespace K.Service
 {

@@ -12,6 +12,14 @@ namespace K.Service.Enums
         /// <summary>
         /// 计价
         /// </summary>
-        Price
+        Price,
+        /// <summary>
+        /// 中科英泰
+        /// </summary>
+        Wintec,
+        /// <summary>
+        /// 中科英泰 AnyPos 系列
+        /// </summary>
+        WintecAnyPos_363
     }
 }

@@ -1,4 +1,3 @@
-using K.Model.K2.Ai;
 using System.Collections.Generic;
 
 namespace K.Service.Dtos.Ai
@@ -19,5 +18,14 @@ namespace K.Service.Dtos.Ai
         /// 返回消息
         /// </summary>
         public string Message { get; set; }
+    }
+
+    /// <summary>
+    /// 识别出的一件商品及其置信度
+    /// </summary>
+    public class AutoDetectItem
+    {
+        public string Id { get; set; }
+        public double Score { get; set; }
     }
 }

@@ -11,5 +11,11 @@ namespace K.Service.Dtos.Nfc
         show,
         pop,
         update,
+        hide,
+        New,
+        ChangeGoods,
+        Pay,
+        Cancel,
+        IncomeAndPayment,
     }
 }

@@ -1,0 +1,23 @@
+namespace K.Model.Responses
+{
+    /// <summary>
+    /// 本次退货的商品行（curr_details）
+    /// </summary>
+    public class RefundCurrDetailsModel
+    {
+        public string line_id { get; set; }
+        public string item_id { get; set; }
+        public string code { get; set; }
+        public string name { get; set; }
+        public string unit { get; set; }
+        public string spec { get; set; }
+        public string org_qty { get; set; }
+        public string org_price { get; set; }
+        public string org_amt { get; set; }
+        public string is_item_gift { get; set; }
+        public string qty { get; set; }
+        public string price { get; set; }
+        public string amt { get; set; }
+        public string reason { get; set; }
+    }
+}
