@@ -2,8 +2,6 @@ using J.Core.Events;
 using J.Core.Ioc;
 using J.Core.Modularity;
 using J.Wpf.Ioc;
-using J.Wpf.Mvvm;
-using J.Wpf.Modularity;
 using J.Wpf.Regions;
 using K.Controls;
 using K.Controls.Controls.Helper;

@@ -1,7 +1,6 @@
 using J.Core.Ioc;
 using J.Core.Modularity;
 using J.Wpf.Ioc;
-using J.Wpf.Modularity;
 using J.Wpf.Regions;
 using K.SystemInitModule.Views;
 using K.SystemInitModule.ViewModels;

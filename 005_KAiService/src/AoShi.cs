@@ -18,6 +18,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Web;
 using System.Collections.Specialized;
+using AiItem = K.Model.Responses.AiItem;
 
 namespace K.AiService
 {
@@ -415,7 +416,7 @@ namespace K.AiService
                 Type = AiName,
                 Token = GlobalClass.User.Token!
             });
-            if (response.Code != K.Model.ResultCode.Success)
+            if (response.Code != K.Model.Responses.CodeType.Success)
             {
                 throw new Exception(response.Message);
             }

@@ -14,6 +14,7 @@ using K.Model.Responses;
 using K.Model.Results;
 using K.Service.Dtos.Ai;
 using Newtonsoft.Json;
+using AiItem = K.Model.Responses.AiItem;
 
 namespace K.AiService
 {

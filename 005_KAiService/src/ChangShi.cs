@@ -12,11 +12,11 @@ using System.Web;
 using K.AiService.dtos;
 using K.AiService.helpers;
 using K.Core.Common;
-using K.Core.Utils;
 using K.Service;
 using K.Service.Dtos;
 using K.Service.Dtos.Ai;
 using Newtonsoft.Json;
+using AiItem = K.Model.Responses.AiItem;
 
 namespace K.AiService
 {

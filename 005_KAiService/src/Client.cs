@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JExtend.Extensions;
-using JExtend.Json;
 using J.Core.Ioc;
 using K.AiService.dtos;
 using K.Core.Common;

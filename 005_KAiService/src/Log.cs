@@ -11,7 +11,7 @@ namespace K.AiService {
         /// <param name="errorSource">来源</param>
         /// <param name="e">异常消息</param>
         /// <param name="errorMethod">方法</param>
-        public static void WriteLog(string errorSource, string errorMethod = "", Exception e = null) {
+        public static void WriteLog(this string errorSource, string errorMethod = "", Exception e = null) {
             string logFilePath = AppDomain.CurrentDomain.BaseDirectory + @"\Logs" + @"\Ai";//获得当前执行文件（由本项目生成的exe文件）所在的目录
             try {
                 //判断目标路径下是否存在文件夹，如果不存在，则创建文件夹

@@ -1,12 +1,9 @@
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
-using J.Core.Utils;
 using K.AiService.dtos;
 using K.AiService.exceptions;
 using K.AiService.helpers;
 using K.Core.Common;
-using K.Core.Common.Factory;
-using K.Model.Constants;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
@@ -19,8 +16,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using J.Core.Http;
 using System.Diagnostics;
+using AiItem = K.Model.Responses.AiItem;
 
 namespace K.AiService {
     /// <summary>

@@ -16,6 +16,11 @@ namespace K.Service
         void Init(Dictionary<string, string> args);
 
         /// <summary>
+        /// 打开设备失败的原因
+        /// </summary>
+        string OpenErrorMsg { get; set; }
+
+        /// <summary>
         /// 检测设备，返回设备信息（CardResultDataModel，RetCode 为 "1" 表示连接成功）
         /// </summary>
         object SetupCard(Dictionary<string, string> args);

@@ -41,7 +41,7 @@ namespace K.Service
         /// <summary>
         /// 发送关闭物品指令
         /// </summary>
-        void CloseService(string traceId, Action callback);
+        void CloseService(string traceId = null, Action callback = null);
         
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace K.CashierModule.Models
                     {
                         // Touch and mixed modes show the quick menu settings button; any other
                         // parsed mode hides it.
-                        if (operateModeEnum == OperateModeEnum.TouchModel || operateModeEnum == OperateModeEnum.MixedMode)
+                        if (operateModeEnum == OperateModeEnum.TouchMode || operateModeEnum == OperateModeEnum.MixedMode)
                         {
                             IsShowQuickMenuSettingBtn = true;
                         }

@@ -18,10 +18,8 @@ using K.CashierModule.Models.Dialogs.ShareMultipleRedPacket;
 using K.CashierModule.ViewModels.Dialogs.ShareMultipleRedPacket;
 using K.CashierModule.Views.Dialogs.ShareMultipleRedPacket;
 using K.Core.ViewModels;
-using J.Wpf.Enums;
 using K.Controls.Helpers;
 using K.Hardware;
-using J.Core.Helpers;
 using K.Networking.Clients;
 using NLog;
 using K.Model;
@@ -70,7 +68,7 @@ namespace K.CashierModule.ViewModels
                         inputModel.in_saleman = inputModel2.in_saleman;
                     }
                     Response<InputDataModel> response = dps.dataService.OrderInput(inputModel);
-                    if (response.Code == CodeType.Succeed)
+                    if (response.Code == CodeType.Success)
                     {
                         dps.eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
                         dps.eventAggregator.GetEvent<ItemClsAndItemClearEvent>().Publish();
@@ -91,7 +89,7 @@ namespace K.CashierModule.ViewModels
                     }
                     else
                     {
-                        dps.SetTopTips(IconTypes.Fail, string.IsNullOrEmpty(response?.Message) ? "加购商品失败" : response?.Message);
+                        dps.SetTopTips(IconTypes.fail, string.IsNullOrEmpty(response?.Message) ? "加购商品失败" : response?.Message);
                     }
                     // Labels print whatever the result code, so failed or practice answers that
                     // carry labels still print.

@@ -1,7 +1,5 @@
 using J.Core.Events;
 using J.Core.Ioc;
-using J.Wpf.Common;
-using J.Wpf.MVVM;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
@@ -226,7 +224,7 @@ namespace K.CashierModule.ViewModels
         private void WeightLoadStatusTick(object sender, ElapsedEventArgs e)
         {
             logger.Info("负载状态超过5分钟，播报负载");
-            SetTopTips(IconTypes.Warn, "称台负载，请归零！");
+            SetTopTips(IconTypes.warn, "称台负载，请归零！");
             speech.SpeechAlarm();
         }
         #region 实现INavigationAware接口
@@ -465,7 +463,7 @@ namespace K.CashierModule.ViewModels
                 return;
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Warn, "该业务暂不支持进行练习操作");
+                SetTopTips(IconTypes.warn, "该业务暂不支持进行练习操作");
                 return;
             }
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_VipReplaceCard))
@@ -477,7 +475,7 @@ namespace K.CashierModule.ViewModels
                         , (result =>
                         {
                             //更新界面
-                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                         }));
             }
             ExecuseGetFocuseAction();
@@ -493,7 +491,7 @@ namespace K.CashierModule.ViewModels
                 return;
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Warn, "该业务暂不支持进行练习操作");
+                SetTopTips(IconTypes.warn, "该业务暂不支持进行练习操作");
                 return;
             }
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_VipRefundCard))
@@ -511,14 +509,14 @@ namespace K.CashierModule.ViewModels
                         , (result =>
                         {
                             //更新界面
-                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                         }));
                 }
                 ExecuseGetFocuseAction();
             }
             else
             {
-                SetTopTips(IconTypes.Warn, res?.Message);
+                SetTopTips(IconTypes.warn, res?.Message);
             }
         }
         /// <summary>
@@ -531,7 +529,7 @@ namespace K.CashierModule.ViewModels
                 return;
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Warn, "该业务暂不支持进行练习操作");
+                SetTopTips(IconTypes.warn, "该业务暂不支持进行练习操作");
                 return;
             }
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_Cashs))
@@ -546,13 +544,13 @@ namespace K.CashierModule.ViewModels
                          , (result =>
                          {
                              //更新界面
-                             eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                             eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                              RefreshCart(null);
                          }));
             }
             else
             {
-                SetTopTips(IconTypes.Warn, res?.Message);
+                SetTopTips(IconTypes.warn, res?.Message);
             }
         }
         /// <summary>
@@ -565,7 +563,7 @@ namespace K.CashierModule.ViewModels
                 return;
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Warn, "该业务暂不支持进行练习操作");
+                SetTopTips(IconTypes.warn, "该业务暂不支持进行练习操作");
                 return;
             }
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_ICCardToggle))
@@ -575,7 +573,7 @@ namespace K.CashierModule.ViewModels
                          , (result =>
                          {
                              //更新界面
-                             eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                             eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                              RefreshCart(null);
                          }));
         }
@@ -589,7 +587,7 @@ namespace K.CashierModule.ViewModels
                 return;
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Warn, "该业务暂不支持进行练习操作");
+                SetTopTips(IconTypes.warn, "该业务暂不支持进行练习操作");
                 return;
             }
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_VipModify))
@@ -605,7 +603,7 @@ namespace K.CashierModule.ViewModels
                         , (result =>
                         {
                             //更新界面
-                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                         }));
             }
         }
@@ -619,7 +617,7 @@ namespace K.CashierModule.ViewModels
                 return;
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Warn, "该业务暂不支持进行练习操作");
+                SetTopTips(IconTypes.warn, "该业务暂不支持进行练习操作");
                 return;
             }
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_VipAdjustIntegral))
@@ -630,7 +628,7 @@ namespace K.CashierModule.ViewModels
                         , (result =>
                         {
                             //更新界面
-                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                         }));
             }
             ExecuseGetFocuseAction();
@@ -645,7 +643,7 @@ namespace K.CashierModule.ViewModels
                 return;
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Warn, "该业务暂不支持进行练习操作");
+                SetTopTips(IconTypes.warn, "该业务暂不支持进行练习操作");
                 return;
             }
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_VipOpenCard))
@@ -655,7 +653,7 @@ namespace K.CashierModule.ViewModels
             {
                 // Other panels are forced closed before the card page opens so they do not cover
                 // it.
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 ShowVipCardPage();
             }
             ExecuseGetFocuseAction();
@@ -671,7 +669,7 @@ namespace K.CashierModule.ViewModels
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_PriceTag))
                 return;
 
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             ChangePriceTagModel reqmodel = new ChangePriceTagModel();
             reqmodel.token = GlobalClass.User.Token;
             // Operate "100" toggles price-tag mode on the server; on success the cart reloads to
@@ -718,7 +716,7 @@ namespace K.CashierModule.ViewModels
                     , (result =>
                     {
                         //更新界面
-                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                         Application.Current.MainWindow.Activate();
                     }));
                 }
@@ -729,7 +727,7 @@ namespace K.CashierModule.ViewModels
                     , (result =>
                     {
                         //更新界面
-                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                         Application.Current.MainWindow.Activate();
                     }));
             }
@@ -744,7 +742,7 @@ namespace K.CashierModule.ViewModels
                 return;
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Warn, "该业务暂不支持进行练习操作");
+                SetTopTips(IconTypes.warn, "该业务暂不支持进行练习操作");
                 return;
             }
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_PayIn))
@@ -777,19 +775,19 @@ namespace K.CashierModule.ViewModels
                              return;
                          }));
                 }
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             }
             else
             {
                 // Error500 is shown as a blocking failure dialog; other failures show only a
                 // banner.
-                if (res != null && res.Code == CodeType.Error500)
+                if (res != null && res.Code == CodeType.Fail)
                 {
                     dialogService.ShowDialog("TipsDialog"
                   , new DialogParameters($"icontype=fail&title=操作失败&message={res?.Message}&text=我知道了"));
                 }
                 else
-                    SetTopTips(IconTypes.Warn, res?.Message);
+                    SetTopTips(IconTypes.warn, res?.Message);
                 return;
             }
         }
@@ -808,7 +806,7 @@ namespace K.CashierModule.ViewModels
             var res = dataService.ChangePractice(GlobalClass.User.Token);
             if (res != null && res.Code == CodeType.Success)
             {
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 dialogService.ShowDialog("TipsDialog"
                   , new DialogParameters("icontype=warn&title=练习模式&message=请注意：练习模式下，所有支付、生成的小票，仅供练习使用，均不会产生真实业务数据！&text=练习收银&EnterKeyText=ESC"), (result) =>
                   {
@@ -822,7 +820,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                SetTopTips(IconTypes.Warn, res?.Message);
+                SetTopTips(IconTypes.warn, res?.Message);
                 return;
             }
         }
@@ -842,7 +840,7 @@ namespace K.CashierModule.ViewModels
             // with goods waiting to be paid.
             if (CashierModel.SaleItemList.Count != 0)
             {
-                SetTopTips(IconTypes.Warn, "购物车有待交易商品，不允许中途核销礼品券");
+                SetTopTips(IconTypes.warn, "购物车有待交易商品，不允许中途核销礼品券");
                 return;
             }
             var thisname = "礼品券";
@@ -854,7 +852,7 @@ namespace K.CashierModule.ViewModels
             {
                 if (result.Result == ButtonResult.OK)
                 {
-                    SetTopTips(IconTypes.Success, "礼品券核销成功");
+                    SetTopTips(IconTypes.success, "礼品券核销成功");
                     RefreshCart(null);
                 }
                 Application.Current.MainWindow.Activate();
@@ -868,7 +866,7 @@ namespace K.CashierModule.ViewModels
             logger.Info("开始查看优惠");
             // Open panels are closed before the pre-pack check, so this entry closes them even in
             // pre-pack mode.
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             if (GlobalClass.IsPrePackType)
                 return;
             //打开优惠明细面板
@@ -888,7 +886,7 @@ namespace K.CashierModule.ViewModels
                     return;
                 }
             }
-            SetTopTips(IconTypes.Warn, "暂无优惠明细");
+            SetTopTips(IconTypes.warn, "暂无优惠明细");
         }
         /// <summary>
         /// 订单查询
@@ -906,7 +904,7 @@ namespace K.CashierModule.ViewModels
                 dialogService.ShowDialog(nameof(K.CashierModule.Views.Dialogs.OrderInquiry.OrderInquiryDialog), (result =>
                 {
                     //更新界面
-                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 }));
             }
         }
@@ -918,7 +916,7 @@ namespace K.CashierModule.ViewModels
             logger.Info("开始去皮");
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_Shelling))
                 return;
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.Forced.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             weighService.SendTare(GlobalClass.Weight);
         }
     }

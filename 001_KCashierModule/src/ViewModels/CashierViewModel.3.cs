@@ -44,7 +44,7 @@ namespace K.CashierModule.ViewModels
             }
             // The menu is closed before the zero command is sent. Once the workbench check has
             // passed, this runs on every call.
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             weighService.SendZero();
         }
 
@@ -69,7 +69,7 @@ namespace K.CashierModule.ViewModels
                     {
                         if (dr.Result == ButtonResult.Yes)
                         {
-                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                             // The flag is inverted here rather than set to false. Inside this
                             // branch that comes to the same thing, because the branch is only
                             // entered while printing is enabled.
@@ -78,16 +78,16 @@ namespace K.CashierModule.ViewModels
                             // shows the error icon and turning it off shows the success icon, so
                             // the colour follows the resulting state and does not mean the call
                             // failed.
-                            SetTopTips(GlobalClass.EnableSalePrint ? IconTypes.error : IconTypes.success, GlobalClass.EnableSalePrint ? "开启打印设置成功" : "关闭打印设置成功");
+                            SetTopTips(GlobalClass.EnableSalePrint ? IconTypes.fail : IconTypes.success, GlobalClass.EnableSalePrint ? "开启打印设置成功" : "关闭打印设置成功");
                         }
                         ;
                     });
             }
             else
             {
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 GlobalClass.EnableSalePrint = !GlobalClass.EnableSalePrint;
-                SetTopTips(GlobalClass.EnableSalePrint ? IconTypes.error : IconTypes.success, GlobalClass.EnableSalePrint ? "开启打印设置成功" : "关闭打印设置成功");
+                SetTopTips(GlobalClass.EnableSalePrint ? IconTypes.fail : IconTypes.success, GlobalClass.EnableSalePrint ? "开启打印设置成功" : "关闭打印设置成功");
             }
         }
         /// <summary>
@@ -113,7 +113,7 @@ namespace K.CashierModule.ViewModels
             // takeout dialog never opens.
             if (GlobalClass.TakeoutBallShow)
             {
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 dialogService.ShowDialog(nameof(TakeOrderDialog), dr =>
                 {
                     // After the takeout dialog closes, the takeout info is refreshed and the main
@@ -165,7 +165,7 @@ namespace K.CashierModule.ViewModels
                             if (drs.Result == ButtonResult.Yes)
                             {
                                 eventAggregator.GetEvent<CloseViewEvent>()
-                                    .Publish(CloseEventType.MoreDialog.ToString());
+                                    .Publish(CloseEventType.MoreView.ToString());
                                 print?.UsbOpenCashBox(); // USB打印机控制钱箱
                                 // Both unauthorized paths send the drawer command to the USB
                                 // printer and also report the opening to the server with the user
@@ -178,7 +178,7 @@ namespace K.CashierModule.ViewModels
                 else
                 {
                     eventAggregator.GetEvent<CloseViewEvent>()
-                        .Publish(CloseEventType.MoreDialog.ToString());
+                        .Publish(CloseEventType.MoreView.ToString());
                     print?.UsbOpenCashBox(); // USB打印机控制钱箱
                     dataService.Cashbox(GlobalClass.User.Token);
                 }
@@ -196,7 +196,7 @@ namespace K.CashierModule.ViewModels
                         if (drs.Result == ButtonResult.Yes)
                         {
                             eventAggregator.GetEvent<CloseViewEvent>()
-                                .Publish(CloseEventType.MoreDialog.ToString());
+                                .Publish(CloseEventType.MoreView.ToString());
                             print?.UsbOpenCashBox(); // USB打印机控制钱箱
                         }
                     });
@@ -231,7 +231,7 @@ namespace K.CashierModule.ViewModels
                 dialogService.ShowDialog(nameof(RechargeView), dr =>
                 {
                     // The menu is closed only after the top-up dialog has been dismissed.
-                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
         }
@@ -264,7 +264,7 @@ namespace K.CashierModule.ViewModels
                     {
                         if (o.Result == ButtonResult.Yes)
                         {
-                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                             // The cart and member display are refreshed whatever the server
                             // result. A failed delete still redraws from the current state.
                             var result = dataService.OrderDetete(GlobalClass.User.Token);
@@ -343,7 +343,7 @@ namespace K.CashierModule.ViewModels
                 return;
             }
 
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
 
             dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={nameof(WholeAllowanceView)}&scene={scene}"),
                 dr =>
@@ -361,7 +361,7 @@ namespace K.CashierModule.ViewModels
                         {
                             if (!string.IsNullOrEmpty(result?.Data?.allowance_info?.sum_allowance_amt))
                             {
-                                SetTopTips(IconTypes.error, "整单折让" + result?.Data?.allowance_info?.sum_allowance_amt + "元!");
+                                SetTopTips(IconTypes.fail, "整单折让" + result?.Data?.allowance_info?.sum_allowance_amt + "元!");
                             }
                         }
                     }
@@ -394,7 +394,7 @@ namespace K.CashierModule.ViewModels
                 return;
             }
 
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             dialogService.ShowDialog(nameof(WholeOrderDiscountView), new DialogParameters($"scene={scene}"),
                 dr =>
                 {
@@ -441,7 +441,7 @@ namespace K.CashierModule.ViewModels
             var result = dataService.Return(data);
             if (result.Code == CodeType.Success)
             {
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 string type = result.Data?.return_info?.return_mode;
 
                 // return_mode "1" opens the query-based return view and "2" opens the return-type
@@ -510,7 +510,7 @@ namespace K.CashierModule.ViewModels
 
             if (CheckFunctionGrant("重打印", "order_print_previous"))
             {
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
 
 
                 // The reprint view is placed relative to the toolbar. The left margin is the sum
@@ -542,7 +542,7 @@ namespace K.CashierModule.ViewModels
 
             if (CheckFunctionGrant("会员查询", "vip_query"))
             {
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 dialogService.ShowDialog(nameof(QueryVipView),
                     new DialogParameters($"isfunc=1&isworkbench=1"), dr =>
                     {
@@ -591,7 +591,7 @@ namespace K.CashierModule.ViewModels
                 dialogService.ShowDialog(nameof(SettlementDialog), new DialogParameters($"msg={str}"),
                     dr =>
                     {
-                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                     });
             }
         }
@@ -639,7 +639,7 @@ namespace K.CashierModule.ViewModels
                 dialogService.ShowDialog(nameof(BatchInventoryBrowseView), new DialogParameters($""),
                     dr =>
                     {
-                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                     });
             }
         }
@@ -664,7 +664,7 @@ namespace K.CashierModule.ViewModels
                 return;
             }
 
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             // IsEnable is set back only after the call returns normally. If UnionPayFunc throws,
             // the screen stays disabled.
             CashierModel.IsEnable = false;
@@ -718,7 +718,7 @@ namespace K.CashierModule.ViewModels
                 var result = dataService.StartVipCredit(GlobalClass.User.Token);
                 if (result.Code == CodeType.Success)
                 {
-                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                     dialogService.ShowDialog("VipDebtRepaymentView");
                 }
                 else
@@ -753,7 +753,7 @@ namespace K.CashierModule.ViewModels
                 dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={nameof(StoreRevenueView)}"),
                        dr =>
                        {
-                           eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                           eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                        });
             }
             else
@@ -785,7 +785,7 @@ namespace K.CashierModule.ViewModels
             {
                 dialogService.ShowDialog("IntegralDumpView", dr =>
                 {
-                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
             // Focus is restored whether or not the grant passed.

@@ -235,7 +235,7 @@ namespace K.CashierModule.ViewModels
                                     break;
                             }
                             //处理重量扫描的单据明细
-                            if (GlobalClass.CurPageBusiness == BusinessType.Sheet)
+                            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                             {
                                 // Sheet pages get the scanned object in addition to the switch
                                 // above, not instead of it.
@@ -733,7 +733,7 @@ namespace K.CashierModule.ViewModels
                             content = res
                         });
                     }
-                    SetTopTips(IconTypes.Warning, res);
+                    SetTopTips(IconTypes.warn, res);
                 }
             }
             GlobalClass.IsCashierShowWeight = CashierModel.IsShowWeight;
@@ -893,7 +893,7 @@ namespace K.CashierModule.ViewModels
         }
         public void StartOrStopPrint()
         {
-            SetTopTips(GlobalClass.EnableSalePrint ? IconTypes.Success : IconTypes.Fail, GlobalClass.EnableSalePrint ? "开启打印设置成功" : "关闭打印设置成功");
+            SetTopTips(GlobalClass.EnableSalePrint ? IconTypes.success : IconTypes.fail, GlobalClass.EnableSalePrint ? "开启打印设置成功" : "关闭打印设置成功");
             logger?.Info("打印设置-----" + CashierModel.Message);
         }
     }

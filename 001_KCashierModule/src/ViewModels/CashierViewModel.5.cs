@@ -1,7 +1,5 @@
 using J.Core.Events;
 using J.Core.Ioc;
-using J.Wpf.Aop;
-using J.Wpf.Extensions;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Common;
@@ -71,7 +69,7 @@ namespace K.CashierModule.ViewModels
             {
                 // Refreshing member billing is refused here with a warning; nothing else in this
                 // handler runs for this event.
-                SetTopTips(IconTypes.Warning, "积分兑换商品不支持该操作");
+                SetTopTips(IconTypes.warn, "积分兑换商品不支持该操作");
                 return;
             }
             else if (type == EventsType.ChargeRfreshPayButtonEvent.ToString())
@@ -209,7 +207,7 @@ namespace K.CashierModule.ViewModels
                 string message = str2.Replace("message=", "");
                 if (!string.IsNullOrEmpty(message))
                 {
-                    SetTopTips(IconTypes.Warning, message);
+                    SetTopTips(IconTypes.warn, message);
                 }
             }
             // A caller may pass an already-fetched cart response; otherwise the cart is loaded

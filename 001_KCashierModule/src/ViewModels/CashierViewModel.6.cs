@@ -1,6 +1,5 @@
 using J.Core.Events;
 using J.Core.Ioc;
-using J.Core.Tools;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
@@ -208,7 +207,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                SetTopTips(IconTypes.异常, resp?.Message);
+                SetTopTips(IconTypes.fail, resp?.Message);
                 return;
             }
         }
@@ -239,7 +238,7 @@ namespace K.CashierModule.ViewModels
                 }
                 else
                 {
-                    SetTopTips(IconTypes.异常, resp?.Message);
+                    SetTopTips(IconTypes.fail, resp?.Message);
                     return;
                 }
             }
@@ -259,7 +258,7 @@ namespace K.CashierModule.ViewModels
             else
             {
                 CashierModel.RoundChecked = GlobalClass.Setting.order.is_open_round_up == "1" ? true : false;
-                SetTopTips(IconTypes.异常, response?.Message);
+                SetTopTips(IconTypes.fail, response?.Message);
             }
         }
 
@@ -440,24 +439,24 @@ namespace K.CashierModule.ViewModels
                                                         {
                                                             System.IO.Directory.Delete(UpdateDir, true);
                                                         }
-                                                        SetTopTips(IconTypes.警告, "更新获取失败！");
+                                                        SetTopTips(IconTypes.warn, "更新获取失败！");
                                                     }
                                                 }
                                             }
                                             else
                                             {
-                                                SetTopTips(IconTypes.警告, "更新获取失败！");
+                                                SetTopTips(IconTypes.warn, "更新获取失败！");
                                             }
                                         }
                                     }
                                 }
                             }
                             else
-                                SetTopTips(IconTypes.警告, "已经是最新版本，暂时不需要更新");
+                                SetTopTips(IconTypes.warn, "已经是最新版本，暂时不需要更新");
                         }
                         else
                         {
-                            SetTopTips(IconTypes.异常, retValue?.Message);
+                            SetTopTips(IconTypes.fail, retValue?.Message);
                         }
                     }));
                 }
@@ -517,7 +516,7 @@ namespace K.CashierModule.ViewModels
         /// </summary>
         private void Update()
         {
-            SetTopTips(IconTypes.异常, "该功能尚在设计开发中，敬请期待");
+            SetTopTips(IconTypes.fail, "该功能尚在设计开发中，敬请期待");
         }
 
         /// <summary>
@@ -555,7 +554,7 @@ namespace K.CashierModule.ViewModels
                                 CashierModel.IsShowSetting = false;
                                 if (ResoucesHelper.IsPracticeModel())
                                 {
-                                    SetTopTips(IconTypes.异常, "该业务暂不支持进行练习操作");
+                                    SetTopTips(IconTypes.fail, "该业务暂不支持进行练习操作");
                                     return;
                                 }
                                 var auth = GetUserPowerAuthority("user_change_password");

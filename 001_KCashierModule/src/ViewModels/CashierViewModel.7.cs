@@ -52,7 +52,7 @@ namespace K.CashierModule.ViewModels
             // assumes HoldNumber is never null here.
             if (CashierModel.SaleItemList.Count == 0 && CashierModel.HoldNumber.Trim() == "0")
             {
-                SetTopTips(IconTypes.Warn, "销售列表无商品，挂单操作无效");
+                SetTopTips(IconTypes.warn, "销售列表无商品，挂单操作无效");
                 return;
             }
 
@@ -68,7 +68,7 @@ namespace K.CashierModule.ViewModels
                     // When the server returns no hang id, the tip shows "1". That matches the
                     // restore branch, where "1" means the most recent held order.
                     string holdNumber = string.IsNullOrEmpty(response.Data?.Hang_Id) ? "1" : response.Data?.Hang_Id;
-                    SetTopTips(IconTypes.Success, $"挂单成功,单号:{holdNumber}");
+                    SetTopTips(IconTypes.success, $"挂单成功,单号:{holdNumber}");
                     eventAggregator.GetEvent<ShowAnimationEvent>().Publish("Hold");
                     //重新加载会员信息
                     if (CashierModel.HasVip)
@@ -214,7 +214,7 @@ namespace K.CashierModule.ViewModels
             else
             {
                 // erp_response may be null here, so the tip may carry a null message.
-                SetTopTips(IconTypes.Warn, erp_response?.Message);
+                SetTopTips(IconTypes.warn, erp_response?.Message);
             }
         }
 
@@ -241,7 +241,7 @@ namespace K.CashierModule.ViewModels
             {
                 if (rsltcd == -2)
                 {
-                    SetTopTips(IconTypes.Warn, "获取漏单接口错误，" + msg);
+                    SetTopTips(IconTypes.warn, "获取漏单接口错误，" + msg);
                     isreturn = true;
                 }
             }
@@ -254,7 +254,7 @@ namespace K.CashierModule.ViewModels
             // still appear in practice mode.
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Warn, "该业务暂不支持进行练习操作");
+                SetTopTips(IconTypes.warn, "该业务暂不支持进行练习操作");
                 return;
             }
 
@@ -481,7 +481,7 @@ namespace K.CashierModule.ViewModels
             {
                 // The content tip is shown before any download starts. The downloads below run on
                 // the calling thread.
-                SetTopTips(IconTypes.Success, data?.content);
+                SetTopTips(IconTypes.success, data?.content);
 
                 if (!string.IsNullOrEmpty(data.file_path))
                 {

@@ -1,6 +1,5 @@
 using J.Core.Events;
 using J.Wpf.Regions;
-using J.Wpf.RequestNavigate;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
@@ -175,7 +174,7 @@ namespace K.CashierModule.ViewModels
 
                 // With no server message, the failure is shown as a zero-total order that cannot
                 // be settled.
-                SetTopTips(IconTypes.FAIL, string.IsNullOrEmpty(resutl?.Message) ? "总金额为0,不能结算" : resutl.Message);
+                SetTopTips(IconTypes.fail, string.IsNullOrEmpty(resutl?.Message) ? "总金额为0,不能结算" : resutl.Message);
                 return;
             }
             // An order made only of gift items skips the payment view and is settled through the
@@ -425,7 +424,7 @@ namespace K.CashierModule.ViewModels
             };
 
             var param = new ShowMessageParam(Lang.label_shift_date_is_abnormal, result.Message, Lang.bt_adjust_date, Lang.bt_continue_cash, null, QuickKey.NewEsc());
-            param.AddFunc(ShowMessageFuncEnum.OK, funcOK);
+            param.AddFunc(ShowMessageFuncEnum.Ok, funcOK);
 
             var dr = ShowMessage(param);
             if (dr.Result == ButtonResult.OK)
@@ -499,7 +498,7 @@ namespace K.CashierModule.ViewModels
             else
             {
 
-                SetTopTips(IconTypes.FAIL, string.IsNullOrEmpty(result?.Message) ? "不支持积分兑换条件" : result?.Message);
+                SetTopTips(IconTypes.fail, string.IsNullOrEmpty(result?.Message) ? "不支持积分兑换条件" : result?.Message);
 
             }
             return exchangeInfo;
@@ -677,7 +676,7 @@ namespace K.CashierModule.ViewModels
                 return;
             }
             // All open views are closed before the remark dialog so it is not stacked under them.
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.CloseAll.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             // Stops when the hotkey is not allowed in the current state or the function is not
             // granted.
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_OrderRemark))
@@ -697,12 +696,12 @@ namespace K.CashierModule.ViewModels
                     {
                         if (dr.Result == ButtonResult.OK)
                         {
-                            SetTopTips(IconTypes.SUCCESS, "保存备注成功！");
+                            SetTopTips(IconTypes.success, "保存备注成功！");
                         }
                     });
                     return;
                 }
-                SetTopTips(IconTypes.FAIL, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
         }
         #endregion
@@ -724,7 +723,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                SetTopTips(IconTypes.FAIL, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
         }
         private void downItem()
@@ -741,7 +740,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                SetTopTips(IconTypes.FAIL, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
         }
 

@@ -12,7 +12,6 @@ using System.Windows.Interop;
 using Mapster;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using J.Wpf.Events;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using J.Core.Events;
@@ -55,7 +54,7 @@ namespace K.CashierModule.ViewModels
         {
             logger.Info("开始重新称重");
             //关闭单键菜单
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             //检查是否输入称重快捷键
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_ReWeight)) return;
             var currentItem = this.CashierModel.SaleItemList?.FirstOrDefault(x => x.IsCheck);
@@ -293,18 +292,18 @@ namespace K.CashierModule.ViewModels
 
         private void CloseMoreDialog_ConfirmCall(IDialogResult dr)
         {
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
         }
 
         private void CloseMoreDialogRefreshCart_ConfirmCall(IDialogResult dr)
         {
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             RefreshCart();
         }
 
         private void CloseMoreDialogTips_ConfirmCall(IDialogResult dr)
         {
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreDialog.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
         }
 
         /// <summary>
@@ -674,7 +673,7 @@ namespace K.CashierModule.ViewModels
         {
             if (dr.Result == ButtonResult.OK)
             {
-                this.SetTopTips(IconTypes.OK, $"保存备注成功！");
+                this.SetTopTips(IconTypes.success, $"保存备注成功！");
             }
         }
     }

@@ -154,15 +154,15 @@ namespace K.CashierModule.ViewModels
                                                               {
                                                                   switch (opratemode)
                                                                   {
-                                                                      case OperateModeEnum.PHYSICAL:
+                                                                      case OperateModeEnum.TouchMode:
                                                                           IsOpenShortKey = false;
                                                                           IsOpenVirtualKeyboard = true;
                                                                           break;
-                                                                      case OperateModeEnum.VIRTUAL:
+                                                                      case OperateModeEnum.KeyboardMode:
                                                                           IsOpenShortKey = true;
                                                                           IsOpenVirtualKeyboard = false;
                                                                           break;
-                                                                      case OperateModeEnum.PHYSICAL_VIRTUAL:
+                                                                      case OperateModeEnum.MixedMode:
                                                                           IsOpenShortKey = true;
                                                                           IsOpenVirtualKeyboard = true;
                                                                           break;
@@ -299,7 +299,7 @@ namespace K.CashierModule.ViewModels
             {
                 // Only IconType "1" shows the warning icon. Every other value, including null,
                 // shows the information icon.
-                var icon = x.IconType == "1" ? IconTypes.WARN : IconTypes.INFOMATION;
+                var icon = x.IconType == "1" ? IconTypes.warn : IconTypes.warn;
                 SetTopTips(icon, x.Message);
             });
             EventHelper.Instance.AddEvents(eventAggregator.GetEvent<TipsEvent>(), _tipsEventToken);

@@ -87,7 +87,7 @@ namespace K.CashierModule.ViewModels
         {
             // In CockpitReplace mode a line with no Line_id has not reached the server, so the
             // view just closes without a request.
-            if (GlobalClass.CurPageBusiness == BusinessType.CockpitReplace && CurSaleItem != null && string.IsNullOrEmpty( CurSaleItem.Line_id))
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory && CurSaleItem != null && string.IsNullOrEmpty( CurSaleItem.Line_id))
             {
                 //直接删除行
                 eventAggregator.GetEvent<CloseViewEvent>().Publish("ModifySaleItemView");
@@ -99,14 +99,14 @@ namespace K.CashierModule.ViewModels
             // Operate "2" is the delete action; the same request goes to the inventory or order
             // endpoint depending on the page.
             request.operate = "2";
-            var result = GlobalClass.CurPageBusiness == BusinessType.CockpitReplace ? dataService.Inventory_GoodsOperate(request) : dataService.OrderOperate(request);
+            var result = GlobalClass.CurPageBusiness == BusinessType.Inventory ? dataService.Inventory_GoodsOperate(request) : dataService.OrderOperate(request);
 
             // result is dereferenced without a null check, so the data service must always return
             // a response here.
             if (result.Code == CodeType.Success)
             {
                 // Each page refreshes its own cart, then closes the modify view.
-                if (GlobalClass.CurPageBusiness == BusinessType.CockpitReplace)
+                if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                 {
                     //刷新购物车列表
                     eventAggregator.GetEvent<RefreshBusSheetCartEvent>().Publish(null);

@@ -69,7 +69,7 @@ namespace K.CashierModule.ViewModels
         {
             // In CockpitReplace mode an unsaved line (no Line_id) is handled locally; the view
             // closes without a server call.
-            if (GlobalClass.CurPageBusiness == BusinessType.CockpitReplace && CurSaleItem != null && string.IsNullOrEmpty(CurSaleItem.Line_id))
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory && CurSaleItem != null && string.IsNullOrEmpty(CurSaleItem.Line_id))
             {
                 eventAggregator.GetEvent<CloseViewEvent>().Publish("ModifySaleItemView");
                 return;

@@ -168,7 +168,7 @@ namespace K.CashierModule.ViewModels
                 model.code += "{#}" + GlobalClass.Weight;
             }
             Response<InputGoodsDataModel> rs = dataService.Inventory_AddGoods(model);
-            if (rs.Code == CodeType.NetWorkSuccess)
+            if (rs.Code == CodeType.Success)
             {
                 // Only operate "1" falls through to the cart refresh below; operate "0" and any
                 // other value return before it.
@@ -265,7 +265,7 @@ namespace K.CashierModule.ViewModels
 
                                 // The hand-over operation is sent only on the sale-sheet page;
                                 // confirming on any other page does nothing.
-                                if (GlobalClass.CurPageBusiness == BusinessType.SaleSheet)
+                                if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                                 {//销售单
                                     dataService.Inventory_GoodsOperate(operateModel);
                                     eventAggregator.GetEvent<RefreshBusSheetCartEvent>().Publish(null);

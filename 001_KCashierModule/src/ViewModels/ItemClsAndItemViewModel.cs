@@ -154,7 +154,7 @@ namespace K.CashierModule.ViewModels
                     {
                         case EventsType.RefreshUI:
                             {
-                                if (GlobalClass.CurPageBusiness != BusinessType.SheetScan)
+                                if (GlobalClass.CurPageBusiness != BusinessType.Inventory)
                                 {
                                     CartRefreshPreItem(mgmr.Data);
                                 }
@@ -350,7 +350,7 @@ namespace K.CashierModule.ViewModels
             {
                 // AI results are ignored when AI is off, during sheet scanning, or while learned
                 // items are being edited.
-                if (!_aiService.IsOpenAi() || GlobalClass.CurPageBusiness == BusinessType.SheetScan || this.IsEdit)
+                if (!_aiService.IsOpenAi() || GlobalClass.CurPageBusiness == BusinessType.Inventory || this.IsEdit)
                 {
                     return;
                 }
@@ -1106,7 +1106,7 @@ namespace K.CashierModule.ViewModels
                 postData.way = "2";
                 // During sheet scanning the code is handed to the sheet with quantity 1 instead of
                 // being added to the cart.
-                if (GlobalClass.CurPageBusiness == BusinessType.SheetScan)
+                if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                 {
                     eventAggregator.GetEvent<SheetScanItemCodeEvent>().Publish($"{postData.code}#`{1}");
                     return;

@@ -81,7 +81,7 @@ namespace K.CashierModule.ViewModels
                             ModifyPosModel.IsShowWait = false;
 
                             #region 权限处理
-                            if (result != null && result.Code == CodeType.Successful)
+                            if (result != null && result.Code == CodeType.Success)
                             {
                                 SaveSuccess(result);
                             }
@@ -112,7 +112,7 @@ namespace K.CashierModule.ViewModels
                             {
                                 // Any other result, including null, lands here, and result.Message
                                 // is read without a null check.
-                                SetTopTips(IconTypes.Fail, result.Message);
+                                SetTopTips(IconTypes.fail, result.Message);
                             }
                             #endregion
                         });
@@ -121,7 +121,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                SetTopTips(IconTypes.Fail, Lang.tip_enter_pos_code);
+                SetTopTips(IconTypes.fail, Lang.tip_enter_pos_code);
             }
         }
 

@@ -69,7 +69,7 @@ namespace K.CashierModule.ViewModels
             }
 
             // On the stock-taking page decimals are always allowed, whatever control_qty says.
-            if (GlobalClass.CurPageBusiness==BusinessType.SalePending)
+            if (GlobalClass.CurPageBusiness==BusinessType.Inventory)
             {
                 DataModel.NumRegexStr = @"^([0-9]{1,5}$)|^([0-9]{1,5}(\.)$)|^([0-9]{1,5}(\.[0-9]{1,3})$)";
             }
@@ -130,7 +130,7 @@ namespace K.CashierModule.ViewModels
             m.code = DataModel.Number.ToString();
 
             Response<object> result = null;
-            if (GlobalClass.CurPageBusiness == BusinessType.SalePending)
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
             {
                 double tempDN = -1;
                 // This zero check follows the tp <= 0 rejection above, so the first-time warning
@@ -203,9 +203,9 @@ namespace K.CashierModule.ViewModels
         {
             if (result != null)
             {
-                if (result.Code == CodeType.Successful)
+                if (result.Code == CodeType.Success)
                 {
-                    if (GlobalClass.CurPageBusiness == BusinessType.SalePending)
+                    if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                     {
                         eventAggregator.GetEvent<RefreshBusSheetCartEvent>().Publish(null);//刷新销售数据
                         eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);//刷新订单

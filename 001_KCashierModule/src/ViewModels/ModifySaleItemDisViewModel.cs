@@ -98,7 +98,7 @@ namespace K.CashierModule.ViewModels
 
             var result = dataService.OrderOperate(m);
             // result is used without a null check, so a null reply throws here.
-            if (result.Code == CodeType.Successful)
+            if (result.Code == CodeType.Success)
             {
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);//刷新订单
                 eventAggregator.GetEvent<CloseViewEvent>().Publish("ModifySaleItemView");//关闭当前弹层界面

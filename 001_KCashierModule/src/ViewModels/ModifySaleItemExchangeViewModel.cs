@@ -1,4 +1,3 @@
-using J.Core;
 using J.Core.Commands;
 using J.Core.Events;
 using J.Core.Ioc;

@@ -1,4 +1,3 @@
-using J.Core;
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
@@ -102,7 +101,7 @@ namespace K.CashierModule.ViewModels
             }
             
             var ret = dataService.OrderOperate(model);
-            if (ret.Code == CodeType.OK)
+            if (ret.Code == CodeType.Success)
             {
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
                 // The cart refresh is published before the view closes so the sale list shows the

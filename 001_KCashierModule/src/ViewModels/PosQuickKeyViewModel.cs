@@ -1,7 +1,6 @@
 using J.Core.Commands;
 using J.Core.Events;
 using J.Core.Ioc;
-using J.Core.ViewModel;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models;
@@ -140,7 +139,7 @@ namespace K.CashierModule.ViewModels
             List<HotKeyInfoModel> hotKeyItems = new List<HotKeyInfoModel>();
             allHotKeyList.Clear();
             allFunHotKeyList.Clear();
-            if (result != null && result.Code == CodeType.OK)
+            if (result != null && result.Code == CodeType.Success)
             {
                 items = GetHotkeyInfoByType(result.Data?.Functions, ItemOperateStr);
                 orders = GetHotkeyInfoByType(result.Data?.Functions, OrderOperateStr);
@@ -181,7 +180,7 @@ namespace K.CashierModule.ViewModels
             CurSelectHotkey = null;
             // 应用按钮为可用状态
             SetApplyBtnProperty(true);
-            if (result != null && result.Code == CodeType.OK)
+            if (result != null && result.Code == CodeType.Success)
             {
                 // An empty string means success; callers treat any non-empty text as an error to
                 // display.
@@ -194,7 +193,7 @@ namespace K.CashierModule.ViewModels
         {
             AllTempList = new List<HotKeyInfoModel>();
             Response<HotKeySetting> response = dataService.GetHotkeyList(GlobalClass.User.Token);
-            if (response != null && response.Code == CodeType.OK)
+            if (response != null && response.Code == CodeType.Success)
             {
                 // The first template starts selected, and the last one hides its separator line.
                 AllTempList = response.Data?.Data.Adapt<List<HotKeyInfoModel>>();
@@ -221,7 +220,7 @@ namespace K.CashierModule.ViewModels
             {
                 lastTemp.IsShowLine = false;
             }
-            return response?.Code == CodeType.OK;
+            return response?.Code == CodeType.Success;
         }
 
         public void LoadData(bool isFirstLoad = true)
@@ -301,7 +300,7 @@ namespace K.CashierModule.ViewModels
             string rslt = GetCurrentHotkey(CurSelectTemp?.No);
             if (string.IsNullOrEmpty(rslt))
             {
-                SetMsg(Lang.tip_reset_template_suc, IconTypes.Yes);
+                SetMsg(Lang.tip_reset_template_suc, IconTypes.success);
             }
             else
             {
@@ -421,13 +420,13 @@ namespace K.CashierModule.ViewModels
                 no = DataModel.HotKeyTempList.FirstOrDefault(o => o.IsCheck)?.No
             };
             var result = dataService.ApplyHotkey(req);
-            if (result.Code == CodeType.OK)
+            if (result.Code == CodeType.Success)
             {
                 // The template is reloaded from the server before it is pushed to QuickKeyManager
                 // and other listeners, so they receive the applied state rather than local edits.
                 GetCurrentHotkey();
                 QuickKeyManager.Instance.UpdateQuickKey(CurSelectTemp);
-                SetMsg(tip, IconTypes.Yes);
+                SetMsg(tip, IconTypes.success);
                 eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.QuickKeySetting.ToString());
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
                 OldData = GetSaveSettingData();
@@ -463,7 +462,7 @@ namespace K.CashierModule.ViewModels
                     CurSelectTemp.Name = editname;
                     var tip = $"[{editname}]{(selecttype == "1" ? Lang.tip_shared_server_suc : Lang.tip_save_local_suc)}";
                     QuickKeyManager.Instance.UpdateQuickKey(CurSelectTemp);
-                    SetMsg(tip, IconTypes.Yes);
+                    SetMsg(tip, IconTypes.success);
                     eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.QuickKeySetting.ToString());
                     LoadData(false);
                     SetApplyBtnProperty(true);
@@ -555,7 +554,7 @@ namespace K.CashierModule.ViewModels
             }
         }
 
-        private void SetMsg(string msg, IconTypes type = IconTypes.Error)
+        private void SetMsg(string msg, IconTypes type = IconTypes.fail)
         {
             if (!string.IsNullOrEmpty(msg))
             {

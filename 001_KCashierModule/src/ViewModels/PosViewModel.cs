@@ -375,7 +375,7 @@ namespace K.CashierModule.ViewModels
             bool istip = true;
            // Switching from Chinese to English on the old UI also forces the dark theme, and the
            // user is told before saving.
-           if (GlobalClass.Lang==Langs.Chinese&&PosModel.LangsName=="en"&&!GlobalClass.IsNewUI)
+           if (GlobalClass.Lang==Langs.zh&&PosModel.LangsName=="en"&&!GlobalClass.IsNewUI)
             {
                    dialogService.ShowDialog("TipsDialog",
                             new DialogParameters($"icontype=warn&title={Lang.label_operate_reminder}&message={string.Format(Lang.tip_lang_change2,PosModel.LangList.FirstOrDefault(f => f.Key == PosModel.LangsName)?.Value,Lang.label_dark_blue)}&text={Lang.bt_understand}"),
@@ -760,7 +760,7 @@ namespace K.CashierModule.ViewModels
                         SetOprateMode(operatemode);
                         OldData.operation_mode = operatemode;
                         eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
-                        var dialogParameters = new DialogParameters($"icontype={IconTypes.successful}&message={Lang.tip_save_suc}！");
+                        var dialogParameters = new DialogParameters($"icontype={IconTypes.success}&message={Lang.tip_save_suc}！");
                         dialogService.Show("InfoDialog", dialogParameters, null);
                         currentView?.Focus();
                     }

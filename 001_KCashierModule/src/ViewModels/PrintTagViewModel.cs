@@ -58,7 +58,7 @@ namespace K.CashierModule.ViewModels
             model.token = GlobalClass.User.Token;
             model.operate = "100";
             Response<SetPriceTagDataModel> res = dataService.SetPriceTag(model);
-            if (res != null && res.Code == CodeType.SUCCESS)
+            if (res != null && res.Code == CodeType.Success)
             {
                 // Flags arrive from the server as strings, and only the exact value "1" counts as
                 // true; null or any other value reads as false.
@@ -135,7 +135,7 @@ namespace K.CashierModule.ViewModels
             model.token = GlobalClass.User.Token;
             model.operate = "500";
             Response<ChangePriceTagDataModel> res = dataService.ChangePriceTag(model);
-            if (res != null && res.Code == CodeType.SUCCESS)
+            if (res != null && res.Code == CodeType.Success)
             {
                 // Data is dereferenced without a null check; a success response with no Data would
                 // throw here.
@@ -168,7 +168,7 @@ namespace K.CashierModule.ViewModels
             });
             model.req_data = jsonStr;
             Response<SetPriceTagDataModel> res = dataService.SetPriceTag(model);
-            if (res != null && res.Code == CodeType.SUCCESS)
+            if (res != null && res.Code == CodeType.Success)
             {
                 // The snapshot is refreshed only after the server confirms the save, so a failed
                 // save still leaves HasChanged reporting the edits.

@@ -99,7 +99,7 @@ namespace K.CashierModule.ViewModels
         /// </summary>
         public void LoadData()
         {
-            if (IsSamllRes && GlobalClass.Lang == Langs.ZH)
+            if (IsSamllRes && GlobalClass.Lang == Langs.zh)
             {
                 PrintModel.TabItemMargin = new System.Windows.Thickness(0, 0, 40, 0);
             }

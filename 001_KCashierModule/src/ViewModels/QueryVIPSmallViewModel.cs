@@ -97,10 +97,10 @@ namespace K.CashierModule.ViewModels
         {
             switch (GlobalClass.Lang)
             {
-                case Langs.Zh_cn:
+                case Langs.zh:
                     DataModel.FontSize32_25 = 32;
                     break;
-                case Langs.En_us:
+                case Langs.en:
                     DataModel.FontSize32_25 = 25;
                     break;
             }

@@ -177,7 +177,7 @@ namespace K.CashierModule.ViewModels
                     // instead.
                     string message = string.IsNullOrEmpty(dataRes?.Message) ? Lang.tip_request_exception : dataRes.Message;
                     dialogService.Show("InfoDialog",
-                            new DialogParameters($"icontype={IconTypes.Error}&message={message}"), null);
+                            new DialogParameters($"icontype={IconTypes.fail}&message={message}"), null);
                 }
             }
             catch (Exception ex)
@@ -341,7 +341,7 @@ namespace K.CashierModule.ViewModels
                 {
                     string message = string.IsNullOrEmpty(dataRes2?.Message) ? Lang.tip_request_exception : dataRes2.Message;
                     dialogService.Show("InfoDialog",
-                            new DialogParameters($"icontype={IconTypes.Error}&message={message}"), null);
+                            new DialogParameters($"icontype={IconTypes.fail}&message={message}"), null);
                 }
             }
             else
@@ -350,7 +350,7 @@ namespace K.CashierModule.ViewModels
                 // before the click.
                 string message = string.IsNullOrEmpty(dataRes?.Message) ? Lang.tip_request_exception : dataRes.Message;
                 dialogService.Show("InfoDialog",
-                        new DialogParameters($"icontype={IconTypes.Error}&message={message}"), null);
+                        new DialogParameters($"icontype={IconTypes.fail}&message={message}"), null);
             }
         }
 

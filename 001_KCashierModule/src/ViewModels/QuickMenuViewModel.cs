@@ -70,7 +70,7 @@ namespace K.CashierModule.ViewModels
             param.req_data = Operatemode;
 
             var list = dataService.SetHotMenu(param);
-            if (list != null && list.Code == CodeType.Suc)
+            if (list != null && list.Code == CodeType.Success)
             {
                 // The first load records the server state as the baseline in OldData; every
                 // refresh after an edit writes CurData instead, so HasChange can compare the two
@@ -189,7 +189,7 @@ namespace K.CashierModule.ViewModels
             else
             {
                 var message = list?.Message == string.Empty ? Lang.tip_request_exception : list?.Message;
-                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.False, message)), null);
+                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.fail, message)), null);
             }
         }
 
@@ -209,7 +209,7 @@ namespace K.CashierModule.ViewModels
             param.no = no;
 
             var list = dataService.SetHotMenu(param);
-            if (list.Code == CodeType.Suc)
+            if (list.Code == CodeType.Success)
             {
                 // The reload is queued on the UI dispatcher at ContextIdle rather than run inline,
                 // so the collections are rebuilt after the current UI input has finished. Unlike
@@ -219,7 +219,7 @@ namespace K.CashierModule.ViewModels
             else
             {
                 var message = list.Message;
-                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.False, message)), null);
+                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.fail, message)), null);
             }
         }
 
@@ -251,7 +251,7 @@ namespace K.CashierModule.ViewModels
 
             param.req_data = no;
             var list = dataService.SetHotMenu(param);
-            if (list.Code == CodeType.Suc)
+            if (list.Code == CodeType.Success)
             {
                 // This reload uses Render priority, so it runs sooner than the one queued after
                 // CheckItem.
@@ -260,7 +260,7 @@ namespace K.CashierModule.ViewModels
             else
             {
                 var message = list.Message;
-                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.False, message)), null);
+                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.fail, message)), null);
             }
         }
 
@@ -303,14 +303,14 @@ namespace K.CashierModule.ViewModels
             param.operate_type = "0";
 
             var list = dataService.SetHotMenu(param);
-            if (list.Code == CodeType.Suc)
+            if (list.Code == CodeType.Success)
             {
                 RequestClose?.Invoke(new DialogResult(ButtonResult.No));
             }
             else
             {
                 var message = list.Message;
-                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.False, message)), null);
+                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.fail, message)), null);
             }
         }
 
@@ -330,7 +330,7 @@ namespace K.CashierModule.ViewModels
             param.req_data = Operatemode;
 
             var list = dataService.SetHotMenu(param);
-            if (list.Code == CodeType.Suc)
+            if (list.Code == CodeType.Success)
             {
                 // The cart is told to refresh only after a successful save, so it can pick up the
                 // new shortcuts.
@@ -340,7 +340,7 @@ namespace K.CashierModule.ViewModels
             else
             {
                 var message = list.Message;
-                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.False, message)), null);
+                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.fail, message)), null);
             }
         }
 
@@ -357,7 +357,7 @@ namespace K.CashierModule.ViewModels
             param.operate_type = "0";
 
             var list = dataService.SetHotMenu(param);
-            if (list.Code == CodeType.Suc)
+            if (list.Code == CodeType.Success)
             {
                 // After a successful discard, the lists are reloaded as a refresh, so CurData now
                 // holds the restored server state.
@@ -366,7 +366,7 @@ namespace K.CashierModule.ViewModels
             else
             {
                 var message = list.Message;
-                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.False, message)), null);
+                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.fail, message)), null);
             }
         }
 
@@ -382,7 +382,7 @@ namespace K.CashierModule.ViewModels
                     // The new operation is loaded as a refresh, which updates CurData, so closing
                     // afterwards prompts about unsaved changes.
                     LoadData(true);
-                    dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.Suc, Lang.tip_save_suc)), null);
+                    dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.success, Lang.tip_save_suc)), null);
 
                 }
             });

@@ -113,7 +113,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                SetTopTips(IconTypes.Error, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
         }
         //加减数量 +=加,-=减,其他=按数量设置
@@ -249,7 +249,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                SetTopTips(IconTypes.Error, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
         }
         //关闭

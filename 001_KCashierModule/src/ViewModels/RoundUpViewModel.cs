@@ -1,5 +1,4 @@
 using J.Core.Commands;
-using J.Core.Common;
 using J.Core.Events;
 using J.Core.Ioc;
 using J.Wpf.Regions;

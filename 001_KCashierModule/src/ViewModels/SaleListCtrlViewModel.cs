@@ -85,7 +85,7 @@ namespace K.CashierModule.ViewModels
         private void UpdateBySetting()
         {
             UpdateSaleTemp();
-            if (GlobalClass.CurPageBusiness == BusinessType.ForSale)
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
             {
                 // The sale page shows a wider row-number column; other pages narrow it and hide
                 // row numbers.

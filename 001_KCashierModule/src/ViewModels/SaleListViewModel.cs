@@ -45,7 +45,7 @@ namespace K.CashierModule.ViewModels
             // The cart event subscribed to depends on the page's business type when the view model
             // is built. A pre-sale view never handles CommonActionEvent, and a sale view never
             // handles the sheet-cart event.
-            if (GlobalClass.CurPageBusiness == BusinessType.prebill)
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
             {
                 var subscriptionToken = this.eventAggregator.GetEvent<RefreshBusSheetCartExEvent>().Subscribe(x =>
                 {
@@ -144,7 +144,7 @@ namespace K.CashierModule.ViewModels
                 {
                     ExchangeInfoModel itemObj = null;
                     var response = dataService.GetExchangeInfo(GlobalClass.User.Token);
-                    if (response != null && response.Code == CodeType.success)
+                    if (response != null && response.Code == CodeType.Success)
                     {
                         itemObj = response.Data;
                         canShow = true;
@@ -250,13 +250,13 @@ namespace K.CashierModule.ViewModels
             param.token = GlobalClass.User.Token;
             param.operate = saleItem.Row.ToString();
             //预售、出库
-            if (GlobalClass.CurPageBusiness == BusinessType.prebill)
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
             {
                 // The server must first move its current row to the chosen line. Only then is the
                 // cart refreshed and the dialog opened. If the server rejects the move, its
                 // message is shown and no dialog opens.
                 var obj = this.dataService.Inventory_RowGoodsJumpPage(param);
-                if (obj.Code == CodeType.success)
+                if (obj.Code == CodeType.Success)
                 {
                     this.eventAggregator.GetEvent<RefreshBusSheetCartEvent>().Publish("selectSale"); //刷新购物车
                     ShowModifyItemByBatch(saleItem, keyType); //弹框    
@@ -271,7 +271,7 @@ namespace K.CashierModule.ViewModels
                 // This is the same order for sales: select the row on the server, refresh the
                 // cart, then open the edit dialog.
                 var obj = this.dataService.OrderRow(param);
-                if (obj.Code == CodeType.success)
+                if (obj.Code == CodeType.Success)
                 {
                     this.eventAggregator.GetEvent<RefreshCartEvent>().Publish("selectSale"); //刷新购物车
                     ShowModifyItem(saleItem, keyType); //弹框    
@@ -334,7 +334,7 @@ namespace K.CashierModule.ViewModels
         /// </summary>
         protected void Up()
         {
-            if (GlobalClass.CurPageBusiness == BusinessType.prebill)
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
             {
                 this.dataService.Inventory_PageGoodsJumpPage(GlobalClass.User.Token, "P");
                 this.eventAggregator.GetEvent<RefreshBusSheetCartEvent>().Publish(null); //刷新购物车
@@ -353,7 +353,7 @@ namespace K.CashierModule.ViewModels
         /// </summary>
         protected void Down()
         {
-            if (GlobalClass.CurPageBusiness == BusinessType.prebill)
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
             {
                 this.dataService.Inventory_PageGoodsJumpPage(GlobalClass.User.Token, "N");
                 this.eventAggregator.GetEvent<RefreshBusSheetCartEvent>().Publish(null); //刷新购物车
@@ -374,7 +374,7 @@ namespace K.CashierModule.ViewModels
         protected void GetCart(object obj)
         {
             var result = obj as Response<CartDataModel>;
-            if (result != null && result.Code == CodeType.success)
+            if (result != null && result.Code == CodeType.Success)
             {
                 // Page_current is zero-based and is shown one-based. Example: "0" displays as page
                 // 1. int.Parse throws if the server sends an empty or non-numeric page value.
@@ -538,7 +538,7 @@ namespace K.CashierModule.ViewModels
         public void GetSheetCart(object obj)
         {
             var result = obj as Response<CartDataModel>;
-            if (result != null && result.Code == CodeType.success)
+            if (result != null && result.Code == CodeType.Success)
             {
                 // The server's row count is stored in the shared config, and LoadData reads it
                 // back for the page size.
@@ -620,7 +620,7 @@ namespace K.CashierModule.ViewModels
             this.SaleListModel.ShortKeyList.Add(new ShortKeyInfo() { Name = "赠送", Key = this.QuickDic["CashierView_GiveItem"] });
             this.SaleListModel.ShortKeyList.Add(new ShortKeyInfo() { Name = "营业员", Key = this.QuickDic["CashierView_SalesMan"] });
             this.SaleListModel.ShortKeyList.Add(new ShortKeyInfo() { Name = "积分兑换", Key = this.QuickDic["CashierView_Exchange"] });
-            if (GlobalClass.CurPageBusiness == BusinessType.prebill)
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
             {
                 this.SaleListModel.RowWidth = 60;
                 this.SaleListModel.ShowRow = true;

@@ -143,7 +143,7 @@ namespace K.CashierModule.ViewModels
                         //提示上传成功
                         Application.Current.Dispatcher.Invoke(() =>
                         {
-                            dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.sucess}&message={Controls.Properties.Lang.tip_upload_suc}"));
+                            dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.success}&message={Controls.Properties.Lang.tip_upload_suc}"));
                         });
                     }
                     else

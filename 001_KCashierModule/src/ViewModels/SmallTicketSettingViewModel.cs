@@ -34,7 +34,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using J.Core.Helpers;
 using J.Core.Ioc;
 using K.Controls.Controls.Public;
 
@@ -204,10 +203,10 @@ namespace K.CashierModule.ViewModels
         {
             switch (GlobalClass.Lang)
             {
-                case Langs.CN:
+                case Langs.zh:
                     TicketModel.FontSize32_28 = 32;
                     break;
-                case Langs.HK:
+                case Langs.en:
                     TicketModel.FontSize32_28 = 28;
                     break;
             }

@@ -32,7 +32,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using J.Core.UI;
 
 namespace K.CashierModule.Views
 {

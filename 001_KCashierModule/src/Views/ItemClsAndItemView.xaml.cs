@@ -195,6 +195,7 @@ namespace K.CashierModule.Views
                 keycontrol.TxtChangeAction += () => { txt_TextChanged(null, null); };
                 keycontrol.OnCustomKeyDownAction += (p) => { OnCustomerKeyDown(p); };
                 LoadAction();
+                vm.LoadCommand.Execute(this);
                 vm.logger.Info("ItemClsAndItemViewModel_Loaded完成");
             }
         }

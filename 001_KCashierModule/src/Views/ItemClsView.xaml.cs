@@ -5,7 +5,6 @@ using K.Core.Comm;
 using K.CashierModule.Common.Entity;
 using K.Core.UI;
 
-using J.Core.Log;
 
 using K.CashierModule.ViewModels;
 using K.CashierModule.Models;

@@ -19,7 +19,6 @@ using Newtonsoft.Json;
 using System.Windows.Media;
 using K.Core.View;
 using K.Controls.Controls;
-using TelsaTia.CashierModule.Common;
 
 namespace K.CashierModule.Views
 {

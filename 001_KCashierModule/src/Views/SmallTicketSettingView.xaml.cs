@@ -10,7 +10,6 @@ using K.Controls.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using K.Controls.Controls.Helper;
-using J.IUserControl;
 using K.CashierModule.Event;
 
 namespace K.CashierModule.Views
@@ -73,7 +72,7 @@ namespace K.CashierModule.Views
                     droptype.ComWidth = 296;
                     // The Chinese labels take less room, so the blank-line drop-down gets a
                     // narrower width than in other languages.
-                    if (K.Core.Common.GlobalClass.Lang == Langs.cn)
+                    if (K.Core.Common.GlobalClass.Lang == Langs.zh)
                     {
                         dropnullcount.Width = 572;
                     }
@@ -95,7 +94,7 @@ namespace K.CashierModule.Views
 
                     droptype.Width = 420;
                     droptype.ComWidth = 296;
-                    if (K.Core.Common.GlobalClass.Lang == Langs.cn)
+                    if (K.Core.Common.GlobalClass.Lang == Langs.zh)
                     {
                         dropnullcount.ComWidth = 150;
                         dropnullcount.Width = 280;

@@ -1,4 +1,3 @@
-using J.Core.Behaviors;
 using J.Core.Commands;
 using J.Core.Events;
 using J.Core.Ioc;

@@ -1,4 +1,3 @@
-using J.Core.Common;
 using J.Core.Events;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
@@ -451,7 +450,7 @@ namespace K.LoginModule.ViewModels
             else
             {
                 //默认桌台
-                GlobalClass.OperateMode = OperateModeEnum.AppointmentTables;
+                GlobalClass.OperateMode = OperateModeEnum.MixedMode;
             }
             GlobalClass.IsShowPriceTag = (result.Data.is_show_price_tag_setting == "1");
 
@@ -497,14 +496,14 @@ namespace K.LoginModule.ViewModels
             try
             {
                 var registryHelper = new RegistryHelper();
-                var val = registryHelper.GetValue(RegistryHelper.KeyType.HKEY_CURRENT_USER, GlobalClass.RegistryDeviceIdKey, GlobalClass.RegistryDeviceName);
+                var val = registryHelper.GetValue(RegistryHelper.KeyType.HKCU, GlobalClass.RegistryDeviceIdKey, GlobalClass.RegistryDeviceName);
                 //如果设备ID已存在，跳过检查
                 if (!string.IsNullOrEmpty(val))
                 {
                     return;
                 }
                 var macAddress = GlobalClass.MAC;
-                registryHelper.SetValue(RegistryHelper.KeyType.HKEY_CURRENT_USER, GlobalClass.RegistryDeviceIdKey, GlobalClass.RegistryDeviceName, macAddress);
+                registryHelper.SetValue(RegistryHelper.KeyType.HKCU, GlobalClass.RegistryDeviceIdKey, GlobalClass.RegistryDeviceName, macAddress);
             }
             catch (Exception ex)
             {

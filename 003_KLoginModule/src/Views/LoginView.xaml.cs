@@ -82,7 +82,7 @@ namespace K.LoginModule.Views
             {
                 // The service agreement link is shown only for the Simplified Chinese language
                 // setting.
-                serviceAgreement.Visibility = GlobalClass.Lang == Langs.SimpChinese ?Visibility.Visible :Visibility.Collapsed;
+                serviceAgreement.Visibility = GlobalClass.Lang == Langs.zh ?Visibility.Visible :Visibility.Collapsed;
                 Application.Current.MainWindow.Activate();
                 this.vm = vm;
                 this.Focusable = true;

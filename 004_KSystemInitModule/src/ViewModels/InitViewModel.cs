@@ -93,14 +93,14 @@ namespace K.SystemInitModule.ViewModels
                     // untouched, so IsChoseOperateMode stays as it was.
                     switch (operateMode)
                     {
-                        case OperateModeEnum.Keyboard:
+                        case OperateModeEnum.KeyboardMode:
                             DataModel.IsTouchMode = false;
                             DataModel.IsKeyboardMode = true;
                             DataModel.IsChoseOperateMode = true;
                             IsOpenVirtualKeyboard = false;
                             base.IsOpenShortKey = true;
                             break;
-                        case OperateModeEnum.Touch:
+                        case OperateModeEnum.TouchMode:
                             DataModel.IsTouchMode = true;
                             DataModel.IsKeyboardMode = false;
                             DataModel.IsChoseOperateMode = true;
@@ -282,7 +282,7 @@ namespace K.SystemInitModule.ViewModels
         /// </summary>
         private void SetFontsize()
         {
-            if (LangsName == Langs.EN.ToString())
+            if (LangsName == Langs.en.ToString())
             {
                 FontSize_50_40 = 40;
                 if (SystemParameters.PrimaryScreenWidth <= 1024)
@@ -347,7 +347,7 @@ namespace K.SystemInitModule.ViewModels
                     var res = dataService.SetLangs(LangsName);
                     DataModel.ShowLoading = false;
                    
-                    if (res.Code == CodeType.Succeed)
+                    if (res.Code == CodeType.Success)
                     {
                         SetFontsize();
                         // During reinitialization the saved "Langs" entry is kept, and only the
@@ -390,7 +390,7 @@ namespace K.SystemInitModule.ViewModels
                     var result = dataService.ShareQrcodeScan(code);
                     DataModel.ShowLoading = false;
 
-                    if (result.Code == CodeType.Succeed)
+                    if (result.Code == CodeType.Success)
                     {
                         Application.Current.Dispatcher.Invoke(() =>
                         {

@@ -1,5 +1,5 @@
-using TelsaTia.CashierModule.ViewModels;
-using TelsaTia.CashierModule.Views;
+using K.CashierModule.ViewModels;
+using K.CashierModule.Views;
 using K.Controls.Controls.Helper;
 using K.Controls.Properties;
 using K.Core.Common;
@@ -183,7 +183,7 @@ namespace K.SystemInitModule.ViewModels
         {
             // Only the zh_CN layout drops to 30 on screens 1024 pixels wide or less; every other
             // case uses 40.
-            if (GlobalClass.Lang.ToString() == Langs.zh_CN.ToString())
+            if (GlobalClass.Lang.ToString() == Langs.zh.ToString())
             {
                 if (SystemParameters.PrimaryScreenWidth <= 1024)
                 {

@@ -186,18 +186,18 @@ namespace K.SystemInitModule.ViewModels
                     if (result == null)
                     {
                         msg = "pos" + Lang.label_service_exception;
-                        SetTopTips(IconTypes.Warning, msg);
+                        SetTopTips(IconTypes.warn, msg);
                         return;
                     }
                     if (result.Code == CodeType.Success)
                     {
                         msg = Lang.tip_connect_suc;
-                        SetTopTips(IconTypes.Success, msg);
+                        SetTopTips(IconTypes.success, msg);
                     }
                     else
                     {
                         msg = Lang.tip_interface_connect_fail;
-                        SetTopTips(IconTypes.Warning, msg);
+                        SetTopTips(IconTypes.warn, msg);
                     }
                 }));
             });
@@ -213,7 +213,7 @@ namespace K.SystemInitModule.ViewModels
             // Only the port is checked for empty; the host is not checked before the ping.
             if (string.IsNullOrEmpty(SetServerModel.Port))
             {
-                SetTopTips(IconTypes.Warning, Lang.tip_input_interface_init_port);
+                SetTopTips(IconTypes.warn, Lang.tip_input_interface_init_port);
                 return;
             }
             SetServerModel.IsWait = true;
@@ -233,12 +233,12 @@ namespace K.SystemInitModule.ViewModels
                 SetServerModel.IsWait = false;
                 if (result == null)
                 {
-                    SetTopTips(IconTypes.Warning, "pos" + Lang.label_service_exception);
+                    SetTopTips(IconTypes.warn, "pos" + Lang.label_service_exception);
                     return;
                 }
                 if (result.Code != CodeType.Success)
                 {
-                    SetTopTips(IconTypes.Warning, Lang.tip_interface_connect_fail);
+                    SetTopTips(IconTypes.warn, Lang.tip_interface_connect_fail);
                     return;
                 }
 

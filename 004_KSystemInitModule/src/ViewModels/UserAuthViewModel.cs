@@ -177,7 +177,7 @@ namespace K.SystemInitModule.ViewModels
                 request.auth_user_password = pwd;
                 var result = this.dataService.Register(request);
                 UserAuthModel.ShowWait = false;
-                if (result.Code == CodeType.OK)
+                if (result.Code == CodeType.Success)
                 {
                     // The device ID is recorded before any settings are written. Registry failures
                     // are logged inside CheckDeviceID and do not stop registration.

@@ -159,7 +159,7 @@ namespace K.SystemInitModule.Views
             {
                 // The first toggle from NULL selects keyboard mode; after that it alternates
                 // between keyboard and touch.
-                if (vm.OperateMode == OperateModeEnum.NULL)
+                if (vm.OperateMode == OperateModeEnum.None)
                 {
                     vm.OperateMode = OperateModeEnum.KeyboardMode;
                 }

@@ -262,7 +262,7 @@ namespace K.SystemInitModule.Views {
                         {
                             // A null result means no response came back, so a network hint is
                             // shown instead of a server message.
-                            vm.SetTopTips(IconTypes.Error, result == null ? Lang.tip_connection_failed_check_network_try_again : result?.Message);
+                            vm.SetTopTips(IconTypes.fail, result == null ? Lang.tip_connection_failed_check_network_try_again : result?.Message);
                             this.SetFocuse();
                         });
                     }
@@ -296,7 +296,7 @@ namespace K.SystemInitModule.Views {
             try
             {
                 var reg = new RegistryHelper();
-                var deviceid = reg.GetValue(RegistryHelper.KeyType.KEY_LOCAL_MACHINE,
+                var deviceid = reg.GetValue(RegistryHelper.KeyType.HKLM,
                     GlobalClass.RegistryDeviceIdKey, GlobalClass.RegistryDeviceName);
                 vm?.logger.Info($"————————————SetMerchantView注册表读取为：{deviceid}————————————");
                 // A stored device id is never overwritten. The MAC value is written only when the
@@ -304,7 +304,7 @@ namespace K.SystemInitModule.Views {
                 if (string.IsNullOrEmpty(deviceid))
                 {
                     string guid = GlobalClass.MAC;
-                    reg.SetValue(RegistryHelper.KeyType.KEY_LOCAL_MACHINE,
+                    reg.SetValue(RegistryHelper.KeyType.HKLM,
                                 GlobalClass.RegistryDeviceIdKey, GlobalClass.RegistryDeviceName, guid);
                 }
             }

@@ -262,6 +262,13 @@
          public static string CouponDesc { get; set; }
 
          public static string SessionId { get; set; }											//keep session
+
+         public static string AppVer { get; set; } = VersionManager.Version.Substring(VersionManager.Version.LastIndexOf('.') + 1);   //程序版本号（版本号最后一段，按数字比较）
+         public static string ExePath { get; set; } = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\');   //程序目录（末尾不带\）
+         public static ErrorFileLogModel ErrorFileLog { get; set; } = new ErrorFileLogModel();  //错误日志文件
+         public static string SaleItemsJsonString { get; set; } = "[]";                          //当前销售商品的 json
+         public static VipInfoModel VipInfo { get; set; }                                       //当前会员
+         public static System.Windows.Window winShow { get; set; }                               //弹框的所属窗口
      }
  }
 

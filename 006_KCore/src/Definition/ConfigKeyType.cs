@@ -1,5 +1,3 @@
-using J.Core.Utilities;
-using K.Core.Utils;
 using System;
 
 namespace K.Core.Definition

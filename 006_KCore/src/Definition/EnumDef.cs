@@ -1,4 +1,3 @@
-using J.Core.Utilities;
 
 namespace K.Core.Definition
 {

@@ -1,11 +1,8 @@
 using J.Core.Events;
-using J.Core.Utilities;
 using J.Wpf.Services.Dialogs;
 using K.Core.Definition;
 using K.Core.Models;
-using K.Core.Utils;
 using K.Model.Data;
-using K.Model.Report;
 using System;
 
 namespace K.Core.Events

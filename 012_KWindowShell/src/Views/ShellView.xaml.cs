@@ -438,7 +438,7 @@ namespace K.WindowShell.Views
                 // when it reports success.
                 var result = dataService.UserRun(server_path, _model);
                 logger.Info("test2");
-                if (result?.Code == CodeType.success)
+                if (result?.Code == CodeType.Success)
                 {
                     logger.Info("开启服务");
                     dataService.Init();

@@ -112,8 +112,8 @@ namespace K.CashierModule.Helpers.PrintTool
                 ResolvePrint(json, this.PosCommandData);
             // The styles are reset after the content so that a double-height or bold setting from
             // the template does not carry over onto the next job.
-            PosCommandData.Add(new EscPosSetTextStyle(TextStyle.Normal));
-            PosCommandData.Add(new EscPosSetChineseTextStyle(ChinestTextStyle.Normal));
+            PosCommandData.Add(new EscPosSetTextStyle(TextStyle.NORMAL));
+            PosCommandData.Add(new EscPosSetChineseTextStyle(ChinestTextStyle.NORMAL));
             CutPaper();
 
             return PosCommandData;
@@ -137,8 +137,8 @@ namespace K.CashierModule.Helpers.PrintTool
             PosCommandData.Add(new EscPosInitialize());
             if (!string.IsNullOrEmpty(json))
                 ResolvePrint(json, PosCommandData);
-            PosCommandData.Add(new EscPosSetTextStyle(TextStyle.Normal));
-            PosCommandData.Add(new EscPosSetChineseTextStyle(ChinestTextStyle.Normal));
+            PosCommandData.Add(new EscPosSetTextStyle(TextStyle.NORMAL));
+            PosCommandData.Add(new EscPosSetChineseTextStyle(ChinestTextStyle.NORMAL));
             CutPaper();
 
             return PosCommandData;
@@ -154,8 +154,8 @@ namespace K.CashierModule.Helpers.PrintTool
             PosCommandData.Add(new EscPosInitialize());
             if (!string.IsNullOrEmpty(json))
                 ResolvePrint(json, PosCommandData);
-            PosCommandData.Add(new EscPosSetTextStyle(TextStyle.Normal));
-            PosCommandData.Add(new EscPosSetChineseTextStyle(ChinestTextStyle.Normal));
+            PosCommandData.Add(new EscPosSetTextStyle(TextStyle.NORMAL));
+            PosCommandData.Add(new EscPosSetChineseTextStyle(ChinestTextStyle.NORMAL));
             CutPaper();
 
             return PosCommandData;

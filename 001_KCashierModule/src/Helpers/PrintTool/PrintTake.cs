@@ -154,11 +154,11 @@ namespace K.CashierModule.Helpers.PrintTool
             // command is added immediately, before the text itself is queued.
             if (content.fontSize != "normal")
             {
-                PosCommandData.Add(new EscPosSetChineseTextStyle(ChinestTextStyle.DoubleHeight));
+                PosCommandData.Add(new EscPosSetChineseTextStyle(ChinestTextStyle.DOUBLE_HEIGHT));
             }
             else
             {
-                PosCommandData.Add(new EscPosSetChineseTextStyle(ChinestTextStyle.Normal));
+                PosCommandData.Add(new EscPosSetChineseTextStyle(ChinestTextStyle.NORMAL));
             }
             // The field name prints only when hideFieldName is exactly the string "false".
             if (content.hideFieldName == "false")

@@ -76,7 +76,7 @@ namespace K.CashierModule.Helpers.PrintTool
 
 
 			//end 打印条码
-			PosCommandData.Add(new EscPosSetLineAlignment(LineAlignment.Centering));
+			PosCommandData.Add(new EscPosSetLineAlignment(LineAlignment.MIDDLE));
 
 			// Centering stays in effect for the following lines until another alignment command is
 			// sent.

@@ -27,11 +27,11 @@ namespace K.CashierModule.Models.Dialogs
                 LeftWidth = isSmallResolution ? 240 : 320;
                 DesFontSize = isSmallResolution ? 26 : 32;
                 //以下属性与语言有关系
-                BtnEnterFontSize = GlobalClass.Lang == Langs.en_us ? 22 : 28;
+                BtnEnterFontSize = GlobalClass.Lang == Langs.en ? 22 : 28;
 
                 // Only small resolution together with en_us narrows the box to 420. Small
                 // resolution in another language, or en_us at full size, keeps 496.
-                TextBoxWidth = isSmallResolution == true && GlobalClass.Lang == Langs.en_us ? 420 : 496;
+                TextBoxWidth = isSmallResolution == true && GlobalClass.Lang == Langs.en ? 420 : 496;
             }
         }
         public double BtnEnterFontSize

@@ -72,7 +72,7 @@ namespace K.CashierModule.Models.Dialogs
         /// <summary>
         /// Until a caller assigns another value, the icon shows pending.
         /// </summary>
-        private IconTypes iconType = IconTypes.pending;
+        private IconTypes iconType = IconTypes.warn;
         public IconTypes IconType
         {
             get { return iconType; }

@@ -177,7 +177,7 @@ namespace K.CashierModule.Models.Dialogs
         }
 
 
-        private IconTypes iconType = IconTypes.ICON_TYPE_WARN;
+        private IconTypes iconType = IconTypes.warn;
 
         public IconTypes IconType
         {

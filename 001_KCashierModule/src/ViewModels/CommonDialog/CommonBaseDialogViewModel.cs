@@ -24,7 +24,6 @@ using K.CashierModule.ViewModels.SystemSetting;
 using K.Core.Constant;
 using J.Core.Commands;
 using J.Core.Events;
-using J.Wpf.Controls;
 using K.Model;
 using J.Core.Ioc;
 

@@ -1,5 +1,4 @@
 using J.Core.Events;
-using J.Wpf.Mvvm;
 using J.Wpf.Services.Dialogs;
 using K.Core.Common;
 using K.Core.ViewModels;

@@ -268,7 +268,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             CurrentView = obj;
             CurrentDays = DayEnum.Today;
-            GlobalClass.CurPageBusiness = BusinessType.BatchInventory;
+            GlobalClass.CurPageBusiness = BusinessType.Inventory;
             // The dialog opens on the draft tab. It switches to the completed tab only when today
             // has no drafts, and goes back to drafts when both lists are empty, so the empty tip
             // is shown on the draft tab.
@@ -430,7 +430,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             DraftSouceList?.Clear();
             DraftList?.Clear();
             var response = dataService.Inventory_GetList(GlobalClass.User.Token, ((int)StatusEnum.Draft).ToString(), ((int)dayEnum).ToString());
-            if (response != null && response.Code == CodeType.OK)
+            if (response != null && response.Code == CodeType.Success)
             {
                 // Both list requests write the same FailureCount. Whichever list was loaded last
                 // decides the value shown.
@@ -470,7 +470,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             CompleteSouceList?.Clear();
             CompleteList?.Clear();
             var response = dataService.Inventory_GetList(GlobalClass.User.Token, ((int)StatusEnum.Complete).ToString(), ((int)dayEnum).ToString());
-            if (response != null && response.Code == CodeType.OK)
+            if (response != null && response.Code == CodeType.Success)
             {
                 FailureCount = response.Data?.sub_count;
                 CompleteSouceList = response.Data?.list;
@@ -516,7 +516,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // The order number is passed as the third argument. The detail dialog opens only if
             // the server accepts the start; otherwise its message is shown in an info dialog.
             var response = dataService.Inventory_Start(GlobalClass.User.Token, "", obj);
-            if (response != null && response.Code == CodeType.OK)
+            if (response != null && response.Code == CodeType.Success)
             {
                 string strDialogName = string.Empty;
                 if (GlobalClass.IsNewUI)
@@ -537,7 +537,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.Fail, response?.Message)), null);
+                dialogService.Show("InfoDialog", new DialogParameters(string.Format("icontype={0}&message={1}", IconTypes.fail, response?.Message)), null);
             }
         }
         private void AddInventoryMethod()
@@ -611,7 +611,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             // The business marker set in LoadMethod is reset before closing, so the cashier screen
             // leaves batch-count mode. RequestClose is raised with no dialog result.
-            GlobalClass.CurPageBusiness = BusinessType.DEFAULT;
+            GlobalClass.CurPageBusiness = BusinessType.None;
             RequestClose?.Invoke(null);
         }
 

@@ -168,7 +168,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 var result = dataService.Inventory_GetBatchList(GlobalClass.User.Token);
                 System.Windows.Application.Current.Dispatcher.Invoke(() => {
                     IsLoadingShow = false;
-                    if (result?.Code == CodeType.SUCCESS)
+                    if (result?.Code == CodeType.Success)
                     {
                         // On success the whole source list is replaced with the server data. On
                         // failure it keeps the contents cleared above.
@@ -315,7 +315,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             if (string.IsNullOrEmpty(barch_no))
                 return;
             var result = dataService.Inventory_Start(GlobalClass.User.Token, barch_no);
-            if (result != null && result.Code == CodeType.SUCCESS)//成功
+            if (result != null && result.Code == CodeType.Success)//成功
             {
                 var viewName = "";
                 // The detail dialog is chosen by the UI style setting. Both views take the same
@@ -338,7 +338,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 // A null result or one without a message falls back to the network timeout text.
                 string message = (string.IsNullOrEmpty(result?.Message) ? Lang.tip_request_timed_out_check_network : result?.Message);
                 dialogService.Show("InfoDialog",
-                    new DialogParameters($"icontype={IconTypes.Warning}&message={message}"), null);
+                    new DialogParameters($"icontype={IconTypes.warn}&message={message}"), null);
             }
         }
         #endregion

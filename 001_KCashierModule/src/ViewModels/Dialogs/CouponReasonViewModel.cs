@@ -1,5 +1,4 @@
 using J.Core.Commands;
-using J.Wpf.Mvvm;
 using J.Wpf.Services.Dialogs;
 using K.Core.ViewModels;
 using K.CashierModule.Models;

@@ -13,7 +13,6 @@ using J.Core.Events;
 using J.Core.Ioc;
 using K.Core.Common;
 using System.Threading.Tasks;
-using J.Core.ViewModels;
 using K.Core.Events;
 using K.Core.Helpers;
 using K.Controls.Properties;
@@ -85,7 +84,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     else
                     {
                         var tipTxt = string.IsNullOrEmpty(_result.Message) ? Lang.tip_interface_connect_fail : _result.Message;
-                        dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.Fail}&message={tipTxt}"), null);
+                        dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.fail}&message={tipTxt}"), null);
                     }
                 }));
             });

@@ -10,7 +10,6 @@ using K.Model.Responses;
 using K.Service;
 using J.Core.Commands;
 using J.Core.Ioc;
-using J.Core.Services.PlaySound;
 using Newtonsoft.Json;
 using System;
 using System.Collections.ObjectModel;
@@ -84,7 +83,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     ModelData.IsWait = false;
-                    if (result?.Code == CodeType.Successful)
+                    if (result?.Code == CodeType.Success)
                     {
                         string ss = JsonConvert.SerializeObject(result);
                         // Dialog parameters are built as a query-style string split on '&', so any
@@ -132,7 +131,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 Response<PayDataModel> result = dataService.OrderPay(model);
                 Application.Current.Dispatcher.Invoke(new Action(() => {
                     ModelData.IsWait = false;
-                    if (result?.Code == CodeType.Successful)
+                    if (result?.Code == CodeType.Success)
                     {
                         // The dual screen is refreshed only on success, before the dialog closes.
                         eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result.Data);

@@ -93,7 +93,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 TaskEx.Delay(100).Wait();
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    if (result?.Code == CodeType.Successful)
+                    if (result?.Code == CodeType.Success)
                     {
                         // A successful reply without an amount still counts as an error, so
                         // CanCommite is reached only when the coupon value is known.

@@ -78,7 +78,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // Zero is allowed only for the quantity types; a zero price or amount is rejected.
             if (value == 0 && InputItemInfoDialogModel.Type != "qty" && InputItemInfoDialogModel.Type != "changeQty" && InputItemInfoDialogModel.Type != "giveqty")
             {
-                SetTopTips(IconTypes.error, Lang.tip_update_input_illegal);
+                SetTopTips(IconTypes.fail, Lang.tip_update_input_illegal);
                 return;
             }
             switch (InputItemInfoDialogModel.Type)
@@ -90,7 +90,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         if (value > InputItemInfoDialogModel.OrgQty)
                         {
                             InputItemInfoDialogModel.IsError = true;
-                            SetTopTips(IconTypes.error, Lang.tip_update_count_too_big);
+                            SetTopTips(IconTypes.fail, Lang.tip_update_count_too_big);
                         }
                         else
                         {
@@ -109,11 +109,11 @@ namespace K.CashierModule.ViewModels.Dialogs
                             // exchange message with the same limit.
                             if (InputItemInfoDialogModel.Scene == "1")
                             {
-                                SetTopTips(IconTypes.error, $"{Lang.tip_item_can_be_given_away_at_most}{InputItemInfoDialogModel.OrgQty}{Lang.label_pieces_j}");
+                                SetTopTips(IconTypes.fail, $"{Lang.tip_item_can_be_given_away_at_most}{InputItemInfoDialogModel.OrgQty}{Lang.label_pieces_j}");
                             }
                             else
                             {
-                                SetTopTips(IconTypes.error, $"{Lang.tip_item_can_be_exchanged_at_most}{InputItemInfoDialogModel.OrgQty}{Lang.label_pieces_j}");
+                                SetTopTips(IconTypes.fail, $"{Lang.tip_item_can_be_exchanged_at_most}{InputItemInfoDialogModel.OrgQty}{Lang.label_pieces_j}");
                             }
                         }
                         else
@@ -126,7 +126,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     if (value > InputItemInfoDialogModel.OrgPrice)
                     {
                         InputItemInfoDialogModel.IsError = true;
-                        SetTopTips(IconTypes.error, Lang.tip_update_price_too_big);
+                        SetTopTips(IconTypes.fail, Lang.tip_update_price_too_big);
                     }
                     else
                     {
@@ -137,7 +137,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     if (value > InputItemInfoDialogModel.OrgAmt)
                     {
                         InputItemInfoDialogModel.IsError = true;
-                        SetTopTips(IconTypes.error, Lang.tip_update_total_price_too_big);
+                        SetTopTips(IconTypes.fail, Lang.tip_update_total_price_too_big);
                     }
                     else
                     {
@@ -149,7 +149,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     if (value < InputItemInfoDialogModel.MinQty)
                     {
                         InputItemInfoDialogModel.IsError = true;
-                        SetTopTips(IconTypes.error, $"修改数量不能小于{InputItemInfoDialogModel.MinQty}");
+                        SetTopTips(IconTypes.fail, $"修改数量不能小于{InputItemInfoDialogModel.MinQty}");
                     }
                     else
                     {

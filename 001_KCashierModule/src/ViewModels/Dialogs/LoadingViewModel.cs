@@ -1,6 +1,5 @@
 using J.Core.Events;
 using J.Core.Ioc;
-using J.Core.ViewModels;
 using J.Wpf.Services.Dialogs;
 using K.Core.Events;
 using K.Core.ViewModels;
@@ -43,7 +42,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             // Every CloseViewEvent reaches this handler; only a payload whose text equals
             // frmLoding closes this dialog.
-            if (obj.ToString().Equals(CloseEventType.frmLoding.ToString()))
+            if (obj.ToString().Equals(CloseEventType.LoadingView.ToString()))
             {
                 // A null result means the caller gets no button result or parameters.
                 this.RequestClose?.Invoke(null);

@@ -1,6 +1,5 @@
 using J.Core.Commands;
 using J.Core.Ioc;
-using J.Core.ViewModels;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs;
 using K.CashierModule.Views.Dialogs;

@@ -1,7 +1,6 @@
 using J.Core.Commands;
 using J.Core.Events;
 using J.Core.Ioc;
-using J.Core.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs;
@@ -127,7 +126,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     code = ModifyItemModel.code
                 };
                 var response = dataService.QueryItemOther(itemOtherModel);
-                if (response != null && response.Code == Model.Responses.CodeType.SUCCESS)
+                if (response != null && response.Code == Model.Responses.CodeType.Success)
                 {
                     ModifyItemModel.No = response.Data?.item_id;
                     ModifyItemModel.Name = response.Data?.name;
@@ -157,7 +156,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 list?.Clear();
                 ModifyItemModel.ListSaleMan?.Clear();
                 var salemanData = dataService.QuerySaleman(salemanModel);
-                if (salemanData != null && salemanData.Code == Model.Responses.CodeType.SUCCESS)
+                if (salemanData != null && salemanData.Code == Model.Responses.CodeType.Success)
                 {
                     // If Data or its list is null this foreach throws, since the null-conditional
                     // yields a null sequence.
@@ -272,7 +271,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             inputModel.in_price = noPriceParamsModel?.InPrice ?? ModifyItemModel.InputPrice;//输入售价
             inputModel.in_saleman = noPriceParamsModel?.InOperateNo ?? ModifyItemModel.InputOper;
             var inputData = dataService.OrderInput(inputModel);
-            if (inputData != null && inputData.Code == Model.Responses.CodeType.SUCCESS)
+            if (inputData != null && inputData.Code == Model.Responses.CodeType.Success)
             {
                 //秤上条码商品
                 if (inputData.Data?.Assist == "0.7")

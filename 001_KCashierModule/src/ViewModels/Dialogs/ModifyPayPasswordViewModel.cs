@@ -1,4 +1,3 @@
-using J.Core;
 using J.Core.Commands;
 using J.Core.Events;
 using J.Core.Ioc;
@@ -430,14 +429,14 @@ namespace K.CashierModule.ViewModels.Dialogs
                         ModifyView.VerifyErrorMsgTextBlock.Visibility = Visibility.Visible;
                         ModifyView.SetPwdFocusStaue();
                         break;
-                    case CodeType.SERVERERROR:
+                    case CodeType.ServerError:
                         TipTxt = reslut?.Message;
                         ShowTip = true;
                         // Dispatcher.Invoke runs the error dialog on the UI thread; when already
                         // called there, it runs synchronously.
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
-                            dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.Error}&message={TipTxt}"), null);
+                            dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.fail}&message={TipTxt}"), null);
                         }));
                         break;
                 }

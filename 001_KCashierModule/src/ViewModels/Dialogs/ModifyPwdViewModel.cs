@@ -1,4 +1,3 @@
-using J.Core;
 using J.Core.Commands;
 using J.Core.Events;
 using J.Core.Ioc;
@@ -335,8 +334,8 @@ namespace K.CashierModule.ViewModels.Dialogs
                         ModifyView.VerifyPasswordBox.SelectAll();
                         ModifyView.VerifyPasswordBox.Style = (Style)Application.Current.Resources["TextBoxBaseStyle_Error"];
                         break;
-                    case CodeType.SERVERERROR:
-                        dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.Error}&message={reslut?.Message}"), null);
+                    case CodeType.ServerError:
+                        dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.fail}&message={reslut?.Message}"), null);
                         break;
                 }
             }

@@ -1,6 +1,4 @@
-using J.Core;
 using J.Core.Events;
-using J.Core.Extensions;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models;

@@ -104,8 +104,8 @@ namespace K.CashierModule.ViewModels.Dialogs
                 Icon = EnumHelper.GetEnumDescription<IconTypes>(value);
                 iconType = value;
                 // Success maps to "1", Warn maps to "2", and every other type maps to "3".
-                if (iconType == IconTypes.Success) IsNotifySuccess = "1";
-                else if (iconType == IconTypes.Warn) IsNotifySuccess = "2";
+                if (iconType == IconTypes.success) IsNotifySuccess = "1";
+                else if (iconType == IconTypes.warn) IsNotifySuccess = "2";
                 else IsNotifySuccess = "3";
 
                 OnPropertyChanged("IconType");
@@ -459,7 +459,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 // loads.
                 var workinfo = dataService.GetWorkplaceHotkey(GlobalClass.User.Token);
 
-                if (workinfo !=null &&  workinfo.Code == Model.Responses.CodeType.SUCCESS)
+                if (workinfo !=null &&  workinfo.Code == Model.Responses.CodeType.Success)
                 {
                     // The same list object is stored globally and passed to UpdateUI. The removal
                     // of closed functions there therefore also shows up in
@@ -473,7 +473,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     // If the server sends no message, a generic error text is shown instead.
                     string str = string.IsNullOrEmpty(workinfo?.Message) ? "获取工作台数据接口错误" : workinfo.Message;
-                    dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={IconTypes.Warn}&message={str}"),null);
+                    dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={IconTypes.warn}&message={str}"),null);
                 }
             }
             catch (Exception ex)
@@ -689,7 +689,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         {
                             //不开放
                             string str = fun.Not_open_msg;
-                            dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={IconTypes.Warn}&message={str}"),null);
+                            dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={IconTypes.warn}&message={str}"),null);
                             isTrue = false;
                             break;
                         }
@@ -785,7 +785,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // The dialog is closed first. Minimizing is then sent to the UI thread through the
             // dispatcher, because it runs on a background task and the main window can only be
             // changed on its own thread.
-            close(CloseEventType.QuitConfirm.ToString());
+            close(CloseEventType.MoreView.ToString());
             Task.Factory.StartNew(() =>
             {
                 TaskEx.Delay(100);
@@ -965,7 +965,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             // Only the QuitConfirm marker closes the dialog, and it closes with ButtonResult.No.
             // CloseViewEvent payloads with any other value leave this dialog open.
-            if (CloseEventType.QuitConfirm.ToString().Equals(_view))
+            if (CloseEventType.MoreView.ToString().Equals(_view))
             {
                 RequestClose?.Invoke(new DialogResult(ButtonResult.No));
             }

@@ -81,7 +81,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 change_amt = DataModel.Cur_info?.change_amt
             };
             var res = dataService.OrderPay(models);
-            if (res.Code == CodeType.OK)
+            if (res.Code == CodeType.Success)
             {
                 // On success the serialized response goes back to the caller under the key
                 // "result", after passing through ReplaceOrRestoreExceptionString(true).

@@ -104,7 +104,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             CurPage = 1;
             TotalPage = 1;
             var res = dataService.GetBoxList(_itemCode);
-            if (res.Code == CodeType.OK)
+            if (res.Code == CodeType.Success)
             {
                 // Data.box_list is expected to be non-null whenever Code is OK.
                 BoxList = new ObservableCollection<BoxModel>(res.Data.box_list);

@@ -132,15 +132,15 @@ namespace K.CashierModule.ViewModels.Dialogs
             PayInModel = new PayInModel();
             // The smaller success font applies only when a small resolution and English are both
             // in effect.
-            PayInModel.SuccessFontSize = this.IsSamllRes && GlobalClass.Lang == Langs.English ? 36 : 52;
+            PayInModel.SuccessFontSize = this.IsSamllRes && GlobalClass.Lang == Langs.en ? 36 : 52;
 
             // The pay-in session must be opened on the server before the list is fetched. If it
             // fails, Items stays empty and the totals keep their defaults.
-            if (dataService.PayInStart(GlobalClass.User.Token).Code == Model.Responses.CodeType.成功)
+            if (dataService.PayInStart(GlobalClass.User.Token).Code == Model.Responses.CodeType.Success)
             {
                 var result = dataService.GetPayInList(GlobalClass.User.Token);
 
-                if (result.Code == Model.Responses.CodeType.成功 && result.Data != null)
+                if (result.Code == Model.Responses.CodeType.Success && result.Data != null)
                 {
                     PayInModel.Items.Clear();
                     PayInModel.CurrentdateTime = result.Data.time;
@@ -184,7 +184,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             IsPayInEnabled = true;
             var result = dataService.EditPayable(PayInModel.EditItem.Index.ToString(), PayInModel.EditItem.Column.ToString(), PayInModel.EditItem.Value);
 
-            if (result.Code == Model.Responses.CodeType.成功)
+            if (result.Code == Model.Responses.CodeType.Success)
             {
                 // Row indexes are strings, so the numeric EditItem.Index is converted before
                 // matching.
@@ -213,7 +213,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 // Totals and the edited cell are taken from the server refresh rather than summed
                 // locally. The server may adjust the value that was typed.
                 var refreshResult = dataService.RefreshPayInList(GlobalClass.User.Token);
-                if (refreshResult.Code == Model.Responses.CodeType.成功 && refreshResult.Data != null)
+                if (refreshResult.Code == Model.Responses.CodeType.Success && refreshResult.Data != null)
                 {
 
                     PayInModel.SumAmounts = refreshResult.Data.total_amt;
@@ -236,7 +236,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={ IconTypes.ERROR}&message={result.Message}"), null);
+                dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={ IconTypes.fail}&message={result.Message}"), null);
 
                 // When the server rejects an edit, the row is flagged for the edited column, but
                 // ErrorType is left unchanged.
@@ -297,7 +297,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 ShowLoadingVis = Visibility.Collapsed;
                 switch (result.Code)
                 {
-                    case Model.Responses.CodeType.成功:
+                    case Model.Responses.CodeType.Success:
                         SucessShow = true;
                         PayEditShow = false;
                         Core.Tools.CommHelper.ForEach(PayInModel.Items, o => { o.ErrorType = ""; o.IsAmtError = false; o.IsNumError = false; });
@@ -411,7 +411,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // The dialog closes straight away only when the server accepts the exit. Otherwise the
             // server message is shown, and choosing Yes closes the dialog anyway.
             var res = dataService.PayInListExit(GlobalClass.User.Token);
-            if (res.Code == Model.Responses.CodeType.成功)
+            if (res.Code == Model.Responses.CodeType.Success)
             {
                 if (RequestClose != null)
                     RequestClose.Invoke(new DialogResult(ButtonResult.Cancel));
@@ -467,7 +467,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // when fetching the report fails.
             var print = containerExtension.Resolve<Print>();
             var res = dataService.PayInListPrint(GlobalClass.User.Token, is_reprint);
-            if (res.Code == Model.Responses.CodeType.成功)
+            if (res.Code == Model.Responses.CodeType.Success)
             {
                 print.PrintRetail(res.Data);
             }

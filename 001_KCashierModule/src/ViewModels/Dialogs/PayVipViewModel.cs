@@ -1,6 +1,5 @@
 using J.Core.Commands;
 using J.Core.Ioc;
-using J.Core.Model;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs;
 using K.Controls.Controls;
@@ -703,14 +702,14 @@ namespace K.CashierModule.ViewModels.Dialogs
                         if (!string.IsNullOrEmpty(result.Data?.Ok))
                         {
                             ShowMessageParam showParam = new ShowMessageParam(title, message, Ok, Cancel_Text, null, QuickKey.NewF1(), true, false);
-                            showParam.AddFunc(ShowMessageFuncEnum.OK, funcRecharge);
-                            showParam.AddFunc(ShowMessageFuncEnum.Cance, funcPay);
+                            showParam.AddFunc(ShowMessageFuncEnum.Ok, funcRecharge);
+                            showParam.AddFunc(ShowMessageFuncEnum.Cancel, funcPay);
                             this.ShowMessage(showParam);
                         }
                         else
                         {
                             ShowMessageParam showParam = new ShowMessageParam(title, message, Cancel_Text, QuickKey.NewF1(), true, true);
-                            showParam.AddFunc(ShowMessageFuncEnum.Single, funcPay);
+                            showParam.AddFunc(ShowMessageFuncEnum.Save, funcPay);
                             this.ShowMessage(showParam);
                         }
                     }

@@ -399,7 +399,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     PayWaitDialogModel.PayResult.Type = PayResultType.Success;
                 }
-                else if (result.Code == Model.Responses.CodeType.TimeOut)//超时
+                else if (result.Code == Model.Responses.CodeType.Timeout)//超时
                 {
                     PayWaitDialogModel.PayResult.Type = PayResultType.Timeout;
                 }

@@ -282,7 +282,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             Response<PayDataModel> result = dataService.OrderPay(payModel);
 
-            if (result.Code == CodeType.OK)
+            if (result.Code == CodeType.Success)
             {
                 // The second screen is refreshed only when the load succeeds.
                 eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result.Data);
@@ -596,7 +596,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             payModel.operate = "200";
             payModel.scene = _scene;
             var value = dataService.OrderPay(payModel);
-            if (value.Code == CodeType.OK)
+            if (value.Code == CodeType.Success)
             {
                 ClearData();
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
@@ -673,7 +673,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             UserPowerModel userPowerModel = null;
 
             Response<UserPowerModel> res = dataService.GetUserPower(GlobalClass.User.Token, operate_type);
-            if (res is not null && res.Code == CodeType.OK)
+            if (res is not null && res.Code == CodeType.Success)
             {
                 userPowerModel = res?.Data;
             }
@@ -701,7 +701,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // A null response falls to default and shows a tip with an empty message.
             switch (resultPrePay?.Code)
             {
-                case CodeType.OK:
+                case CodeType.Success:
                     if (pw.PayType == PayType.Gift)
                     {
                         PaymentModel.GiftAmt = resultPrePay.Data?.amount;
@@ -726,7 +726,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     {
                         FullPayModel fullPayModel = new FullPayModel(GlobalClass.User.Token);
                         var result = dataService.OrderFullPay(fullPayModel);
-                        if (result.Code != CodeType.OK)
+                        if (result.Code != CodeType.Success)
                         {
                             CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
                                 + result?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
@@ -744,9 +744,9 @@ namespace K.CashierModule.ViewModels.Dialogs
 
                     if (!string.IsNullOrEmpty(resultPrePay.Data?.Ok))
                     {
-                        var showMessageParam = new ShowMessageParam(title, message, ok, F1_CANCEL: cancel_text, null, QuickKey.NewF1());
-                        showMessageParam.AddFunc(ShowMessageFuncEnum.F1, gotoRecharge);
-                        showMessageParam.AddFunc(ShowMessageFuncEnum.F2, vipFullPay);
+                        var showMessageParam = new ShowMessageParam(title, message, ok, cancelText: cancel_text, null, QuickKey.NewF1());
+                        showMessageParam.AddFunc(ShowMessageFuncEnum.Ok, gotoRecharge);
+                        showMessageParam.AddFunc(ShowMessageFuncEnum.Cancel, vipFullPay);
                         var showMessageResult = ShowMessage(showMessageParam);
 
                         if (showMessageResult.Result == ButtonResult.Cancel)
@@ -757,8 +757,8 @@ namespace K.CashierModule.ViewModels.Dialogs
                     }
                     else
                     {
-                        var showMessageParam = new ShowMessageParam(title, message, F1_CANCEL: cancel_text, QuickKey.NewF1(), true, true);
-                        showMessageParam.AddFunc(ShowMessageFuncEnum.F3, vipFullPay);
+                        var showMessageParam = new ShowMessageParam(title, message, saveText: cancel_text, QuickKey.NewF1(), true, true);
+                        showMessageParam.AddFunc(ShowMessageFuncEnum.Save, vipFullPay);
                         var showMessageResult = ShowMessage(showMessageParam);
 
                         if (showMessageResult.Result == ButtonResult.Cancel)
@@ -1282,7 +1282,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             var resultData = result;
             // Only the voucher code opens the failure view. Any other result is returned
             // unchanged.
-            if (result.Code == CodeType.Voucher)
+            if (result.Code == CodeType.VoucherFail)
             {
                 if (isspeak) voiceService?.Speaking(VoiceEnum.FIG_GZ_020);
 
@@ -1327,7 +1327,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 var _result = dr.Parameters.GetValue<string>("result");
                 _result = CommHelper.ReplaceOrRestoreExceptionString(_result, false);
                 result = JsonConvert.DeserializeObject<Response<PayDataModel>>(_result);
-                if (result?.Code == CodeType.OK)
+                if (result?.Code == CodeType.Success)
                 {
                     RefreshPay(result.Data);
                     if (result.Data.Finished == "1")
@@ -1336,10 +1336,10 @@ namespace K.CashierModule.ViewModels.Dialogs
                         return;
                     }
                 }
-                else if (result?.Code == CodeType.Voucher)
+                else if (result?.Code == CodeType.VoucherFail)
                 {
                     result = PayVoucherFail(result, true);
-                    if (result?.Code == CodeType.OK)
+                    if (result?.Code == CodeType.Success)
                     {
                         RefreshPay(result.Data);
                         if (result.Data.Finished == "1")
@@ -1357,7 +1357,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 else if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && (int)result.Code == 515))
                 {
                     result = ShowPayFail(result);
-                    if (result?.Code == CodeType.OK)
+                    if (result?.Code == CodeType.Success)
                     {
                         logger.Info("移动支付完成后，开始刷新支付列表");
                         RefreshPay(result.Data);
@@ -1471,7 +1471,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                                 // The code is put back into Input because the wait state may have
                                 // cleared or changed it while the query ran.
                                 PaymentModel.Input = memberCode;
-                                if (strResult.Code == CodeType.OK)
+                                if (strResult.Code == CodeType.Success)
                                 {
                                     if (strResult.Data != null)
                                     {
@@ -1529,7 +1529,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             {
                                 PaymentModel.ShowVipPayLoadVis = false;
                             }
-                            if (result?.Code == CodeType.Voucher)
+                            if (result?.Code == CodeType.VoucherFail)
                             {
                                 result = PayVoucherFail(result);
                             }
@@ -1551,7 +1551,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             {
                                 PaymentModel.ShowVipPayLoadVis = false;
                             }
-                            if (result?.Code == CodeType.OK)
+                            if (result?.Code == CodeType.Success)
                             {
                                 try
                                 {
@@ -1672,7 +1672,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 
             Response<PayDataModel> result = JsonConvert.DeserializeObject<Response<PayDataModel>>(value);
             PaymentModel.PayFailOperate = result?.Data?.pay_fail_operate;
-            if (result?.Code == CodeType.OK)
+            if (result?.Code == CodeType.Success)
             {
                 RefreshPay(result.Data);
                 if (result.Data.Finished == "1")
@@ -1704,10 +1704,10 @@ namespace K.CashierModule.ViewModels.Dialogs
                     + result?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                 LoadData(true, false);
             }
-            else if (result?.Code == CodeType.Voucher)
+            else if (result?.Code == CodeType.VoucherFail)
             {
                 result = PayVoucherFail(result, true);
-                if (result?.Code == CodeType.OK)
+                if (result?.Code == CodeType.Success)
                 {
                     RefreshPay(result.Data);
                     if (result.Data.Finished == "1")
@@ -1719,7 +1719,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 else if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && (int)result.Code == 515))
                 {
                     result = ShowPayFail(result);
-                    if (result?.Code == CodeType.OK)
+                    if (result?.Code == CodeType.Success)
                     {
                         logger.Info("移动支付完成后，开始刷新支付列表");
                         RefreshPay(result.Data);
@@ -1745,7 +1745,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             else if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && (int)result.Code == 515))
             {
                 result = ShowPayFail(result);
-                if (result?.Code == CodeType.OK)
+                if (result?.Code == CodeType.Success)
                 {
                     logger.Info("移动支付完成后，开始刷新支付列表");
                     RefreshPay(result.Data);
@@ -1779,7 +1779,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 if (result != null && result.business_code == CodeType.ServerError)
                 {
                     var resPayList = dataService.OrderGetPay(GlobalClass.User.Token, _scene);
-                    if (resPayList?.Code == CodeType.OK)
+                    if (resPayList?.Code == CodeType.Success)
                     {
                         RefreshPay(resPayList.Data);
                     }
@@ -1816,7 +1816,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // Item fields are joined with ',' in parallel lists, and quantity and price are made
             // positive with Math.Abs. Example: quantities -2 and 1 become "2,1". Convert.ToDecimal
             // throws if Qty or Price is not numeric.
-            if (cartRes is not null && cartRes.Code == CodeType.OK && cartRes is not null)
+            if (cartRes is not null && cartRes.Code == CodeType.Success && cartRes is not null)
             {
                 if (cartRes.Data?.Count > 0)
                 {
@@ -1860,7 +1860,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 pm.operate = operate;
                 // Gift pre-pay must succeed before the external union-pay tool is started.
                 var resultPrePay = dataService.OrderGiftPrePay(pm);
-                if (resultPrePay is not null && resultPrePay.Code == CodeType.OK)
+                if (resultPrePay is not null && resultPrePay.Code == CodeType.Success)
                 {
                     logger?.Info("开始银联快捷支付");
                     string sys_ref = "123";
@@ -1914,7 +1914,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         {
                             ret = ShowPayFail(ret);
                         }
-                        else if (ret is not null && ret.Code == CodeType.Voucher)
+                        else if (ret is not null && ret.Code == CodeType.VoucherFail)
                         {
                             ret = PayVoucherFail(ret);
                         }
@@ -1934,7 +1934,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             }
                         }
 
-                        if (ret is not null && ret.Code == CodeType.OK)
+                        if (ret is not null && ret.Code == CodeType.Success)
                         {
                             logger?.Info("移动支付完成");
                             // The success callback runs before RefreshPay so the calling dialog
@@ -2055,7 +2055,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     {
                         ret = ShowPayFail(ret);
                     }
-                    else if (ret is not null && ret.Code == CodeType.Voucher)
+                    else if (ret is not null && ret.Code == CodeType.VoucherFail)
                     {
                         ret = PayVoucherFail(ret, true);
                     }
@@ -2067,7 +2067,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         }
                     }
 
-                    if (ret is not null && ret.Code == CodeType.OK)
+                    if (ret is not null && ret.Code == CodeType.Success)
                     {
                         logger?.Info("order/pay支付完成");
                         RefreshPay(ret.Data);
@@ -2266,7 +2266,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         PaymentModel.ShowLoadingVis = false;
-                        if (result.Code == CodeType.OK)
+                        if (result.Code == CodeType.Success)
                         {
                             eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result.Data);
                             // curIndex is read here but not used. RefreshPay always resets the
@@ -2353,7 +2353,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     var fullPayMode = new FullPayModel(GlobalClass.User.Token);
                     var vipFullPayRes = dataService.OrderFullPay(fullPayMode);
-                    if (vipFullPayRes.Code != CodeType.OK)
+                    if (vipFullPayRes.Code != CodeType.Success)
                     {
                         CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
                         + vipFullPayRes?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
@@ -2368,9 +2368,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                 };
                 if (!string.IsNullOrEmpty(result.Data?.ok))
                 {
-                    var showMessageParam = new ShowMessageParam(title, message, ok, F1_CANCEL: cancel_text, null, QuickKey.NewF1());
-                    showMessageParam.AddFunc(ShowMessageFuncEnum.F1, gotoRecharge);
-                    showMessageParam.AddFunc(ShowMessageFuncEnum.F2, vipFullPay);
+                    var showMessageParam = new ShowMessageParam(title, message, ok, cancelText: cancel_text, null, QuickKey.NewF1());
+                    showMessageParam.AddFunc(ShowMessageFuncEnum.Ok, gotoRecharge);
+                    showMessageParam.AddFunc(ShowMessageFuncEnum.Cancel, vipFullPay);
                     var showMessageResult = ShowMessage(showMessageParam);
                     if (showMessageResult.Result == ButtonResult.Cancel)
                     {
@@ -2379,8 +2379,8 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
                 else
                 {
-                    var showMessageParam = new ShowMessageParam(title, message, F1_CANCEL: cancel_text, QuickKey.NewF1(), true, true);
-                    showMessageParam.AddFunc(ShowMessageFuncEnum.F3, vipFullPay);
+                    var showMessageParam = new ShowMessageParam(title, message, saveText: cancel_text, QuickKey.NewF1(), true, true);
+                    showMessageParam.AddFunc(ShowMessageFuncEnum.Save, vipFullPay);
                     var showMessageResult = ShowMessage(showMessageParam);
                     if (showMessageResult.Result == ButtonResult.Cancel)
                     {
@@ -2409,7 +2409,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             // A null result falls through to the final else branch, where it throws on
             // result.Message.
-            if (result is not null && result.Code == CodeType.OK)
+            if (result is not null && result.Code == CodeType.Success)
             {
                 return result?.Data;
             }
@@ -2956,7 +2956,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             // res is null when MultiCurrencyPay got no confirmed change, and then this line throws
             // NullReferenceException.
-            if (res.Code == CodeType.OK)
+            if (res.Code == CodeType.Success)
             {
                 // On success the second screen is updated first.
                 eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(res.Data);
@@ -3006,7 +3006,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     res = ShowPayFail(res);
 
                     // A paid outcome refreshes the list and finishes when fully paid.
-                    if (res?.Code == CodeType.OK)
+                    if (res?.Code == CodeType.Success)
                     {
                         paySuccessCallback?.Invoke(null);
                         logger.Info("移动支付完成后，开始刷新支付列表");
@@ -3089,7 +3089,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 
             // This fetches cart goods again for each tap-to-pay request.
             var cartGoodsRes = dataService.GetUnionPayCashInfo(GlobalClass.User.Token);
-            if (cartGoodsRes is not null && cartGoodsRes.Code == CodeType.OK && cartGoodsRes is not null)
+            if (cartGoodsRes is not null && cartGoodsRes.Code == CodeType.Success && cartGoodsRes is not null)
             {
                 if (cartGoodsRes.Data?.Count > 0)
                 {
@@ -3159,7 +3159,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     {
                         // "200" is sent to cancel an applied discount.
                         var response = dataService.OrderDiscount(info.DiscountNo, "200");
-                        if (response.Code == CodeType.OK)
+                        if (response.Code == CodeType.Success)
                         {
                             // The data is refreshed after a cancel.
                             RefreshPayData();
@@ -3177,7 +3177,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 // "100" is sent to apply a discount, which then opens the matching workbench
                 // function in scene "1".
                 var response = dataService.OrderDiscount(info.DiscountNo, "100");
-                if (response.Code == CodeType.OK)
+                if (response.Code == CodeType.Success)
                 {
                     // The workbench function opens after the discount is applied.
                     eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo
@@ -3204,7 +3204,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // On success the payment data is reloaded together with the discount bar. On failure a
             // tip is shown.
             var res = dataService.OrderGetPay(GlobalClass.User.Token, _scene);
-            if (res is not null && res.Code == CodeType.OK)
+            if (res is not null && res.Code == CodeType.Success)
             {
                 // true rebuilds the discount bar as well, because applying or cancelling a
                 // discount changes it.

@@ -309,7 +309,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     // returns this value as "result".
                     PresetItemDialogModel.HasPreItemChanged = result.Data?.changed == "1" ? true : false;
 
-                    PresetItemDialogModel.Icon = EnumHelper.GetEnumDescription(IconTypes.sign_right);
+                    PresetItemDialogModel.Icon = EnumHelper.GetEnumDescription(IconTypes.success);
                     PresetItemDialogModel.ShowTip = true;
                     PresetItemDialogModel.TipTxt = operate == "0" ? Lang.tip_add_success : Lang.tip_deleted_suc;
 
@@ -332,7 +332,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
                 else
                 {
-                    PresetItemDialogModel.Icon = EnumHelper.GetEnumDescription(IconTypes.sign_error);
+                    PresetItemDialogModel.Icon = EnumHelper.GetEnumDescription(IconTypes.fail);
                     PresetItemDialogModel.ShowTip = true;
                     PresetItemDialogModel.TipTxt = result?.Message;
                 }
@@ -473,7 +473,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     }
                     else
                     {
-                        PresetItemDialogModel.Icon = EnumHelper.GetEnumDescription(IconTypes.sign_error);
+                        PresetItemDialogModel.Icon = EnumHelper.GetEnumDescription(IconTypes.fail);
                         PresetItemDialogModel.ShowLoading = false;
                         PresetItemDialogModel.IsStockWait = false;
                         PresetItemDialogModel.ShowTip = true;

@@ -145,7 +145,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             DataModel.ShowLoading = true;
 
             // 英文语言全局调整菜单单/双页的大小
-            if (GlobalClass.Lang == Langs.LangEN)
+            if (GlobalClass.Lang == Langs.en)
             {
                 // English labels are longer, so the tab size is raised to 18 here. Other languages
                 // keep the model's default.
@@ -703,7 +703,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 // The message goes into a query-style string, so a message containing "&" or "="
                 // would break the parameter split.
-                DialogParameters pam = new DialogParameters($"icontype={IconTypes.IconInfo}&message={message}");
+                DialogParameters pam = new DialogParameters($"icontype={IconTypes.warn}&message={message}");
                 dialogService.Show("InfoDialog", pam, null);
             });
         }

@@ -496,7 +496,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 				else
 				{
 					DataModel.ShowViewStock = true;
-					SetTopTips(IconTypes.information, result?.Message);
+					SetTopTips(IconTypes.warn, result?.Message);
 				}
 			}, null);
 		}

@@ -294,7 +294,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             var response = dataService.GetUserPower(GlobalClass.User.Token, operate_type);
             // A failed permission call shows the server message and returns null, which callers
             // treat as not requiring authorization.
-            if (response != null && response.Code == CodeType.OK)
+            if (response != null && response.Code == CodeType.Success)
             {
                 operate = response?.Data;
             }
@@ -443,7 +443,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // The previous results are cleared before the response is checked, so a failed query
             // leaves an empty list.
             QueryVipModel.Vips.Clear();
-            if (response.Code == CodeType.OK)
+            if (response.Code == CodeType.Success)
             {
                 QueryVipModel.IsShowModify = GlobalClass.Config?.is_display_change_password == "1";
                 QueryVipModel.IsShowModify = true;
@@ -523,7 +523,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     request.code = response.Data.vips[0].vip_no;
                     //获取会员详情
                     var model = dataService.QueryVipMDetail(request);
-                    if (model != null && model.Code == CodeType.OK)
+                    if (model != null && model.Code == CodeType.Success)
                     {
 
                         QueryVipModel.PlusType = model.Data?.plus_type;
@@ -914,7 +914,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 var response = dataService.QueryVipMConfirm(request);
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    if (response.Code == CodeType.OK)
+                    if (response.Code == CodeType.Success)
                     {
                         QueryVipModel.Vip.IsQuickPay = response.Data.is_quick_pay;
                         QueryVipModel.Vip.VipPayPwd = response.Data.vip_pay_pwd;
@@ -987,7 +987,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 var response = dataService.QueryVipMDetail(request);
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    if (response.Code == CodeType.OK)
+                    if (response.Code == CodeType.Success)
                     {
                         QueryVipModel.IsShowStoreIcon = response.Data?.query_hq_vip_flag == "1";
                         QueryVipModel.ShowStoreIconMsg = response.Data?.query_hq_vip_msg;

@@ -1,6 +1,5 @@
 using J.Core.Commands;
 using J.Core.Events;
-using J.Core.Helpers;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
@@ -101,7 +100,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // The reprint fetches its data from the service using the cashier token. Nothing
             // prints on a null response or a non-OK code.
             var res = dataService.RechargeReprint(GlobalClass.User.Token);
-            if (res != null && res.Code == CodeType.OK)
+            if (res != null && res.Code == CodeType.Success)
             {
                 containerExtension.Resolve<Print>().PrintRepeatRecharge(res.Data);
             }

@@ -1,6 +1,5 @@
 using J.Core.Commands;
 using J.Core.Ioc;
-using J.Wpf.Dialogs;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs;
@@ -560,7 +559,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         }
                         else
                         {
-                            SetTopTips(IconTypes.FAIL, result?.Message);
+                            SetTopTips(IconTypes.fail, result?.Message);
                         }
                     }));
                 }, null);
@@ -859,7 +858,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     DataModel.NegativeRadioBtnCheck = false;
                     DataModel.EnterBtnText = Lang.bt_go_to_recharge;
-                    SetTopTips(IconTypes.WARN, UserPower?.Message);
+                    SetTopTips(IconTypes.warn, UserPower?.Message);
                 }
             }
             RequestConfirmCustom();

@@ -460,7 +460,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // Operate "300" submits the return with the edited values, and the dialog stays open
             // when the server refuses.
             var responseModel = dataService.ReturnDetail(refundGoodDetailModel);
-            if (responseModel.Code == CodeType.Successful)
+            if (responseModel.Code == CodeType.Success)
             {
                 RequestClose(new DialogResult(ButtonResult.OK));
             }
@@ -487,7 +487,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             };
 
             var responseModel = dataService.ReturnDetail(refundGoodDetailModel);
-            if (responseModel.Code == CodeType.Successful)
+            if (responseModel.Code == CodeType.Success)
             {
                 RefundGoodDetailModel.GoodDetail = responseModel.Data?.order_curr_detail?.Adapt<GoodDetail>();
 
@@ -542,7 +542,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             };
 
             var responseModel = dataService.ReturnDetail(refundGoodDetailModel);
-            if (responseModel.Code == CodeType.Successful && responseModel.Data != null)
+            if (responseModel.Code == CodeType.Success && responseModel.Data != null)
             {
                 for (int i = 0; i < responseModel.Data.reasons.Count; i++)
                 {

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using NLog;
-using J.Core;
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
@@ -229,7 +228,7 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
     {
         // Runs on every load, including the reload after a payment dialog that asks for
         // "isrefreshpaylist", so the tender and refund lists are rebuilt from scratch each time.
-        base.IsTouchMode = GlobalClass.OperateMode == OperateModeEnum.Touch;
+        base.IsTouchMode = GlobalClass.OperateMode == OperateModeEnum.TouchMode;
         _isRefundDefaultPay = "0";
         RefundModel.PayListBackBrush = Application.Current.Resources["RefundPayWayBackBrush"].ToString();
         RefundModel.CurrentPayWayPage = 1;
@@ -976,9 +975,9 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_order_saving_fail + "&message=" + result?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"));
                 }
-                else if (result.Code == CodeType.Unionpay)
+                else if (result.Code == CodeType.UnionPay)
                 {
-                    // CodeType.Unionpay means the server wants a card refund first; this blocks
+                    // CodeType.UnionPay means the server wants a card refund first; this blocks
                     // the UI thread while the terminal runs.
                     UnionPayResult unionpayresult = UnionPayHelper.UnionPayFunc("B", result.Data?.amount, "", result.Data?.pay_remote_order, GoodsData);
                     logger?.Info("[银联工具]支付返回结果：" + JsonConvert.SerializeObject(unionpayresult));

@@ -106,8 +106,8 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             // Null, empty or any text without "成功" or "success" is shown as an error notice.
             var iconType = (!string.IsNullOrEmpty(str) && (str.Contains("成功") || str.Contains("success")))
-                ? IconTypes.Success
-                : IconTypes.Error;
+                ? IconTypes.success
+                : IconTypes.fail;
             SetTopTips(iconType, str);
         }
 
@@ -320,7 +320,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // without calling the back office.
             if (SettingHelper.Themes.TryGetValue(theme, out string libColor))
             {
-                if (GlobalClass.Lang != Langs.CN)
+                if (GlobalClass.Lang != Langs.zh)
                 {
                     // Outside the CN language, lib colors "0" and "1" are refused with a warning.
                     // The method returns false and nothing is sent or written.
@@ -355,17 +355,17 @@ namespace K.CashierModule.ViewModels.Dialogs
                     GlobalClass.CurrentTheme = theme;
 
                     ChangedTheme(theme);
-                    SetTopTips(IconTypes.Success, Lang.tip_save_suc);
+                    SetTopTips(IconTypes.success, Lang.tip_save_suc);
                     ret = true;
                 }
                 else
                 {
-                    SetTopTips(IconTypes.Error, Lang.tip_save_fail);
+                    SetTopTips(IconTypes.fail, Lang.tip_save_fail);
                 }
             }
             else
             {
-                SetTopTips(IconTypes.Error, Lang.tip_save_fail);
+                SetTopTips(IconTypes.fail, Lang.tip_save_fail);
             }
             return ret;
         }

@@ -41,7 +41,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             decimal.TryParse(InputItemInfoDialogModel.Txt, out amt);
             if (amt == 0 && !InputItemInfoDialogModel.IsZero)
             {
-                SetTopTips(IconTypes.Error, "金额不能修改为0");
+                SetTopTips(IconTypes.fail, "金额不能修改为0");
                 txtFocusAction.Invoke();
                 return;
             }
@@ -50,7 +50,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 // Balance is the upper bound; an amount equal to the balance is accepted.
                 if (amt > InputItemInfoDialogModel.Amt)
                 {
-                    SetTopTips(IconTypes.Error, "修改金额不能大于可用金额");
+                    SetTopTips(IconTypes.fail, "修改金额不能大于可用金额");
                     txtFocusAction.Invoke();
                     return;
                 }

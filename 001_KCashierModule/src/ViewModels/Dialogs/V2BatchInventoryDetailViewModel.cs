@@ -2,7 +2,6 @@ using J.Core.Commands;
 using J.Core.Events;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
-using J.Core.Tools;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
 using K.CashierModule.Views.Dialogs;
@@ -33,7 +32,6 @@ using K.Core.Model;
 using K.Controls.Constants;
 using K.Controls.Tools;
 using K.CoreModule.Definition;
-using J.Core.Tools;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {
@@ -443,8 +441,8 @@ namespace K.CashierModule.ViewModels.Dialogs
         private void InitData()
         {
             _goodsDic = new Dictionary<string, GoodsEditEnum>();
-            _goodsDic.Add("ItemQty", GoodsEditEnum.ItemQty);
-            _goodsDic.Add("ItemDelete", GoodsEditEnum.ItemDelete);
+            _goodsDic.Add("ItemQty", GoodsEditEnum.UpdateNumber);
+            _goodsDic.Add("ItemDelete", GoodsEditEnum.DeleteItem);
         }
         private void _goodsInfoTimer_Tick(object sender, EventArgs e)
         {
@@ -568,7 +566,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 
         private void JudgeFontsize()
         {
-            if (K.Core.Common.GlobalClass.Lang == Langs.English)
+            if (K.Core.Common.GlobalClass.Lang == Langs.en)
             {
                 DataModel.AllTabSize = 18;
             }
@@ -594,11 +592,11 @@ namespace K.CashierModule.ViewModels.Dialogs
             string Base = "CommonBaseDialog";
             switch (type)
             {
-                case GoodsEditEnum.ItemQty://商品数量
+                case GoodsEditEnum.UpdateNumber://商品数量
                     curPage = "ModifySaleNumberView";
                     title = Lang.bt_change_qty;
                     break;
-                case GoodsEditEnum.ItemDelete://删除
+                case GoodsEditEnum.DeleteItem://删除
                     DeleteItemMethod();
                     break;
 
@@ -671,7 +669,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             if (!ShowQueryItem || DataModel.ShowLoadingVis == Visibility.Visible) return;
             if (DataModel.SaleItemList?.Count == 0)
             {
-                SetTopTips(IconTypes.Warn, Lang.tip_cannot_delete_order);
+                SetTopTips(IconTypes.warn, Lang.tip_cannot_delete_order);
                 return;
             }
             logger?.Info("盘点----开始整单取消");
@@ -810,7 +808,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                SetTopTips(IconTypes.Warn, result.Message);
+                SetTopTips(IconTypes.warn, result.Message);
             }
         }
         /// <summary>  
@@ -908,7 +906,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                SetTopTips(IconTypes.Warn, result?.Message);
+                SetTopTips(IconTypes.warn, result?.Message);
             }
             return userPowerM;
         }
@@ -1052,7 +1050,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         operateModel.token = K.Core.Common.GlobalClass.User.Token;
                         operateModel.operate = "1";
                         operateModel.code = model.code;
-                        if (K.Core.Common.GlobalClass.CurPageBusiness == BusinessType.Order)
+                        if (K.Core.Common.GlobalClass.CurPageBusiness == BusinessType.Inventory)
                         {
                             dataService.Inventory_GoodsOperate(operateModel);
                             RefreshCart(null);
@@ -1165,7 +1163,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             else
                             {
                                 var text = string.IsNullOrEmpty(result?.Message) ? Lang.label_add_to_cart : result?.Message; 
-                                SetTopTips(IconTypes.Warn, text);
+                                SetTopTips(IconTypes.warn, text);
                             }
                         }
                         else
@@ -1346,7 +1344,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 DataModel.GoodsList_BigTotal_FontSize48 = 56;
                 DataModel.GoodsList_SmallTotal_FontSize28 = 32;
                 DataModel.GoodsList_SmallTotal_FontSize32 = 36;
-                DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.English ? 70 : 80;
+                DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.en ? 70 : 80;
                 DataModel.HotMenuBtn_FontSize21 = 23;
                 DataModel.HotMenuBtn_FontSize24 = 27;
                 return;
@@ -1362,7 +1360,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 DataModel.GoodsList_BigTotal_FontSize48 = 64;
                 DataModel.GoodsList_SmallTotal_FontSize28 = 36;
                 DataModel.GoodsList_SmallTotal_FontSize32 = 40;
-                DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.English ? 78 : 88;
+                DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.en ? 78 : 88;
                 DataModel.HotMenuBtn_FontSize21 = 26;
                 DataModel.HotMenuBtn_FontSize24 = 30;
                 return;
@@ -1376,7 +1374,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             DataModel.GoodsList_BigTotal_FontSize48 = 48;
             DataModel.GoodsList_SmallTotal_FontSize28 = 28;
             DataModel.GoodsList_SmallTotal_FontSize32 = 32;
-            DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.English ? 62 : 72;
+            DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.en ? 62 : 72;
             DataModel.HotMenuBtn_FontSize21 = 20;
             DataModel.HotMenuBtn_FontSize24 = 24;
         }
@@ -1892,13 +1890,13 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 DataModel.GoodsList_SmallTotal_FontSize28 = 32;
                 DataModel.GoodsList_SmallTotal_FontSize32 = 36;
-                DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.English ? 70 : 80;
+                DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.en ? 70 : 80;
             }
             else if (K.Core.Common.GlobalClass.Config.cart_font_size == "2")
             {
                 DataModel.GoodsList_SmallTotal_FontSize28 = 36;
                 DataModel.GoodsList_SmallTotal_FontSize32 = 40;
-                DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.English ? 78 : 88;
+                DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.en ? 78 : 88;
             }
             SetTextFocus();
             DataModel.CurrentTabItem = DataModel.TabList[DataModel.CurrentTabIndex];
@@ -1935,7 +1933,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     DataModel.GoodsList_SmallTotal_FontSize28 = 28;
                     DataModel.GoodsList_SmallTotal_FontSize32 = 32;
-                    DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.English ? 62 : 72;
+                    DataModel.PayTotalSize = K.Core.Common.GlobalClass.Lang == Langs.en ? 62 : 72;
                 }
                 ExecutePreGoodsKeyboardQuery();
             }

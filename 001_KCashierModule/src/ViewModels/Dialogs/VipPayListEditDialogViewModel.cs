@@ -96,7 +96,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
 
             // In English mode the row height is reduced to 15.
-            if (GlobalClass.Lang == Core.Common.Langs.en_US)
+            if (GlobalClass.Lang == Core.Common.Langs.en)
             {
                 this.VipPayListEditDialogModel.RowHeight = 15;
             }
@@ -246,7 +246,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     var result = dataService.PayVip(model);
                     if (result != null)
                     {
-                        if (result.Code == CodeType.OK)
+                        if (result.Code == CodeType.Success)
                         {
                             if (this.VipPayListEditDialogModel.PayList.Where(x => x.PayNo == selectPay.PayNo).FirstOrDefault() != null)
                             {
@@ -348,7 +348,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             var result = this.dataService.PayVipEnter(model);
             // result is dereferenced here without a null check, although later branches use
             // result?.Code; a null response throws at this line.
-            if (result.Code == CodeType.OK)
+            if (result.Code == CodeType.Success)
             {
                 this.eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result.Data);
                 var t = JsonConvert.SerializeObject(result);
@@ -406,7 +406,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     //发起全额核销
                     var request_model = new FullPayModel(GlobalClass.User.Token);
                     var response = dataService.OrderFullPay(request_model);
-                    if (response.Code != K.Model.Responses.CodeType.OK)
+                    if (response.Code != K.Model.Responses.CodeType.Success)
                     {
                         dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=warn&title={M.Lang.label_pay_fail}&message={response?.Message}&text={M.Lang.bt_understand}"));
                         logger?.Info($"会员全额支付失败:{response?.Message}结束");
@@ -419,14 +419,14 @@ namespace K.CashierModule.ViewModels.Dialogs
                 if (!string.IsNullOrEmpty(result.Data?.Ok))
                 {
                     var param = new ShowMessageParam(title, message, Ok, Cancel_Text, null, QuickKey.NewF1(), true, false);
-                    param.AddFunc(ShowMessageFuncEnum.OK, ok_action);
-                    param.AddFunc(ShowMessageFuncEnum.CANCEL, cancel_action);
+                    param.AddFunc(ShowMessageFuncEnum.Ok, ok_action);
+                    param.AddFunc(ShowMessageFuncEnum.Cancel, cancel_action);
                     this.ShowMessage(param);
                 }
                 else
                 {
                     var param = new ShowMessageParam(title, message, Cancel_Text, QuickKey.NewF1(), true, true);
-                    param.AddFunc(ShowMessageFuncEnum.ONE, cancel_action);
+                    param.AddFunc(ShowMessageFuncEnum.Save, cancel_action);
                     this.ShowMessage(param);
                 }
             }
@@ -466,7 +466,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             var result = dataService.PayVip(paraModel);
             if (result != null)
             {
-                if (result.Code == K.Model.Responses.CodeType.OK)
+                if (result.Code == K.Model.Responses.CodeType.Success)
                 {
                     // The selection moves only after a successful save. On failure the row keeps
                     // focus and shows the server message.
@@ -593,7 +593,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // Returns null when the call fails or the code is not OK.
             UserPowerModel result = null;
             var response = this.dataService.GetUserPower(GlobalClass.User.Token, operate_type);
-            if (response != null && response.Code == CodeType.OK)
+            if (response != null && response.Code == CodeType.Success)
             {
                 result = response?.Data;
             }

@@ -314,17 +314,17 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     if (comQty <= 0)
                     {
-                        SetTopTips(IconTypes.Tip, "核销数量必须是大于0的数字");
+                        SetTopTips(IconTypes.warn, "核销数量必须是大于0的数字");
                         flag = false;
                     }
                     else if (comQty > qty)
                     {
-                        SetTopTips(IconTypes.Tip, $"最多只能核销{qty}张");
+                        SetTopTips(IconTypes.warn, $"最多只能核销{qty}张");
                         flag = false;
                     }
                 }else
                 {
-                    SetTopTips(IconTypes.Tip, "核销数量必须是大于0的数字");
+                    SetTopTips(IconTypes.warn, "核销数量必须是大于0的数字");
                     flag = false;
                 }
 
@@ -340,7 +340,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             if (string.IsNullOrWhiteSpace(DataModel.VoucherNo))
             {
-                SetTopTips(IconTypes.Tip, "券号不能为空");
+                SetTopTips(IconTypes.warn, "券号不能为空");
                 return;
             }
             if (!CheckTicketData())

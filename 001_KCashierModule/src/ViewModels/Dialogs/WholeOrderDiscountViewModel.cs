@@ -95,7 +95,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
                 else
                 {
-                    this.SetTopTips(IconTypes.No, result?.Message);
+                    this.SetTopTips(IconTypes.fail, result?.Message);
                 }
             }
         }
@@ -142,7 +142,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             StepStatusChanged?.Invoke();
                             if (!string.IsNullOrEmpty(result?.Data?.min_price_msg))
                             {
-                                this.SetTopTips(IconTypes.Info, result?.Data?.min_price_msg);
+                                this.SetTopTips(IconTypes.warn, result?.Data?.min_price_msg);
                             }
                         }
                         else
@@ -216,7 +216,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                SetTopTips(IconTypes.No, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
         }
         #endregion

@@ -71,13 +71,13 @@ namespace K.CashierModule.ViewModels.V2
             {
                 DataModel.GoodsList_SmallTotal_FontSize28 = 32;
                 DataModel.GoodsList_SmallTotal_FontSize32 = 36;
-                DataModel.PayTotalSize = GlobalClass.Lang == Langs.En ? 70: 80;
+                DataModel.PayTotalSize = GlobalClass.Lang == Langs.en ? 70: 80;
             }
             else if (GlobalClass.Config.cart_font_size == "2")
             {
                 DataModel.GoodsList_SmallTotal_FontSize28 = 36;
                 DataModel.GoodsList_SmallTotal_FontSize32 = 40;
-                DataModel.PayTotalSize = GlobalClass.Lang == Langs.En ?78 : 88;
+                DataModel.PayTotalSize = GlobalClass.Lang == Langs.en ?78 : 88;
             }
             SetTextFocus();
         }
@@ -347,7 +347,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 // Results are ignored while recognition is off, during refunds, and while an AI
                 // tile is being edited, so the edited list is not replaced mid-edit.
-                if (!_aiService.IsOpenAi()|| GlobalClass.CurPageBusiness == BusinessType.Refund || DataModel.IsEdit)
+                if (!_aiService.IsOpenAi()|| GlobalClass.CurPageBusiness == BusinessType.Inventory || DataModel.IsEdit)
                 {
                     return;
                 }
@@ -606,14 +606,14 @@ namespace K.CashierModule.ViewModels.V2
                             Items = items
                         };
                         AiResult(aiResultData, isEdit: true);
-                        SetTopTips(IconTypes.Success, "删除学习结果成功！");
+                        SetTopTips(IconTypes.success, "删除学习结果成功！");
                     }
                 }
             }
             catch (Exception ex)
             {
                 logger.Info("删除学习异常" + ex.ToString());
-                SetTopTips(IconTypes.Error, "删除学习异常！");
+                SetTopTips(IconTypes.fail, "删除学习异常！");
             }
             finally
             {
@@ -802,7 +802,7 @@ namespace K.CashierModule.ViewModels.V2
                 }
                 else
                 {
-                    SetTopTips(IconTypes.Warning, result?.Message);
+                    SetTopTips(IconTypes.warn, result?.Message);
                 }
             }
         }
@@ -825,7 +825,7 @@ namespace K.CashierModule.ViewModels.V2
             }
             else
             {
-                SetTopTips(IconTypes.Warning, result?.Message);
+                SetTopTips(IconTypes.warn, result?.Message);
             }
         }
     }

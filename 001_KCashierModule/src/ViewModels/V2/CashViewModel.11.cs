@@ -57,7 +57,7 @@ namespace K.CashierModule.ViewModels.V2
             if (!GlobalClass.TakeoutBallShow) return;
 
             var resp = this.dataService.GetWebSocketInfo(GlobalClass.User.Token);
-            if (resp != null && resp.Code == CodeType.成功)
+            if (resp != null && resp.Code == CodeType.Success)
             {
                 GlobalClass.TakeProcessedCount = resp.Data.untreated_count;
                 GlobalClass.TakePickupCount = resp.Data.wait_self_shipping_count;
@@ -86,7 +86,7 @@ namespace K.CashierModule.ViewModels.V2
             }
             else if (result == -2)
             {
-                SetTopTips(IconTypes.Failure, "获取漏单接口错误，" + titlestr);
+                SetTopTips(IconTypes.fail, "获取漏单接口错误，" + titlestr);
                 isreturn = true;
             }
             // An interface error returns before the practice-mode check, so only the error tip is
@@ -97,7 +97,7 @@ namespace K.CashierModule.ViewModels.V2
             }
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Failure, Lang.tip_does_not_support_practice);
+                SetTopTips(IconTypes.fail, Lang.tip_does_not_support_practice);
                 return;
             }
 
@@ -122,7 +122,7 @@ namespace K.CashierModule.ViewModels.V2
             model.token = GlobalClass.User.Token;
             model.operate = operate;
             var resp = this.dataService.TakeOrdernewPrint(model);
-            if (resp != null && resp.Code == CodeType.成功)
+            if (resp != null && resp.Code == CodeType.Success)
             {
                 // Operate "1" asks whether an order exists and returns 0 only when has_order is
                 // "1".
@@ -368,7 +368,7 @@ namespace K.CashierModule.ViewModels.V2
         {
             // The service is opened before the auth flag is checked, so it is open even when
             // Alipay NFC auth is off.
-            _nfcService.Open(isClose: false);
+            _nfcService.Open(isOpen: false);
             if (GlobalClass.Config.is_nfc_alipay_auth != "1")
             {
                 return;
@@ -474,7 +474,7 @@ namespace K.CashierModule.ViewModels.V2
                 var result = dataService.Upload(localFilePath);
                 // On success the localized success text is logged. Otherwise the server message is
                 // logged, which is null when there is no result.
-                var str = (result != null && result.Code == CodeType.成功) ? Lang.tip_log_upload_succeeds : result?.Message;
+                var str = (result != null && result.Code == CodeType.Success) ? Lang.tip_log_upload_succeeds : result?.Message;
                 logger.Info(str);
             }
             catch (Exception ex)
@@ -491,7 +491,7 @@ namespace K.CashierModule.ViewModels.V2
             if (dr.Result == ButtonResult.OK)
             {
                 var resp = this.dataService.ManualGiveConfirm(GlobalClass.User.Token);
-                if (resp == null || resp.Code != CodeType.成功)
+                if (resp == null || resp.Code != CodeType.Success)
                 {
                     // This code means the whole gift was voided. A tip is shown and the cart is
                     // refreshed.
@@ -519,7 +519,7 @@ namespace K.CashierModule.ViewModels.V2
                         payModel.amount = "0";
                         payModel.code = "";
                         var response = this.dataService.OrderPay(payModel);
-                        if (response.Code == CodeType.成功)
+                        if (response.Code == CodeType.Success)
                         {
                             if (response.Data.Finished == "1")
                             {
@@ -562,7 +562,7 @@ namespace K.CashierModule.ViewModels.V2
                     else
                     {
                         // Without a server message, the zero-total text is shown.
-                        SetTopTips(IconTypes.Failure, string.IsNullOrEmpty(resp?.Message) ? Lang.label_totalamountiszero : resp.Message);
+                        SetTopTips(IconTypes.fail, string.IsNullOrEmpty(resp?.Message) ? Lang.label_totalamountiszero : resp.Message);
                     }
                     return;
                 }
@@ -628,7 +628,7 @@ namespace K.CashierModule.ViewModels.V2
         void InitHotKey_WebSocket()
         {
             var resp = this.dataService.GetWorkplaceHotkey(GlobalClass.User.Token);
-            if (resp != null && resp.Code == CodeType.成功)
+            if (resp != null && resp.Code == CodeType.Success)
             {
                 // The global hotkey list is updated only on success. On failure the previous quick
                 // keys stay in place.
@@ -645,11 +645,11 @@ namespace K.CashierModule.ViewModels.V2
         #region 钱箱,价签打印机
         private void ReBoundTagPrinter(IDialogResult dr)
         {
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.SelectAll.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
         }
         private void ReceiptPrinter(IDialogResult dr)
         {
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.SelectAll.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             RefreshCart(null);
         }
 
@@ -661,7 +661,7 @@ namespace K.CashierModule.ViewModels.V2
         /// <param name="dr"></param>
         private void ReceiptError(IDialogResult dr)
         {
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.SelectAll.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
 
         }
         #endregion
@@ -671,7 +671,7 @@ namespace K.CashierModule.ViewModels.V2
         {
             if (dr.Result == ButtonResult.OK)
             {
-                SetTopTips(IconTypes.Success, Lang.tip_save_remark_suc);
+                SetTopTips(IconTypes.success, Lang.tip_save_remark_suc);
             }
         }
         #endregion
@@ -687,7 +687,7 @@ namespace K.CashierModule.ViewModels.V2
             model.operate = "100";
             model.token = GlobalClass.User.Token;
             var resp = this.dataService.UnionPaySetting(model);
-            if (resp != null && resp.Code == CodeType.成功)
+            if (resp != null && resp.Code == CodeType.Success)
             {
                 // A missing setting number falls back to "0", which means no UnionPay device.
                 // Initialization below runs only for other values.
@@ -722,7 +722,7 @@ namespace K.CashierModule.ViewModels.V2
         void InitXdd()
         {
             var resp = dataService.XddInfo(GlobalClass.User.Token);
-            if (resp != null && resp.Code == CodeType.成功)
+            if (resp != null && resp.Code == CodeType.Success)
             {
                 XddModel xdd = new XddModel
                 {
@@ -900,7 +900,7 @@ namespace K.CashierModule.ViewModels.V2
             model.operate = "100";
             model.token = GlobalClass.User.Token;
             var resp = this.dataService.OtherDevice(model);
-            if (resp != null && resp.Code == CodeType.成功)
+            if (resp != null && resp.Code == CodeType.Success)
             {
                 GlobalClass.Setting.cust_dispay = resp?.Data?.cust_display;
                 GlobalClass.Setting.video_device = resp?.Data?.video_device;

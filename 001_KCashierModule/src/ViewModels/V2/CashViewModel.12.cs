@@ -137,7 +137,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 return;
             }
-            if (result.Code == CodeType.成功)
+            if (result.Code == CodeType.Success)
             {
                 // These operation codes come from the server. Any unlisted value falls through
                 // silently, and no dialog is shown.
@@ -228,7 +228,7 @@ namespace K.CashierModule.ViewModels.V2
                 if (flag)
                 {
                     Response<PayDataModel> result = JsonConvert.DeserializeObject<Response<PayDataModel>>(text);
-                    bool flag2 = result != null && result.Code == CodeType.成功;
+                    bool flag2 = result != null && result.Code == CodeType.Success;
                     if (flag2)
                     {
                         this.logger?.Info("移动支付完成");
@@ -332,7 +332,7 @@ namespace K.CashierModule.ViewModels.V2
                     payModel.pay_order = result.FlowNo;
                     payModel.pay_no = result.PayNo;
                     Response<PayDataModel> payresult = this.dataService.OrderPay(payModel);
-                    bool flag = payresult != null && payresult.Code == CodeType.成功;
+                    bool flag = payresult != null && payresult.Code == CodeType.Success;
                     if (flag)
                     {
                         this.logger?.Info("移动支付完成");

@@ -32,7 +32,7 @@ namespace K.CashierModule.ViewModels.V2
             try
             {
                 var result = dataService.GetPresetItemTabs("2");
-                if (result != null && result.Code == CodeType.Ok)
+                if (result != null && result.Code == CodeType.Success)
                 {
                     // Collections bound to the screen are only changed on the UI thread, so all
                     // the list work runs through the dispatcher.
@@ -83,7 +83,7 @@ namespace K.CashierModule.ViewModels.V2
             try
             {
                 var result = dataService.GetPresetItemTabs("1");
-                if (result != null && result.Code == CodeType.Ok)
+                if (result != null && result.Code == CodeType.Success)
                 {
                     CurrentView.Dispatcher.Invoke(new Action(() =>
                     {
@@ -139,7 +139,7 @@ namespace K.CashierModule.ViewModels.V2
                         // A missing or unparsable result makes result null. In that case the Code
                         // check throws inside the dialog callback.
                         var result = JsonConvert.DeserializeObject<Response<PayDataModel>>(parameters);
-                        if (result.Code == CodeType.Ok)
+                        if (result.Code == CodeType.Success)
                         {
                             if (result.Data?.Finished == "1")
                             {
@@ -156,7 +156,7 @@ namespace K.CashierModule.ViewModels.V2
                             scene = "0"
                         };
                         var paymentResult = dataService.OrderPay(payModel);
-                        if (paymentResult != null && paymentResult.Code == CodeType.Ok)
+                        if (paymentResult != null && paymentResult.Code == CodeType.Success)
                         {
                             if (paymentResult.Data?.Finished == "1")
                             {
@@ -227,7 +227,7 @@ namespace K.CashierModule.ViewModels.V2
                     }
                     // A null response throws on the next line, inside the dialog callback.
                     Response<InputDataModel> result = dataService.OrderInput(request);
-                    if (result.Code == CodeType.Ok)
+                    if (result.Code == CodeType.Success)
                     {
                         RefreshCart();
                         ClearText();
@@ -239,7 +239,7 @@ namespace K.CashierModule.ViewModels.V2
                     }
                     else
                     {
-                        SetTopTips(IconTypes.Fail, string.IsNullOrEmpty(result?.Message) ? Lang.label_inputgoodsfail : result?.Message);
+                        SetTopTips(IconTypes.fail, string.IsNullOrEmpty(result?.Message) ? Lang.label_inputgoodsfail : result?.Message);
                     }
                 }
                 else
@@ -268,7 +268,7 @@ namespace K.CashierModule.ViewModels.V2
                     }
                     // A null or failed fetch throws here. The exception stays in the continuation
                     // task and is never observed.
-                    if (resultcart.Code == CodeType.Ok)
+                    if (resultcart.Code == CodeType.Success)
                     {
                         RefreshCart(resultcart);
                     }
@@ -292,7 +292,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 result = dataService.OrderCart(GlobalClass.User.Token);
             }
-            if (result.Code == CodeType.Ok)
+            if (result.Code == CodeType.Success)
             {
                 CurrentView.Dispatcher.Invoke(new Action(() =>
                 {
@@ -386,7 +386,7 @@ namespace K.CashierModule.ViewModels.V2
                             if (_DoubleScreenComplateSleepDt.Subtract(_DoubleScreenStartSleepDt).TotalMilliseconds >= (int)sleep * 1000 - 50)
                             {
                                 var rr = dataService.OrderCart(GlobalClass.User.Token);
-                                if (rr != null && rr.Code == CodeType.Ok)
+                                if (rr != null && rr.Code == CodeType.Success)
                                 {
                                     eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(rr.Data);
                                 }

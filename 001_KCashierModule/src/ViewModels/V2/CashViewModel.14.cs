@@ -1,7 +1,5 @@
 using J.Core.Commands;
 using J.Core.Ioc;
-using J.Wpf.Extensions;
-using J.Wpf.Mvvm;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.Core.Common;
@@ -35,7 +33,7 @@ namespace K.CashierModule.ViewModels.V2
             // The upgrade check runs synchronously on the calling thread, while the error-log
             // upload below runs in the background and does not wait for or affect the upgrade
             // result.
-            this.SetTopTips(IconTypes.USER_invoice,K.Controls.Properties.Lang.label_newupdate_verifying);
+            this.SetTopTips(IconTypes.warn,K.Controls.Properties.Lang.label_newupdate_verifying);
             var result = this.dataService.Upgrade(new HouseListModel() { token =GlobalClass.User?.Token,scene="0"});
             TaskExHelper.Run(() => {
                 logger?.Info("开始提交错误日志：");
@@ -136,12 +134,12 @@ namespace K.CashierModule.ViewModels.V2
                 }
                 else
                 {
-                    this.SetTopTips(IconTypes.USER_warning, K.Controls.Properties.Lang.label_newupdate_verifying);
+                    this.SetTopTips(IconTypes.warn, K.Controls.Properties.Lang.label_newupdate_verifying);
                 }
             }
             else
             {
-                this.SetTopTips(IconTypes.USER_warning, result?.Message);
+                this.SetTopTips(IconTypes.warn, result?.Message);
             }
 
         }              

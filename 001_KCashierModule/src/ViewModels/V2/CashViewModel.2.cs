@@ -1,7 +1,6 @@
 using J.Core.Events;
 using J.Core.Ioc;
 using J.Core.Modularity;
-using J.Wpf.Extensions;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
@@ -179,15 +178,15 @@ namespace K.CashierModule.ViewModels.V2
                 // settings unchanged.
                 switch (opratemode)
                 {
-                    case OperateModeEnum.Fast:
+                    case OperateModeEnum.TouchMode:
                         IsOpenShortKey = false;
                         IsOpenVirtualKeyboard = true;
                         break;
-                    case OperateModeEnum.Normal:
+                    case OperateModeEnum.KeyboardMode:
                         IsOpenShortKey = true;
                         IsOpenVirtualKeyboard = false;
                         break;
-                    case OperateModeEnum.Hybird:
+                    case OperateModeEnum.MixedMode:
                         IsOpenShortKey = true;
                         IsOpenVirtualKeyboard = true;
                         break;
@@ -211,7 +210,7 @@ namespace K.CashierModule.ViewModels.V2
                         type = IconTypes.warn;
                         break;
                     default:
-                        type = IconTypes.general;
+                        type = IconTypes.warn;
                         break;
                 }
                 SetTopTips(type, x.Message);
@@ -412,7 +411,7 @@ namespace K.CashierModule.ViewModels.V2
         {
             // English labels get their own font sizes for the tabs, popup buttons and payment
             // result.
-            if (GlobalClass.Lang == Langs.en_US)
+            if (GlobalClass.Lang == Langs.en)
             {
                 DataModel.AllTabSize = 18;
                 DataModel.PopBtnSize = 30;
@@ -431,8 +430,8 @@ namespace K.CashierModule.ViewModels.V2
             }
             else
             {
-                DataModel.WeightTextFontSize = GlobalClass.Lang == Langs.en_US ? 22 : 28;
-                DataModel.WeightFontSize = GlobalClass.Lang == Langs.en_US ? 30 : 48;
+                DataModel.WeightTextFontSize = GlobalClass.Lang == Langs.en ? 22 : 28;
+                DataModel.WeightFontSize = GlobalClass.Lang == Langs.en ? 30 : 48;
                 DataModel.WeightMargin = new Thickness(12, 0, 0, 0);
             }
         }
@@ -567,7 +566,7 @@ namespace K.CashierModule.ViewModels.V2
             // The left button runs func, which opens the date-change dialog. Its returned bool
             // decides the outcome that ShowMessage reports.
             ShowMessageParam param = new ShowMessageParam(K.Controls.Properties.Lang.label_shift_date_is_abnormal, result.Message, K.Controls.Properties.Lang.bt_adjust_date, K.Controls.Properties.Lang.bt_continue_cash, null, QuickKey.NewEsc(), true, false);
-            param.AddFunc(ShowMessageFuncEnum.Left, func);
+            param.AddFunc(ShowMessageFuncEnum.Ok, func);
             var Fresult = ShowMessage(param);
             if (Fresult.Result == ButtonResult.Yes)
             {

@@ -36,14 +36,14 @@ namespace K.CashierModule.ViewModels.V2
         private void InitData()
         {
             _goodsDic = new Dictionary<string, GoodsEditEnum>();
-            _goodsDic.Add("ItemQty", GoodsEditEnum.ItemQty);
-            _goodsDic.Add("ItemDelete", GoodsEditEnum.ItemDelete);
-            _goodsDic.Add("ItemGift", GoodsEditEnum.ItemGift);
-            _goodsDic.Add("ItemPrice", GoodsEditEnum.ItemPrice);
-            _goodsDic.Add("ItemAmount", GoodsEditEnum.ItemAmount);
-            _goodsDic.Add("ItemDiscount", GoodsEditEnum.ItemDiscount);
-            _goodsDic.Add("ItemExchange", GoodsEditEnum.ItemExchange);
-            _goodsDic.Add("SaleMan", GoodsEditEnum.SaleMan);
+            _goodsDic.Add("ItemQty", GoodsEditEnum.UpdateNumber);
+            _goodsDic.Add("ItemDelete", GoodsEditEnum.DeleteItem);
+            _goodsDic.Add("ItemGift", GoodsEditEnum.GiveItem);
+            _goodsDic.Add("ItemPrice", GoodsEditEnum.UpdatePrice);
+            _goodsDic.Add("ItemAmount", GoodsEditEnum.UpdateAmt);
+            _goodsDic.Add("ItemDiscount", GoodsEditEnum.Discount);
+            _goodsDic.Add("ItemExchange", GoodsEditEnum.Exchange);
+            _goodsDic.Add("SaleMan", GoodsEditEnum.SalesMan);
 
             funProDic = new Dictionary<string, WorkBenchEnum>();
 
@@ -199,7 +199,7 @@ namespace K.CashierModule.ViewModels.V2
                         return;
                     }
 
-                    SetTopTips(IconTypes.Fail, string.IsNullOrEmpty(result1?.Message) ? Lang.label_totalamountiszero : result1?.Message);
+                    SetTopTips(IconTypes.fail, string.IsNullOrEmpty(result1?.Message) ? Lang.label_totalamountiszero : result1?.Message);
                     return;
                 }
                 // A whole-order gift is checked before the exchange and gift dialogs, so those
@@ -358,7 +358,7 @@ namespace K.CashierModule.ViewModels.V2
                             return;
                         }
 
-                        this.SetTopTips(IconTypes.Fail, string.IsNullOrEmpty(payPreInfos?.Message) ? Lang.label_totalamountiszero : payPreInfos?.Message);
+                        this.SetTopTips(IconTypes.fail, string.IsNullOrEmpty(payPreInfos?.Message) ? Lang.label_totalamountiszero : payPreInfos?.Message);
                         return;
                     }
                 }
@@ -617,7 +617,7 @@ namespace K.CashierModule.ViewModels.V2
                                                 UnionPayUtils.OrderConfirmEx(UnionPayConfirmStatus.UNION_PAY_CHECK_FAILED_REQ);//支付失败 POS通知pod事务失败
                                                 this.Dispatcher.Invoke(() =>
                                                 {
-                                                    this.SetTopTips(IconTypes.Fail);
+                                                    this.SetTopTips(IconTypes.fail);
                                                     this.SetTextFocus();
                                                 });
                                             }
@@ -647,7 +647,7 @@ namespace K.CashierModule.ViewModels.V2
                     {
                         ShowLoadingView.HideLoading(Application.Current.MainWindow);
                         DataModel.IsEnable = true;
-                        this.SetTopTips(IconTypes.Fail, resultEnable?.Message);
+                        this.SetTopTips(IconTypes.fail, resultEnable?.Message);
                     });
                 }
             });

@@ -4,7 +4,6 @@ using K.CashierModule.Helpers;
 using K.CashierModule.Models;
 using K.CashierModule.Views.Dialogs;
 using K.CashierModule.Views.V2;
-using J.Wpf.Prism;
 using J.Wpf.Services.Dialogs;
 using J.Wpf.Regions;
 using K.Controls.Common;
@@ -33,7 +32,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Threading;
 using K.Controls.Common.Interface;
-using J.Core.TrackingMonitor;
 using K.Model.Printers;
 using K.CashierModule.ViewModels.RealityMoneyViewModel;
 using K.Model.Models;
@@ -43,10 +41,7 @@ using K.Core.Controls.ButtonControls;
 using K.Core.IO;
 using K.CashierModule.Models.RealityMoneyModel;
 using K.Service.Enums;
-using J.Core.Common;
-using J.Core.Helper;
 using static K.Core.Common.GlobalEnumClass;
-using J.Wpf.Controls;
 using K.Core.CollectionExtensions;
 using K.Controls.Controls.Helper;
 
@@ -92,7 +87,7 @@ namespace K.CashierModule.ViewModels.V2
                        model.operate = "802";
                        model.scene = "0";
                        var responder = dataService.OrderPay(model);
-                       if (responder.Code == CodeType.OK)
+                       if (responder.Code == CodeType.Success)
                        {
                            // Finished "0" means the order is still open, so only the cart is
                            // reloaded. Any other value continues into the member payment with
@@ -356,7 +351,7 @@ namespace K.CashierModule.ViewModels.V2
             // Practice mode blocks password changes entirely, before any permission lookup.
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Warn, Lang.tip_does_not_support_practice);
+                SetTopTips(IconTypes.warn, Lang.tip_does_not_support_practice);
                 return;
             }
 
@@ -365,7 +360,7 @@ namespace K.CashierModule.ViewModels.V2
             // "user_change_password". The cashier only gets a tip.
             if (string.IsNullOrWhiteSpace(powerDeatil?.operate))
             {
-                SetTopTips(IconTypes.Warn, Lang.tip_function_edit);
+                SetTopTips(IconTypes.warn, Lang.tip_function_edit);
                 return;
             }
             // Only "0" requires a supervisor authorization first. Any other non-empty value opens
@@ -482,13 +477,13 @@ namespace K.CashierModule.ViewModels.V2
             // selected row, and the cart is reloaded to show it.
             model.operate = "P";
             var respond = dataService.OrderRow(model);
-            if (respond.Code == CodeType.OK)
+            if (respond.Code == CodeType.Success)
             {
                 RefreshCart(null);
             }
             else
             {
-                SetTopTips(IconTypes.Warn, respond?.Message);
+                SetTopTips(IconTypes.warn, respond?.Message);
             }
         }
         /// <summary>
@@ -500,13 +495,13 @@ namespace K.CashierModule.ViewModels.V2
             model.token = GlobalClass.User.Token;
             model.operate = "N";
             var respond = dataService.OrderRow(model);
-            if (respond.Code == CodeType.OK)
+            if (respond.Code == CodeType.Success)
             {
                 RefreshCart(null);
             }
             else
             {
-                SetTopTips(IconTypes.Warn, respond?.Message);
+                SetTopTips(IconTypes.warn, respond?.Message);
             }
         }
 
@@ -521,7 +516,7 @@ namespace K.CashierModule.ViewModels.V2
             // scrolling uses.
             model.operate = DataModel.CurrentGoodsIndex.ToString();
             var respond = dataService.OrderRow(model);
-            if (respond.Code == CodeType.OK)
+            if (respond.Code == CodeType.Success)
             {
                 RefreshCart(null);
             }
@@ -597,7 +592,7 @@ namespace K.CashierModule.ViewModels.V2
         /// </summary>
         private void TestMethod()
         {
-            SetTopTips(IconTypes.Warn, Lang.tip_function_edit);
+            SetTopTips(IconTypes.warn, Lang.tip_function_edit);
         }
 
         /// <summary>
@@ -608,7 +603,7 @@ namespace K.CashierModule.ViewModels.V2
             DataModel.IsShowSetting = false;
             DataModel.IsShowMoreOperate = false;
             var resp = dataService.ErpUrl(GlobalClass.User.Token);
-            if (resp != null && resp.Code == CodeType.OK)
+            if (resp != null && resp.Code == CodeType.Success)
             {
                 // The till is marked inactive before the browser is launched, and this happens
                 // even if the URL is then rejected.
@@ -629,7 +624,7 @@ namespace K.CashierModule.ViewModels.V2
             }
             else
             {
-                SetTopTips(IconTypes.Warn, resp?.Message);
+                SetTopTips(IconTypes.warn, resp?.Message);
             }
         }
 
@@ -641,7 +636,7 @@ namespace K.CashierModule.ViewModels.V2
             // The checkbox state is sent to the server as "1" or "0" under operate "200".
             string val = DataModel.RoundChecked ? "1" : "0";
             var respond = dataService.ChangeRoundUp("200", val);
-            if (respond.Code == CodeType.OK)
+            if (respond.Code == CodeType.Success)
             {
                 // The local setting is updated only after the server accepts the change.
                 GlobalClass.Setting.order.is_open_round_up = val;
@@ -651,7 +646,7 @@ namespace K.CashierModule.ViewModels.V2
                 // On failure the checkbox is put back to the stored setting, so the screen matches
                 // what the server holds.
                 DataModel.RoundChecked = GlobalClass.Setting.order.is_open_round_up == "1" ? true : false;
-                SetTopTips(IconTypes.Warn, respond.Message);
+                SetTopTips(IconTypes.warn, respond.Message);
             }
         }
 
@@ -673,7 +668,7 @@ namespace K.CashierModule.ViewModels.V2
             // With an empty cart and no held orders there is nothing to hold or recall.
             if (DataModel.SaleItemList?.Count == 0 && DataModel.HoldCount.Trim() == "0")
             {
-                SetTopTips(IconTypes.Warn, Lang.tip_pending_order_invalid);
+                SetTopTips(IconTypes.warn, Lang.tip_pending_order_invalid);
                 return;
             }
             // A cart with items is always held. Recalling happens only when the cart is empty.
@@ -682,11 +677,11 @@ namespace K.CashierModule.ViewModels.V2
                 logger?.Info("开始挂单");
                 DataModel.IsHanding = true;
                 var respond = dataService.OrderHang(GlobalClass.User.Token);
-                if (respond.Code == CodeType.OK)
+                if (respond.Code == CodeType.Success)
                 {
                     // When the server returns no hang id, the tip shows "1".
                     string hangId = string.IsNullOrEmpty(respond.Data?.Hang_Id) ? "1" : respond.Data?.Hang_Id;
-                    SetTopTips(IconTypes.Info, string.Format(Lang.tip_pending_order_suc_s, hangId));
+                    SetTopTips(IconTypes.warn, string.Format(Lang.tip_pending_order_suc_s, hangId));
                     // The animation and the member reset run only after the order is held
                     // successfully.
                     Animation(); 
@@ -696,7 +691,7 @@ namespace K.CashierModule.ViewModels.V2
                     }
                     InitVipBilling();
                 }
-                else if (respond.Code == CodeType.PERMISSION)
+                else if (respond.Code == CodeType.Permission)
                 {
                     if (respond.Data != null)
                     {
@@ -732,7 +727,7 @@ namespace K.CashierModule.ViewModels.V2
                 if (DataModel.HoldCount.Trim() == "1")
                 {
                     var respond = dataService.RestoreOrderOne(GlobalClass.User.Token);
-                    if (respond.Code == CodeType.OK)
+                    if (respond.Code == CodeType.Success)
                     {
                         RefreshCart(null);
                     }
@@ -825,11 +820,11 @@ namespace K.CashierModule.ViewModels.V2
             model.operate = "2";
 
             var respond = dataService.OrderOperate(model);
-            if (respond != null&& respond.Code==CodeType.OK)
+            if (respond != null&& respond.Code==CodeType.Success)
             {
                 RefreshCart(null);
             }
-            else if(respond != null && respond.Code == CodeType.PERMISSION)
+            else if(respond != null && respond.Code == CodeType.Permission)
             {
                 if (respond.Data != null)
                 {
@@ -876,11 +871,11 @@ namespace K.CashierModule.ViewModels.V2
             model.operate = "5";
 
             var respond = dataService.OrderOperate(model);
-            if (respond.Code == CodeType.OK)
+            if (respond.Code == CodeType.Success)
             {
                 RefreshCart(null);
             }
-            else if (respond.Code == CodeType.PERMISSION)
+            else if (respond.Code == CodeType.Permission)
             {
                 if (respond.Data != null)
                 {

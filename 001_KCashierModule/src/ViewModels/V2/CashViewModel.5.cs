@@ -1,6 +1,4 @@
 using J.Core.Events;
-using J.Core.Helper;
-using J.Wpf.Common;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
@@ -44,7 +42,7 @@ namespace K.CashierModule.ViewModels.V2
             if (res != null && res.Code == CodeType.Success)
             {
 
-                this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 this.dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title={Lang.label_practice_mode}&message={Lang.tip_to_practice}&text={Lang.label_practice_cash_register}&EnterKeyText=Esc"), dr =>
                 {
                 });
@@ -60,7 +58,7 @@ namespace K.CashierModule.ViewModels.V2
                 Reset("", true);
             }
             else
-                SetTopTips(IconTypes.Error, res?.Message);
+                SetTopTips(IconTypes.fail, res?.Message);
         }
 
 
@@ -84,7 +82,7 @@ namespace K.CashierModule.ViewModels.V2
             //判断是否有商品信息,有商品信息不能进行礼品券核销
             if (this.DataModel.SaleItemList.Count != 0)
             {
-                SetTopTips(IconTypes.Error, Lang.tip_not_allowed_write_off_gift_certificate_midway);
+                SetTopTips(IconTypes.fail, Lang.tip_not_allowed_write_off_gift_certificate_midway);
                 return;
             }
 
@@ -95,7 +93,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 if (dr.Result == ButtonResult.Yes)
                 {
-                    SetTopTips(IconTypes.Success, Lang.tip_gift_certificate_suc_cancelled);
+                    SetTopTips(IconTypes.success, Lang.tip_gift_certificate_suc_cancelled);
                     // A successful redemption refreshes the cart from the server. Focus returns to
                     // the main window whatever the dialog result was.
                     RefreshCart(null);
@@ -114,7 +112,7 @@ namespace K.CashierModule.ViewModels.V2
 
             // The exception dialog is closed before the prepack and hotkey checks, so it closes
             // even when the method returns early.
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
 
             #region 判断系统是否为预打包
             if (GlobalClass.IsPrePackType)
@@ -139,7 +137,7 @@ namespace K.CashierModule.ViewModels.V2
                 }
             }
 
-            SetTopTips(IconTypes.Error, Lang.tip_no_discount_details_available);
+            SetTopTips(IconTypes.fail, Lang.tip_no_discount_details_available);
         }
 
 
@@ -164,7 +162,7 @@ namespace K.CashierModule.ViewModels.V2
             if (CheckFunctionGrant(Lang.label_order_query, "order_query"))
             {
                 dialogService.ShowDialog(typeof(Views.Dialogs.OrderInquiry.OrderInquiryDialog).Name, dr => {
-                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
         }
@@ -185,7 +183,7 @@ namespace K.CashierModule.ViewModels.V2
 
             // Any open exception dialog is closed before the tare command goes to the scale. The
             // current global weight is sent with the command.
-            this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+            this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             //发送去皮
             weighService.SendTare(GlobalClass.Weight);
         }
@@ -204,7 +202,7 @@ namespace K.CashierModule.ViewModels.V2
                 return;
             #endregion
 
-            this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+            this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             //发送消除零皮重
             weighService.SendZero();
         }
@@ -236,20 +234,20 @@ namespace K.CashierModule.ViewModels.V2
                 {
                     if (dr.Result == ButtonResult.Yes)
                     {
-                        this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                        this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                         // This toggles the flag; since it is confirmed only from the enabled
                         // state, the result is false.
                         GlobalClass.EnableSalePrint = !GlobalClass.EnableSalePrint;
-                        SetTopTips(GlobalClass.EnableSalePrint ? IconTypes.Success : IconTypes.Error, 
+                        SetTopTips(GlobalClass.EnableSalePrint ? IconTypes.success : IconTypes.fail, 
                             GlobalClass.EnableSalePrint ? Lang.tip_print_open_suc : Lang.tip_print_close_suc);
                     }
                 });
             }
             else
             {
-                this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 GlobalClass.EnableSalePrint = !GlobalClass.EnableSalePrint;
-                SetTopTips(GlobalClass.EnableSalePrint ? IconTypes.Success : IconTypes.Error,
+                SetTopTips(GlobalClass.EnableSalePrint ? IconTypes.success : IconTypes.fail,
                             GlobalClass.EnableSalePrint ? Lang.tip_print_open_suc : Lang.tip_print_close_suc);
             }
         }
@@ -265,7 +263,7 @@ namespace K.CashierModule.ViewModels.V2
             #region 练习模式
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Error, Lang.tip_does_not_support_practice);
+                SetTopTips(IconTypes.fail, Lang.tip_does_not_support_practice);
                 return;
             }
             #endregion
@@ -279,14 +277,14 @@ namespace K.CashierModule.ViewModels.V2
             // closes, the delivery info is refreshed and the main window gets focus back.
             if (GlobalClass.TakeoutBallShow)
             {
-                this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 dialogService.ShowDialog(typeof(Views.Dialogs.Take.TakeOrderDialog).Name, dr => {
                     RefreshTakeoutInfo();
                     Application.Current.MainWindow.Activate();
                 });
             }
             else
-                SetTopTips(IconTypes.Error, "请先在前台【设置】里启用外卖服务再使用外卖接单功能！");
+                SetTopTips(IconTypes.fail, "请先在前台【设置】里启用外卖服务再使用外卖接单功能！");
         }
 
 
@@ -318,7 +316,7 @@ namespace K.CashierModule.ViewModels.V2
                         {
                             if (drs.Result == ButtonResult.Yes)
                             {
-                                this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                                this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                                 print?.UsbOpenCashBox();
                                 dataService.Cashbox(GlobalClass.User.Token);
                             }
@@ -326,7 +324,7 @@ namespace K.CashierModule.ViewModels.V2
                 }
                 else
                 {
-                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                     print?.UsbOpenCashBox();
                     dataService.Cashbox(GlobalClass.User.Token);
                 }
@@ -340,7 +338,7 @@ namespace K.CashierModule.ViewModels.V2
                 {
                     if (drs.Result == ButtonResult.Yes)
                     {
-                        this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                        this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                         print?.UsbOpenCashBox();
                     }
                 });
@@ -363,7 +361,7 @@ namespace K.CashierModule.ViewModels.V2
             #region 练习模式
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Error, Lang.tip_does_not_support_practice);
+                SetTopTips(IconTypes.fail, Lang.tip_does_not_support_practice);
                 return;
             }
             #endregion
@@ -377,7 +375,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 dialogService.ShowDialog(typeof(Views.Dialogs.RechargeView).Name, dr =>
                 {
-                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
         }
@@ -399,7 +397,7 @@ namespace K.CashierModule.ViewModels.V2
                 return;
             #endregion
 
-            this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+            this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
 
             var request = new Model.Requests.RefundModel();
             request.token = GlobalClass.User.Token;
@@ -445,7 +443,7 @@ namespace K.CashierModule.ViewModels.V2
                         });
                 }
                 else
-                    SetTopTips(IconTypes.Error, response.Message);
+                    SetTopTips(IconTypes.fail, response.Message);
             }
         }
 
@@ -470,7 +468,7 @@ namespace K.CashierModule.ViewModels.V2
 
             if (CheckFunctionGrant(Lang.bt_reprint, "order_print_previous"))
             {
-                this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
 
                 // The left margin passed to the view is the VIP button width plus two hold-button
                 // widths, formatted to two decimals. For example, 120 + 80 + 80 gives "280.00".
@@ -504,7 +502,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 dialogService.ShowDialog(typeof(Views.Dialogs.QueryVipView).Name, new DialogParameters(@"isfunc=1&isworkbench=1"), dr =>
                 {
-                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
         }
@@ -553,7 +551,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 dialogService.ShowDialog(typeof(Views.Dialogs.SettlementDialog).Name, new DialogParameters($"msg={str}"), dr =>
                 {
-                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
         }
@@ -575,7 +573,7 @@ namespace K.CashierModule.ViewModels.V2
             #region 练习模式
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Error, Lang.tip_does_not_support_practice);
+                SetTopTips(IconTypes.fail, Lang.tip_does_not_support_practice);
                 return;
             }
             #endregion
@@ -592,13 +590,13 @@ namespace K.CashierModule.ViewModels.V2
                // check is reached. A null response shows a tip with a null message.
                if (data.Data.enabled != "1")
                 {   
-                    SetTopTips(IconTypes.Error, Lang.tip_function_edit);
+                    SetTopTips(IconTypes.fail, Lang.tip_function_edit);
                     return;
                 }
             }
             else
             {
-                SetTopTips(IconTypes.Error, data?.Message);
+                SetTopTips(IconTypes.fail, data?.Message);
                 return;
             }
                 
@@ -607,7 +605,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 dialogService.ShowDialog(typeof(Views.Dialogs.BatchInventoryBrowseView).Name, new DialogParameters($""), dr =>
                 {
-                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
         }
@@ -627,7 +625,7 @@ namespace K.CashierModule.ViewModels.V2
             #region 练习模式
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Error, Lang.tip_does_not_support_practice);
+                SetTopTips(IconTypes.fail, Lang.tip_does_not_support_practice);
                 return;
             }
             #endregion
@@ -637,7 +635,7 @@ namespace K.CashierModule.ViewModels.V2
                 return;
             #endregion
 
-            this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+            this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
 
             // The input area stays disabled while the card-payment helper runs, so nothing else
             // can be keyed in during the payment. It is re-enabled after both the success and the
@@ -686,7 +684,7 @@ namespace K.CashierModule.ViewModels.V2
             #region 练习模式
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Error, Lang.tip_does_not_support_practice);
+                SetTopTips(IconTypes.fail, Lang.tip_does_not_support_practice);
                 return;
             }
             #endregion
@@ -704,12 +702,12 @@ namespace K.CashierModule.ViewModels.V2
                 Response<object> response = dataService.StartVipCredit(GlobalClass.User.Token);
                 if (response.Code == CodeType.Success)
                 {
-                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                     dialogService.ShowDialog("VipDebtRepaymentView", null, null);
                 }
                 else
                 {
-                    SetTopTips(IconTypes.Error, response?.Message);
+                    SetTopTips(IconTypes.fail, response?.Message);
                 }
             }
         }
@@ -729,7 +727,7 @@ namespace K.CashierModule.ViewModels.V2
             #region 练习模式
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Error, Lang.tip_does_not_support_practice);
+                SetTopTips(IconTypes.fail, Lang.tip_does_not_support_practice);
                 return;
             }
             #endregion
@@ -746,11 +744,11 @@ namespace K.CashierModule.ViewModels.V2
             {
                 dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={typeof(Views.StoreRevenueView).Name}"), dr =>
                 {
-                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                    this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
             else
-                SetTopTips(IconTypes.Error, result.Message);
+                SetTopTips(IconTypes.fail, result.Message);
         }
 
         /// <summary>
@@ -768,7 +766,7 @@ namespace K.CashierModule.ViewModels.V2
             #region 练习模式
             if (ResoucesHelper.IsPracticeModel())
             {
-                SetTopTips(IconTypes.Error, Lang.tip_does_not_support_practice);
+                SetTopTips(IconTypes.fail, Lang.tip_does_not_support_practice);
                 return;
             }
             #endregion
@@ -783,7 +781,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 dialogService.ShowDialog(@"IntegralDumpView", dr =>
                  {
-                     this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.ExceptionDialogClose.ToString());
+                     this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                  });
             }
             // The input box gets focus back whether or not permission was granted.

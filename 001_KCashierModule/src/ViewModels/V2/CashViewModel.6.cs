@@ -57,7 +57,7 @@ namespace K.CashierModule.ViewModels.V2
             logger.Info("开始重新称重");
             // Open data-source views are closed before the hotkey check, so they close even when
             // the check rejects the action.
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.DataSource.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_ReWeight))
             {
                 return;
@@ -183,7 +183,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 return;
             }
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.DataSource.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_OrderRemark))
             {
                 return;
@@ -206,13 +206,13 @@ namespace K.CashierModule.ViewModels.V2
                 {
                     if (dr.Result == ButtonResult.Yes)
                     {
-                        SetTopTips(IconTypes.Success, Lang.tip_save_remark_suc);
+                        SetTopTips(IconTypes.success, Lang.tip_save_remark_suc);
                     }
                 });
             }
             else
             {
-                SetTopTips(IconTypes.Fail, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
         }
 
@@ -268,7 +268,7 @@ namespace K.CashierModule.ViewModels.V2
                         if (result.Data?.Assist == "0.4")
                         {
                             //已添加不再刷新购物车
-                            SetTopTips(IconTypes.Success, result.Data?.message);
+                            SetTopTips(IconTypes.success, result.Data?.message);
                             RefreshCart(null);
                             break;
                         }

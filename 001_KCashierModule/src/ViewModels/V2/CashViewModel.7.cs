@@ -52,7 +52,7 @@ namespace K.CashierModule.ViewModels.V2
                 var message = msg.Replace("message=", "");
                 if (!string.IsNullOrEmpty(message))
                 {
-                    SetTopTips(IconTypes.ICONErr, message);
+                    SetTopTips(IconTypes.fail, message);
                 }
             }
             // A Response<CartDataModel> passed in is used as the cart, so no second server call is
@@ -563,12 +563,12 @@ namespace K.CashierModule.ViewModels.V2
                     // is empty.
                     if (clickMore == null || (clickMore != null && clickMore.isOpen != "1"))
                     {
-                        EditGoodsMethod(GoodsEditEnum.InputSalesManEdit.ToString());
+                        EditGoodsMethod(GoodsEditEnum.SalesMan.ToString());
                     }
                 }
                 else
                 {
-                    EditGoodsMethod(GoodsEditEnum.InputSalesManEdit.ToString());
+                    EditGoodsMethod(GoodsEditEnum.SalesMan.ToString());
                 }
             }
 
@@ -683,7 +683,7 @@ namespace K.CashierModule.ViewModels.V2
             logger.Debug("消息通知:" + JsonConvert.SerializeObject(data));
             if (data!=null)
             {
-                SetTopTips(IconTypes.ICONWarn, data?.content);
+                SetTopTips(IconTypes.warn, data?.content);
                 if (!string.IsNullOrEmpty(data.file_path))
                 {
                     string ai_temp_path = _aiService.DownLoadCopyAndZip(data.file_path, "", false);

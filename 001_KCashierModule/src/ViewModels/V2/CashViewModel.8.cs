@@ -1,9 +1,4 @@
-using J.Core.Common;
-using J.Core.Definition;
-using J.Core.ExpressionExtensions;
 using J.Core.Ioc;
-using J.Wpf.Commands;
-using J.Wpf.Converters;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Common;

@@ -143,7 +143,7 @@ namespace K.CashierModule.ViewModels.V2
             // graded tap then opens the menu again.
             DataModel.HasLevelgood = false;
             //添加商品成功
-            if (result.Code == CodeType._0)
+            if (result.Code == CodeType.Success)
             {
                 var aivoice = result.Data?.ai_voice;
                 // Each Assist value below opens its own follow-up flow and returns early. Cart
@@ -210,12 +210,12 @@ namespace K.CashierModule.ViewModels.V2
                               //添加商品
                               var boxRes = dataService.AddBoxGoods(itemcode, GlobalClass.Weight, boxno);
                               aivoice = boxRes?.Data?.ai_voice;
-                              if (boxRes.Code != CodeType._0)
+                              if (boxRes.Code != CodeType.Success)
                               {
                                   dialogService.ShowDialog("PosSaveView", new DialogParameters("text=" + Lang.label_tips + "&msg= " + boxRes.Message + "&saveerror=1"));
                                   return;
                               }
-                              if (boxRes.Code == CodeType._0)
+                              if (boxRes.Code == CodeType.Success)
                               {
                                   if (boxRes.Data?.assist == "0.6")
                                   {
@@ -310,9 +310,9 @@ namespace K.CashierModule.ViewModels.V2
                     string message_pop = result.Message.Replace("{!}", "");
                     dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_add_to_cart}&message={message_pop}&EnterKeyText=Esc&text={Lang.bt_understand}"));
                 }
-                else if (result.Code == CodeType._504)
+                else if (result.Code == CodeType.SaleFail)
                     dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_sales_fail}&message={result.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"));
-                else if (result.Code == CodeType._701)
+                else if (result.Code == CodeType.BuyGoodsMsg)
                     dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.title}&message={result?.Data?.message}&text={result?.Data?.ok}&EnterKeyText=Esc"));
                 else
                     dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title=&message={result.Message}&text={Lang.bt_understand}"));
@@ -330,7 +330,7 @@ namespace K.CashierModule.ViewModels.V2
         private void RefreshTabListData()
         {
             var result = dataService.GetTabsInfoList();
-            if (result?.Code == CodeType._0)
+            if (result?.Code == CodeType.Success)
             {
                 // The tab collections are bound to the view, so they are rebuilt on the UI thread.
                 CurrentView.Dispatcher.Invoke(() =>
@@ -372,7 +372,7 @@ namespace K.CashierModule.ViewModels.V2
                 return;
 
             var result1 = dataService.GetEndTabsInfoList(tab_no);
-            if (result1?.Code == CodeType._0)
+            if (result1?.Code == CodeType.Success)
             {
                 CurrentView.Dispatcher.Invoke(() =>
                 {
@@ -435,7 +435,7 @@ namespace K.CashierModule.ViewModels.V2
                 }
             });
             var result = dataService.GetTabItems(dto);
-            if (result?.Code == CodeType._0)
+            if (result?.Code == CodeType.Success)
             {
                 CurrentView.Dispatcher.Invoke(() =>
                 {
@@ -592,7 +592,7 @@ namespace K.CashierModule.ViewModels.V2
 
             CurrentView.Dispatcher.Invoke(() =>
             {
-                if (result?.Code == CodeType._0)
+                if (result?.Code == CodeType.Success)
                 {
                     if (_isai)
                         DataModel.PreGoodsAIList.Clear();
@@ -790,7 +790,7 @@ namespace K.CashierModule.ViewModels.V2
                     DataModel.GoodsList_SmallTotal_FontSize32 = 32;
                     // The English UI uses 62 instead of 72 for the pay total when cart_font_size
                     // is not "0".
-                    DataModel.PayTotalSize = (GlobalClass.Lang == Langs.ENG ? 62 : 72);
+                    DataModel.PayTotalSize = (GlobalClass.Lang == Langs.en ? 62 : 72);
                 }
 
                 // The keyword is empty at this point, so opening the search shows the hot-selling

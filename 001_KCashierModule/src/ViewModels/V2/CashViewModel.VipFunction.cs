@@ -226,7 +226,7 @@ namespace K.CashierModule.ViewModels.V2
             }
             // Items redeemed with credits may only be deleted or exchanged. Every other edit is
             // rejected with a tip.
-            var ruls = new List<GoodsEditEnum>(new GoodsEditEnum[] { GoodsEditEnum.Delete, GoodsEditEnum.Exchange });
+            var ruls = new List<GoodsEditEnum>(new GoodsEditEnum[] { GoodsEditEnum.DeleteItem, GoodsEditEnum.Exchange });
             if (DataModel.CurrentGoods.SaleOperatorType == EnumSaleOperatorType.Exchange && !ruls.Contains(result))
             {
                 SetTopTips(Core.Common.IconTypes.fail, K.Controls.Properties.Lang.tip_credits_exchange_cannot_support_this_operation);
@@ -243,17 +243,17 @@ namespace K.CashierModule.ViewModels.V2
             string dialogViewsName = nameof(CommonBaseDialog);
             switch (result)
             {
-                case GoodsEditEnum.Qty:////数量
+                case GoodsEditEnum.UpdateNumber:////数量
                     dialog = nameof(ModifySaleNumberView);
                     rightBtnTitle = K.Controls.Properties.Lang.bt_change_qty;
                     break;
-                case GoodsEditEnum.Prices:////价格
+                case GoodsEditEnum.UpdatePrice:////价格
                     dialog = nameof(ModifySalePriceView);
                     // The two labels are joined with ';', and the dialog splits them into separate
                     // titles.
                     rightBtnTitle = K.Controls.Properties.Lang.label_update_price + ";" + K.Controls.Properties.Lang.label_update_amt;
                     break;
-                case GoodsEditEnum.RerPrice:////厂促
+                case GoodsEditEnum.UpdateAmt:////厂促
                     dialog = nameof(ModifySalePriceView);
                     rightBtnTitle = K.Controls.Properties.Lang.label_update_price + ";" + K.Controls.Properties.Lang.label_update_amt;
                     // Factory promotion reuses the price dialog. The only difference is that
@@ -264,7 +264,7 @@ namespace K.CashierModule.ViewModels.V2
                     dialog = nameof(ModifySaleDisView);
                     rightBtnTitle = K.Controls.Properties.Lang.label_item_discount;
                     break;
-                case GoodsEditEnum.Salespeople: ////导购
+                case GoodsEditEnum.SalesMan: ////导购
                     dialog = nameof(ModifySaleSalespersonView);
                     rightBtnTitle = K.Controls.Properties.Lang.bt_shop_assistant;
                     break;
@@ -272,12 +272,12 @@ namespace K.CashierModule.ViewModels.V2
                     dialog = nameof(ModifySaleExchangeView);
                     rightBtnTitle = K.Controls.Properties.Lang.bt_credits_exchange;
                     break;
-                case GoodsEditEnum.Zp: ////赠品
+                case GoodsEditEnum.GiveItem: ////赠品
                     // Gift and delete act right away and leave dialog empty, so the method returns
                     // before any dialog opens.
                     GiveItemMethod();
                     break;
-                case GoodsEditEnum.Delete: ////删除
+                case GoodsEditEnum.DeleteItem: ////删除
                     DeleteItemMethod();
                     break;
                 default:
@@ -340,7 +340,7 @@ namespace K.CashierModule.ViewModels.V2
                 SetTopTips(Core.Common.IconTypes.fail, K.Controls.Properties.Lang.tip_amount_is0_no_single_discount);
                 return;
             }
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             string title = K.Controls.Properties.Lang.label_whole_single_discount;
             string dialog = nameof(CommonBaseDialog);
             string target = nameof(ModifySaleAllowanceView);
@@ -373,7 +373,7 @@ namespace K.CashierModule.ViewModels.V2
                 SetTopTips(Core.Common.IconTypes.fail, K.Controls.Properties.Lang.tip_amount_is0_no_whole_discount);
                 return;
             }
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             string title = K.Controls.Properties.Lang.label_full_order_discount;
             string dialog = nameof(CommonBaseDialog);
             string target = nameof(ModifySaleOrderDiscountView);
@@ -392,7 +392,7 @@ namespace K.CashierModule.ViewModels.V2
             logger?.Info("开始整单取消");
             // The workbench is closed before the hotkey and permission checks, so it closes even
             // when the cancel is refused.
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             if (!CheckWorkHotkeyMethod(QuickKeyDefined.MoreDialog_WholeCancel))
             {
                 return;
@@ -492,7 +492,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 dialogService.ShowDialog(nameof(ChangeCardView), null, (dr) =>
                 {
-                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
             SetTextFocus();
@@ -529,7 +529,7 @@ namespace K.CashierModule.ViewModels.V2
                     new DialogParameters($"isshowquerypage=true&showdialogtype={ShowPageType.RefundCard.ToString()}"),
                     (dr) =>
                     {
-                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                     });
                 }
                 SetTextFocus();
@@ -567,7 +567,7 @@ namespace K.CashierModule.ViewModels.V2
                 dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={nameof(ExchangeTypeView)}"),
                     dr =>
                     {
-                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                         RefreshCart();
                     });
             }
@@ -599,7 +599,7 @@ namespace K.CashierModule.ViewModels.V2
             dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={nameof(ChangeICardTypeView)}"),
             dr =>
             {
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 RefreshCart();
             });
         }
@@ -632,7 +632,7 @@ namespace K.CashierModule.ViewModels.V2
                     new DialogParameters($"isfunc=1&type={type}&name={title}&isworkbench=1"),
                 dr =>
                 {
-                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+                    eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
         }
@@ -662,7 +662,7 @@ namespace K.CashierModule.ViewModels.V2
                 dialogService.ShowDialog(nameof(VipIntegrAldjustView), null,
                     (dr) =>
                     {
-                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                     });
             }
             SetTextFocus();
@@ -689,7 +689,7 @@ namespace K.CashierModule.ViewModels.V2
             }
             if (CheckFunctionGrant(K.Controls.Properties.Lang.label_open_member_card, "vip_card"))
             {
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 ShowVipCardPage();
             }
             SetTextFocus();
@@ -710,7 +710,7 @@ namespace K.CashierModule.ViewModels.V2
                 return;
             }
 
-            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+            eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
 
             ChangePriceTagModel param = new ChangePriceTagModel();
             param.token = GlobalClass.User.Token;
@@ -770,7 +770,7 @@ namespace K.CashierModule.ViewModels.V2
                     dialogService.ShowDialog(nameof(AddVIPView), null,
                     (dr) =>
                     {
-                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+                        eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                         System.Windows.Application.Current.MainWindow.Activate();
                     });
                 }
@@ -780,7 +780,7 @@ namespace K.CashierModule.ViewModels.V2
                 dialogService.ShowDialog(nameof(AddVIPView), null,
                      (dr) =>
                      {
-                         eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+                         eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                          System.Windows.Application.Current.MainWindow.Activate();
                      });
             }
@@ -836,7 +836,7 @@ namespace K.CashierModule.ViewModels.V2
                 }
                 // The close event is published on the success path whether or not authorization
                 // was granted, so the workbench closes even when the cashier cancels.
-                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.method.ToString());
+                eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             }
             else if (task != null && (int)task.Code == 500)
             {

@@ -1,6 +1,4 @@
 using J.Core.Commands;
-using J.Core.Extensions;
-using J.Core.Models;
 using J.Core.Modularity;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
@@ -34,7 +32,6 @@ using System.Windows.Input;
 using System.Windows.Resources;
 using System.Windows.Threading;
 using Timer = System.Timers.Timer;
-using J.Wpf.Tools;
 using K.CashierModule.Popup;
 using K.Controls.Controls.Helper;
 using K.Core.Tools.AIEntitys;

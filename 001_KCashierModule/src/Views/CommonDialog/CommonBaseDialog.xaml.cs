@@ -1,7 +1,6 @@
 using K.CashierModule.Helpers;
 using K.CashierModule.ViewModels.CommonDialog;
 using K.Controls.Controls;
-using J.Core.Common;
 using J.Wpf.Regions;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using J.Core;
-using J.Core.Core;
 using K.Controls.Controls;
 
 namespace K.CashierModule.Views.Dialogs

@@ -134,7 +134,7 @@ namespace K.CashierModule.Views.Dialogs
             // then switches give, salesperson and exchange off again, whichever branch ran. The
             // first branch reads vm without a null check, so the DataContext has to be a
             // ModifySaleItemViewModel by this point.
-            if (K.Core.Common.GlobalClass.CurPageBusiness == BusinessType.ManualSell)
+            if (K.Core.Common.GlobalClass.CurPageBusiness == BusinessType.Inventory)
             {
                 tabupdateprice.IsEnabled = false;
                 tabdis.IsEnabled = false;
@@ -206,7 +206,7 @@ namespace K.CashierModule.Views.Dialogs
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.ModifySaleItemView_GiveItem, () => {
                 if (!tabgive.IsEnabled)
                     return;
-                if (GlobalClass.CurPageBusiness == BusinessType.ManualSell)
+                if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                     return;
                 if (vm?.ModifySaleItemModel?.IsDisableBtn == true)
                     return;
@@ -219,7 +219,7 @@ namespace K.CashierModule.Views.Dialogs
             });
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.ModifySaleItemView_UpdatePrice, () => { if (!tabupdateprice.IsEnabled)
                     return;
-                if (GlobalClass.CurPageBusiness == BusinessType.ManualSell)
+                if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                     return;
                 if (vm?.ModifySaleItemModel?.IsDisableBtn == true)
                     return;
@@ -233,7 +233,7 @@ namespace K.CashierModule.Views.Dialogs
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.ModifySaleItemView_Dis, () => {
                 if (!tabdis.IsEnabled)
                     return;
-                if (GlobalClass.CurPageBusiness == BusinessType.ManualSell)
+                if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                     return;
                 if (vm?.ModifySaleItemModel?.IsDisableBtn == true)
                     return;
@@ -247,7 +247,7 @@ namespace K.CashierModule.Views.Dialogs
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.ModifySaleItemView_SaleMan, () => {
                 if (!tabsale.IsEnabled)
                     return;
-                if (GlobalClass.CurPageBusiness == BusinessType.ManualSell)
+                if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                     return;
                 if (vm?.ModifySaleItemModel?.IsDisableBtn == true)
                     return;
@@ -262,7 +262,7 @@ namespace K.CashierModule.Views.Dialogs
                 if (!tabExchange.IsEnabled)
                     return;
 
-                if (GlobalClass.CurPageBusiness == BusinessType.ManualSell)
+                if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                     return;
                 if (vm?.ModifySaleItemModel?.IsDisableBtn == true)
                     return;
@@ -468,13 +468,13 @@ namespace K.CashierModule.Views.Dialogs
             // endpoint and the rest go through the order endpoint.
             model.operate = "2";
             Response<object> ret;
-            if (GlobalClass.CurPageBusiness == BusinessType.ManualSell)
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                 ret = vm.dataService.Inventory_GoodsOperate(model);
             else
                 ret = vm.dataService.OrderOperate(model);
             if (ret.Code == CodeType.Success)
             {
-                if (GlobalClass.CurPageBusiness == BusinessType.ManualSell)
+                if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                     vm.eventAggregator.GetEvent<RefreshBusSheetCartEvent>().Publish(null);
                 else
                     vm.eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
@@ -519,7 +519,7 @@ namespace K.CashierModule.Views.Dialogs
 
         private void Give()
         {
-            if (GlobalClass.CurPageBusiness == BusinessType.ManualSell)
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
             {
                 vm.Close();
                 return;

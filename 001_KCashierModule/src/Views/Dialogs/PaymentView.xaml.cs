@@ -1,4 +1,3 @@
-using J.CommonLib;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs;

@@ -189,6 +189,7 @@ namespace K.CashierModule.Views.Dialogs
                     }), System.Windows.Threading.DispatcherPriority.Render);
                 });
                 AddKeyAction();
+                vm.LoadCmd.Execute(this);
             }
             
         }

@@ -512,7 +512,7 @@ namespace K.CashierModule.Views.Dialogs
                         ctx.LoadTheme(InitTheme);
                 }
                 else
-                    ctx.SetTopTips(IconTypes.Toast, Lang.tip_save_fail);
+                    ctx.SetTopTips(IconTypes.warn, Lang.tip_save_fail);
 
             }
         }

@@ -557,14 +557,14 @@ namespace K.CashierModule.Views.Dialogs
                 // Editing quantity and deleting lines are blocked while State is "2".
                 if (vm.State != "2")
                 {
-                    vm?.EditGoodsCmd.Execute(GoodsEditEnum.数量.ToString());
+                    vm?.EditGoodsCmd.Execute(GoodsEditEnum.UpdateNumber.ToString());
                 }
             });
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.V2BatchInventoryDetailView_DeleteItem, () =>
             {
                 if (vm.State != "2")
                 {
-                    vm?.EditGoodsCmd.Execute(GoodsEditEnum.删除.ToString());
+                    vm?.EditGoodsCmd.Execute(GoodsEditEnum.DeleteItem.ToString());
                 }
 
             });

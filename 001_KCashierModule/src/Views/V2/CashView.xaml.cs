@@ -774,7 +774,7 @@ namespace K.CashierModule.Views.V2
             #region 改金额
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_UpdateAmount, () =>
             {
-                this.vm.EditGoodsCmd.Execute(GoodsEditEnum.UpdateAmount.ToString());
+                this.vm.EditGoodsCmd.Execute(GoodsEditEnum.UpdateAmt.ToString());
             });
             #endregion
             #region 折扣

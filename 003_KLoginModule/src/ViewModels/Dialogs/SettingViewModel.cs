@@ -190,12 +190,12 @@ namespace K.LoginModule.ViewModels.Dialogs
             if (response != null && response.Code == CodeType.Success)
             {
                 msg = Lang.tip_connect_suc;
-                SetTopTips(IconTypes.Succ, msg);
+                SetTopTips(IconTypes.success, msg);
             }
             else
             {
                 msg = Lang.tip_connection_failed_check_network_try_again;
-                SetTopTips(IconTypes.Error, msg);
+                SetTopTips(IconTypes.fail, msg);
             }
         }
 
@@ -210,7 +210,7 @@ namespace K.LoginModule.ViewModels.Dialogs
             // Only the port is checked for empty; an empty server still goes on to the ping.
             if (string.IsNullOrEmpty(SetServerModel.Port))
             {
-                SetTopTips(IconTypes.Error, Lang.tip_input_interface_init_port);
+                SetTopTips(IconTypes.fail, Lang.tip_input_interface_init_port);
                 return;
             }
             // IsWait is set before the task starts and cleared right after the ping, on both the
@@ -231,7 +231,7 @@ namespace K.LoginModule.ViewModels.Dialogs
                    SetServerModel.IsWait = false;
                    if (response == null || response.Code != CodeType.Success)
                    {
-                       SetTopTips(IconTypes.Error, Lang.tip_connection_failed_check_network_try_again);
+                       SetTopTips(IconTypes.fail, Lang.tip_connection_failed_check_network_try_again);
                        return;
                    }
 

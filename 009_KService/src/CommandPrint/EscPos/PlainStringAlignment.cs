@@ -10,5 +10,9 @@ namespace K.Service.CommandPrint.EscPos
         Left,
         Right,
         Center,
+        /// <summary>
+        /// 两端对齐：行首段靠左，其余靠右
+        /// </summary>
+        Both,
     }
 }

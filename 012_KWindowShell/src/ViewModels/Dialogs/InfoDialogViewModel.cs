@@ -112,11 +112,11 @@ namespace K.WindowShell.ViewModels.Dialogs
             if(!string.IsNullOrEmpty(ictype))
             {
                 IconType = EnumHelper.ToEnum<IconTypes>(ictype);
-                if (iconType== IconTypes.成功)
+                if (iconType== IconTypes.success)
                 {
                     IsNotifySuccess = "1";
                 }
-                else if(iconType== IconTypes.警告)
+                else if(iconType== IconTypes.warn)
                 {
                     IsNotifySuccess = "2";
                 }

@@ -1,9 +1,7 @@
 using System;
 using J.Core.Commands;
-using J.Core.Config;
 using J.Core.Ioc;
 using J.Core.Mvvm;
-using J.Wpf.Rapids.Events;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.Controls.Services;

@@ -196,7 +196,7 @@ namespace K.CashierModule.Models.Dialogs.ExChangeGoods
             }
         }
 
-        private IconTypes iconType = IconTypes.Warming;
+        private IconTypes iconType = IconTypes.warn;
         /// <summary>
         /// 提示图标
         /// </summary>
@@ -225,11 +225,11 @@ namespace K.CashierModule.Models.Dialogs.ExChangeGoods
             set
             {
                 isNotifySuccess = value;
-                if (IconType==IconTypes.Error)
+                if (IconType==IconTypes.fail)
                 {
                     this.isNotifySuccess = "1";
                 }
-                else if (IconType == IconTypes.Warming)
+                else if (IconType == IconTypes.warn)
                 {
                     this.isNotifySuccess = "2";
                 }

@@ -267,11 +267,11 @@ namespace K.CashierModule.Models.Dialogs.Store
             set
             {
                 iconType = value;
-                if (iconType == IconTypes.Success)
+                if (iconType == IconTypes.success)
                 {
                     IsNotifySuccess = "1";
                 }
-                else if (iconType == IconTypes.Error)
+                else if (iconType == IconTypes.fail)
                 {
                     IsNotifySuccess = "2";
                 }

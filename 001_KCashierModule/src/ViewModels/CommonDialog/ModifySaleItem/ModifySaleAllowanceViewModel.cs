@@ -63,7 +63,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             request.operate = "100";
             request.scene = DataModel.scene;
             var result = dataService.WholeAllowance(request);
-            if (result.Code == CodeType.success)
+            if (result.Code == CodeType.Success)
             {
                 DataModel.WaitAmt = result.Data?.allowance_info?.sum_amt;
                 DataModel.DibsAmt = result.Data?.allowance_info?.sum_paid_amt;
@@ -123,7 +123,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             request.allowance = DataModel.Input;
             request.scene = DataModel.scene;
             var dataJson = dataService.WholeAllowance(request);
-            if (dataJson.Code == CodeType.success)
+            if (dataJson.Code == CodeType.Success)
             {
                 flag = true;
                 Success();
@@ -131,7 +131,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
                 // the tip message.
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
             }
-            else if (dataJson.Code == CodeType.Need_Auth)
+            else if (dataJson.Code == CodeType.NeedAuth)
             {
                 string name = dataJson.Data.auth_name;
                 string type = dataJson.Data.auth_type;
@@ -161,7 +161,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             request.operate = "100";
             request.scene = DataModel.scene;
             var dataJson = dataService.WholeAllowance(request);
-            if (dataJson.Code == CodeType.success)
+            if (dataJson.Code == CodeType.Success)
             {
 
                 // No tip is published when the back end reports an empty allowance, even on

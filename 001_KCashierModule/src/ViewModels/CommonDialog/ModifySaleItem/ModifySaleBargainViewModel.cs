@@ -43,7 +43,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             // before LoadMethod calls this.
             request.scene = ModifySaleBargainModel.Scene;
             var result = dataService.WholeBargain(request);
-            if (result.Code == CodeType.success)
+            if (result.Code == CodeType.Success)
             {
                 ModifySaleBargainModel.OweAmt = result.Data?.bargain_info?.sum_amt;
             }
@@ -81,13 +81,13 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             request.bargain = ModifySaleBargainModel.Input;
             request.scene = ModifySaleBargainModel.Scene;
             var result = dataService.WholeBargain(request);
-            if (result.Code == CodeType.success)
+            if (result.Code == CodeType.Success)
             {
                 flag = true;
                 // Unlike the allowance dialog, no cart refresh event is published here.
                 Success();
             }
-            else if (result.Code == CodeType.Need_Auth)
+            else if (result.Code == CodeType.NeedAuth)
             {
                 string name = result.Data.auth_name;
                 string type = result.Data.auth_type;

@@ -102,12 +102,12 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             request.code = (Convert.ToInt32(DataModel.DisRate) / 100f).ToString();
             var dataJson = dataService.OrderOperate(request);
 
-            if (dataJson.Code == CodeType.success)
+            if (dataJson.Code == CodeType.Success)
             {
                 requestResult = true;
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
             }
-            else if (dataJson.Code == CodeType.Need_Auth)
+            else if (dataJson.Code == CodeType.NeedAuth)
             {
                 if (dataJson.Data != null)
                 {

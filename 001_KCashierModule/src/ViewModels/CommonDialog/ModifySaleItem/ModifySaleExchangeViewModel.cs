@@ -73,7 +73,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             request.code = DataModel.Number.ToString();
             var dataJson = dataService.OrderOperate(request);
 
-            if (dataJson.Code == CodeType.success)
+            if (dataJson.Code == CodeType.Success)
             {
                 UpdateUI(false, "");
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);

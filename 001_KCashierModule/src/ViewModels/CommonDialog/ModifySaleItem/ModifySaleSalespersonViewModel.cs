@@ -94,7 +94,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
         public override void LoadData()
         {
             // In change-order business, the list is not loaded and the text box is not focused.
-            if (GlobalClass.CurPageBusiness == BusinessType.ChangeOrder)
+            if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
                 return;
 
             DataModel.SalemanList?.Clear();

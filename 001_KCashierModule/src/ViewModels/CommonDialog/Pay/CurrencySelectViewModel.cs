@@ -1,9 +1,7 @@
-using J.Core.Common;
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
-using J.Wpf.Services.Navigation;
 using K.Controls.Properties;
 using K.Core.Common;
 using K.Core.ViewModels;

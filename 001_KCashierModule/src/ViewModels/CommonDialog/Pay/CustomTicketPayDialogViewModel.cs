@@ -1,4 +1,3 @@
-using J.Core.Common;
 using J.Core.Events;
 using J.Core.Ioc;
 using J.Wpf.Regions;

@@ -9,11 +9,8 @@ using K.Core.ViewModels;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
-using J.Core.Constants;
-using J.Core.EventAggregators;
 using J.Core.Ioc;
 using J.Core.Mvvm;
-using J.Wpf.Extension;
 using J.Wpf.Services.Dialogs;
 using Newtonsoft.Json;
 using System;
@@ -553,7 +550,7 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
                 {
                     // A null result shows a message with empty text. Modify mode still goes on to
                     // load the member below.
-                    SetTopTips(IconTypes.@default, result?.Message);
+                    SetTopTips(IconTypes.warn, result?.Message);
                 }
                 // This runs on the worker thread after the flags are set, so the loaded member
                 // data overwrites the default type chosen above.
@@ -675,12 +672,12 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
                     }
                     else
                     {
-                        SetTopTips(IconTypes.@default, result?.Message);
+                        SetTopTips(IconTypes.warn, result?.Message);
                     }
                 }
                 else
                 {
-                    SetTopTips(IconTypes.@default, result?.Message);
+                    SetTopTips(IconTypes.warn, result?.Message);
                 }
             }));
         }

@@ -196,7 +196,7 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
                 }
                 else
                 {
-                    SetTopTips(IconTypes.Warning, response?.Message);
+                    SetTopTips(IconTypes.warn, response?.Message);
                 }
             });
         }
@@ -241,7 +241,7 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
                 }
                 else
                 {
-                    SetTopTips(IconTypes.Warning, response?.Message);
+                    SetTopTips(IconTypes.warn, response?.Message);
                 }
             });
         }

@@ -1,4 +1,3 @@
-using J.Core;
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
@@ -104,7 +103,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
         {
             DataModel.IsShowReadCard = GlobalClass.HasCard;
             DataModel.IsFrist = true;
-            DataModel.IconType = IconTypes.Information;
+            DataModel.IconType = IconTypes.warn;
             DataModel.IsComplete = false;
             DataModel.QueryOldCardTxtErr = "";
             DataModel.QueryTxtErr = "";
@@ -117,11 +116,11 @@ namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
             // Languages other than CH and EN leave the success icon and font size unset.
             switch (GlobalClass.Lang)
             {
-                case Langs.CH:
+                case Langs.zh:
                     DataModel.OperSuccessIcon = Application.Current.Resources["OperSuccessIcon"].ToString();
                     DataModel.FontSize32_24 = 32;
                     break;
-                case Langs.EN:
+                case Langs.en:
                     DataModel.OperSuccessIcon = Application.Current.Resources["OperSuccessEnlishIcon"].ToString();
                     DataModel.FontSize32_24 = 24;
                     break;
@@ -467,7 +466,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
         /// </summary>
         public void UpdateUI()
         {
-            DataModel.IconType = IconTypes.Information;
+            DataModel.IconType = IconTypes.warn;
             DataModel.IsComplete = true;
             DataModel.IsShowChangeBtn = false;
             DataModel.BtnText = Lang.bt_continue_operation;

@@ -112,12 +112,12 @@ namespace K.CashierModule.ViewModels.Dialogs.DebtPending
         {
             switch (GlobalClass.Lang)
             {
-                case Langs.zh_CN:
+                case Langs.zh:
                     // Only Chinese and Korean set this size; any other language keeps the model's
                     // existing value.
                     DataModel.FontSize32_28 = 32;
                     break;
-                case Langs.ko_KR:
+                case Langs.en:
                     DataModel.FontSize32_28 = 28;
                     break;
                 default:

@@ -1,5 +1,4 @@
 using J.Core.Commands;
-using J.Core.Environments;
 using J.Core.Ioc;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;

@@ -1,7 +1,5 @@
 using J.Core.Commands;
 using J.Core.Ioc;
-using J.Core.Util;
-using J.Core.ViewModels;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Views.Dialogs.OrderRemark;
 using K.Controls.Controls.Helper;

@@ -1,6 +1,5 @@
 using J.Core.Commands;
 using J.Core.Ioc;
-using J.Wpf.Extensions;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs;
@@ -532,7 +531,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                 }
                 else
                 {
-                    dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.info}&message={response?.Message}"), null);
+                    dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.warn}&message={response?.Message}"), null);
                 }
             }
         }

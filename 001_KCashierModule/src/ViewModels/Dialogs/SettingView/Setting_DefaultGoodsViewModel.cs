@@ -1,7 +1,6 @@
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
-using J.Wpf.Windows;
 using K.CashierModule.Models.SettingView;
 using K.CashierModule.Views;
 using K.CashierModule.Views.Dialogs;
@@ -62,7 +61,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
         private void LoadMethod(Setting_DefaultGoodsView _view)
         {
             _currentView = _view;
-            if (GlobalClass.Lang == Langs.en_US)
+            if (GlobalClass.Lang == Langs.en)
             {
                 DataModel.AllTabSize = 18;
                 DataModel.TogBtnSize = 21;
@@ -97,7 +96,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                     DataModel.RadiusWidth = 108.67;
                     DataModel.LeftTopText2Width = 180;
                     DataModel.LeftTopButtonWidth = 180;
-                    if (GlobalClass.Lang == Langs.en_US)
+                    if (GlobalClass.Lang == Langs.en)
                     {
                         DataModel.LeftTopText3Width = 330;
                     }

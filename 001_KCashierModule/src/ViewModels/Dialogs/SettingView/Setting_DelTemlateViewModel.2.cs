@@ -366,7 +366,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                                     }
                                     else
                                     {
-                                        dialogService.Show("InfoDialog",new DialogParameters($"icontype={IconTypes.Error}&message={result?.Message}"),null);
+                                        dialogService.Show("InfoDialog",new DialogParameters($"icontype={IconTypes.fail}&message={result?.Message}"),null);
                                     }
                                 });
                             });
@@ -376,7 +376,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             else
             {
                 // Reached only when IsEnabledDel is true but no row is ticked.
-                dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.Error}&message={Lang.tip_select_the_print_template_delete}"),null);
+                dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.fail}&message={Lang.tip_select_the_print_template_delete}"),null);
             }
         }
 

@@ -293,7 +293,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             }
             else
             {
-                SetTopTips(IconTypes.Error, repone?.Message);
+                SetTopTips(IconTypes.fail, repone?.Message);
             }
         }
 
@@ -437,7 +437,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 OldData = data;
                 //保存全局
                 GlobalClass.Config.dual_screen_setting = data;
-                SetTopTips(IconTypes.Success, Lang.tip_save_suc);
+                SetTopTips(IconTypes.success, Lang.tip_save_suc);
                 // The second screen is switched on the first time settings are saved, either when
                 // the flag was never set or when it was "0". The show event is published only on
                 // that change, while the cart refresh is published on every successful save.
@@ -450,7 +450,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             }
             else
             {
-                SetTopTips(IconTypes.Error, repone?.Message);
+                SetTopTips(IconTypes.fail, repone?.Message);
             }
         }
 
@@ -505,7 +505,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 }
                 else
                 {
-                    SetTopTips(IconTypes.Error, !string.IsNullOrEmpty(repone?.Message) ? repone?.Message : Lang.label_addfail);
+                    SetTopTips(IconTypes.fail, !string.IsNullOrEmpty(repone?.Message) ? repone?.Message : Lang.label_addfail);
                 }
             }
         }
@@ -534,7 +534,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 }
                 else
                 {
-                    SetTopTips(IconTypes.Error, !string.IsNullOrEmpty(repone?.Message) ? repone?.Message : Lang.label_addfail);
+                    SetTopTips(IconTypes.fail, !string.IsNullOrEmpty(repone?.Message) ? repone?.Message : Lang.label_addfail);
                 }
             }
         }

@@ -148,7 +148,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             }
             // A server message is shown even when the call succeeded.
             if (!string.IsNullOrEmpty(resutlist?.Data?.server_msg))
-                SetTopTips(IconTypes.Warning, resutlist?.Data.server_msg);
+                SetTopTips(IconTypes.warn, resutlist?.Data.server_msg);
             #endregion
 
             CurrentPage = 1;
@@ -265,7 +265,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                     if (dr.Result == ButtonResult.OK)
                     {
                         TipTxt = Controls.Properties.Lang.tip_deleted_suc;
-                        dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.Info}&message={TipTxt}"), null);
+                        dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.warn}&message={TipTxt}"), null);
                     }
                 });
                 // Reloads right after the dialog call returns, so the list refreshes even if the
@@ -274,7 +274,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 return;
             }
             TipTxt = result?.Message;
-            dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.Question}&message={TipTxt}"), null);
+            dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.warn}&message={TipTxt}"), null);
         }
 
         #endregion

@@ -168,7 +168,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             if (string.IsNullOrEmpty(TemplateName.Trim()))
             {
                 dialogService.Show("InfoDialog",
-                new DialogParameters($"icontype={IconTypes.Warning}&message={K.Controls.Properties.Lang.tip_template_name_cannot_be_empty}"), null);
+                new DialogParameters($"icontype={IconTypes.warn}&message={K.Controls.Properties.Lang.tip_template_name_cannot_be_empty}"), null);
                 return;
             }
             // The name is written into the setup passed in, as "name_title", so the stored name

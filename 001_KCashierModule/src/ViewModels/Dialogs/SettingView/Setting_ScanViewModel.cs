@@ -344,7 +344,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 }
                 if (!string.IsNullOrEmpty(tipinfo))
                 {
-                    SetTopTips(IconTypes.Failure, Lang.tip_save_fail + "，" + tipinfo);
+                    SetTopTips(IconTypes.fail, Lang.tip_save_fail + "，" + tipinfo);
                     return;
                 }
             }
@@ -356,7 +356,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             ConfigHelper.WriteValue("scandataBits", DataBitsTxt);
             ConfigHelper.WriteValue("scanstopBits", StopBitsTxt);
             containerExtension.Resolve<DeviceHelper>().InitDevice();
-            SetTopTips(IconTypes.Success, Lang.tip_save_suc);
+            SetTopTips(IconTypes.success, Lang.tip_save_suc);
             // The snapshot is refreshed after a successful save, so a later close does not prompt
             // again.
             OldScanData = GetScanData();

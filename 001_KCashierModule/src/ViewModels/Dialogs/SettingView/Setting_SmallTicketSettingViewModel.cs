@@ -196,7 +196,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             // TempTypeSwitch.
             if (string.IsNullOrEmpty(TemplateName.Trim()))
             {
-                dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.Warning}&message={Lang.tip_template_name_cannot_be_empty}"), null);
+                dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.warn}&message={Lang.tip_template_name_cannot_be_empty}"), null);
                 return;
             }
             var req = GetPrintModel();

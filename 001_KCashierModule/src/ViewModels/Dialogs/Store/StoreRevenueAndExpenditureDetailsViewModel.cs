@@ -1,6 +1,5 @@
 using J.Core.Commands;
 using J.Core.Ioc;
-using J.Core.Utilities;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs.Store;
@@ -89,7 +88,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
             else
             {
                 StoreRevenueAndExpenditureDetailsModel.IsShowTip = true;
-                StoreRevenueAndExpenditureDetailsModel.IconType = IconTypes.Error_line;
+                StoreRevenueAndExpenditureDetailsModel.IconType = IconTypes.fail;
                 StoreRevenueAndExpenditureDetailsModel.TipTxt = reponse?.Message;
             }
             // RefreshData runs even after a failed load, so it may work on the sub-items kept from
@@ -102,11 +101,11 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
         {
             switch (GlobalClass.Lang)
             {
-                case Langs.ZH_CN:
+                case Langs.zh:
                     StoreRevenueAndExpenditureDetailsModel.FontSize32_24 = 32;
                     StoreRevenueAndExpenditureDetailsModel.FontSize32_22 = 32;
                     break;
-                case Langs.ENGLISH:
+                case Langs.en:
                     // English text gets smaller fonts on screens 1024 pixels high or less, for
                     // example 24/22 instead of 28.8; Chinese always uses 32.
                     if (SystemParameters.PrimaryScreenHeight <= 1024)
@@ -159,7 +158,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
                 else
                 {
                     StoreRevenueAndExpenditureDetailsModel.IsShowTip = true;
-                    StoreRevenueAndExpenditureDetailsModel.IconType = IconTypes.Error_line;
+                    StoreRevenueAndExpenditureDetailsModel.IconType = IconTypes.fail;
                     StoreRevenueAndExpenditureDetailsModel.TipTxt = reponse?.Message;
                 }
             }
@@ -186,7 +185,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
                 || string.IsNullOrEmpty(StoreRevenueAndExpenditureDetailsModel.Amt) || StoreRevenueAndExpenditureDetailsModel.Amt == "0")
             {
                 StoreRevenueAndExpenditureDetailsModel.IsShowTip = true;
-                StoreRevenueAndExpenditureDetailsModel.IconType = IconTypes.Error_line;
+                StoreRevenueAndExpenditureDetailsModel.IconType = IconTypes.fail;
                 StoreRevenueAndExpenditureDetailsModel.TipTxt = Controls.Properties.Lang.tip_price_forbid_empty;
                 return;
             }
@@ -225,7 +224,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
             else
             {
                 StoreRevenueAndExpenditureDetailsModel.IsShowTip = true;
-                StoreRevenueAndExpenditureDetailsModel.IconType = IconTypes.Error_line;
+                StoreRevenueAndExpenditureDetailsModel.IconType = IconTypes.fail;
                 StoreRevenueAndExpenditureDetailsModel.TipTxt = reponse?.Message;
             }
         }

@@ -717,7 +717,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 else if ((res != null && res.Code == CodeType.LocalError) || (res != null && res.Code == (CodeType)505))
                 {
                     var msg = res?.Message;
-                    SetTopTips(IconTypes.Prompt, msg);
+                    SetTopTips(IconTypes.warn, msg);
                 }
                 else
                 {
@@ -738,7 +738,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 else if ((res != null && res.Code == CodeType.LocalError) || (res != null && res.Code == (CodeType)505))
                 {
                     var msg = res?.Message;
-                    SetTopTips(IconTypes.Prompt, msg);
+                    SetTopTips(IconTypes.warn, msg);
                 }
                 else
                 {
@@ -765,7 +765,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             else if ((res != null && res.Code == CodeType.LocalError) || (res != null && res.Code == (CodeType)505))
             {
                 var msg = res?.Message;
-                SetTopTips(IconTypes.Prompt, msg);
+                SetTopTips(IconTypes.warn, msg);
             }
             else
             {
@@ -800,7 +800,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             else if ((res != null && res.Code == CodeType.LocalError) || (res != null && res.Code == (CodeType)505))
             {
                 var msg = res?.Message;
-                SetTopTips(IconTypes.Prompt, msg);
+                SetTopTips(IconTypes.warn, msg);
             }
             else
             {
@@ -819,7 +819,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             // prompt stays in context. Other platforms open the dispatch dialog with type=3.
             if (DataModel.takeout_platform_id == "12")
             {
-                SetTopTips(IconTypes.Prompt, "外卖配送单不支持派单");
+                SetTopTips(IconTypes.warn, "外卖配送单不支持派单");
                 return;
             }
             else
@@ -838,7 +838,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             // confirmation dialog performs the state change with operate=4.
             if (DataModel.takeout_platform_id == "12")
             {
-                SetTopTips(IconTypes.Prompt, "抖音订单暂不支持此操作");
+                SetTopTips(IconTypes.warn, "抖音订单暂不支持此操作");
                 return;
             }
             else
@@ -868,7 +868,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             // with operate=11.
             if (DataModel.takeout_platform_id == "12")
             {
-                SetTopTips(IconTypes.Prompt, "抖音订单暂不支持此操作");
+                SetTopTips(IconTypes.warn, "抖音订单暂不支持此操作");
                 return;
             }
             else
@@ -1082,7 +1082,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             // shown modally, and this dialog closes only after that one returns.
             if (DataModel.takeout_platform_id == "12")
             {
-                SetTopTips(IconTypes.Prompt, "抖音订单暂不支持此操作");
+                SetTopTips(IconTypes.warn, "抖音订单暂不支持此操作");
                 return;
             }
             else

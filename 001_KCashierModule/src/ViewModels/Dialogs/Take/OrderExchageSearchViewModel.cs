@@ -137,7 +137,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             // Replaces the whole list with the current search result; on failure the previous list
             // is left untouched and a warning is shown.
             Response<TakeSearchGoods> result = dataService.TakeOrderSearchItem(SearchStr);
-            if (result.Code == CodeType.OK)
+            if (result.Code == CodeType.Success)
             {
                 OrderExchageSearchModel.ExchangeDetails.Clear();
                 foreach (var item in result.Data.item_list)
@@ -170,7 +170,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             }
             else
             {
-                this.dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.warning}&message={result?.Message}"), null);
+                this.dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.warn}&message={result?.Message}"), null);
             }
         }
 

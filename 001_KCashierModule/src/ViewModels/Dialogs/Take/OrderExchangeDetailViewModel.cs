@@ -116,7 +116,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 // The allowed total range depends on the order and the item being swapped, so it
                 // is fetched per dialog and shown as text later in the range warning.
                 Response<TakeExchangeAmtScope> result = dataService.TakeOrderChangeItemAmtScope(OrderId, OrderExchageDetailModel.ItemId);
-                if (result.Code == CodeType.OK)
+                if (result.Code == CodeType.Success)
                 {
                     OrderExchageDetailModel.MinTotalPrice = result.Data.min_total_price;
                     OrderExchageDetailModel.MaxTotalPrice = result.Data.max_total_price;
@@ -149,7 +149,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
         private void QuerryItem()
         {
             Response<TakeSearchGoods> result = dataService.TakeOrderSearchItem(SearchStr);
-            if (result.Code == CodeType.OK)
+            if (result.Code == CodeType.Success)
             {
                 //最多查询到一个商品的时候，直接加入清单
                 if (result.Data.item_list.Count <= 1)
@@ -235,7 +235,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             }
             else
             {
-                SetTopTips(IconTypes.warning, result?.Message);
+                SetTopTips(IconTypes.warn, result?.Message);
             }
 
         }
@@ -252,7 +252,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             // accepted.
             if (totalPrice < minTotalPrice || totalPrice > maxTotalPrice)
             {
-                SetTopTips(IconTypes.warning, $"（可换货总价为{this.OrderExchageDetailModel.MinTotalPrice}-{this.OrderExchageDetailModel.MaxTotalPrice}元之间）");
+                SetTopTips(IconTypes.warn, $"（可换货总价为{this.OrderExchageDetailModel.MinTotalPrice}-{this.OrderExchageDetailModel.MaxTotalPrice}元之间）");
                 return;
             }
 
@@ -288,7 +288,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             };
             var pd = JsonConvert.SerializeObject(obj);
             Response<object> result = dataService.TakeOrderChangeItem(pd);
-            if (result.Code == CodeType.OK)
+            if (result.Code == CodeType.Success)
             {
                 // An empty list is passed as an empty string instead of "[]", so the caller must
                 // check for that before deserializing.

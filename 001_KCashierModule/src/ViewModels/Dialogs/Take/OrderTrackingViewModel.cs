@@ -160,7 +160,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             }
             else if (result != null && (int)result.Code == 404 || result != null && (int)result.Code == 505)
             {
-                dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.error}&message={result?.Message}"), null);
+                dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.fail}&message={result?.Message}"), null);
             }
             else
             {

@@ -232,7 +232,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             }
             else if ((result != null && (int)result.Code == 404 || result != null && (int)result.Code == 505))
             {
-                SetTopTips(IconTypes.error, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
             else
             {
@@ -313,7 +313,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             }
             else if ((result != null && (int)result.Code == 404 || result != null && (int)result.Code == 505))
             {
-                SetTopTips(IconTypes.error, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
             else
             {
@@ -340,7 +340,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             }
             else if ((result != null && (int)result.Code == 404 || result != null && (int)result.Code == 505))
             {
-                SetTopTips(IconTypes.error, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
             else
             {

@@ -403,7 +403,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             }
             else if (result != null && result.Code == CodeType.TakeoutOrderNotExist)
             {
-                SetTopTips(IconTypes.Failed, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
             else
             {
@@ -458,7 +458,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             }
             else
             {
-                SetTopTips(IconTypes.Failed, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
         }
 

@@ -128,7 +128,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
             // icon unchanged.
             switch (GlobalClass.Lang)
             {
-                case Core.Common.Langs.cn:
+                case Core.Common.Langs.zh:
                     VipCardOpenModel.OperSuccessIcon = Application.Current.Resources["OperSuccessIcon"].ToString();
                     break;
                 case Core.Common.Langs.en:

@@ -1,7 +1,6 @@
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
-using J.Wpf.Utilities;
 using K.CashierModule.Models.Dialogs.Vip;
 using K.Controls.Controls;
 using K.Controls.Controls.Helper;
@@ -94,11 +93,11 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
             // size from before.
             switch (GlobalClass.Lang)
             {
-                case Langs.Chinese:
+                case Langs.zh:
                     VipCardOpenModel.OperSuccessIcon = Application.Current.Resources["OperSuccessIcon"].ToString();
                     VipCardOpenModel.FontSize40_30 = 40;
                     break;
-                case Langs.English:
+                case Langs.en:
                     VipCardOpenModel.OperSuccessIcon = Application.Current.Resources["OperSuccessEnlishIcon"].ToString();
                     VipCardOpenModel.FontSize40_30 = 30;
                     break;

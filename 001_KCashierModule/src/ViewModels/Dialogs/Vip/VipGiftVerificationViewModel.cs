@@ -137,7 +137,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
 
                     Response<GiftCouponListModel> result = _dataService.GiftCouponSelect(GlobalClass.User.Token, check.CouponNo,cc);
                     VipGiftVerificationModel.ShowLoadingVis = Visibility.Collapsed;
-                    if (result.Code == CodeType.成功)
+                    if (result.Code == CodeType.Success)
                     {
                         if (result.Data.coupon_list!=null)
                         {

@@ -134,10 +134,10 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
             // already on the model.
             switch (GlobalClass.Lang)
             {
-                case Langs.Chinese:
+                case Langs.zh:
                     DataModel.OperSuccessIcon = Application.Current.Resources["OperSuccessIcon"].ToString();
                     break;
-                case Langs.English:
+                case Langs.en:
                     DataModel.OperSuccessIcon = Application.Current.Resources["OperSuccessEnlishIcon"].ToString();
                     break;
             }

@@ -65,7 +65,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
 
                 Response<QueryVipMDataModel> result = null;
                 result = dataService.QueryVipM( queryModel);
-                if (result != null && result.Code == CodeType.Ok)
+                if (result != null && result.Code == CodeType.Success)
                 {
                     // More than one match leaves the dialog open and shows no error.
                     if (result.Data.total_count > 1 )

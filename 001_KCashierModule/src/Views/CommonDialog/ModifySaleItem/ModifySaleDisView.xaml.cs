@@ -1,4 +1,3 @@
-using J.Core.Utils;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.ViewModels.CommonDialog.ModifySaleItem;
 using K.Controls.Controls;

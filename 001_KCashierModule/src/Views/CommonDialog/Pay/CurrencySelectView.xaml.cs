@@ -7,7 +7,6 @@ namespace K.CashierModule.Views.CommonDialog.Pay
     using K.Controls.Properties;
     using K.Core.Definition;
     using J.Wpf.Services.Dialogs;
-    using J.Wpf.Services;
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Controls;

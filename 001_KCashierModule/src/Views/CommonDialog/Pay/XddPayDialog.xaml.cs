@@ -1,4 +1,3 @@
-using J.Core.Utils;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.ViewModels.CommonDialog.Pay;
 using K.Controls.Properties;

@@ -30,6 +30,7 @@ namespace K.CashierModule.Views.Dialogs.DebtPending
             if (this.DataContext is VipDebtPendingViewModel vipDebtPendingViewModel)
             {
                 this._vm = vipDebtPendingViewModel;
+                vipDebtPendingViewModel.LoadCmd.Execute(this);
 
             }
         }

@@ -46,6 +46,7 @@ namespace K.CashierModule.Views.Dialogs.ExchangeGoods
             if (this.DataContext is QueryGoodsItemViewModel QueryGoodsItemViewModel)
             {
                 this.vm = QueryGoodsItemViewModel;
+                vm.LoadCommand.Execute(this);
                 AutoControl.Apply(this.grid);
                 this.Focusable = true;
                 this.Focus();

@@ -3,7 +3,6 @@ namespace K.CashierModule.Views.Dialogs.Recharge
     using K.CashierModule.ViewModels.Dialogs.Recharge;
     using K.Controls.Controls;
     using K.Core.Definition;
-    using Microsoft.Expression.Interactivity.Core;
     using System;
     using System.CodeDom.Compiler;
     using System.ComponentModel;
@@ -14,12 +13,8 @@ namespace K.CashierModule.Views.Dialogs.Recharge
     using System.Windows.Input;
     using System.Windows.Markup;
 
-    public class PaidVipDetailView : UserControl, IComponentConnector
+    public partial class PaidVipDetailView : UserControl
     {
-        internal Grid grid;
-        internal Border bdDesc;
-        internal ItemsControl itemList;
-        private bool _contentLoaded;
         private PaidVipDetailViewModel vm;
 
         public PaidVipDetailView()
@@ -77,55 +72,6 @@ namespace K.CashierModule.Views.Dialogs.Recharge
             if (this.vm != null && this.vm.DataModel != null && this.itemList.ItemsSource != null)
             {
                 this.vm.DataModel.SingleWidth = ((this.itemList.ActualWidth - (16 * this.vm.DataModel.ChildList.Count)) / this.vm.DataModel.ChildList.Count) - 1;
-            }
-        }
-        [GeneratedCode("PresentationBuildTasks", "9.0.0.0"), DebuggerNonUserCode]
-        public void InitializeComponent()
-        {
-            if (this._contentLoaded)
-            {
-                return;
-            }
-            this._contentLoaded = true;
-            Uri resourceLocator = new Uri("/TelsaTia.CashierModule;V2.0.5.0;component/views/dialogs/recharge/paidvipdetailview.xaml", UriKind.Relative);
-            Application.LoadComponent(this, resourceLocator);
-        }
-
-        [GeneratedCode("PresentationBuildTasks", "9.0.0.0"), DebuggerNonUserCode, EditorBrowsable(EditorBrowsableState.Never)]
-        void IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    {
-                        ((PaidVipDetailView)target).Loaded += new RoutedEventHandler(this.UserControl_Loaded);
-                        break;
-                    }
-                case 2:
-                    {
-                        this.grid = (Grid)target;
-                        break;
-                    }
-                case 3:
-                    {
-                        ((StackPanel)target).MouseLeftButtonUp += new MouseButtonEventHandler(this.StackPanel_MouseLeftButtonUp);
-                        break;
-                    }
-                case 4:
-                    {
-                        this.bdDesc = (Border)target;
-                        break;
-                    }
-                case 5:
-                    {
-                        this.itemList = (ItemsControl)target;
-                        break;
-                    }
-                default:
-                    {
-                        this._contentLoaded = true;
-                        break;
-                    }
             }
         }
     }

@@ -13,13 +13,8 @@ namespace K.CashierModule.Views.Dialogs.Recharge
     using System.Windows.Markup;
     using K.Core.Definition;
 
-    public class PaidVipSuccessView : UserControl, IComponentConnector
+    public partial class PaidVipSuccessView : UserControl
     {
-        internal SimplePanel grid;
-        internal ItemsControl itemList;
-        internal ButtonCommon btnBill;
-        internal ButtonCommon btnContinue;
-        private bool _contentLoaded;
         private PaidVipSuccessViewModel vm;
 
         public PaidVipSuccessView()
@@ -92,61 +87,6 @@ namespace K.CashierModule.Views.Dialogs.Recharge
             if (e != null)
             {
                 e.Handled = true;
-            }
-        }
-
-        [GeneratedCode("PresentationBuildTasks", "9.0.0.0"), DebuggerNonUserCode]
-        public void InitializeComponent()
-        {
-            if (this._contentLoaded)
-            {
-                return;
-            }
-            this._contentLoaded = true;
-            Uri resourceLocator = new Uri("/TelsaTia.CashierModule;V2.0.5.0;component/views/dialogs/recharge/paidvipsuccessview.xaml", UriKind.Relative);
-            Application.LoadComponent(this, resourceLocator);
-        }
-
-        [GeneratedCode("PresentationBuildTasks", "9.0.0.0"), DebuggerNonUserCode, EditorBrowsable(EditorBrowsableState.Never)]
-        void IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    {
-                        ((PaidVipSuccessView)target).Loaded += new RoutedEventHandler(this.UserControl_Loaded);
-                        break;
-                    }
-                case 2:
-                    {
-                        this.grid = (SimplePanel)target;
-                        break;
-                    }
-                case 3:
-                    {
-                        ((StackPanel)target).MouseLeftButtonUp += new MouseButtonEventHandler(this.Image_MouseDown);
-                        break;
-                    }
-                case 4:
-                    {
-                        this.itemList = (ItemsControl)target;
-                        break;
-                    }
-                case 5:
-                    {
-                        this.btnBill = (ButtonCommon)target;
-                        break;
-                    }
-                case 6:
-                    {
-                        this.btnContinue = (ButtonCommon)target;
-                        break;
-                    }
-                default:
-                    {
-                        this._contentLoaded = true;
-                        break;
-                    }
             }
         }
 

@@ -1,8 +1,3 @@
-using J.Core.Helpers;
-using J.Core.View.Implements;
-using J.Model;
-using J.Model.Request;
-using J.Service.HttpClients.Implements;
 using K.CashierModule.ViewModels.Dialogs.SettingView;
 using K.Controls.Controls;
 using K.Core.Constants;

@@ -51,6 +51,7 @@ namespace K.CashierModule.Views.Dialogs.SettingView
             if (this.DataContext is Setting_DelTemlateViewModel vm)
             {
                 this.vm = vm;
+                vm.LoadCmd.Execute();
 
                 // Layout is applied and focus taken only when the DataContext type matches, since
                 // key handling needs keyboard focus.

@@ -35,6 +35,7 @@ namespace K.CashierModule.Views.Dialogs.SettingView
             if (this.DataContext is Setting_DoubleScreentViewModel vm)
             {
                 this.vm = vm;
+                vm.LoadCmd.Execute();
             }
         }
 

@@ -25,6 +25,7 @@ namespace K.CashierModule.Views.Dialogs.SettingView
         {
             // Only arranges the layout; this view has no code-behind logic beyond it.
             grid.Apply();
+            (this.DataContext as Setting_MoreTemplateHotKeyViewModel)?.LoadCmd.Execute();
         }
     }
 }

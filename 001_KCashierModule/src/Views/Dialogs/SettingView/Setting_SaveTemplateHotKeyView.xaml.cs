@@ -29,6 +29,7 @@ namespace K.CashierModule.Views.Dialogs.SettingView
             if (this.DataContext is Setting_SaveTemplateHotKeyViewModel vm)
             {
                 this.vm = vm;
+                vm.LoadCmd.Execute();
             }
         }
 

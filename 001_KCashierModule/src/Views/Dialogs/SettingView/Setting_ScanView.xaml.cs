@@ -24,6 +24,7 @@ namespace K.CashierModule.Views.Dialogs.SettingView
             // Only applies the layout; the serial port settings are handled through the view model
             // bindings.
             grid.Apply();
+            (this.DataContext as Setting_ScanViewModel)?.LoadCmd.Execute();
         }
     }
 }

@@ -82,7 +82,7 @@ namespace K.CashierModule.Views.Dialogs.Settlement
         {
             // The third-day button gets 22 when the language is CN and 36 otherwise, set on every
             // load so a language switch takes effect next time the view opens.
-            btnBeforeday.FontSize = GlobalClass.Lang == Langs.CN ? 22 : 36;
+            btnBeforeday.FontSize = GlobalClass.Lang == Langs.zh ? 22 : 36;
         }
     }
 }

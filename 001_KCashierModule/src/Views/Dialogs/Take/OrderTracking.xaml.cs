@@ -24,6 +24,7 @@ namespace K.CashierModule.Views.Dialogs.Take
             // keyboard input.
             AutoControl.Apply(grid);
             this.Focus();
+            (this.DataContext as ViewModels.Dialogs.Take.OrderTrackingViewModel)?.LoadCmd.Execute();
         }
     }
 }

@@ -24,6 +24,7 @@ namespace K.CashierModule.Views.Dialogs.Take
             // right away.
             AutoControl.Apply(grid);
             this.Focus();
+            (this.DataContext as RefundCauseDialogViewModel)?.LoadCmd.Execute(this);
         }
     }
 }

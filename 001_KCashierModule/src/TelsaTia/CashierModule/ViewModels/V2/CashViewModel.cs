@@ -1,13 +1,9 @@
-using TelsaTia.CashierModule.Helpers;
-using TelsaTia.CashierModule.Models;
-using TelsaTia.CashierModule.Views.V2;
+using K.CashierModule.Helpers;
+using K.CashierModule.Models;
+using K.CashierModule.Views.V2;
 using J.Core.Events;
 using J.Core.Modularity;
 using J.Core.Mvvm;
-using J.Core.Services;
-using J.Wpf.Behaviors.Mvvm;
-using J.Wpf.Core;
-using J.Wpf.Interactivity;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.Controls;
@@ -33,7 +29,7 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace TelsaTia.CashierModule.ViewModels.V2
+namespace K.CashierModule.ViewModels.V2
 {
     public partial class CashViewModel : BaseViewModel, INavigationAware
     {
@@ -41,13 +37,13 @@ namespace TelsaTia.CashierModule.ViewModels.V2
         /// <summary>
         /// 退出前校验当前是否有操作正在进行中
         /// </summary>
-        /// <param name="_verifyitem"></param>
-        /// <param name="_verifyhand"></param>
+        /// <param name="isExitModule"></param>
+        /// <param name="isExitApp"></param>
         /// <param name="_oper"></param>
         /// <returns></returns>
-        private bool ExitVerify(bool _verifyitem, bool _verifyhand, string _oper)
+        private bool ExitVerify(bool isExitModule, bool isExitApp, string _oper)
         {
-            if (_verifyitem)
+            if (isExitModule)
             {
                 // A null DataModel or null item list compares unequal to 0 as well, so exit is
                 // blocked unless the list is known to be empty.
@@ -77,7 +73,7 @@ namespace TelsaTia.CashierModule.ViewModels.V2
                 }
             }
 
-            if (_verifyhand)
+            if (isExitApp)
             {
                 // When hang_can_exit_pos is "1", exit is allowed right away and the held-order
                 // message is never checked.
@@ -416,7 +412,7 @@ namespace TelsaTia.CashierModule.ViewModels.V2
                     DataModel.GoodsList_SmallTotal_FontSize32 = 36;
                     // English totals are 10 points smaller than other languages at every size
                     // step, for example 70 against 80 at size "1".
-                    DataModel.PayTotalSize = GlobalClass.Lang == Langs.English ? 70 : 80;
+                    DataModel.PayTotalSize = GlobalClass.Lang == Langs.en ? 70 : 80;
                     DataModel.HotMenuBtn_FontSize21 = 23;
                     DataModel.HotMenuBtn_FontSize24 = 27;
                     break;
@@ -431,7 +427,7 @@ namespace TelsaTia.CashierModule.ViewModels.V2
                     DataModel.GoodsList_BigTotal_FontSize48 = 64;
                     DataModel.GoodsList_SmallTotal_FontSize28 = 36;
                     DataModel.GoodsList_SmallTotal_FontSize32 = 40;
-                    DataModel.PayTotalSize = GlobalClass.Lang == Langs.English ? 78 : 88;
+                    DataModel.PayTotalSize = GlobalClass.Lang == Langs.en ? 78 : 88;
                     DataModel.HotMenuBtn_FontSize21 = 26;
                     DataModel.HotMenuBtn_FontSize24 = 30;
                     break;
@@ -446,7 +442,7 @@ namespace TelsaTia.CashierModule.ViewModels.V2
                     DataModel.GoodsList_BigTotal_FontSize48 = 48;
                     DataModel.GoodsList_SmallTotal_FontSize28 = 28;
                     DataModel.GoodsList_SmallTotal_FontSize32 = 32;
-                    DataModel.PayTotalSize = GlobalClass.Lang == Langs.English ? 62 : 72;
+                    DataModel.PayTotalSize = GlobalClass.Lang == Langs.en ? 62 : 72;
                     DataModel.HotMenuBtn_FontSize21 = 20;
                     DataModel.HotMenuBtn_FontSize24 = 24;
                     break;
@@ -502,7 +498,7 @@ namespace TelsaTia.CashierModule.ViewModels.V2
                             });
                         }
 
-                        SetTopTips(IconTypes.Error, errMsg);
+                        SetTopTips(IconTypes.fail, errMsg);
                     }, null);
                 }
             }
@@ -651,7 +647,7 @@ namespace TelsaTia.CashierModule.ViewModels.V2
                                     break;
                             }
 
-                            if (GlobalClass.CurPageBusiness == BusinessType.TicketPag && !GlobalClass.IsNewUI)
+                            if (GlobalClass.CurPageBusiness == BusinessType.Inventory && !GlobalClass.IsNewUI)
                             {
                                 eventAggregator.GetEvent<SheetScanItemCodeEvent>().Publish(GlobalClass.PageObject_Weight);
 
@@ -819,16 +815,6 @@ namespace TelsaTia.CashierModule.ViewModels.V2
         }
         #endregion
 
-        #region 银联相关
-        /// <summary>
-        /// 银联初始化
-        /// </summary>
-        private void InitUnionPay()
-        {
-            TaskExHelper.Run(UnionPayInitialize);
-        }
-        #endregion
-
         #region 副屏开启
         private void InitSecondScreen()
         {
@@ -917,13 +903,6 @@ namespace TelsaTia.CashierModule.ViewModels.V2
                 }
                 #endregion
             }
-        }
-        #endregion
-
-        #region 小兜兜
-        private void InitXdd()
-        {
-            TaskExHelper.Run(XddInitialize);
         }
         #endregion
 

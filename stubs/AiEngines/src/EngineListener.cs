@@ -1,0 +1,92 @@
+// Stand-in plumbing: a small HTTP listener on 127.0.0.1 (and "localhost") for one AI engine's routes.
+using System;
+using System.Collections.Specialized;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+
+namespace AiEngines
+{
+    /// <summary>
+    /// One engine stand-in: listens on the port its session calls and answers each request through Handle.
+    /// </summary>
+    public abstract class EngineListener : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+        protected readonly Goods Goods;
+
+        /// <summary>Every request as "METHOD path body", for checks.</summary>
+        public readonly System.Collections.Concurrent.ConcurrentQueue<string> Requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+        protected EngineListener(int port, Goods goods)
+        {
+            Goods = goods;
+            _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            _listener.Prefixes.Add($"http://localhost:{port}/");
+        }
+
+        public EngineListener Start()
+        {
+            _listener.Start();
+            new Thread(Loop) { IsBackground = true, Name = GetType().Name }.Start();
+            return this;
+        }
+
+        private void Loop()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = _listener.GetContext(); }
+                catch (Exception) { return; }
+                try
+                {
+                    string body;
+                    using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
+                        body = reader.ReadToEnd();
+                    Requests.Enqueue($"{ctx.Request.HttpMethod} {ctx.Request.Url.AbsolutePath} {body}");
+                    var reply = Handle(ctx.Request.HttpMethod, ctx.Request.Url.AbsolutePath, ctx.Request.QueryString, body);
+                    ctx.Response.StatusCode = reply.Status;
+                    ctx.Response.ContentType = reply.ContentType;
+                    ctx.Response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
+                }
+                catch (Exception e)
+                {
+                    ctx.Response.StatusCode = 500;
+                    var b = Encoding.UTF8.GetBytes(e.Message);
+                    ctx.Response.OutputStream.Write(b, 0, b.Length);
+                }
+                finally
+                {
+                    ctx.Response.Close();
+                }
+            }
+        }
+
+        /// <summary>Answers one request.</summary>
+        protected abstract Reply Handle(string method, string path, NameValueCollection query, string body);
+
+        public class Reply
+        {
+            public int Status = 200;
+            public string ContentType = "application/json";
+            public byte[] Body = new byte[0];
+        }
+
+        protected static Reply Json(object value, int status = 200) =>
+            new Reply { Status = status, Body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(value)) };
+
+        protected static Reply Bytes(byte[] data) =>
+            new Reply { ContentType = "application/octet-stream", Body = data };
+
+        /// <summary>A 1x1 grey PNG stands for the tray picture.</summary>
+        protected static readonly byte[] TrayImage = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGNoAAAAggCBd81ytgAAAABJRU5ErkJggg==");
+
+        public void Dispose()
+        {
+            try { _listener.Stop(); _listener.Close(); } catch (Exception) { }
+        }
+    }
+}

@@ -1,0 +1,532 @@
+// Stand-in for possrv.win32, the local POS server behind K.DataService (the real one is a separate program that also talks to the back office).
+// Start: possrv.win32.exe "<RunModel JSON>" (mono possrv.win32.exe '{"Port":"9090","Data_Path":"/tmp/pos"}'); listens on 127.0.0.1:Port only.
+// Rule: POST /{IDataService member} with the arguments as JSON, reply a JSON Response<T>; GET /StartService is the push channel (one SocketData JSON a line).
+// Data: JSON files under {Data_Path}/possrv/, seeded from data/seed.json beside the program.
+using K.Model.Requests;
+using K.Model.Responses;
+using K.Service;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+namespace PosSrv
+{
+    /// <summary>商品</summary>
+    public class Goods { public string code, name, unit; public decimal price; }
+
+    /// <summary>收银员</summary>
+    public class User { public string account, password, name; public List<string> powers = new List<string>(); }
+
+    /// <summary>会员</summary>
+    public class Vip { public string vip_no, name, telephone, password, category_no, category_name; public decimal balance, integral; }
+
+    /// <summary>单据行</summary>
+    public class Line
+    {
+        public string code, name, unit, sales_no;
+        public decimal price, org_price, qty = 1, discount = 1;
+        [JsonIgnore] public decimal Amt => Math.Round(price * qty * discount, 2);
+    }
+
+    /// <summary>付款行</summary>
+    public class Pay { public string pay_no, pay_name; public decimal amt; }
+
+    /// <summary>单据：购物车、挂单、退货、充值和已完成的订单都用它</summary>
+    public class Bill
+    {
+        public string order_id, kind = "sale", time, oper_no, oper_name, vip_no, refund_of, return_status = "0";
+        public int row;
+        public decimal change, gift;
+        public List<Line> lines = new List<Line>();
+        public List<Pay> pays = new List<Pay>();
+        [JsonIgnore] public decimal Total => lines.Sum(l => l.Amt);
+        [JsonIgnore] public decimal Owed => Total - pays.Sum(p => p.amt);
+    }
+
+    /// <summary>当前登录</summary>
+    public class Session { public string token, account, name, time; }
+
+    /// <summary>全部数据；每个字段存为 {字段名}.json</summary>
+    public class Db
+    {
+        public Dictionary<string, string> company = new Dictionary<string, string>();
+        public List<User> users = new List<User>();
+        public List<Goods> goods = new List<Goods>();
+        public List<Vip> vips = new List<Vip>();
+        public List<PayWayModel> pay_ways = new List<PayWayModel>();
+        public ConfigModel config = new ConfigModel();
+        public SettingModel setting = new SettingModel();
+        public Dictionary<string, string> pos_settings = new Dictionary<string, string>();
+        public Session session;
+        public Bill cart = new Bill();
+        public List<Bill> hung = new List<Bill>();
+        public Bill refund, recharge;
+        public List<Bill> orders = new List<Bill>();
+        public List<JObject> shifts = new List<JObject>();
+    }
+
+    internal static class Program
+    {
+        static Db db;
+        static string dir;
+        static readonly object gate = new object();
+        static readonly List<StreamWriter> channels = new List<StreamWriter>();
+
+        static void Main(string[] args)
+        {
+            var run = JsonConvert.DeserializeObject<RunModel>(args.Length > 0 ? args[0] : "{}") ?? new RunModel();
+            dir = Path.Combine(string.IsNullOrEmpty(run.Data_Path) ? AppDomain.CurrentDomain.BaseDirectory : run.Data_Path, "possrv");
+            Directory.CreateDirectory(dir);
+            var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "seed.json")));
+            db = new Db();
+            foreach (var f in typeof(Db).GetFields())
+            {
+                var file = Path.Combine(dir, f.Name + ".json");
+                var token = File.Exists(file) ? JToken.Parse(File.ReadAllText(file)) : seed[f.Name];
+                if (token != null && token.Type != JTokenType.Null) f.SetValue(db, token.ToObject(f.FieldType));
+            }
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{(string.IsNullOrEmpty(run.Port) ? "9090" : run.Port)}/");
+            listener.Start();
+            Console.WriteLine($"possrv stand-in on {listener.Prefixes.First()} data {dir}");
+            // 心跳：每 10 秒推送一次
+            new Timer(_ => Push("0000", Heartbeat()), null, 10000, 10000);
+            while (true)
+            {
+                var ctx = listener.GetContext();
+                ThreadPool.QueueUserWorkItem(_ => Serve(ctx));
+            }
+        }
+
+        static void Serve(HttpListenerContext ctx)
+        {
+            var name = ctx.Request.Url.AbsolutePath.Trim('/');
+            var res = ctx.Response;
+            res.ContentType = "application/json; charset=utf-8";
+            if (name == "StartService")
+            {
+                res.SendChunked = true;
+                var w = new StreamWriter(res.OutputStream, new UTF8Encoding(false)) { AutoFlush = true };
+                lock (channels) channels.Add(w);
+                Push("0000", Heartbeat());
+                return;
+            }
+            object reply;
+            try
+            {
+                string body;
+                using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
+                var q = JObject.Parse(string.IsNullOrWhiteSpace(body) ? "{}" : body);
+                lock (gate)
+                {
+                    reply = Call(name, q);
+                    foreach (var f in typeof(Db).GetFields())
+                        File.WriteAllText(Path.Combine(dir, f.Name + ".json"), JsonConvert.SerializeObject(f.GetValue(db), Formatting.Indented));
+                }
+            }
+            catch (Exception e)
+            {
+                reply = Fail(e.Message);
+            }
+            var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply));
+            res.ContentLength64 = bytes.Length;
+            res.OutputStream.Write(bytes, 0, bytes.Length);
+            res.Close();
+        }
+
+        /// <summary>向所有推送通道发一条 SocketData</summary>
+        static void Push(string cmd, object data)
+        {
+            var line = JsonConvert.SerializeObject(new { id = Guid.NewGuid().ToString("N"), type = "push", cmd, data });
+            lock (channels)
+                foreach (var w in channels.ToList())
+                    try { w.WriteLine(line); } catch (Exception) { channels.Remove(w); }
+        }
+
+        static HeartbeatDataModel Heartbeat() => new HeartbeatDataModel { Online_status = "1", Vip_Online_Status = "1", Notify_count = "0", Order_count = "0", Login_Rate = 100, Now = Now() };
+
+        #region 工具
+        static Response<object> Ok(object data = null, string message = "成功") => new Response<object> { Code = CodeType.Success, Message = message, Data = data };
+        static Response<object> Fail(string message, CodeType code = CodeType.Fail) => new Response<object> { Code = code, Message = message };
+        static string S(decimal d) => d.ToString("0.00", CultureInfo.InvariantCulture);
+        static string Q(decimal d) => d.ToString("0.###", CultureInfo.InvariantCulture);
+        static decimal D(string s) => decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out var d) ? d : 0;
+        static string Now() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        static User CurrentUser => db.users.FirstOrDefault(u => u.account == db.session?.account);
+        static Bill Order(string id) => db.orders.FirstOrDefault(o => o.order_id == id);
+        static Vip FindVip(string code) => db.vips.FirstOrDefault(v => !string.IsNullOrEmpty(code) && (v.vip_no == code || v.telephone == code));
+        static string C(string key) => db.company.TryGetValue(key, out var v) ? v : "";
+        #endregion
+
+        #region 模型转换
+        static OrderCartListModel CartRow(Line l, int i) => new OrderCartListModel
+        {
+            Row = (i + 1).ToString(), line_id = (i + 1).ToString(), Code = l.code, key = l.code, Name = l.name, Unit = l.unit, Qty = Q(l.qty),
+            Price = S(l.price * l.discount), Org_price = S(l.org_price), Amt = S(l.Amt), Org_Amt = S(l.org_price * l.qty),
+            Promote_amt = S(l.org_price * l.qty - l.Amt), Sales_no = l.sales_no, animation_price = S(l.price)
+        };
+
+        static CartDataModel CartData(Bill b) => new CartDataModel
+        {
+            order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)),
+            Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = "1", Page_current = "1",
+            Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = "0", cart_type = "0",
+            Trade_date = DateTime.Now.ToString("yyyy-MM-dd"), item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList()
+        };
+
+        static PayDataModel PayData(Bill b) => new PayDataModel
+        {
+            Order_id = b.order_id, Finished = b.time != null ? "1" : "0", open_cash_box = b.time != null && b.pays.Any(p => p.pay_no == "05") ? "1" : "0", Wait_amt = S(b.Total), paid_amt = S(b.pays.Sum(p => p.amt)),
+            Dibs_amt = S(Math.Max(b.Owed, 0)), curr_amt = S(Math.Max(b.Owed, 0)), change_amt = S(b.change), change_amount = S(b.change), cash_mode = "0",
+            Total_qty = Q(b.lines.Sum(l => l.qty)), sale_time = b.time, oper_no = b.oper_no, oper_name = b.oper_name, vip_no = b.vip_no,
+            company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
+            List = b.pays.Select((p, i) => new PayListModel { Row = (i + 1).ToString(), Pay_name = p.pay_name, Pay_amt = S(p.amt) }).ToList(),
+            Item = b.lines.Select(CartRow).ToList()
+        };
+
+        static QueryVipMDetailModel VipDetail(Vip v) => new QueryVipMDetailModel
+        {
+            vip_no = v.vip_no, name = v.name, telephone = v.telephone, category_no = v.category_no, category_name = v.category_name,
+            balance = S(v.balance), account_balance = S(v.balance), integral = Q(v.integral)
+        };
+
+        static RechargeVipInfoModel RechargeVip(Vip v) => new RechargeVipInfoModel
+        {
+            vip_no = v.vip_no, name = v.name, telephone = v.telephone, category_no = v.category_no, category_name = v.category_name,
+            balance = S(v.balance), integral = Q(v.integral), sum_amt = S(db.recharge?.Total ?? 0)
+        };
+
+        static ReprintOrderModel ReprintOrder(Bill o) => new ReprintOrderModel
+        {
+            order_id = o.order_id, oper_no = o.oper_no, oper_name = o.oper_name, brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"),
+            company_name = C("company_name"), create_time = o.time, sale_time = o.time, total_qty = Q(o.lines.Sum(l => l.qty)), wait_amt = S(o.Total),
+            paid_amt = S(o.pays.Sum(p => p.amt)), curr_change = S(o.change), vip_no = o.vip_no, scene = o.kind == "refund" ? "1" : "0",
+            item = o.lines.Select((l, i) => new ReprintOrderItemModel { row = (i + 1).ToString(), code = l.code, name = l.name, unit = l.unit, price = S(l.price * l.discount), org_price = S(l.org_price), qty = Q(l.qty), amt = S(l.Amt) }).ToList(),
+            list = o.pays.Select((p, i) => new ReprintOrderPayModel { row = (i + 1).ToString(), pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList()
+        };
+        #endregion
+
+        /// <summary>单据付清：记为订单，并做单据类别的后续（退货标记原单，充值加余额）</summary>
+        static void Finish(Bill b, string kind)
+        {
+            b.kind = kind;
+            b.change = -b.Owed;
+            b.time = Now();
+            b.oper_no = db.session?.account;
+            b.oper_name = db.session?.name;
+            b.order_id = $"{DateTime.Now:yyyyMMdd}{C("pos_code")}{db.orders.Count + 1:00000}";
+            db.orders.Add(b);
+            if (kind == "refund") Order(b.refund_of).return_status = "2";
+            if (kind == "recharge") FindVip(b.vip_no).balance += b.Total + b.gift;
+            if (kind == "sale") db.cart = new Bill();
+            if (kind == "refund") db.refund = null;
+            if (kind == "recharge") db.recharge = null;
+        }
+
+        /// <summary>记一笔付款；会员卡付款从会员余额里扣（退货时退回）；付清即完成</summary>
+        static Response<object> AddPay(Bill b, string kind, string payNo, decimal amount)
+        {
+            var way = db.pay_ways.FirstOrDefault(p => p.pay_no == payNo);
+            if (way == null) return Fail($"不支持的支付方式 {payNo}");
+            if (amount <= 0) return Fail("请输入付款金额");
+            if (amount > b.Owed && way.pay_no != "05") return Fail("付款金额超过应付金额");
+            if (way.is_vip == "1")
+            {
+                var vip = FindVip(b.vip_no);
+                if (vip == null) return Fail("请先选择会员");
+                if (kind != "refund" && vip.balance < amount) return Fail("会员余额不足", CodeType.VipFail);
+                vip.balance += kind == "refund" ? amount : -amount;
+            }
+            b.pays.Add(new Pay { pay_no = way.pay_no, pay_name = way.pay_name, amt = amount });
+            if (b.Owed <= 0) Finish(b, kind);
+            return null;
+        }
+
+        /// <summary>按成员名分派</summary>
+        static Response<object> Call(string name, JObject q)
+        {
+            string A(string key) => q[key]?.Type == JTokenType.Null ? "" : (string)q[key] ?? "";
+            var token = A("token");
+            if (token != "" && token != db.session?.token) return Fail("登录已失效，请重新登录", CodeType.Auth);
+            var op = A("operate");
+            var cart = db.cart;
+            var line = cart.lines.Count > 0 ? cart.lines[Math.Min(cart.row, cart.lines.Count - 1)] : null;
+            switch (name)
+            {
+                #region 启动、登录、注册
+                case "UserRun":
+                    return Ok(new { pid = Process.GetCurrentProcess().Id });
+                case "UserLogin":
+                    if (A("Scene") == "0") { db.session = null; return Ok(); }
+                    var user = db.users.FirstOrDefault(u => u.account == A("Account"));
+                    if (user == null || user.password != A("Password")) return Fail("账号或密码错误");
+                    db.session = new Session { token = Guid.NewGuid().ToString("N"), account = user.account, name = user.name, time = Now() };
+                    var power = new PowerModel();
+                    foreach (var p in typeof(PowerModel).GetProperties())
+                        p.SetValue(power, user.powers.Contains("*") || user.powers.Contains(p.Name, StringComparer.OrdinalIgnoreCase) ? "1" : "0");
+                    return Ok(new LoginDataModel
+                    {
+                        company_no = C("company_no"), version = "1.0", currency_symbol = "¥", log_save_days = "30", now = Now(), Is_Practice = "0", pos_vip_type = "1",
+                        User = new UserModel
+                        {
+                            Token = db.session.token, User_Code = user.account, User_Name = user.name, user_id = user.account, Company_Code = C("company_no"), Company_Name = C("company_name"),
+                            Branch_Code = C("branch_no"), Branch_Name = C("branch_name"), Pos_Id = C("pos_code"), store_house_no = "0001", erp_no = C("erp_no"), erp_name = C("erp_name")
+                        },
+                        Power = power, Config = db.config, Setting = db.setting, Funcs = new FuncsModel()
+                    });
+                case "UserStop":
+                    db.session = null;
+                    return Ok();
+                case "GetUserPower":
+                    var has = CurrentUser?.powers.Any(p => p == "*" || p == A("operate_type")) == true;
+                    return Ok(new UserPowerModel { operate = has ? "1" : "0", auth_name = A("operate_type"), auth_type = has ? "" : "1" });
+                case "ValidPassword":
+                    return CurrentUser?.password == A("password") ? Ok() : Fail("密码错误");
+                case "Register":
+                    foreach (var k in new[] { "Company_Code:company_no", "Branch_Code:branch_no", "Pos_Code:pos_code" }.Select(s => s.Split(':')))
+                        if (A(k[0]) != "") db.company[k[1]] = A(k[0]);
+                    db.company["registered"] = "1";
+                    return Ok(new RegisterDataModel { Pos_Code = C("pos_code"), erp_no = C("erp_no"), erp_name = C("erp_name") });
+                case "GetRegisterModel":
+                    return Ok(new RegisterData { brh_no = C("branch_no"), pos_code = C("pos_code"), auto = "0" });
+                case "UserHeartbeat":
+                    return Ok(Heartbeat());
+                case "About":
+                    return Ok(new AboutDataModel
+                    {
+                        company_no = C("company_no"), company_name = C("company_name"), branch_no = C("branch_no"), branch_name = C("branch_name"), mac_no = C("pos_code"),
+                        oper_no = db.session?.account, oper_name = db.session?.name, erp_no = C("erp_no"), erp_name = C("erp_name"), version = "1.0", serve_version = "stand-in",
+                        server_addr = "127.0.0.1", server_online = "1", store_house_no = "0001"
+                    });
+                case "SetPos":
+                    if (op == "200" && A("req_data") != "") db.pos_settings["req_data"] = A("req_data");
+                    return Ok(new SetPosDataModel { is_proxy_show = db.config.is_proxy_show, preset_item_exist = "0", preset_item_count = "0", is_xdd_pay_show = "0", is_hot_menu_show = "0" });
+                #endregion
+
+                #region 商品、购物车
+                case "OrderInput":
+                    if (A("scene") == "2" || A("scene") == "5" || A("scene") == "6")
+                        return D(A("code")) > 0 ? Ok(new InputDataModel { Operate = "5" }) : Fail("无效的付款金额或付款码");
+                    var parts = A("code").Split(new[] { "{#}" }, StringSplitOptions.None);
+                    var goods = db.goods.FirstOrDefault(g => g.code == parts[0].Trim());
+                    if (goods == null) return Fail($"商品不存在：{parts[0]}");
+                    var qty = parts.Length > 1 && D(parts[1]) > 0 ? D(parts[1]) : 1;
+                    var same = parts.Length == 1 ? cart.lines.FirstOrDefault(l => l.code == goods.code && l.price == goods.price && l.discount == 1) : null;
+                    if (same != null) same.qty += qty;
+                    else cart.lines.Add(same = new Line { code = goods.code, name = goods.name, unit = goods.unit, price = goods.price, org_price = goods.price, qty = qty });
+                    cart.row = cart.lines.IndexOf(same);
+                    return Ok(new InputDataModel { Operate = "0", message = same.name, Item = CartRow(same, cart.row) });
+                case "QueryItem":
+                case "InventoryItem":
+                    var list = db.goods.Where(g => A("code") == "" || g.code.Contains(A("code")) || g.name.Contains(A("code"))).ToList();
+                    return Ok(new QueryItemDataModel
+                    {
+                        list = list.Select((g, i) => new QueryItemListModel { Row = (i + 1).ToString(), Code = g.code, Item_No = g.code, key = g.code, Name = g.name, Unit = g.unit, Sale_Price = S(g.price), Org_Price = S(g.price) }).ToList()
+                    });
+                case "OrderCart":
+                    return Ok(CartData(cart));
+                case "OrderRow":
+                    if (cart.lines.Count == 0) return Fail("购物车为空");
+                    if (op == "P") cart.row = Math.Max(cart.row - 1, 0);
+                    else if (op == "N") cart.row = Math.Min(cart.row + 1, cart.lines.Count - 1);
+                    else if (int.TryParse(op, out var index) && index >= 0 && index < cart.lines.Count) cart.row = index;
+                    else return Fail("行号错误");
+                    return Ok();
+                case "OrderOperate":
+                    if (line == null) return Fail("购物车为空");
+                    var value = D(A("code"));
+                    switch (op)
+                    {
+                        case "1": if (value <= 0) return Fail("数量错误"); line.qty = value; break;
+                        case "2": cart.lines.Remove(line); cart.row = Math.Max(Math.Min(cart.row, cart.lines.Count - 1), 0); break;
+                        case "3": if (value < 0) return Fail("价格错误"); line.price = value; break;
+                        case "9": if (value < 0) return Fail("金额错误"); line.price = value / line.qty / line.discount; break;
+                        case "4": if (value <= 0 || value > 1) return Fail("折扣错误"); line.discount = value; break;
+                        case "5": line.price = 0; break;
+                        case "6": line.sales_no = A("code"); break;
+                    }
+                    return Ok();
+                case "OrderDetete":
+                    db.cart = new Bill();
+                    return Ok();
+                case "OrderHang":
+                    if (cart.lines.Count == 0) return Fail("购物车为空");
+                    cart.order_id = cart.order_id ?? DateTime.Now.ToString("HHmmssfff");
+                    cart.time = Now();
+                    db.hung.Add(cart);
+                    db.cart = new Bill();
+                    return Ok(new HangDataModel { Hang_Id = cart.order_id });
+                case "OrderList":
+                    return Ok(new ListDataModel { List = db.hung.Select(h => new OrderListModel { id = h.order_id, time = h.time, vip_name = FindVip(h.vip_no)?.name, total_amount = S(h.Total) }).ToList() });
+                case "OrderDetail":
+                    var held = db.hung.FirstOrDefault(h => h.order_id == A("id"));
+                    if (held == null) return Fail("挂单不存在");
+                    return Ok(new OrderDetailDataModel { list = held.lines.Select(l => new OrderDetailListModel { code = l.code, name = l.name, unit = l.unit, price = S(l.price * l.discount), qty = Q(l.qty), amt = S(l.Amt) }).ToList() });
+                case "OrderRestore":
+                case "RestoreOrderOne":
+                    var take = name == "RestoreOrderOne" ? db.hung.LastOrDefault() : db.hung.FirstOrDefault(h => h.order_id == A("id"));
+                    if (take == null) return Fail("没有挂单");
+                    if (cart.lines.Count > 0) return Fail("请先结算或挂起当前单据");
+                    db.hung.Remove(take);
+                    take.time = null;
+                    db.cart = take;
+                    return Ok();
+                #endregion
+
+                #region 支付
+                case "PayInfo":
+                case "PayPreInfo":
+                    var bill = A("scene") == "1" ? db.recharge : cart;
+                    if (bill == null || bill.Total <= 0 && bill.lines.Count == 0) return Fail("没有待支付的单据");
+                    return Ok(name == "PayInfo" ? (object)new OrderPayInfoModel { is_quick_pay = "0" }
+                        : new PayPreInfoModel { result = "1", total_qty = Q(bill.lines.Sum(l => l.qty)), payable_amount = S(bill.Owed), discount_amount = "0.00", exchange_amount = "0.00" });
+                case "OrderPay":
+                    var kind = A("scene") == "1" ? "recharge" : "sale";
+                    var paying = kind == "recharge" ? db.recharge : cart;
+                    if (paying == null || paying.lines.Count == 0) return Fail("没有待支付的单据");
+                    if (op == "300") paying.pays.RemoveAt(Math.Min(Math.Max((int)D(A("code")) - 1, 0), paying.pays.Count - 1));
+                    else if (op == "99" && paying.Owed <= 0) Finish(paying, kind);
+                    else if (op == "99" || op == "5" || db.pay_ways.Any(p => p.pay_no == op))
+                        return AddPay(paying, kind, op == "99" || op == "5" ? "05" : op, D(A("amount"))) ?? Ok(PayData(paying));
+                    return Ok(PayData(paying));
+                case "OrderFullPay":
+                case "WholeOrderPay":
+                    if (cart.lines.Count == 0) return Fail("没有待支付的单据");
+                    return (cart.Owed > 0 ? AddPay(cart, "sale", "05", cart.Owed) : null) ?? Ok(PayData(cart));
+                #endregion
+
+                #region 订单查询、补打、退货
+                case "Reprint":
+                    if (op == "200")
+                        return Order(A("code")) is Bill one ? Ok(new ReprintDataModel { order = ReprintOrder(one) }) : Fail("单据不存在");
+                    var found = db.orders.Where(o => o.kind != "recharge" && (op == "300" ? o.time.StartsWith(DateTime.Now.ToString("yyyy-MM-dd")) : o.order_id.Contains(A("code")) || FindVip(A("code"))?.vip_no == o.vip_no && o.vip_no != null)).ToList();
+                    if (op == "100" && found.Count == 0) return Fail("单据不存在");
+                    return Ok(new ReprintDataModel { reprint_max_days = "7", orders = found.Select((o, i) => new ReprintOrdersModel { line_id = (i + 1).ToString(), order_id = o.order_id, sale_time = o.time, sum_amt = S(o.kind == "refund" ? -o.Total : o.Total), vip_phone = FindVip(o.vip_no)?.telephone }).ToList() });
+                case "Return":
+                    var sale = Order(A("code"));
+                    switch (op)
+                    {
+                        case "200":
+                            var sales = db.orders.Where(o => o.kind == "sale" && (A("code") == "" || o.order_id.Contains(A("code")))).ToList();
+                            if (sales.Count == 0) return Fail("单据不存在");
+                            return Ok(new RefundDataModel { order_info = new RefundOrderInfoModel { total_count = sales.Count.ToString(), orders = sales.Select((o, i) => new RefundListOrderModel { line_id = (i + 1).ToString(), row = (i + 1).ToString(), order_id = o.order_id, create_time = o.time, sale_time = o.time, sum_amt = S(o.Total), vip_no = o.vip_no, return_status = o.return_status }).ToList() } });
+                        case "300":
+                            if (sale == null) return Fail("单据不存在");
+                            return Ok(new RefundDataModel
+                            {
+                                order_bill = new RefundOrderBillModel
+                                {
+                                    order_id = sale.order_id, oper_no = sale.oper_no, oper_name = sale.oper_name, company_name = C("company_name"), mac_no = C("pos_code"), create_time = sale.time, sale_time = sale.time,
+                                    total_qty = Q(sale.lines.Sum(l => l.qty)), wait_amt = S(sale.Total), paid_amt = S(sale.pays.Sum(p => p.amt)),
+                                    details = sale.lines.Select((l, i) => new RefundOrderBillDetallsModel { line_id = (i + 1).ToString(), item_id = l.code, code = l.code, name = l.name, unit = l.unit, org_qty = Q(l.qty), org_price = S(l.org_price), org_amt = S(l.org_price * l.qty), qty = Q(l.qty), price = S(l.price * l.discount), amt = S(l.Amt) }).ToList(),
+                                    pays = sale.pays.Select((p, i) => new RefundOrderBillPaysModel { order_id = sale.order_id, line_id = (i + 1).ToString(), pay_no = p.pay_no, pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList()
+                                }
+                            });
+                        case "400":
+                            return Fail("此服务只支持整单退货");
+                        case "500":
+                            if (sale == null || sale.kind != "sale") return Fail("单据不存在");
+                            if (sale.return_status == "2") return Fail("该单已退货");
+                            db.refund = new Bill { kind = "refund", refund_of = sale.order_id, vip_no = sale.vip_no, lines = sale.lines.ToList() };
+                            return Ok(new RefundDataModel());
+                    }
+                    return Ok(new RefundDataModel());
+                case "RefundPay":
+                    var back = db.refund;
+                    if (back == null) return Fail("没有待退款的单据");
+                    if (op == "200") db.refund = null;
+                    else if (op == "500") back.pays.RemoveAt(Math.Min(Math.Max((int)D(A("code")) - 1, 0), back.pays.Count - 1));
+                    else if (op == "300" && AddPay(back, "refund", A("code"), D(A("amount"))) is Response<object> failed) return failed;
+                    return Ok(new RefundPayDataModel
+                    {
+                        is_refund_default_pay = "0", order_id = back.order_id ?? back.refund_of, finished = back.time != null ? "1" : "0", wait_amt = S(back.Total), paid_amt = S(back.pays.Sum(p => p.amt)),
+                        dibs_amt = S(Math.Max(back.Owed, 0)), curr_amt = S(Math.Max(back.Owed, 0)), change_amt = S(back.change), total_qty = Q(back.lines.Sum(l => l.qty)), sale_time = back.time,
+                        oper_no = back.oper_no, oper_name = back.oper_name, company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
+                        list = back.pays.Select((p, i) => new RefundPayBillPayModel { row = (i + 1).ToString(), pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList()
+                    });
+                #endregion
+
+                #region 会员：查询、充值、会员支付
+                case "QueryVipM":
+                case "QueryVip":
+                    var vips = db.vips.Where(v => A("code") != "" && (v.vip_no == A("code") || v.telephone == A("code") || v.name.Contains(A("code")))).ToList();
+                    if (vips.Count == 0) return Fail("会员不存在");
+                    return Ok(new QueryVipMDataModel
+                    {
+                        total_count = vips.Count,
+                        vips = vips.Select((v, i) => new QueryVipMListModel { line_id = (i + 1).ToString(), vip_no = v.vip_no, name = v.name, vip_name = v.name, telephone = v.telephone, category_no = v.category_no, category_name = v.category_name, balance = S(v.balance), account_balance = S(v.balance), integral = Q(v.integral), is_recharge = "1" }).ToList()
+                    });
+                case "QueryVipMDetail":
+                case "QueryVipMConfirm":
+                    return FindVip(A("code")) is Vip detail ? Ok(VipDetail(detail)) : Fail("会员不存在");
+                case "RechargeVIP":
+                    var member = FindVip(A("vip_no"));
+                    if (member == null) return Fail("会员不存在");
+                    db.recharge = new Bill { kind = "recharge", vip_no = member.vip_no };
+                    return Ok(new RechargeResponsModel { vip = RechargeVip(member), is_show_custom = "1", is_custom_tab = "1", sum_amt = "0.00" });
+                case "RechargeConfirmCustom":
+                    if (db.recharge == null) return Fail("请先选择会员");
+                    if (D(A("recharge_amount")) <= 0) return Fail("充值金额不能为零", CodeType.RechargeAmtZero);
+                    db.recharge.lines = new List<Line> { new Line { code = "recharge", name = "会员充值", price = D(A("recharge_amount")), org_price = D(A("recharge_amount")) } };
+                    db.recharge.gift = D(A("gift_amount"));
+                    return Ok(new RechargeResponsModel { vip = RechargeVip(FindVip(db.recharge.vip_no)), sum_amt = S(db.recharge.Total) });
+                case "RechargeQuery":
+                case "RechargeReprint":
+                    return db.orders.LastOrDefault(o => o.kind == "recharge") is Bill paid ? Ok(PayData(paid)) : Fail("没有充值记录");
+                case "RechargeCancel":
+                    db.recharge = null;
+                    return Ok(new RechargeResultModel());
+                case "PayVip":
+                    var payer = FindVip(A("vip_no"));
+                    if (payer == null) return Fail("会员不存在");
+                    var due = A("scene") == "1" ? db.recharge?.Owed ?? 0 : cart.Owed;
+                    return Ok(new PayVipResultModel
+                    {
+                        vip = VipDetail(payer), total_amt = S(due), sum_amt = S(Math.Min(payer.balance, due)),
+                        pays = new List<PayResultDetailModel> { new PayResultDetailModel { row = "1", pay_no = "40", pay_name = "会员卡", pay_amt = S(Math.Min(payer.balance, due)), pay_balance = S(payer.balance) } }
+                    });
+                case "PayVipEnter":
+                    var target = A("scene") == "1" ? db.recharge : cart;
+                    if (target == null || target.lines.Count == 0) return Fail("没有待支付的单据");
+                    target.vip_no = A("vip_no");
+                    var amount = (JObject.Parse(A("param") == "" ? "{}" : A("param"))["pays"] as JArray)?.Sum(p => D((string)p["pay_amt"])) ?? 0;
+                    return AddPay(target, A("scene") == "1" ? "recharge" : "sale", "40", amount) ?? Ok(PayData(target));
+                #endregion
+
+                #region 交班
+                case "Shift":
+                    var last = db.shifts.LastOrDefault();
+                    var done = db.orders.Skip((int?)last?["order_count"] ?? 0).ToList();
+                    var shift = JObject.FromObject(new
+                    {
+                        oper_no = db.session?.account, oper_name = db.session?.name, from = (string)last?["to"] ?? "", to = Now(), order_count = db.orders.Count,
+                        sale_count = done.Count(o => o.kind == "sale"), sale_amt = S(done.Where(o => o.kind == "sale").Sum(o => o.Total)),
+                        refund_count = done.Count(o => o.kind == "refund"), refund_amt = S(done.Where(o => o.kind == "refund").Sum(o => o.Total)),
+                        recharge_amt = S(done.Where(o => o.kind == "recharge").Sum(o => o.Total)),
+                        pays = done.SelectMany(o => o.pays.Select(p => new { p.pay_name, amt = o.kind == "refund" ? -p.amt : p.amt }))
+                            .GroupBy(p => p.pay_name).Select(g => new { pay_name = g.Key, amt = S(g.Sum(p => p.amt)) }),
+                        cash = S(done.Sum(o => o.pays.Where(p => p.pay_no == "05").Sum(p => p.amt) * (o.kind == "refund" ? -1 : 1) - (o.kind == "refund" ? 0 : o.change)))
+                    });
+                    db.shifts.Add(shift);
+                    return Ok(shift);
+                #endregion
+            }
+            // 其他成员：空的成功应答，Data 为该成员返回类型的空对象（其中的列表为空列表）
+            var method = typeof(IDataService).GetMethods().FirstOrDefault(m => m.Name == name);
+            var type = method?.ReturnType.IsGenericType == true ? method.ReturnType.GetGenericArguments()[0] : typeof(object);
+            if (type == typeof(object) || type == typeof(string) || type.GetConstructor(Type.EmptyTypes) == null) return Ok();
+            var empty = Activator.CreateInstance(type);
+            foreach (var p in type.GetProperties().Where(p => p.CanWrite && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>)))
+                p.SetValue(empty, Activator.CreateInstance(p.PropertyType));
+            return Ok(empty);
+        }
+    }
+}
