@@ -158,7 +158,7 @@ namespace K.CashierModule
             containerRegistry.RegisterDialog<PayInView, PayInViewModel>();
             containerRegistry.RegisterDialog<PayTimeoutDialog, PayTimeoutDialogViewModel>();
             containerRegistry.RegisterDialog<ScanOrderDialog, ScanOrderDialogViewModel>();
-            containerRegistry.RegisterDialog<ManualConfirmDialog, ManualConfirmDialogViewModel>();
+            containerRegistry.RegisterDialog<ManualConfirmDialog, ViewModels.CommonDialog.Pay.ManualConfirmDialogViewModel>();
             containerRegistry.RegisterDialog<DutyDateChangeView, DutyDateChangeViewModel>();
             containerRegistry.RegisterDialog<DeliveryListView, DeliveryListViewModel>();
             containerRegistry.RegisterDialog<CouponReasonView, CouponReasonViewModel>();
@@ -477,7 +477,7 @@ namespace K.CashierModule
 
             #region 电子券销券
             // 电子券销券
-            containerRegistry.RegisterForNavigation<GiftCouponView, GiftCouponViewModel>();
+            containerRegistry.RegisterForNavigation<GiftCouponView, ViewModels.CommonDialog.Workbench.GiftCouponViewModel>();
             #endregion
 
             #region 订单备注

@@ -11,7 +11,6 @@ using K.AiService.dtos;
 using K.AiService.helpers;
 using K.Core.Common;
 using K.Model.Responses;
-using K.Model.Results;
 using K.Service.Dtos.Ai;
 using Newtonsoft.Json;
 using AiItem = K.Model.Responses.AiItem;

@@ -11,6 +11,7 @@ using K.Service.Exceptions;
 using System.Threading.Tasks;
 using K.AiService.helpers;
 using AiType = K.Service.Dtos.Ai.AiType;
+using AiItem = K.Model.Responses.AiItem;
 
 namespace K.AiService
 {

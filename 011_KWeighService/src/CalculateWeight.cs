@@ -37,10 +37,21 @@ namespace K.WeighService
             }
         }
 
+        private bool? isOpened;
+
         /// <summary>
         /// 端口是否已打开
         /// </summary>
-        public bool IsOpened { get; set; }
+        public bool IsOpened
+        {
+            get => isOpened ?? false;
+            set => isOpened = value;
+        }
+
+        /// <summary>
+        /// 驱动报告了端口状态且未打开（没有端口的秤不报告）
+        /// </summary>
+        public bool OpenFailed => isOpened == false;
 
         /// <summary>
         /// 是否稳定

@@ -73,6 +73,10 @@ namespace K.WeighService
                     Log.WriteLog("打开电子秤失败:" + deviceType, ex.Message);
                     return ex.Message;
                 }
+                if (scale.OpenFailed)
+                {
+                    return "打开电子秤端口失败:" + scale.PortName;
+                }
                 _scale = scale;
                 return string.Empty;
             }

@@ -1,4 +1,8 @@
+using K.Core.Common;
+using K.Model.Responses;
+using K.NfcService;
 using K.Service;
+using K.Service.Dtos.Nfc;
 using K.Service.CommandPrint.EscPos;
 using K.Service.Dtos.Weight;
 using K.Service.PrintService;
@@ -9,6 +13,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using Xunit;
 
@@ -69,6 +75,7 @@ namespace K.Tests
         [Theory]
         [InlineData("NoSuchScale", "COM2", "NoSuchScale")]
         [InlineData("WintecAnyPos_363", null, "请求打开端口状态")]
+        [InlineData("WintecAnyPos_363", "COM12", "COM12")]
         public void FailedScaleOpenReportsItsError(string deviceType, string com, string expected)
         {
             IWeighService weigh = new K.WeighService.WeighService();
@@ -185,6 +192,57 @@ namespace K.Tests
             var bytes = new EscPosPlainString("金额 12.50\r\nEND", 16, PlainStringAlignment.Both).ToBytes();
             var text = EscPosPlainString.PrinterEncoding.GetString(bytes);
             Assert.Equal("金额       12.50\r\nEND", text);
+        }
+
+        /// <summary>
+        /// The data service as the NFC session uses it: only ExternalPath (where the driver package is) answers.
+        /// </summary>
+        private class NfcDataService : RealProxy
+        {
+            private readonly string driverFile;
+
+            public NfcDataService(string driverFile) : base(typeof(IDataService)) { this.driverFile = driverFile; }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                if (call.MethodName != nameof(IDataService.ExternalPath))
+                {
+                    return new ReturnMessage(new NotSupportedException(call.MethodName), call);
+                }
+                var reply = new Response<ExternalPathData> { Code = CodeType.Success, Data = new ExternalPathData { FilePath = driverFile } };
+                return new ReturnMessage(reply, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        /// <summary>
+        /// The cashier's start of NFC pay: open, connect the Alipay box, init (driver fetched, service started), ask the
+        /// box's SN, then a cashier request comes back with the customer's payment code.
+        /// </summary>
+        [Fact]
+        public void NfcServiceStartsAndTakesAPayment()
+        {
+            var driver = Path.Combine(dir, "bpaas_api.dll");
+            File.WriteAllText(driver, "driver");
+            GlobalClass.User = new UserModel { Token = "token" };
+            INfcService nfc = new K.NfcService.NfcService(NLog.LogManager.CreateNullLogger(),
+                (IDataService)new NfcDataService(driver).GetTransparentProxy());
+
+            nfc.Open(true);
+            nfc.Connect(nameof(AliPay));
+            nfc.Init();
+            string sn = null;
+            nfc.SetSN(x => sn = x);
+            var paid = nfc.StartService(new NfcStartServiceParam { Amount = "12.50", TradeNo = "T0001" });
+
+            Assert.True(nfc.IsOpen());
+            Assert.Equal("KSTUB-NFC-0001", sn);
+            Assert.Equal("286000000000000001", paid.Barcode);
+            Assert.True(paid.IsNfc);
+            Assert.Contains("12.50", File.ReadAllText(Path.Combine(dir, "nfc_service.txt")));
+
+            nfc.Connect("NoSuchBox");
+            Assert.Equal("控制盒未连接", Assert.Throws<Exception>(() => nfc.Init()).Message);
         }
     }
 }

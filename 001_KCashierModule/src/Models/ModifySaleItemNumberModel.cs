@@ -1,4 +1,3 @@
-using K.CashierModule.Services;
 using K.Core.Models;
 
 namespace K.CashierModule.Models

@@ -1,5 +1,4 @@
 using K.CashierModule.Models.Dialogs;
-using K.CashierModule.Services;
 using K.Core.Models;
 using System.Collections.ObjectModel;
 

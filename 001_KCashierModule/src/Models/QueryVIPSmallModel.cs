@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using K.Core.Managers.Base;
 using K.CashierModule.ViewModels.Dialogs;
-using K.CashierModule.Helpers.Dialog;
 using K.Core.Services.Resources.Base;
 using K.Controls.Controls.Helper;
 using K.Model.Responses;

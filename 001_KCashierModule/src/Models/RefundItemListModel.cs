@@ -1,4 +1,3 @@
-using K.CashierModule.Helpers.Dialog;
 using K.Controls.Controls.Helper;
 using K.Controls.Properties;
 using K.Core;

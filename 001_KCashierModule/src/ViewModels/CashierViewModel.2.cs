@@ -4,12 +4,7 @@ using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
-using K.CashierModule.Models.Dialogs.UpdateOrder;
-using K.CashierModule.Models.Dialogs.UpdatePrice;
-using K.CashierModule.Models.Dialogs.UpdateWeight;
 using K.CashierModule.Models.Dialogs.Vip;
-using K.CashierModule.Models.ItemsClass;
-using K.CashierModule.Models.PayView;
 using K.CashierModule.Views;
 using K.CashierModule.Views.Dialogs;
 using K.CashierModule.Views.Dialogs.AddVIP;
@@ -338,78 +333,78 @@ namespace K.CashierModule.ViewModels
             // nothing.
             switch (work)
             {
-                case WorkBenchEnum.SipingPendingOrder:
+                case WorkBenchEnum.WholeCancel:
                     DeleOrderMethod();
                     break;
-                case WorkBenchEnum.AssignSesame:
+                case WorkBenchEnum.WholeDiscount:
                     WholeAllowanceMethod(scene);
                     break;
-                case WorkBenchEnum.FullAssignDiscount:
+                case WorkBenchEnum.OrderDiscount:
                     WholeDiscountMethod(scene);
                     break;
-                case WorkBenchEnum.Peeled:
+                case WorkBenchEnum.Shelling:
                     SendTareMethod();
                     break;
                 case WorkBenchEnum.ClearZero:
                     ClearZeroMethod();
                     break;
-                case WorkBenchEnum.OrderFavorableFetch:
+                case WorkBenchEnum.CheckDiscounts:
                     ShowDiscountsMethod();
                     break;
-                case WorkBenchEnum.RePesaging:
+                case WorkBenchEnum.ReWeight:
                     ReWeight();
                     break;
                 case WorkBenchEnum.OrderRemark:
                     OrderRemarkMethod();
                     break;
-                case WorkBenchEnum.RefundMoney:
+                case WorkBenchEnum.ReturnGoods:
                     RefundMethod();
                     break;
-                case WorkBenchEnum.OrderReprint:
+                case WorkBenchEnum.RepeatPrint:
                     ReprintMethod();
                     break;
                 case WorkBenchEnum.OrderQuery:
                     OrderQueryMethod();
                     break;
-                case WorkBenchEnum.PickUpFood:
+                case WorkBenchEnum.TakeOut:
                     TakeOutMethod();
                     break;
-                case WorkBenchEnum.ChargingCentresManag:
+                case WorkBenchEnum.QueryVip:
                     GrantVIPQueryMethod();
                     break;
-                case WorkBenchEnum.MemberTopUp:
+                case WorkBenchEnum.OpenRecharge:
                     RechargeMethod();
                     break;
-                case WorkBenchEnum.MemberRegistration:
+                case WorkBenchEnum.VipRegister:
                     AddVIPMethod(false);
                     break;
-                case WorkBenchEnum.OpenTheCashDrawer:
+                case WorkBenchEnum.OpenTherCash:
                     OpenCashBoxMethod();
                     break;
-                case WorkBenchEnum.UseCoupons:
+                case WorkBenchEnum.GiftCoupon:
                     ShowGiftCouponMethod();
                     break;
-                case WorkBenchEnum.OpenTheBill:
+                case WorkBenchEnum.PrinterStatus:
                     OpenClosePrintMethod();
                     break;
                 // "class" settles the current shift and "day" settles the whole business day
                 // through the same method.
-                case WorkBenchEnum.TodayPunchOut:
+                case WorkBenchEnum.ClassShift:
                     SettleDutyDailyMethod("class");
                     break;
-                case WorkBenchEnum.DayPunchOut:
+                case WorkBenchEnum.DayShift:
                     SettleDutyDailyMethod("day");
                     break;
-                case WorkBenchEnum.InventoryToiletCleaning:
+                case WorkBenchEnum.OpenInventory:
                     InventoryMethod();
                     break;
-                case WorkBenchEnum.UnionAssistantPayment:
+                case WorkBenchEnum.UnionPay:
                     UnionAssistantPayMethod();
                     break;
                 case WorkBenchEnum.Practice:
                     PracticeMethod();
                     break;
-                case WorkBenchEnum.AccountsPayable:
+                case WorkBenchEnum.PayIn:
                     AccountsPayableMethod();
                     break;
                 case WorkBenchEnum.StorePay:
@@ -418,34 +413,34 @@ namespace K.CashierModule.ViewModels
                 case WorkBenchEnum.Cashs:
                     CashsMethod();
                     break;
-                case WorkBenchEnum.IntegralSelling:
+                case WorkBenchEnum.VipCreditSettleMethod:
                     VipCreditSettleMethod();
                     break;
-                case WorkBenchEnum.IntegralRedemption:
+                case WorkBenchEnum.IntegralDumpMethod:
                     IntegralDumpMethod();
                     break;
-                case WorkBenchEnum.PriceLabel:
+                case WorkBenchEnum.PriceTag:
                     PriceTagMethod();
                     break;
-                case WorkBenchEnum.OpenCard:
+                case WorkBenchEnum.VipOpenCard:
                     VipOpenCardMethod();
                     break;
-                case WorkBenchEnum.AddPoints:
+                case WorkBenchEnum.VipAdjustIntegral:
                     VipAdjustIntegralMethod();
                     break;
-                case WorkBenchEnum.ChangeOfSecondHandCardMethod:
+                case WorkBenchEnum.ChangeICards:
                     ChangeICardsMethod();
                     break;
-                case WorkBenchEnum.ModifyTheInformation:
+                case WorkBenchEnum.ModifyVipInfo:
                     VipModifyMethod();
                     break;
-                case WorkBenchEnum.ChangeACard:
+                case WorkBenchEnum.ReplaceCard:
                     VipChangeCardMethod();
                     break;
-                case WorkBenchEnum.ReturnTheCard:
+                case WorkBenchEnum.RefundCard:
                     VipRefundCardMethod();
                     break;
-                case WorkBenchEnum.Group:
+                case WorkBenchEnum.OrderBargain:
                     OrderBargainMethod(scene);
                     break;
             }

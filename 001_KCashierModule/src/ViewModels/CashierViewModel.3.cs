@@ -1,7 +1,6 @@
 using System;
 using K.CashierModule.Helpers;
 using System.Linq;
-using K.CashierModule.Model;
 using K.CashierModule.Views;
 using K.Core.Common;
 using K.CashierModule.Views.Dialogs;
@@ -23,6 +22,7 @@ using K.Controls.HandyControl.Tools.Extension;
 
 using K.Controls.Properties;
 using Newtonsoft.Json;
+using WholeAllowanceModel = K.Model.Requests.WholeAllowanceModel;
 
 namespace K.CashierModule.ViewModels
 {

@@ -4,7 +4,6 @@ using J.Wpf.Services.Dialogs;
 
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
-using K.CashierModule.Services;
 using K.CashierModule.ViewModels;
 using K.CashierModule.Views;
 using K.Controls.Controls;

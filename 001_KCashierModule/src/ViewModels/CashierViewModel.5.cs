@@ -2,14 +2,11 @@ using J.Core.Events;
 using J.Core.Ioc;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
-using K.CashierModule.Common;
-using K.CashierModule.Configs;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs;
 using K.CashierModule.Models.Dialogs.Vip;
 using K.CashierModule.Views;
-using K.CashierModule.Views.DetailView;
 using K.CashierModule.Views.Dialogs;
 using K.Controls.Converters;
 using K.Controls.Dialogs;
@@ -40,6 +37,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
+using RefundPayModel = K.Model.Requests.RefundPayModel;
 
 namespace K.CashierModule.ViewModels
 {
@@ -51,11 +49,11 @@ namespace K.CashierModule.ViewModels
             // The event type is stored before dispatching, so later handlers can tell which
             // settings event arrived last.
             _eventsType = type;
-            if (type == EventsType.CloseWeightScoket.ToString())
+            if (type == EventsType.WebSocketClosed.ToString())
             {
                 WebSocketClosedMethod();
             }
-            else if (type == EventsType.WeightSetting.ToString())
+            else if (type == EventsType.UpdateWeightSetting.ToString())
             {
                 // Weighing setup runs on a worker task so the settings event returns without
                 // waiting for scale initialisation.
@@ -65,18 +63,18 @@ namespace K.CashierModule.ViewModels
             {
                 InitVipBilling();
             }
-            else if (type == EventsType.RefreshVipBilling.ToString())
+            else if (type == EventsType.IntegralExchangeTip.ToString())
             {
                 // Refreshing member billing is refused here with a warning; nothing else in this
                 // handler runs for this event.
                 SetTopTips(IconTypes.warn, "积分兑换商品不支持该操作");
                 return;
             }
-            else if (type == EventsType.ChargeRfreshPayButtonEvent.ToString())
+            else if (type == EventsType.PosQuickKeySave.ToString())
             {
                 UpdateQuickKey();
             }
-            else if (type == EventsType.RefeshWeChatInfo.ToString())
+            else if (type == EventsType.PosIdChanged.ToString())
             {
 
                 if (!string.IsNullOrEmpty(GlobalClass.User?.Branch_Name))
@@ -118,11 +116,11 @@ namespace K.CashierModule.ViewModels
                     CashierModel.Poscode = GlobalClass.User?.Pos_Id + "/" + GlobalClass.User?.User_Code + "&" + userName;
                 }
             }
-            else if (type == EventsType.InitWeightBusiness.ToString())
+            else if (type == EventsType.WeightBusinessChanged.ToString())
             {
                 InitWeightBusiness();
             }
-            else if (type == EventsType.SetBackground.ToString())
+            else if (type == EventsType.UpdateVideoSuperposerSetting.ToString())
                 InitVideoSuperposer();
         }
         private void WebSocketClosedMethod()

@@ -6,7 +6,6 @@ using K.CashierModule.Helpers;
 using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs;
 using K.CashierModule.ViewModels.Dialogs;
-using K.CashierModule.ViewModels.Pay;
 using K.CashierModule.Views;
 using K.CashierModule.Views.Dialogs;
 using K.Controls;

@@ -4,13 +4,8 @@ using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs.Vip;
-using K.CashierModule.UserControls;
 using K.CashierModule.Views;
 using K.CashierModule.Views.Dialogs;
-using K.CashierModule.Views.Dialogs.cdzjd;
-using K.CashierModule.Views.Dialogs.KLDXCZ;
-using K.CashierModule.Views.Dialogs.menhu;
-using K.CashierModule.Views.Dialogs.Stock;
 using K.CashierModule.Views.Dialogs.Vip;
 using K.Controls.Controls.Helper;
 using K.Controls.Properties;
@@ -88,7 +83,7 @@ namespace K.CashierModule.ViewModels
                         {
                             logger?.Info("预包装打印异常：" + result);
                             ShowMessageParam param1 = new ShowMessageParam("打印失败", result, "确定", QuickKey.NewEsc());
-                            param1.ShowCancelButton = false;
+                            param1.IsShowClose = false;
                             ShowMessage(param1);
                             return;
                         }
@@ -122,7 +117,7 @@ namespace K.CashierModule.ViewModels
                 else
                 {
                     ShowMessageParam param = new ShowMessageParam("打印失败", resultPriceTag?.Message, "确定", QuickKey.NewEsc());
-                    param.ShowCancelButton = false;
+                    param.IsShowClose = false;
                     ShowMessage(param);
                 }
                 // Pre-packed orders never reach the member or payment dialogs below, whether the

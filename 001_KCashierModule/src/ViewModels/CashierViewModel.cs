@@ -4,7 +4,6 @@ using J.Core.Ioc;
 using J.Core.Modularity;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
-using K.CashierModule.Extensions;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
 using K.CashierModule.Views;
@@ -182,10 +181,10 @@ namespace K.CashierModule.ViewModels
                                                                       preAmount = "0";
                                                                       switch (o)
                                                                       {
-                                                                          case AliPayOperateType.START:
+                                                                          case AliPayOperateType.Start:
                                                                               CallNfcCustomer();
                                                                               break;
-                                                                          case AliPayOperateType.STOP:
+                                                                          case AliPayOperateType.Close:
                                                                               _nfcService.CloseService();
                                                                               break;
                                                                       }

@@ -238,7 +238,7 @@ namespace K.CashierModule.ViewModels
             if (isFirstLoad && CurSelectTemp != null)
             {
                 QuickKeyManager.Instance.UpdateQuickKey(CurSelectTemp);
-                eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.QuickKeySetting.ToString());
+                eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.PosQuickKeySave.ToString());
             }
             // This snapshot is what HasChanged compares against; it has to be taken after
             // GetCurrentHotkey has replaced CurSelectTemp.
@@ -427,7 +427,7 @@ namespace K.CashierModule.ViewModels
                 GetCurrentHotkey();
                 QuickKeyManager.Instance.UpdateQuickKey(CurSelectTemp);
                 SetMsg(tip, IconTypes.success);
-                eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.QuickKeySetting.ToString());
+                eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.PosQuickKeySave.ToString());
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
                 OldData = GetSaveSettingData();
             }
@@ -463,7 +463,7 @@ namespace K.CashierModule.ViewModels
                     var tip = $"[{editname}]{(selecttype == "1" ? Lang.tip_shared_server_suc : Lang.tip_save_local_suc)}";
                     QuickKeyManager.Instance.UpdateQuickKey(CurSelectTemp);
                     SetMsg(tip, IconTypes.success);
-                    eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.QuickKeySetting.ToString());
+                    eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.PosQuickKeySave.ToString());
                     LoadData(false);
                     SetApplyBtnProperty(true);
                 }

@@ -30,7 +30,6 @@ using CodeUIType = K.Core.Common.CodeUIType;
 using SetPosModel = K.Model.Requests.SetPosModel;
 using ShowData = K.Model.Responses.ShowData;
 using Themes = K.Core.Definition.Themes;
-using K.CashierModule.Views.Dialogs.SettingView.ChildView;
 
 
 namespace K.CashierModule.ViewModels
@@ -417,7 +416,7 @@ namespace K.CashierModule.ViewModels
                 }
 
                 GlobalClass.User.Pos_Id = PosModel.Txt;
-                eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.CasherChangeSetting.ToString());
+                eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.PosIdChanged.ToString());
                 if (!(OldData.is_takeout == "1" && PosModel.IsTake == "1"))
                 {
                     GlobalClass.TakeoutBallWillShow = PosModel.IsTake == "1" ? true : false;
@@ -434,7 +433,7 @@ namespace K.CashierModule.ViewModels
                 {
                     ConfigHelper.WriteValue("HiddenAnimation", null);
                 }
-                eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.CasherChangeSettingCasherAnimation.ToString());
+                eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.PosSettingSave.ToString());
                 eventAggregator.GetEvent<TakeBallStatusEvent>().Publish(jsonModel.is_takeout);
                 eventAggregator.GetEvent<SettingMessageEvent>().Publish(response?.Message);
                 // A first save with no column count shows the tip again, and the empty count falls
@@ -479,7 +478,7 @@ namespace K.CashierModule.ViewModels
                                     {
                                         ConfigHelper.WriteValue("PosId", PosModel.Txt);
                                         GlobalClass.User.Pos_Id = PosModel.Txt;
-                                        eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.CasherChangeSetting.ToString());
+                                        eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.PosIdChanged.ToString());
                                         GlobalClass.TakeoutBallShow = PosModel.IsTake == "1" ? true : false;
                                         GlobalClass.TakeoutBallWillShow = PosModel.IsTake == "1" ? true : false;
                                         GlobalClass.IsAutoPrint = PosModel.IsTake == "1" ? true : false;

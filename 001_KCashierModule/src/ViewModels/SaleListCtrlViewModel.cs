@@ -28,14 +28,14 @@ namespace K.CashierModule.ViewModels
             // keys just refreshes shortcuts and layout.
             eventAggregator.GetEvent<CommonEvent>().Subscribe((o) =>
             {
-                if (o == EventsType.save_machine_settings.ToString())
+                if (o == EventsType.PosSettingSave.ToString())
                 {
                     if (Ctrl != null)
                     {
                         LoadData(Ctrl);
                     }
                 }
-                else if (o == EventsType.save_keys.ToString())
+                else if (o == EventsType.PosQuickKeySave.ToString())
                 {
                     
                     UpdateSaleModifyQuickKey();

@@ -14,6 +14,7 @@ using K.Core.Tools;
 using K.Model.Responses;
 using K.Controls.Properties;
 using System.Windows;
+using ShareSettingListModel = K.CashierModule.Models.ShareSettingListModel;
 
 namespace K.CashierModule.ViewModels
 {

@@ -2,7 +2,6 @@ using J.Core.Commands;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
-using K.CashierModule.Models.Events;
 using K.CashierModule.Views;
 using K.CashierModule.Views.Dialogs.SettingView;
 using K.Core.Common;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Timers;
 using K.CashierModule.ViewModels;
 
-using K.Core.CashMachineService;
 
 
 namespace K.CashierModule.Views

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using K.Core.Comm;
-using K.CashierModule.Common.Entity;
 using K.Core.UI;
 
 

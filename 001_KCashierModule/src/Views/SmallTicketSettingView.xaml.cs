@@ -10,7 +10,6 @@ using K.Controls.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using K.Controls.Controls.Helper;
-using K.CashierModule.Event;
 
 namespace K.CashierModule.Views
 {

@@ -1,4 +1,3 @@
-using K.CashierModule.Utilitys;
 using K.CashierModule.ViewModels;
 using System;
 using System.Windows;

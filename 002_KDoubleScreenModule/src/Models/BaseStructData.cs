@@ -2,9 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
-using K.Core.Log;
-using K.Model.Configs;
-using K.Model.Enums;
 using Newtonsoft.Json;
 using PropertyChanged;
 

@@ -5,8 +5,6 @@ using J.Wpf.Services.Dialogs;
 using K.Controls.Controls.Helper;
 using K.Core.Common;
 using K.Core.Events;
-using K.Core.Model;
-using K.Core.Utils;
 using K.Core.ViewModels;
 using K.DoubleScreenModule.Models;
 using K.DoubleScreenModule.Views;

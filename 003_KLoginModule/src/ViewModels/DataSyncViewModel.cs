@@ -254,7 +254,7 @@ namespace K.LoginModule.ViewModels
             _loginCompletedFlag = false;
             Task.Factory.StartNew(() =>
             {
-                var model = new LoginModel
+                var model = new K.Model.Requests.LoginModel
                 {
                     Scene = isOffline ? "2" : "1",
                     Account = _account,
@@ -717,8 +717,8 @@ namespace K.LoginModule.ViewModels
                 {
                     return;
                 }
-                string CscSupCK = IniCardConfig.ReadCardValueByKey("CscSupCK");
-                string CscSup = IniCardConfig.ReadCardValueByKey("CscSup");
+                string CscSupCK = IniCardConfig.ReadCardValueByKey("CscSupCK", "");
+                string CscSup = IniCardConfig.ReadCardValueByKey("CscSup", "");
                 var cardDic = new Dictionary<string, string>();
                 bool hasSetting = true;
 

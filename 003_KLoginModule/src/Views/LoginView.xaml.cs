@@ -8,10 +8,8 @@ using K.CashierModule.Views;
 using K.Core;
 using K.Core.Common;
 using K.Core.Definition;
-using K.Service.Service;
 using K.Controls.Controls;
 using K.LoginModule.Views.Dialogs;
-using K.Controls.Common;
 using System.Windows.Threading;
 
 namespace K.LoginModule.Views

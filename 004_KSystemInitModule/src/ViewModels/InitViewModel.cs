@@ -14,25 +14,17 @@ using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
-using K.CashierModule.Popup;
 using K.Controls;
 using K.Controls.Controls.Helper;
-using K.Core.CommModels;
 using K.Core.Common;
-using K.Core.Enums;
-using K.Core.Event;
-using K.Core.LowLevel;
-using K.Core.Methods;
 using K.Core.Models;
 using K.Core.ViewModels;
-using K.Model.Models;
 using K.Model.Responses;
 using K.Service;
 using K.SystemInitModule.Models;
 using K.SystemInitModule.Views;
 using Newtonsoft.Json;
 using NLog;
-using LangResource = K.Core.Common.LangResource;
 using LangProvider = K.Controls.Properties.LangProvider;
 using Lang = K.Controls.Properties.Lang;
 using SystemParameters = System.Windows.SystemParameters;
@@ -312,7 +304,7 @@ namespace K.SystemInitModule.ViewModels
             // QrcodeScanScucess passes "1" to skip that check.
             if (str == "0" && !DataModel.IsChoseOperateMode)
             {
-                dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=warn&title={Lang.label_tips}&message={Lang.tip_select_operation_mode}&text={Lang.bt_ok}"), dr => { return; });
+                dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title={Lang.label_tips}&message={Lang.tip_select_operation_mode}&text={Lang.bt_ok}"), dr => { return; });
                 return;
             }
             // Navigation is marshalled to the UI thread because this is also reached from a scan
@@ -399,7 +391,7 @@ namespace K.SystemInitModule.ViewModels
                             var infoMsg = result.Data.id + Lang.tip_parsing_suc_confirm_apply_template;
                             // The "#"-joined text gives two buttons, and only the Yes result
                             // applies the template.
-                            dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=warn&title={Lang.label_tips}&message={infoMsg}&text={Lang.bt_cancel}#{Lang.bt_ok}"), dr =>
+                            dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title={Lang.label_tips}&message={infoMsg}&text={Lang.bt_cancel}#{Lang.bt_ok}"), dr =>
                             {
                                 if (dr.Result == ButtonResult.Yes)
                                 {

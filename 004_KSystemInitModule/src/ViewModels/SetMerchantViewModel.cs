@@ -8,7 +8,6 @@ using K.Model;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
-using K.SystemInitModule.Common;
 using K.SystemInitModule.Models;
 using K.SystemInitModule.Views;
 using J.Core.Commands;

@@ -64,7 +64,7 @@ namespace K.SystemInitModule.ViewModels
                 }
 
                 _UpCommand = value;
-                this.OnPropertyChanged(() => this.UpCommand);
+                this.OnPropertyChanged(nameof(UpCommand));
             }
         }
         //授权
@@ -79,7 +79,7 @@ namespace K.SystemInitModule.ViewModels
                 }
 
                 _OKCommand = value;
-                this.OnPropertyChanged(() => this.OKCommand);
+                this.OnPropertyChanged(nameof(OKCommand));
             }
         }
 
@@ -94,7 +94,7 @@ namespace K.SystemInitModule.ViewModels
                 }
 
                 _UserAuthModel = value;
-                this.OnPropertyChanged(() => this.UserAuthModel);
+                this.OnPropertyChanged(nameof(UserAuthModel));
             }
         }
 

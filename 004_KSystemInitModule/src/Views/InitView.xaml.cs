@@ -13,7 +13,6 @@ using K.SystemInitModule.ViewModels;
 using K.Core.Definition;
 using System.Windows.Media.Effects;
 using K.Core.Models;
-using K.Core.Models.Message;
 using J.Wpf.Ioc;
 
 namespace K.SystemInitModule.Views
@@ -107,6 +106,8 @@ namespace K.SystemInitModule.Views
         {
             if (this.DataContext is InitViewModel vm)
             {
+                // 把视图交给视图模型，按当前语言设字号（先于 this.vm，选中当前语言时不切换语言）
+                vm.LoadCmd.Execute(this);
                 this.vm = vm;
                 this.Focusable = true;
                 this.Focus();
@@ -184,6 +185,12 @@ namespace K.SystemInitModule.Views
         private void touchMode_Click(object sender, RoutedEventArgs e)
         {
             vm.OperateMode = OperateModeEnum.TouchMode;
+        }
+
+        //切换语言
+        private void langChange_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            vm?.SelectLangCmd.Execute();
         }
     }
 }

@@ -3,14 +3,12 @@
 namespace K.SystemInitModule.Views {
     using J.Wpf.Services.Dialogs;
     using K.Controls.Controls;
-    using K.Controls.Controls.Controls.Input;
     using K.Controls.Controls.Helper;
     using K.Controls.Properties;
     using K.Core.Common;
     using K.Core.Definition;
     using K.Core.Events;
     using K.Core.Tools;
-    using K.Model.Device;
     using K.Model.Requests;
     using K.Model.Responses;
     using K.SystemInitModule.ViewModels;

@@ -66,6 +66,8 @@ namespace K.SystemInitModule.Views
             if (this.DataContext is UserAuthViewModel vm)
             {
                 this.vm = vm;
+                // 把视图交给视图模型（OK 时读密码框）
+                vm.LoadCmd.Execute(this);
                 // Needed so the control can take keyboard focus and see its shortcut keys before
                 // focus moves to the user code box.
                 this.Focusable = true;

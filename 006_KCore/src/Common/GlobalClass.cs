@@ -268,7 +268,7 @@
          public static ErrorFileLogModel ErrorFileLog { get; set; } = new ErrorFileLogModel();  //错误日志文件
          public static string SaleItemsJsonString { get; set; } = "[]";                          //当前销售商品的 json
          public static VipInfoModel VipInfo { get; set; }                                       //当前会员
-         public static System.Windows.Window winShow { get; set; }                               //弹框的所属窗口
+         public static object winShow { get; set; }                                              //弹框的所属窗口（Window）
      }
  }
 

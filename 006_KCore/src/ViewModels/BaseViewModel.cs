@@ -397,7 +397,7 @@ namespace K.Core.ViewModels
             ReSetLang();
         }
 
-        public void OnPropertyChanged(string propertyName)
+        public void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             if (this.PropertyChanged != null)
             {

@@ -26,10 +26,5 @@ namespace J.Core.Ioc
         /// 按名称解析类型
         /// </summary>
         object Resolve(Type type, string name);
-
-        /// <summary>
-        /// 是否已注册
-        /// </summary>
-        bool IsRegistered(Type type, string name = null);
     }
 }

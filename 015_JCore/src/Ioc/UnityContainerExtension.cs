@@ -90,11 +90,6 @@ namespace J.Core.Ioc
             return Instance.Resolve(type, name);
         }
 
-        public bool IsRegistered(Type type, string name = null)
-        {
-            return Instance.IsRegistered(type, name);
-        }
-
         #endregion
     }
 }

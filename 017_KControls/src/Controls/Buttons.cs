@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Threading;
 
 namespace K.Controls.Controls
 {
@@ -81,47 +79,10 @@ namespace K.Controls.Controls
     }
 
     /// <summary>
-    /// 倒计时按钮：设置 Seconds 后开始倒数，倒数中不可用，结束后恢复原文字
+    /// 计时按钮
     /// </summary>
     public class TimerButton : Button
     {
-        private readonly DispatcherTimer timer = new DispatcherTimer { Interval = System.TimeSpan.FromSeconds(1) };
-        private object content;
-        private int left;
-
-        public TimerButton()
-        {
-            timer.Tick += (s, e) =>
-            {
-                left--;
-                if (left <= 0)
-                {
-                    timer.Stop();
-                    Content = content;
-                    IsEnabled = true;
-                }
-                else
-                {
-                    Content = left + "s";
-                }
-            };
-        }
-
-        /// <summary>
-        /// 开始倒计时
-        /// </summary>
-        /// <param name="seconds">秒数</param>
-        public void Start(int seconds)
-        {
-            if (!timer.IsEnabled)
-            {
-                content = Content;
-            }
-            left = seconds;
-            IsEnabled = false;
-            Content = left + "s";
-            timer.Start();
-        }
     }
 
     /// <summary>

@@ -1,5 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Media;
 
 namespace K.Controls.Controls
 {
@@ -8,9 +10,50 @@ namespace K.Controls.Controls
     /// </summary>
     public class CommonTextBox : TextBox
     {
-        static CommonTextBox()
+        public CommonTextBox()
         {
-            DefaultStyleKeyProperty.OverrideMetadata(typeof(CommonTextBox), new FrameworkPropertyMetadata(typeof(CommonTextBox)));
+            Template = CreateTemplate();
+        }
+
+        /// <summary>
+        /// 模板：边框内为输入区，右侧为清除、更多按钮；IsError 时边框变红
+        /// </summary>
+        private static ControlTemplate CreateTemplate()
+        {
+            var converter = new BooleanToVisibilityConverter();
+
+            var more = new FrameworkElementFactory(typeof(Button), "PART_More");
+            more.SetValue(DockPanel.DockProperty, Dock.Right);
+            more.SetValue(ContentControl.ContentProperty, "…");
+            more.SetValue(FocusableProperty, false);
+            more.SetBinding(VisibilityProperty, new Binding(nameof(ShowMore)) { RelativeSource = RelativeSource.TemplatedParent, Converter = converter });
+
+            var clear = new FrameworkElementFactory(typeof(Button), "PART_Clear");
+            clear.SetValue(DockPanel.DockProperty, Dock.Right);
+            clear.SetValue(ContentControl.ContentProperty, "×");
+            clear.SetValue(FocusableProperty, false);
+            clear.SetBinding(VisibilityProperty, new Binding(nameof(ShowClear)) { RelativeSource = RelativeSource.TemplatedParent, Converter = converter });
+
+            var host = new FrameworkElementFactory(typeof(ScrollViewer), "PART_ContentHost");
+            host.SetValue(VerticalAlignmentProperty, VerticalAlignment.Center);
+
+            var dock = new FrameworkElementFactory(typeof(DockPanel));
+            dock.AppendChild(more);
+            dock.AppendChild(clear);
+            dock.AppendChild(host);
+
+            var border = new FrameworkElementFactory(typeof(Border), "border");
+            border.SetValue(Border.BackgroundProperty, new TemplateBindingExtension(BackgroundProperty));
+            border.SetValue(Border.BorderBrushProperty, new TemplateBindingExtension(BorderBrushProperty));
+            border.SetValue(Border.BorderThicknessProperty, new TemplateBindingExtension(BorderThicknessProperty));
+            border.SetValue(Border.PaddingProperty, new TemplateBindingExtension(PaddingProperty));
+            border.AppendChild(dock);
+
+            var template = new ControlTemplate(typeof(CommonTextBox)) { VisualTree = border };
+            var error = new Trigger { Property = IsErrorProperty, Value = true };
+            error.Setters.Add(new Setter(Border.BorderBrushProperty, Brushes.Red, "border"));
+            template.Triggers.Add(error);
+            return template;
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace K.Controls.Controls
             DependencyProperty.Register(nameof(PageIndex), typeof(int), typeof(Pagination), new FrameworkPropertyMetadata(1, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnPageChanged));
 
         /// <summary>
-        /// 总页数
+        /// 总页数，0 为不限（由调用方自己判断是否到末页）
         /// </summary>
         public int MaxPageCount
         {
@@ -47,7 +47,7 @@ namespace K.Controls.Controls
         }
 
         public static readonly DependencyProperty MaxPageCountProperty =
-            DependencyProperty.Register(nameof(MaxPageCount), typeof(int), typeof(Pagination), new PropertyMetadata(1, OnPageChanged));
+            DependencyProperty.Register(nameof(MaxPageCount), typeof(int), typeof(Pagination), new PropertyMetadata(0, OnPageChanged));
 
         /// <summary>
         /// 页码变化时执行的命令，参数为 FunctionEventArgs&lt;int&gt;（新页码）
@@ -64,12 +64,12 @@ namespace K.Controls.Controls
         private static void OnPageChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var pagination = (Pagination)d;
-            pagination.pageText.Text = $"{pagination.PageIndex}/{Math.Max(1, pagination.MaxPageCount)}";
+            pagination.pageText.Text = pagination.MaxPageCount > 0 ? $"{pagination.PageIndex}/{pagination.MaxPageCount}" : pagination.PageIndex.ToString();
         }
 
         public Pagination()
         {
-            pageText = new TextBlock { Text = "1/1", VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(10, 0, 10, 0) };
+            pageText = new TextBlock { Text = "1", VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(10, 0, 10, 0) };
             var panel = new StackPanel { Orientation = Orientation.Horizontal };
             panel.Children.Add(KeyInput.KeyButton("<", LeftBtn_Click));
             panel.Children.Add(pageText);
@@ -82,8 +82,7 @@ namespace K.Controls.Controls
         /// </summary>
         private void GoTo(int page)
         {
-            int max = Math.Max(1, MaxPageCount);
-            page = Math.Max(1, Math.Min(max, page));
+            page = Math.Max(1, MaxPageCount > 0 ? Math.Min(MaxPageCount, page) : page);
             if (page == PageIndex)
             {
                 return;

@@ -1,6 +1,10 @@
+using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Documents;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace K.Controls.Controls
 {
@@ -33,7 +37,18 @@ namespace K.Controls.Controls
         public TextBoxEx()
         {
             mask = new PasswordMask(this);
+            Loaded += (s, e) =>
+            {
+                var layer = AdornerLayer.GetAdornerLayer(this);
+                if (layer != null && waterMarkAdorner == null)
+                {
+                    waterMarkAdorner = new WaterMarkAdorner(this);
+                    layer.Add(waterMarkAdorner);
+                }
+            };
         }
+
+        private WaterMarkAdorner waterMarkAdorner;
 
         /// <summary>
         /// 水印
@@ -45,7 +60,7 @@ namespace K.Controls.Controls
         }
 
         public static readonly DependencyProperty WaterMarkProperty =
-            DependencyProperty.Register(nameof(WaterMark), typeof(string), typeof(TextBoxEx), new PropertyMetadata(string.Empty));
+            DependencyProperty.Register(nameof(WaterMark), typeof(string), typeof(TextBoxEx), new PropertyMetadata(string.Empty, (d, e) => ((TextBoxEx)d).waterMarkAdorner?.InvalidateVisual()));
 
         /// <summary>
         /// 输入类型
@@ -113,6 +128,7 @@ namespace K.Controls.Controls
                 }
                 mask.OnTextChanged(e);
             }
+            waterMarkAdorner?.InvalidateVisual();
             base.OnTextChanged(e);
         }
 
@@ -131,6 +147,32 @@ namespace K.Controls.Controls
                 }
             }
             base.OnPreviewTextInput(e);
+        }
+    }
+
+    /// <summary>
+    /// 文本为空时在文本框内画出水印
+    /// </summary>
+    internal class WaterMarkAdorner : Adorner
+    {
+        private readonly TextBoxEx box;
+
+        public WaterMarkAdorner(TextBoxEx box) : base(box)
+        {
+            this.box = box;
+            IsHitTestVisible = false;
+        }
+
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            if (!string.IsNullOrEmpty(box.Text) || string.IsNullOrEmpty(box.WaterMark))
+            {
+                return;
+            }
+            var text = new FormattedText(box.WaterMark, CultureInfo.CurrentUICulture, box.FlowDirection,
+                new Typeface(box.FontFamily, box.FontStyle, box.FontWeight, box.FontStretch), box.FontSize, Brushes.Gray, 1.0);
+            var y = Math.Max(0, (box.ActualHeight - text.Height) / 2);
+            drawingContext.DrawText(text, new Point(box.Padding.Left + box.BorderThickness.Left + 4, y));
         }
     }
 }

@@ -17,8 +17,8 @@ namespace AiEngines
         private readonly HttpListener _listener = new HttpListener();
         protected readonly Goods Goods;
 
-        /// <summary>Every request as "METHOD path body", for checks.</summary>
-        public readonly System.Collections.Concurrent.ConcurrentQueue<string> Requests = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        /// <summary>When the last request came (or the start).</summary>
+        public DateTime LastRequest { get; private set; } = DateTime.Now;
 
         protected EngineListener(int port, Goods goods)
         {
@@ -46,7 +46,7 @@ namespace AiEngines
                     string body;
                     using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
                         body = reader.ReadToEnd();
-                    Requests.Enqueue($"{ctx.Request.HttpMethod} {ctx.Request.Url.AbsolutePath} {body}");
+                    LastRequest = DateTime.Now;
                     var reply = Handle(ctx.Request.HttpMethod, ctx.Request.Url.AbsolutePath, ctx.Request.QueryString, body);
                     ctx.Response.StatusCode = reply.Status;
                     ctx.Response.ContentType = reply.ContentType;

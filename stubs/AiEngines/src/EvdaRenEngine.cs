@@ -63,7 +63,7 @@ namespace AiEngines
                         pluList = Goods.Read().OrderByDescending(x => x.Score).Select(x => new { code = x.Code, name = x.Name })
                     });
                 case "aiMark":
-                    if ((string)req["identifyID"] != _identifyId.ToString())
+                    if (!long.TryParse((string)req["identifyID"], out var identify) || identify < 1 || identify > _identifyId)
                         return Json(new { code = "3001", msg = "识别ID无效" });
                     Goods.Add((string)req["plu"]?["code"], (string)req["plu"]?["name"]);
                     return Ok();

@@ -54,7 +54,7 @@ namespace AiEngines
                     _sessionId++;
                     return Ok(new { productcode = goods.Count == 0 ? null : string.Join(",", goods.OrderByDescending(x => x.Score).Select(x => x.Code)), sessionId = _sessionId.ToString() });
                 case "setFeedBack":
-                    if ((string)req["sessionId"] != _sessionId.ToString())
+                    if (!int.TryParse((string)req["sessionId"], out var session) || session < 1 || session > _sessionId)
                         return Json(new { code = -1, message = "sessionId无效" });
                     Goods.Add((string)req["code"], (string)req["productName"]);
                     return Ok();

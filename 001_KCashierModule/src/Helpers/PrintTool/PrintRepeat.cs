@@ -1,6 +1,5 @@
 using J.Core.Ioc;
 using K.CashierModule.Models;
-using K.CashierModule.Resource;
 using K.Core.Tools;
 using K.Model;
 using K.Model.Responses;

@@ -1,5 +1,4 @@
 using J.Core.Ioc;
-using K.CashierModule.Resource;
 using K.Core.Tools;
 using K.Model.Responses;
 using K.Service.CommandPrint.EscPos;

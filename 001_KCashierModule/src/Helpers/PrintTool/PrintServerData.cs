@@ -1,5 +1,4 @@
 using J.Core.Ioc;
-using K.CashierModule.Resource;
 using K.Core.Tools;
 using K.Service.CommandPrint.EscPos;
 using System.Collections.Generic;

@@ -22,7 +22,6 @@ using NLog;
 using J.Core.Events;
 using System.Threading;
 using System.Threading.Tasks;
-using K.CashierModule.Resource;
 using J.Core.Ioc;
 using K.Controls.Controls.Helper;
 using K.Core.Helpers;
@@ -387,7 +386,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     // The failure dialog carries eventtype InventoryCommite. That is the only type
                     // RepeatCommite acts on, so a retry from this dialog submits again through
                     // that path. Either button closes this dialog afterwards.
-                    dialogService.ShowDialog("BusTipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.Title}&message={result?.Data?.Message}&text={result?.Data?.Cancel_Text}#{result?.Data?.Ok}&eventtype={EventsType.InventoryCommite}&successtips=1"), dr => {
+                    dialogService.ShowDialog("BusTipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.Title}&message={result?.Data?.Message}&text={result?.Data?.Cancel_Text}#{result?.Data?.Ok}&eventtype={EventsType.InventoryRepeatCommite}&successtips=1"), dr => {
                         Close();
                     });
                 }
@@ -526,7 +525,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         /// </summary>
         private void RepeatCommite(BusTipMsgManager mr)
         {
-            if (mr.Type == EventsType.InventoryCommite)
+            if (mr.Type == EventsType.InventoryRepeatCommite)
             {
                 if (CashierModel.ShowLoading == Visibility.Visible)
                 {

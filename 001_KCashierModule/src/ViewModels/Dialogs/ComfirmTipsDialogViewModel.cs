@@ -4,7 +4,6 @@ using K.Core.Common;
 using K.Core.Events;
 using K.Core.ViewModels;
 using K.CashierModule.Models.Dialogs;
-using K.CashierModule.Service;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
@@ -12,7 +11,6 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using K.CashierModule.Commands;
 using K.Core.Tools;
 
 namespace K.CashierModule.ViewModels.Dialogs

@@ -15,6 +15,7 @@ using K.Service;
 using Newtonsoft.Json;
 using System;
 using J.Core.Ioc;
+using RefundPayModel = K.Model.Requests.RefundPayModel;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {

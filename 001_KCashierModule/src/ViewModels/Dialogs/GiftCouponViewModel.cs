@@ -7,7 +7,6 @@ using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs;
-using K.CashierModule.Properties;
 using K.CashierModule.Views.Dialogs;
 using K.Core.Attr;
 using K.Core.Common;

@@ -16,6 +16,8 @@ using Mapster;
 using Newtonsoft.Json;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Views;
+using K.CashierModule.Models.Dialogs.Vip;
+using RefundPayModel = K.Model.Requests.RefundPayModel;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {

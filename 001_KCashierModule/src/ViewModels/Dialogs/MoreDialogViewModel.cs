@@ -708,29 +708,29 @@ namespace K.CashierModule.ViewModels.Dialogs
         private void OrderRemark()
         {
             logger?.Info("工作台-开单备注");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.OrderRemarkState });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.OrderRemark });
         }
         private void GiftCoupon()
         {
             logger?.Info("工作台-礼品券");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.GiftCouponState });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.GiftCoupon });
         }
         private void WholeCancel()
         {
             logger?.Info("工作台-整单取消");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.WholeCancelState, });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.WholeCancel, });
         }
         private void WholeDiscount()
         {
             logger?.Info("工作台-整单折让");
             // Scene "0" goes along with the whole-order discount request. OrderDiscount and
             // OrderBargain send the same scene value.
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.WholeDiscountState, Scene = "0" });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.WholeDiscount, Scene = "0" });
         }
         private void OrderDiscount()
         {
             logger?.Info("工作台-整单折扣");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.OrderDiscountState, Scene = "0" });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.OrderDiscount, Scene = "0" });
         }
         private void CheckDiscounts()
         {
@@ -759,7 +759,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         private void ReturnGoods()
         {
             logger?.Info("工作台-退货");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.RetailReturn });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.ReturnGoods });
         }
         private void OrderQuery()
         {
@@ -808,7 +808,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         private void OpenTherCash()
         {
             logger?.Info("工作台-开钱箱");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.OpenCash });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.OpenTherCash });
         }
         #endregion
 
@@ -816,13 +816,13 @@ namespace K.CashierModule.ViewModels.Dialogs
         private void QueryVip()
         {
             logger?.Info("工作台-会员查询");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.VipQuery });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.QueryVip });
         }
 
         private void RepeatPrint()
         {
             logger?.Info("工作台-重打印");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.Reprint });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.RepeatPrint });
         }
 
         #endregion
@@ -830,13 +830,13 @@ namespace K.CashierModule.ViewModels.Dialogs
         private void ClassShift()
         {
             logger?.Info("工作台-班结");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.Shift });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.ClassShift });
         }
 
         private void DayShift()
         {
             logger?.Info("工作台-日结");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.Daily });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.DayShift });
         }
 
         /// <summary>
@@ -861,23 +861,23 @@ namespace K.CashierModule.ViewModels.Dialogs
         private void OpenInventory()
         {
             logger?.Info("工作台-盘点");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.Inventory });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.OpenInventory });
         }
         private void OpenRecharge()
         {
             logger?.Info("工作台-会员充值");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.Recharge });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.OpenRecharge });
         }
         private void UnionPay()
         {
             logger?.Info("工作台-银联助手支付");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.Union });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.UnionPay });
         }
 
         private void VipRegister()
         {
             logger?.Info("工作台-新增会员");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.AddVip });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.VipRegister });
         }
         private void Practice()
         {
@@ -888,25 +888,25 @@ namespace K.CashierModule.ViewModels.Dialogs
         private void PayIn()
         {
             logger?.Info("工作台-缴款");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.PayInMoney });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.PayIn });
         }
 
         private void VipCreditSettleMethod()
         {
             logger?.Info("工作台-挂账回款");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.VipCreditSettle });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.VipCreditSettleMethod });
         }
 
         private void IntegralDumpMethod()
         {
             logger?.Info("工作台-积分转储");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.IntegralDump });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.IntegralDumpMethod });
         }
 
         private void StorePay()
         {
             logger?.Info("工作台-门店收支");
-            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.StorePayment });
+            eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo { WorkBenchEnum = WorkBenchEnum.StorePay });
         }
         private void Cashs()
         {

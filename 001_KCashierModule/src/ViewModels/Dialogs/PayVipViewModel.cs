@@ -27,6 +27,7 @@ using K.Core.Tools;
 using System.Windows.Threading;
 using System.Threading.Tasks;
 using PayVipModel = K.CashierModule.Models.Dialogs.PayVipModel;
+using QueryVipModel = K.CashierModule.Models.Dialogs.QueryVipModel;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {

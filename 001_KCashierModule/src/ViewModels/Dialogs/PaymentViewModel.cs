@@ -602,7 +602,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
                 RequestClose?.Invoke(new DialogResult(ButtonResult.No));
                 // Any pending Alipay payment is cancelled after the dialog closes.
-                eventAggregator.GetEvent<AliPayServiceOperateEvent>().Publish(AliPayOperateType.CancelPay);
+                eventAggregator.GetEvent<AliPayServiceOperateEvent>().Publish(AliPayOperateType.Close);
             }
             else
             {
@@ -3123,14 +3123,14 @@ namespace K.CashierModule.ViewModels.Dialogs
                 case "OrderAllowance":
                     logger?.Info("结算-整单折让");
                     // Whole order allowance.
-                    workBenchEnum = WorkBenchEnum.WholeOrderPromotion;
+                    workBenchEnum = WorkBenchEnum.WholeDiscount;
                     tipText = Lang.label_whole_single_discount;//"整单折让";
                     shortTitle = Lang.tip_allowances;
                     break;
                 case "OrderDiscount":
                     logger?.Info("结算-整单折扣");
                     // Whole order discount.
-                    workBenchEnum = WorkBenchEnum.WholeDiscount;
+                    workBenchEnum = WorkBenchEnum.OrderDiscount;
                     tipText = Lang.label_full_order_discount;//"整单折扣";
                     shortTitle = Lang.tip_discount;
                     break;

@@ -16,6 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using QueryVipModel = K.CashierModule.Models.Dialogs.QueryVipModel;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {

@@ -23,6 +23,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
+using QueryVipModel = K.CashierModule.Models.Dialogs.QueryVipModel;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {

@@ -31,6 +31,7 @@ using System.Windows.Controls.Primitives;
 using K.Core.Tools;
 using K.Core.Definition;
 using System.Windows.Threading;
+using K.CashierModule.Models.Dialogs.Vip;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {

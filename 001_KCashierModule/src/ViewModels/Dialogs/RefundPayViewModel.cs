@@ -5,7 +5,6 @@ using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models.Dialogs;
-using K.CashierModule.Models.Dialogs.SerialNumberDialog;
 using K.CashierModule.Views;
 using K.CashierModule.Views.Dialogs;
 using K.Controls.Base;

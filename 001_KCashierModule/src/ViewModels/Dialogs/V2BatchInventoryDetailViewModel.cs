@@ -780,7 +780,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             }
                             else
                             {
-                                dialogService.ShowDialog("BusTipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.Title}&message={result?.Data?.Message}&text={result?.Data?.Cancel_Text}#{result?.Data?.Ok}&eventtype={EventsType.SubmitOrder}&successtips=1")
+                                dialogService.ShowDialog("BusTipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.Title}&message={result?.Data?.Message}&text={result?.Data?.Cancel_Text}#{result?.Data?.Ok}&eventtype={EventsType.InventoryRepeatCommite}&successtips=1")
                                 , dr =>
                                 {
                                     CloseMethod();
@@ -854,7 +854,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 
         private void RepeatCommite(BusTipMsgManager mr)
         {
-            if (mr.Type == EventsType.SubmitOrder)
+            if (mr.Type == EventsType.InventoryRepeatCommite)
             {
                 if (DataModel.ShowLoadingVis == Visibility.Visible)
                 {

@@ -13,6 +13,7 @@ using Newtonsoft.Json;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
+using VipPayPwdModel = K.CashierModule.Models.Dialogs.VipPayPwdModel;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {

@@ -102,7 +102,7 @@ namespace K.CashierModule.ViewModels.V2
                         preAmount = "0";
                         switch (o)
                         {
-                            case AliPayOperateType.Open:
+                            case AliPayOperateType.Start:
                                 CallNfcCustomer();
                                 break;
                             case AliPayOperateType.Close:

@@ -3,7 +3,6 @@ using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
-using K.CashierModule.Views.Windows;
 using K.Controls.Properties;
 using K.Controls.Tools;
 using K.Core.Common;

@@ -19,7 +19,6 @@ using K.Service.Constant;
 using K.Service.Dtos;
 using K.Service.Dtos.Ai;
 using K.Service.Dtos.Cashier;
-using K.CashierModule.Models.Print;
 using K.Model.Data;
 using K.Model.Requests;
 using K.Model.Responses;

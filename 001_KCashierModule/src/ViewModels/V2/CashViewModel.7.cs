@@ -26,11 +26,10 @@ using Mapster;
 using K.Core.Dialog;
 using K.Core.Definition;
 using Newtonsoft.Json;
-using K.CashierModule.Services;
 using System.Diagnostics;
 using K.Service.Properties;
 using K.CashierModule.Views;
-using K.CashierModule.Extended;
+using MessageInfo = K.Model.Responses.MessageInfo;
 
 
 namespace K.CashierModule.ViewModels.V2
@@ -595,7 +594,7 @@ namespace K.CashierModule.ViewModels.V2
                 WebSocketClosedMethod();
                 return;
             }
-            if (type == EventsType.WSWeightMessage.ToString())
+            if (type == EventsType.UpdateWeightSetting.ToString())
             {
                 // Weight setup runs off the UI thread.
                 TaskExHelper.Run(() =>
@@ -604,32 +603,32 @@ namespace K.CashierModule.ViewModels.V2
                 });
                 return;
             }
-            if (type == EventsType.RefreshMemberModule.ToString())
+            if (type == EventsType.VipBilling.ToString())
             {
                 InitVipBilling();
                 return;
             }
-            if (type == EventsType.WSQuickMessage.ToString())
+            if (type == EventsType.PosQuickKeySave.ToString())
             {
                 UpdateQuickKey();
                 return;
             }
-            if (type == EventsType.WSPosMessage.ToString())
+            if (type == EventsType.PosIdChanged.ToString())
             {
                 GetPosInfo();
                 return;
             }
-            if (type == EventsType.WSWeightMessageSub.ToString())
+            if (type == EventsType.WeightBusinessChanged.ToString())
             {
                 InitWeightBusiness();
                 return;
             }
-            if (type == EventsType.WSVideoSuperposerMessageSub.ToString())
+            if (type == EventsType.UpdateVideoSuperposerSetting.ToString())
             {
                 InitVideoSuperposer();
                 return;
             }
-            if (type == EventsType.RefreshCashFontStyle.ToString())
+            if (type == EventsType.ChangeCashFontSize.ToString())
             {
                 ChangeCashFontSize();
                 return;
@@ -708,43 +707,43 @@ namespace K.CashierModule.ViewModels.V2
         {
             switch (work)
             {
-                case WorkBenchEnum.DeleteItem: DeleOrderMethod(); break; //删除商品
-                case WorkBenchEnum.TotalAmtReduce: WholeAllowanceMethod(scene); break; //整单折让
-                case WorkBenchEnum.TotalDiscount: WholeDiscountMethod(scene); break; //整单折扣
-                case WorkBenchEnum.TareInput: SendTareMethod(); break; //去皮称重
-                case WorkBenchEnum.ZeroSet: ClearZeroMethod(); break; //零点设置
-                case WorkBenchEnum.PriceTag: ShowDiscountsMethod(); break; //显示优惠
+                case WorkBenchEnum.WholeCancel: DeleOrderMethod(); break; //删除商品
+                case WorkBenchEnum.WholeDiscount: WholeAllowanceMethod(scene); break; //整单折让
+                case WorkBenchEnum.OrderDiscount: WholeDiscountMethod(scene); break; //整单折扣
+                case WorkBenchEnum.Shelling: SendTareMethod(); break; //去皮称重
+                case WorkBenchEnum.ClearZero: ClearZeroMethod(); break; //零点设置
+                case WorkBenchEnum.CheckDiscounts: ShowDiscountsMethod(); break; //显示优惠
                 case WorkBenchEnum.ReWeight: ReWeightMethod(); break; //重称当前行
                 case WorkBenchEnum.OrderRemark: OrderRemarkMethod(); break; //单据备注
-                case WorkBenchEnum.RefundProcessing: RefundMethod(); break; //按单退货
+                case WorkBenchEnum.ReturnGoods: RefundMethod(); break; //按单退货
                 case WorkBenchEnum.RepeatPrint: ReprintMethod(); break; //重打小票
-                case WorkBenchEnum.PreviousQuery: OrderQueryMethod(); break; //小票查询
-                case WorkBenchEnum.TakeOutGoods: TakeOutMethod(); break; //外卖取货
-                case WorkBenchEnum.VipQuery: GrantVIPQueryMethod(); break; //授权&查询
-                case WorkBenchEnum.Recharge: RechargeMethod(); break; //充值
-                case WorkBenchEnum.OpenVIP: AddVIPMethod(false); break; //开卡
-                case WorkBenchEnum.OpenCashBox: OpenCashBoxMethod(); break; //开钱箱
-                case WorkBenchEnum.InstallCoupon: ShowGiftCouponMethod(); break; //安装礼券
-                case WorkBenchEnum.OpenClosePrint: OpenClosePrintMethod(); break; //开关小票
-                case WorkBenchEnum.ReceiptChangeOfClass: SettleDutyDailyMethod("class"); break; //交接班报表
-                case WorkBenchEnum.ReceiptDailyReport: SettleDutyDailyMethod("day"); break; //营业员日报表
-                case WorkBenchEnum.Stocktaking: InventoryMethod(); break; //盘点
-                case WorkBenchEnum.AssistantPay: UnionAssistantPayMethod(); break; //联营助手
-                case WorkBenchEnum.TrainMode: PracticeMethod(); break; //练习模式
-                case WorkBenchEnum.UnionPayment: AccountsPayableMethod(); break; //联营应付款
-                case WorkBenchEnum.StorePayment: StorePayMethod(); break; //门店代付
-                case WorkBenchEnum.InquireCashierPayments: CashsMethod(); break; //查询收银员款项
-                case WorkBenchEnum.VipCreditSettle: VipCreditSettleMethod(); break; //会员积分结算
-                case WorkBenchEnum.IntegralDump: IntegralDumpMethod(); break; //积分兑换
-                case WorkBenchEnum.PriceCheck: PriceTagMethod(); break; //标签价格核对
+                case WorkBenchEnum.OrderQuery: OrderQueryMethod(); break; //小票查询
+                case WorkBenchEnum.TakeOut: TakeOutMethod(); break; //外卖取货
+                case WorkBenchEnum.QueryVip: GrantVIPQueryMethod(); break; //授权&查询
+                case WorkBenchEnum.OpenRecharge: RechargeMethod(); break; //充值
+                case WorkBenchEnum.VipRegister: AddVIPMethod(false); break; //开卡
+                case WorkBenchEnum.OpenTherCash: OpenCashBoxMethod(); break; //开钱箱
+                case WorkBenchEnum.GiftCoupon: ShowGiftCouponMethod(); break; //安装礼券
+                case WorkBenchEnum.PrinterStatus: OpenClosePrintMethod(); break; //开关小票
+                case WorkBenchEnum.ClassShift: SettleDutyDailyMethod("class"); break; //交接班报表
+                case WorkBenchEnum.DayShift: SettleDutyDailyMethod("day"); break; //营业员日报表
+                case WorkBenchEnum.OpenInventory: InventoryMethod(); break; //盘点
+                case WorkBenchEnum.UnionPay: UnionAssistantPayMethod(); break; //联营助手
+                case WorkBenchEnum.Practice: PracticeMethod(); break; //练习模式
+                case WorkBenchEnum.PayIn: AccountsPayableMethod(); break; //联营应付款
+                case WorkBenchEnum.StorePay: StorePayMethod(); break; //门店代付
+                case WorkBenchEnum.Cashs: CashsMethod(); break; //查询收银员款项
+                case WorkBenchEnum.VipCreditSettleMethod: VipCreditSettleMethod(); break; //会员积分结算
+                case WorkBenchEnum.IntegralDumpMethod: IntegralDumpMethod(); break; //积分兑换
+                case WorkBenchEnum.PriceTag: PriceTagMethod(); break; //标签价格核对
                 case WorkBenchEnum.VipOpenCard: VipOpenCardMethod(); break; //会员开卡
                 case WorkBenchEnum.VipAdjustIntegral: VipAdjustIntegralMethod(); break; //会员补登
                 case WorkBenchEnum.ChangeICards: ChangeICardsMethod(); break; //异常卡转换
-                case WorkBenchEnum.VipModify: VipModifyMethod(); break; //会员修改
-                case WorkBenchEnum.VipChangeCard: VipChangeCardMethod(); break; //会员换卡
-                case WorkBenchEnum.VipRefundCard: VipRefundCardMethod(); break; //会员退卡
-                case WorkBenchEnum.MixMenu: SelectMenuMethod("mix"); break; //选菜
-                case WorkBenchEnum.BargainProcessing: OrderBargainMethod(scene); break; // 按单特价
+                case WorkBenchEnum.ModifyVipInfo: VipModifyMethod(); break; //会员修改
+                case WorkBenchEnum.ReplaceCard: VipChangeCardMethod(); break; //会员换卡
+                case WorkBenchEnum.RefundCard: VipRefundCardMethod(); break; //会员退卡
+                case WorkBenchEnum.Minimize: SelectMenuMethod("mix"); break; //选菜
+                case WorkBenchEnum.OrderBargain: OrderBargainMethod(scene); break; // 按单特价
             }
         }
     

@@ -1,5 +1,4 @@
 using K.CashierModule.Helpers;
-using K.CashierModule.Interfaces;
 using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs.Vip;
 using K.CashierModule.ViewModels.Dialogs.AddVIP;

@@ -32,7 +32,6 @@ using System.Windows.Input;
 using System.Windows.Resources;
 using System.Windows.Threading;
 using Timer = System.Timers.Timer;
-using K.CashierModule.Popup;
 using K.Controls.Controls.Helper;
 using K.Core.Tools.AIEntitys;
 using K.Service.Services.AI;

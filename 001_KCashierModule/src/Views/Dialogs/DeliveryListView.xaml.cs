@@ -1,4 +1,3 @@
-using K.CashierModule.Definition;
 using K.CashierModule.Models;
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;

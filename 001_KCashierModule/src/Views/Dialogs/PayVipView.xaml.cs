@@ -1,5 +1,4 @@
 using J.Wpf.Services.Dialogs;
-using K.CashierModule.Components;
 using K.CashierModule.Helpers;
 using K.CashierModule.Models.Dialogs;
 using K.CashierModule.ViewModels.Dialogs;
@@ -434,7 +433,7 @@ namespace K.CashierModule.Views.Dialogs
         }
         private void UpdateEditVipPay(string eventType)
         {
-            if (eventType == EventsType.UpdateVipPayInfo.ToString())
+            if (eventType == EventsType.UpdateVipEidtPay.ToString())
             {               
                 // Coupons are not refreshed while the details are rebuilt after an edit, then
                 // refreshing is turned back on.

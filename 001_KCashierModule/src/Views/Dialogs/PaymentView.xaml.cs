@@ -1,7 +1,6 @@
 using K.CashierModule.Helpers;
 using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs;
-using K.CashierModule.Services;
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
 using K.Controls.Controls.Helper;

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using static K.CashierModule.ViewModels.Dialogs.RefundPayByScanCodeViewModel;
 using K.Service.PluginService.Model;
-using K.CashierModule.Guides;
 using K.Core.Model;
 
 namespace K.CashierModule.Views.Dialogs

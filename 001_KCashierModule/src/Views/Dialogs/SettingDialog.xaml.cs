@@ -1,4 +1,3 @@
-using K.CashierModule.Common;
 using cxPOS.Module.Captain.Common;
 using K.CashierModule.ViewModels;
 using K.CashierModule.ViewModels.Dialogs;
@@ -9,10 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using K.CashierModule.ViewModels.Business;
 using K.Controls.Controls.Helper;
-using K.CashierModule.Views.Controls;
-using K.CashierModule.Views.Business;
 using K.Controls.Properties;
 using K.Controls.Helper;
 

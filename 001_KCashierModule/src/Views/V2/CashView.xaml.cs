@@ -806,29 +806,29 @@ namespace K.CashierModule.Views.V2
             #region 挂单
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_OrderDelete, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Leave, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.WholeCancel, "0");
             });
             #endregion
             #region 提单
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_OrderDis, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Take, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.WholeDiscount, "0");
             });
             #endregion
             #region 整单折上折
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_OrderDiscount, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_AllDiscount, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.OrderDiscount, "0");
             });
             #endregion
             #region 退换货
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_OrderReturn, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Refund, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.ReturnGoods, "0");
             });
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_OrderReprint, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_UnknowRefund, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.RepeatPrint, "0");
             });
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_Vip, () =>
             {
@@ -838,73 +838,73 @@ namespace K.CashierModule.Views.V2
             #region 查询会员
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_VipQuery, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Vip_Query, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.QueryVip, "0");
             });
             #endregion
             #region 会员充值
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_VipRecharge, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Vip_Recharge, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.OpenRecharge, "0");
             });
             #endregion
             #region 交班
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_SettleDuty, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Handover, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.ClassShift, "0");
             });
             #endregion
             #region 日结
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_SettleDay, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_DaySettlement, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.DayShift, "0");
             });
             #endregion
             #region 批次盘点
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_BatchInventory, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Batch_Inventory, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.OpenInventory, "0");
             });
             #endregion
             #region 银联签到
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_UnionPay, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_UnionPay, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.UnionPay, "0");
             });
             #endregion
             #region 钱箱
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_CashBox, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_CashBox, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.OpenTherCash, "0");
             });
             #endregion
             #region 外卖
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_TakeOut, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_TakeOut, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.TakeOut, "0");
             });
             #endregion
             #region 打印
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_ClosePrint, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_CommonPrint, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.PrinterStatus, "0");
             });
             #endregion
             #region 去皮
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_Shelling, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Peel, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.Shelling, "0");
             });
             #endregion
             #region 清零
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_ClearZero, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_ClearZero, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.ClearZero, "0");
             });
             #endregion
             #region 订单查询
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_OrderQuery, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_OrderQuery, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.OrderQuery, "0");
             });
             #endregion
             #region 查看折扣
@@ -916,7 +916,7 @@ namespace K.CashierModule.Views.V2
             #region 赠送小票
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_GiftCoupon, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_PreGiveTicket, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.GiftCoupon, "0");
             });
             #endregion
             #region 热键
@@ -987,98 +987,98 @@ namespace K.CashierModule.Views.V2
             #region 操作练习
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_Practice, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Practice, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.Practice, "0");
             });
             #endregion
             #region 会员赊销
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_VipCreditSettle, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Vip_CreditSettle, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.VipCreditSettleMethod, "0");
             });
             #endregion
             #region 会员积分余额
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_VipIntegralBalance, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Vip_Integral, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.IntegralDumpMethod, "0");
             });
             #endregion
             #region 付款记账
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_PayIn, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_PayAccount, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.PayIn, "0");
             });
             #endregion
             #region 会员注册
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_VipRegister, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Vip_Register, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.VipRegister, "0");
             });
             #endregion
             #region 门店查找
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_Store, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_StoreQuery, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.StorePay, "0");
             });
             #endregion
             #region 会员开卡
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_VipOpenCard, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Vip_OpenCard, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.VipOpenCard, "0");
             });
             #endregion
             #region 会员调整积分余额
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_VipAdjustIntegral, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Vip_AdjustIntegral, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.VipAdjustIntegral, "0");
             });
             #endregion
             #region 收银员配置
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_Cashs, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_CashSetting, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.Cashs, "0");
             });
             #endregion
             #region 一卡通开关
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_ICCardToggle, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_ICCard, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.ChangeICards, "0");
             });
             #endregion
             #region 价签打印
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_PriceTag, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_PriceTag, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.PriceTag, "0");
             });
             #endregion
             //重称快捷键
             #region 重计重量
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_ReWeight, () =>
             {
-                vm?.OpenWorkbenchMethod(WorkBenchEnum.B_Weight, "0");
+                vm?.OpenWorkbenchMethod(WorkBenchEnum.ReWeight, "0");
             });
             #endregion
             #region 订单备注
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_OrderRemark, () =>
             {
-                vm?.OpenWorkbenchMethod(WorkBenchEnum.B_Remark, "0");
+                vm?.OpenWorkbenchMethod(WorkBenchEnum.OrderRemark, "0");
             });
             #endregion
             #region 会员信息
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_VipModify, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Member_Info, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.ModifyVipInfo, "0");
             });
             #endregion
             #region 卡券核销
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_ChangeCard, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_Coupon, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.ReplaceCard, "0");
             });
             #endregion
             #region 卡券退回
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.CashView_RefundCard, () =>
             {
-                this.vm.OpenWorkbenchMethod(WorkBenchEnum.B_CouponRefund, "0");
+                this.vm.OpenWorkbenchMethod(WorkBenchEnum.RefundCard, "0");
             });
             #endregion
             #region 会员快捷支付

@@ -47,6 +47,8 @@ namespace K.LoginModule.Views.Dialogs
             if (this.DataContext is ReinitializeViewMdoel viewModel)
             {
                 this.vm = viewModel;
+                // 加载数据
+                vm.LoadCmd.Execute();
             }
             #region 快捷键操作
             // 按下Esc关闭弹窗

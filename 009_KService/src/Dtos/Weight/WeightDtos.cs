@@ -19,6 +19,11 @@ namespace K.Service.Dtos.Weight
         public string ScaleName { get; set; }
         public ScaleTypeEnum ScaleType { get; set; }
         public bool IsSupportPrint { get; set; }
+
+        /// <summary>
+        /// 一体机（PC）秤；计价秤走串口秤设置
+        /// </summary>
+        public bool IsPcScale() => ScaleType != ScaleTypeEnum.Price;
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using J.Core.Ioc;
+using K.Controls.Properties;
 using K.Core.Tools;
 using K.Service;
 using System;
@@ -7,7 +8,7 @@ using System.Media;
 namespace K.Controls.Controls.Helper
 {
     /// <summary>
-    /// 语音提示（单例，由容器创建）：支付提示经语音服务播放，文字经系统语音播报
+    /// 语音提示（单例，由容器创建）：提示语经语音服务播放，文字经系统语音播报，操作提示音用系统声音
     /// </summary>
     public class Speech
     {
@@ -79,11 +80,18 @@ namespace K.Controls.Controls.Helper
         }
 
         /// <summary>
-        /// 支付成功
+        /// 支付成功：语音服务已启用时播放其提示，否则用系统语音播报
         /// </summary>
         public void SpeechPaySuccess()
         {
-            Speaking(VoiceEnum.PaymentSuccess);
+            if (VoiceService?.IsLaunch() == true)
+            {
+                Speaking(VoiceEnum.PaymentSuccess);
+            }
+            else
+            {
+                SpeechTxt(Lang.tip_pay_suc);
+            }
         }
 
         /// <summary>

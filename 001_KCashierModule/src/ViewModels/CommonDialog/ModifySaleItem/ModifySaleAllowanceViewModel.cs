@@ -13,6 +13,7 @@ using Mapster;
 using Newtonsoft.Json;
 using System;
 using System.Windows.Controls;
+using WholeAllowanceModel = K.Model.Requests.WholeAllowanceModel;
 
 namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
 {

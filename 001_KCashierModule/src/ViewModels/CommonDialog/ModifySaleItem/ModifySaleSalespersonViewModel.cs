@@ -22,6 +22,7 @@ using K.Core.Services.Interface;
 using K.Model.Requests;
 using K.Model.Responses;
 using Newtonsoft.Json;
+using Saleman = K.CashierModule.Models.Dialogs.Saleman;
 
 namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
 {

@@ -18,6 +18,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using RefundPayModel = K.Model.Requests.RefundPayModel;
 
 namespace K.CashierModule.ViewModels.CommonDialog.Pay
 {

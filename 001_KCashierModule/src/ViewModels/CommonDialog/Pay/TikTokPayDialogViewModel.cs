@@ -3,7 +3,6 @@ using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.CommonDialog.Pay;
 using K.CashierModule.Models.Dialogs;
-using K.CashierModule.ViewModels.CommonDialog.ManualInput;
 using K.CashierModule.Views.CommonDialog.Pay;
 using K.Controls.Properties;
 using K.Core.Common;

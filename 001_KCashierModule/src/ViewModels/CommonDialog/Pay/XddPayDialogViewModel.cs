@@ -6,7 +6,6 @@ using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.CommonDialog.Pay;
 using K.CashierModule.Models.Dialogs;
 using K.CashierModule.ViewModels.Dialogs;
-using K.CashierModule.ViewModels.Views;
 using K.CashierModule.Views.CommonDialog.Pay;
 using K.Controls.Properties;
 using K.Core.Common;

@@ -5,7 +5,6 @@ using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs;
 using K.CashierModule.Models.Dialogs.ChangeICCard;
 using K.CashierModule.Models.Dialogs.Vip;
-using K.CashierModule.Properties;
 using K.CashierModule.Views;
 using K.Controls.Properties;
 using K.Core.Common;
@@ -21,6 +20,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using CardVipInfo = K.CashierModule.Models.Dialogs.ChangeICCard.CardVipInfo;
 
 namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
 {

@@ -30,7 +30,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             set
             {
                 _tipStr = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 

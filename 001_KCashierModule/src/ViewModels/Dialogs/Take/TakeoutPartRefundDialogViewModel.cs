@@ -37,7 +37,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             set
             {
                 _dataModel = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -48,7 +48,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             set
             {
                 _detailsList = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -59,7 +59,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             set
             {
                 _currGoodsList = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -94,7 +94,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 {
                     _currentPage = TotalPage;
                 }
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -105,7 +105,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             set
             {
                 _totalPage = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
                 // Page controls are shown only when there is more than one page.
                 if (_totalPage > 1)
                 {
@@ -125,7 +125,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             set
             {
                 _pageVis = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -136,7 +136,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             set
             {
                 _seatchStr = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
         private string _returnTotalAmt;
@@ -146,7 +146,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             set
             {
                 _returnTotalAmt = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 
@@ -157,7 +157,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             set
             {
                 _totalQty = value;
-                RaisePropertyChanged();
+                OnPropertyChanged();
             }
         }
 

@@ -20,6 +20,7 @@ using K.Service;
 using J.Wpf.Services.Dialogs;
 using System.Windows;
 using Newtonsoft.Json;
+using CardVipInfo = K.CashierModule.Models.Dialogs.ChangeICCard.CardVipInfo;
 
 namespace K.CashierModule.ViewModels.Dialogs.Vip
 {

@@ -1,4 +1,3 @@
-using K.CashierModule.ViewModels.Dialogs.DebtCollectPending;
 using K.CashierModule.ViewModels.Dialogs.DebtPending;
 using K.Controls.Controls;
 using K.Controls.Controls.Helper;

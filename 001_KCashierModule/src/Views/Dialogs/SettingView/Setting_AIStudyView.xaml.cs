@@ -11,7 +11,6 @@ using K.Controls.Controls;
 using System.Windows.Media.Animation;
 using K.Core.Common;
 using K.Core.OfflineData;
-using K.CashierModule.Models.Local;
 using System.Windows.Controls.Primitives;
 
 namespace K.CashierModule.Views.Dialogs.SettingView

@@ -1,9 +1,5 @@
 using K.Controls.Controls;
-using K.CashierModule.Base;
-using K.CashierModule.Controls;
-using K.CashierModule.Global;
 using K.CashierModule.Models;
-using K.CashierModule.ViewCore;
 using K.CashierModule.ViewModels.Dialogs.SettingView;
 using K.Common.Utils;
 using Newtonsoft.Json;

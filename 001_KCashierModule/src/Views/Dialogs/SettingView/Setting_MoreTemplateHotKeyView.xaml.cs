@@ -1,8 +1,4 @@
-using K.CashierModule.Base;
-using K.CashierModule.Global;
 using K.CashierModule.Models;
-using K.CashierModule.Utils;
-using K.CashierModule.ViewCore;
 using K.CashierModule.ViewModels.Dialogs.SettingView;
 using K.Controls.Controls;
 using Newtonsoft.Json;

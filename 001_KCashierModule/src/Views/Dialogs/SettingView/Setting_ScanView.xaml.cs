@@ -1,10 +1,4 @@
 using K.Controls.Controls;
-using K.CashierModule.Base;
-using K.CashierModule.ComCommunication;
-using K.CashierModule.Controls;
-using K.CashierModule.Global;
-using K.CashierModule.Utils;
-using K.CashierModule.ViewCore;
 using K.CashierModule.ViewModels.Dialogs.SettingView;
 using System.IO.Ports;
 using System.Windows.Controls;

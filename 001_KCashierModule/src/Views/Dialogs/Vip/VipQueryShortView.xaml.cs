@@ -1,6 +1,5 @@
 using K.CashierModule.ViewModels;
 using K.CashierModule.ViewModels.Dialogs.Vip;
-using K.CashierModule.Views.Dialogs.Config;
 using K.Controls.Controls;
 using System;
 using System.Windows;

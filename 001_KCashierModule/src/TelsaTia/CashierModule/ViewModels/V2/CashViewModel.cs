@@ -28,6 +28,7 @@ using System.Linq;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
+using MessageInfo = K.Model.Responses.MessageInfo;
 
 namespace K.CashierModule.ViewModels.V2
 {

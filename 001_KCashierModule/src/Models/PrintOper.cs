@@ -1,0 +1,39 @@
+using K.Core.Models;
+
+namespace K.CashierModule.Models
+{
+    public class PrintOper : BaseModel
+    {
+        private string _name;
+
+        public string Name
+        {
+            get { return _name; }
+            set { _name = value; OnPropertyChanged("Name"); }
+        }
+
+        private string _code;
+
+        public string Code
+        {
+            get { return _code; }
+            set { _code = value; OnPropertyChanged("Code"); }
+        }
+
+        private bool _check;
+
+        public bool Check
+        {
+            get { return _check; }
+            set { _check = value; OnPropertyChanged("Check"); }
+        }
+
+        private bool _spliteVisible;
+
+        public bool SpliteVisible
+        {
+            get { return _spliteVisible; }
+            set { _spliteVisible = value; OnPropertyChanged("SpliteVisible"); }
+        }
+    }
+}

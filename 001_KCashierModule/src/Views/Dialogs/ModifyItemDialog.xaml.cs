@@ -1,0 +1,29 @@
+using K.CashierModule.ViewModels.Dialogs;
+using K.Controls.Controls;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace K.CashierModule.Views.Dialogs
+{
+    /// <summary>
+    /// ModifyItemDialog.xaml 的交互逻辑
+    /// </summary>
+    public partial class ModifyItemDialog : UserControl
+    {
+        public ModifyItemDialog()
+        {
+            InitializeComponent();
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            AutoControl.Apply(grid);
+            if (this.DataContext is ModifyItemViewModel vm)
+            {
+                Focusable = true;
+                Focus();
+                vm.LoadCmd.Execute(this);
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using K.CashierModule.ViewModels.Dialogs;
+using K.Controls.Controls;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace K.CashierModule.Views.Dialogs
+{
+    /// <summary>
+    /// TradeWarningDialog.xaml 的交互逻辑
+    /// </summary>
+    public partial class TradeWarningDialog : UserControl
+    {
+        public TradeWarningDialog()
+        {
+            InitializeComponent();
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            AutoControl.Apply(grid);
+            if (this.DataContext is TradeWarningDialogViewModel vm)
+            {
+                Focusable = true;
+                Focus();
+            }
+        }
+    }
+}

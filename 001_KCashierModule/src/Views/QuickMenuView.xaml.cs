@@ -1,0 +1,28 @@
+using K.CashierModule.ViewModels;
+using K.Controls.Controls;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace K.CashierModule.Views
+{
+    /// <summary>
+    /// QuickMenuView.xaml 的交互逻辑
+    /// </summary>
+    public partial class QuickMenuView : UserControl
+    {
+        public QuickMenuView()
+        {
+            InitializeComponent();
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            AutoControl.Apply(grid);
+            if (this.DataContext is QuickMenuViewModel vm)
+            {
+                Focusable = true;
+                Focus();
+            }
+        }
+    }
+}

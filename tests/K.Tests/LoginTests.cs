@@ -1,0 +1,100 @@
+using K.Controls.Controls.Helper;
+using K.Model.Requests;
+using K.Model.Responses;
+using System.Collections.Generic;
+using Xunit;
+
+namespace K.Tests
+{
+    /// <summary>
+    /// First-run setup (K.SystemInitModule) and login (K.LoginModule) against the possrv stand-in: the requests are built
+    /// from the same fields and settings keys as SetServerViewModel, SetMerchantViewModel/SetMerchantView, ShellView and
+    /// DataSyncViewModel use them.
+    /// </summary>
+    public class LoginTests : IClassFixture<PosServerFixture>
+    {
+        private static readonly string[] Keys = { "PosId", "ServerAddress", "ServerType", "ServerPort", "ShopAdmin", "Branch", "Company", "WarehouseNo", "ErpNo", "IsProxy" };
+
+        private readonly PosServerFixture server;
+
+        public LoginTests(PosServerFixture server)
+        {
+            this.server = server;
+        }
+
+        [Fact]
+        public void SetupSavesThePosIdThatTheShellChecksAndItsSettingsLogIn()
+        {
+            var service = server.Service;
+            var saved = new Dictionary<string, string>();
+            foreach (var key in Keys)
+            {
+                saved[key] = ConfigHelper.ReadValue(key);
+            }
+            try
+            {
+                ConfigHelper.WriteValue("PosId", "");
+                // ShellView: no PosId means the setup module loads
+                Assert.True(string.IsNullOrEmpty(ConfigHelper.ReadValue("PosId")));
+
+                // SetServerViewModel.DownAsync: the erp server is pinged as "http://host:port"
+                string address = "http://127.0.0.1", port = "8080";
+                var ping = service.Ping(new PingModel { server_type = "2", server_name = address + ":" + port }, 5000);
+                Assert.Equal(CodeType.Success, ping.Code);
+
+                // SetMerchantViewModel.LoadData: the store and terminal are filled in from GetRegisterModel
+                var prefill = service.GetRegisterModel("2", 1000);
+                Assert.Equal(CodeType.Success, prefill.Code);
+                Assert.False(string.IsNullOrEmpty(prefill.Data.brh_no));
+
+                // SetMerchantView.btn_Click: register, then save what the later steps read
+                var model = new RegisterModel { Server_Type = "2", Server_Name = address + ":" + port, Branch_Code = prefill.Data.brh_no, Pos_Code = prefill.Data.pos_code, shop_admin_id = "" };
+                var register = service.Register(model);
+                Assert.Equal(CodeType.Success, register.Code);
+                ConfigHelper.WriteValue("PosId", register.Data.Pos_Code);
+                ConfigHelper.WriteValue("ServerAddress", model.Server_Name);
+                ConfigHelper.WriteValue("ServerType", model.Server_Type);
+                ConfigHelper.WriteValue("ServerPort", port);
+                ConfigHelper.WriteValue("ShopAdmin", model.shop_admin_id);
+                ConfigHelper.WriteValue("Branch", model.Branch_Code);
+                ConfigHelper.WriteValue("IsProxy", "0");
+                ConfigHelper.WriteValue("WarehouseNo", "");
+                ConfigHelper.WriteValue("ErpNo", register.Data.erp_no);
+
+                // ShellView: with a PosId the login module loads
+                Assert.Equal(prefill.Data.pos_code, ConfigHelper.ReadValue("PosId"));
+
+                // DataSyncViewModel.Login: the login model is built from the saved settings and the typed account
+                var login = service.UserLogin(new LoginModel
+                {
+                    Scene = "1",
+                    Account = "1001",
+                    Password = "123456",
+                    Server_Type = ConfigHelper.ReadValue("ServerType"),
+                    Server_Name = ConfigHelper.ReadValue("ServerAddress"),
+                    Company_Code = ConfigHelper.ReadValue("Company"),
+                    shop_admin_id = ConfigHelper.ReadValue("ShopAdmin"),
+                    Branch_Code = ConfigHelper.ReadValue("Branch"),
+                    Pos_Code = ConfigHelper.ReadValue("PosId"),
+                    store_house_no = ConfigHelper.ReadValue("WarehouseNo"),
+                    is_proxy = ConfigHelper.ReadValue("IsProxy"),
+                    erp_no = ConfigHelper.ReadValue("ErpNo"),
+                });
+                Assert.Equal(CodeType.Success, login.Code);
+                Assert.False(string.IsNullOrEmpty(login.Data.User.Token));
+
+                // LoginViewModel.GetPosMessage / ReinitializeViewMdoel: About names the registered terminal
+                var about = service.About(new HouseListModel { scene = "1", pos_code = ConfigHelper.ReadValue("PosId"), branch_no = ConfigHelper.ReadValue("Branch") });
+                Assert.Equal(CodeType.Success, about.Code);
+                Assert.Equal(register.Data.Pos_Code, about.Data.mac_no);
+            }
+            finally
+            {
+                foreach (var item in saved)
+                {
+                    ConfigHelper.WriteValue(item.Key, item.Value);
+                }
+            }
+        }
+    }
+}
