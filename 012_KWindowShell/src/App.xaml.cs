@@ -32,7 +32,9 @@ namespace K.WindowShell
             containerRegistry.RegisterSingleton<IDataService, K.DataService.DataService>();
             containerRegistry.RegisterSingleton<ICardDeviceService, Km_CardLibrary.KmCardAll.KmCardDeviceService>();
             containerRegistry.RegisterSingleton<IWeighService, K.WeighService.WeighService>();
+            containerRegistry.RegisterSingleton<INfcService, K.NfcService.NfcService>();
             containerRegistry.RegisterSingleton<IAiService, K.AiService.Client>();
+            containerRegistry.RegisterInstance<IVoiceService>(new K.Core.Tools.VoiceService());
             containerRegistry.RegisterSingleton<IVideoSuperposerService, VideoSuperposerService>();
             containerRegistry.RegisterSingleton<IPrinterService, UsbPrinterService>("Usb");
             containerRegistry.RegisterSingleton<IPrinterService, NetPrinterService>("Net");

@@ -1,8 +1,5 @@
 using K.CashierModule.Models.Dialogs;
 using K.Core.Common;
-using K.Core.Definition.ToolDialogDefined;
-using K.Core.Models.Dialogs;
-using K.WPF.Controls.Adorners;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,5 +1,4 @@
 using K.Core.Common;
-using K.WPF.Controls.InputBoxs;
 using Newtonsoft.Json;
 using System;
 using System.IO;

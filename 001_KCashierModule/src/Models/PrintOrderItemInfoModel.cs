@@ -1,8 +1,6 @@
 using Mapster;
-using K.Controls.Models;
 using K.Core.Models;
 using K.Model.Responses;
-using K.Model.Services.Base;
 
 namespace K.CashierModule.Models
 {

@@ -1,20 +1,12 @@
 using K.Core.Attributes;
-using K.Core.Exceptions;
-using K.Core.Managers;
 using K.Core.Models;
-using K.Core.Services.HttpServices.Controllers;
-using K.Core.Services.Resources;
-using K.Core.Util;
 using K.CashierModule.Models.Dialogs;
 using K.Model.Requests;
 using System.Collections.ObjectModel;
 using System.Windows;
-using K.Core.Managers.Base;
 using K.CashierModule.ViewModels.Dialogs;
-using K.Core.Services.Resources.Base;
 using K.Controls.Controls.Helper;
 using K.Model.Responses;
-using K.Service.Controllers;
 
 namespace K.CashierModule.Models
 {

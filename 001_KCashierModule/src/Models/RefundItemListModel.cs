@@ -1,16 +1,11 @@
 using K.Controls.Controls.Helper;
 using K.Controls.Properties;
 using K.Core;
-using K.Core.Exceptions;
-using K.Core.Managers.Base;
 using K.Core.Models;
-using K.Core.Services.Resources.Base;
-using K.Core.Util;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
-using K.Core.Managers;
 
 namespace K.CashierModule.Models
 {

@@ -1,5 +1,4 @@
 using K.Controls.Properties;
-using K.Core.Managers;
 using K.Core.Models;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;

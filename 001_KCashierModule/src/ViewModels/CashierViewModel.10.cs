@@ -23,7 +23,6 @@ using K.Hardware;
 using K.Networking.Clients;
 using NLog;
 using K.Model;
-using OperateType = K.Core.Common.OperateType;
 using System.Runtime.InteropServices;
 using NLog.Fluent;
 using K.CashierModule.Models.Dialogs.ChangeICCard;

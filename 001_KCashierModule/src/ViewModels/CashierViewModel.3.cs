@@ -18,7 +18,6 @@ using K.Core.Tools;
 using CallingVoice;
 using K.Controls.Tools;
 using K.CashierModule.Models;
-using K.Controls.HandyControl.Tools.Extension;
 
 using K.Controls.Properties;
 using Newtonsoft.Json;

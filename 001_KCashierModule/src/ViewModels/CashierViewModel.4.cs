@@ -11,7 +11,6 @@ using K.Controls.Tools;
 using K.Controls;
 using K.Model;
 using K.Model.Data;
-using K.Model.Enums;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
@@ -21,7 +20,7 @@ using K.Core.Common;
 using K.Core.Definition;
 using K.Core.Events;
 using K.Core.Tools;
-using K.Core.Modularity;
+using J.Core.Modularity;
 using K;
 
 using Newtonsoft.Json;
@@ -46,10 +45,8 @@ using System.Windows.Interop;
 using J.Core.Mvvm;
 using K.Core.ViewModels;
 using K.Controls.Controls.Helper;
-using K.Model.Enums;
 using System.Windows.Input;
 using System.Windows.Controls;
-using K.Controls.Models;
 using System.Reflection;
 
 namespace K.CashierModule.ViewModels

@@ -20,7 +20,6 @@ using K.Core.ViewModels;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
-using K.Vip;
 using Mapster;
 using Newtonsoft.Json;
 using NLog;

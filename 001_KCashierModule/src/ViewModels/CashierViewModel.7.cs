@@ -14,7 +14,6 @@ using K.Core;
 using K.Core.Common;
 using K.Core.Definition;
 using K.Core.Events;
-using K.Core.Printers;
 using K.Core.Tools;
 using K.Core.ViewModels;
 using K.Controls.Controls.Helper;
@@ -22,15 +21,11 @@ using K.Controls.Properties;
 using K.Controls.Tools;
 using K.Model.Responses;
 using K.Service;
-using K.Model.Constants;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using K.CashierModule.Helpers;
-using K.Core.Service;
 using K.Model;
-using K.Model.Items;
 using K.Model.Requests;
-using K.Core.Controls.Keyboard;
 using Mapster;
 
 

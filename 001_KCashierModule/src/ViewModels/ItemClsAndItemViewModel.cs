@@ -11,12 +11,10 @@ namespace K.CashierModule.ViewModels
     using K.Controls.Controls.Helper;
     using K.Controls.Tools;
     using K.Core.Common;
-    using K.Core.Config;
     using K.Core.Definition;
     using K.Core.Events;
     using K.Core.Tools;
     using K.Core.ViewModels;
-    using K.Model.Core;
     using K.Model.Data;
     using K.Model.Requests;
     using K.Model.Responses;

@@ -3,7 +3,6 @@ using J.Core.Events;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs;
-using K.Controls.Views;
 using K.Core.Common;
 using K.Core.Events;
 using K.Core.ViewModels;

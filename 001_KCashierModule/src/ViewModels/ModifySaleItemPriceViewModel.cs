@@ -8,8 +8,6 @@ using K.Model;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
-using K.Service.DTO.Requests;
-using K.Service.DTO.Responses;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -12,10 +12,8 @@ using K.Controls.Controls.Helper;
 using K.Controls.Properties;
 using K.Controls.Tools;
 using K.Core.Common;
-using K.Core.Commands;
 using K.Core.Definition;
 using K.Core.Events;
-using K.Core.Ioc;
 using K.Core.Models;
 using K.Core.ViewModels;
 using K.Model.Requests;
@@ -26,10 +24,8 @@ using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
-using CodeUIType = K.Core.Common.CodeUIType;
 using SetPosModel = K.Model.Requests.SetPosModel;
 using ShowData = K.Model.Responses.ShowData;
-using Themes = K.Core.Definition.Themes;
 
 
 namespace K.CashierModule.ViewModels

@@ -6,7 +6,6 @@ using K.CashierModule.Helpers;
 using K.CashierModule.Models;
 using K.CashierModule.Views;
 using K.Controls.Controls.Helper;
-using K.Core.Commands;
 using K.Core.Common;
 using K.Core.Tools;
 using K.Core.ViewModels;

@@ -10,7 +10,6 @@ using K.CashierModule.Models.Dialogs;
 using K.CashierModule.Models.Dialogs.Vip;
 using K.CashierModule.Views;
 using K.CashierModule.Views.Dialogs;
-using K.Controls.Extensions;
 using K.Controls.Properties;
 using K.Core.Common;
 using K.Core.Events;

@@ -2,7 +2,6 @@ using J.Core.Events;
 using J.Core.Ioc;
 using K.CashierModule.Models;
 using K.CashierModule.Views;
-using K.Controls.Delegates;
 using K.Core.Common;
 using K.Core.Definition;
 using K.Core.Events;

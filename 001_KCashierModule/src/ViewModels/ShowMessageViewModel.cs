@@ -10,7 +10,6 @@ using K.Core.Tools;
 using K.Core.ViewModels;
 using K.Model;
 using K.Service;
-using K.Service.Interface;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,6 @@ using K.CashierModule.Views;
 using K.CashierModule.Views.Dialogs.SettingView;
 using K.Core.Common;
 using K.Core.Events;
-using K.Core.Permissions;
 using K.Core.Tools;
 using K.Core.ViewModels;
 using K.Model;
@@ -34,7 +33,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using J.Core.Ioc;
-using K.Controls.Controls.Public;
 
 namespace K.CashierModule.ViewModels
 {

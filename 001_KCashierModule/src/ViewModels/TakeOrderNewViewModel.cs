@@ -7,7 +7,6 @@ using K.Core.Events;
 using K.Core.Tools;
 using K.Core.ViewModels;
 using K.Model;
-using K.Model.Config;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using K.CashierModule.Models;
 using K.CashierModule.ViewModels;
-using K.Model.ViewModels;
 
 namespace K.CashierModule.Views
 {

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using K.Core.Comm;
-using K.Core.UI;
 
 
 using K.CashierModule.ViewModels;

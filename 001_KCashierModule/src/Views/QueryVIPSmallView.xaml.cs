@@ -1,6 +1,5 @@
 using K.CashierModule.ViewModels;
 using K.Controls.Controls;
-using K.Core.Others;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -11,7 +10,6 @@ using System.Windows.Input;
 using K.CashierModule.Helpers;
 using K.Core;
 using K.Core.Common;
-using K.Core.Controls;
 using K.Core.Definition;
 using K.Core.Tools;
 
@@ -279,18 +277,18 @@ namespace K.CashierModule.Views
                 }
                 // Card strings are trimmed only for a scan that ended with Enter (isCutStr). After
                 // trimming, the operator becomes "1".
-                if (isCutStr && vm.DataModel.QueryOperator == "3" && IniConfig.IniCardConfig.NeedHandleCardString())
+                if (isCutStr && vm.DataModel.QueryOperator == "3" && K.Core.IniConfig.IniCardConfig.NeedHandleCardString())
                 {
-                    vm.DataModel.QueryTxt = IniConfig.IniCardConfig.HandleCardString(vm.DataModel.QueryTxt);
+                    vm.DataModel.QueryTxt = K.Core.IniConfig.IniCardConfig.HandleCardString(vm.DataModel.QueryTxt);
                     vm.DataModel.QueryOperator = "1";
                 }
-                else if (IniConfig.IniCardConfig.NeedHandleCardString_NoEnter())
+                else if (K.Core.IniConfig.IniCardConfig.NeedHandleCardString_NoEnter())
                 {
-                    if (IniConfig.IniCardConfig.NeedStartEnd_NoEnter(vm.DataModel.QueryTxt))
+                    if (K.Core.IniConfig.IniCardConfig.NeedStartEnd_NoEnter(vm.DataModel.QueryTxt))
                     {
                         vm.DataModel.QueryOperator = "1";
                     }
-                    vm.DataModel.QueryTxt = IniConfig.IniCardConfig.HandleCardString_NoEnter(vm.DataModel.QueryTxt);
+                    vm.DataModel.QueryTxt = K.Core.IniConfig.IniCardConfig.HandleCardString_NoEnter(vm.DataModel.QueryTxt);
                 }
                 message.Visibility = Visibility.Hidden;
                 vm.DataModel.ShowKeyborder = Visibility.Collapsed;
@@ -333,7 +331,7 @@ namespace K.CashierModule.Views
                             // to the input error. The operator is reset to "0" so no card search
                             // runs.
                             var error = t.ContainsKey("message") ? t["message"] : "";
-                            vm.DataModel.QueryOperator = IniConfig.IniCardConfig.GetCardOperate();
+                            vm.DataModel.QueryOperator = K.Core.IniConfig.IniCardConfig.GetCardOperate();
                             if (!string.IsNullOrEmpty(error))
                             {
                                 if (vm.DataModel.IsShowVipData)

@@ -1,10 +1,7 @@
-using K.Controls.MessageBox;
 using K.Core;
 using K.Core.Common;
-using K.Core.Common.Global;
 using K.Core.Definition;
 using K.Core.IniConfig;
-using K.Core.Plugin.Interface;
 using K.Core.Tools;
 using K.Model;
 using K.CashierModule.ViewModels;
@@ -17,7 +14,6 @@ using System.Windows.Input;
 using UsbPrintCmdLibrary;
 using Newtonsoft.Json;
 using System.Windows.Media;
-using K.Core.View;
 using K.Controls.Controls;
 
 namespace K.CashierModule.Views

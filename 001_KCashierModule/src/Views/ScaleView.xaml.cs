@@ -1,15 +1,9 @@
 using K.CashierModule.ViewModels;
 using K.CashierModule.Models;
-using K.Core.Base;
 using K.Core.Common;
-using K.Core.Methods.Manager;
-using K.Core.Utils;
 using K.Controls.Controls;
 using K.Controls.Properties;
-using K.Model.Categories;
 using K.Model.Requests;
-using K.Service.SystemService;
-using K.Service.BusinessService;
 
 using System.Linq;
 using System.Windows;

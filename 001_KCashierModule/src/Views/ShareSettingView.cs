@@ -1,16 +1,11 @@
 using K.CashierModule.ViewModels;
 using K.Controls.Controls;
 using K.Controls.Properties;
-using K.Core.Base;
-using K.Core.Common.Data;
-using K.Core.Extentions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using K.CashierModule.Models;
 using Mapster;
-using K.Service.BusinessService;
-using K.Core.Methods.Manager;
 
 namespace K.CashierModule.Views
 {

@@ -1,7 +1,6 @@
 using J.Core.Ioc;
 using K.CashierModule.Models;
 using K.Controls.Controls;
-using K.Core.Base;
 using K.Core.Definition;
 using System;
 using System.Linq;

@@ -1,7 +1,6 @@
 using K.CashierModule.ViewModels;
 using K.Controls.Controls;
 using K.Core.Definition;
-using K.Core.Extension;
 using K.Model;
 using System;
 using System.Windows;

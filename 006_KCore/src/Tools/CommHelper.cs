@@ -38,7 +38,7 @@ namespace K.Core.Tools
         /// <summary>
         /// 放入参数串前替换掉 &amp; 和 =（isRestore 为 true），取出后再换回（isRestore 为 false）
         /// </summary>
-        public static string ReplaceOrRestoreExceptionString(string str, bool isRestore)
+        public static string ReplaceOrRestoreExceptionString(string str, bool isRestore = false)
         {
             if (string.IsNullOrEmpty(str))
             {

@@ -85,12 +85,12 @@ namespace K.Core.Tools
         /// <summary>
         /// 银联功能
         /// </summary>
-        /// <param name="func">1-支付、6-退货、5-撤销、9-重打</param>
+        /// <param name="func">1-支付、6-退货、5-撤销、9-重打，不传为银联助手</param>
         /// <param name="amt">交易金额</param>
         /// <param name="unionFlowId">退货、撤销流水号</param>
         /// <param name="scanCode">支付码（扫码支付，空支付）</param>
         /// <returns>银联返回值</returns>
-        public static UnionPayResult UnionPayFunc(string func, string amt = "", string unionFlowId = "", string scanCode = "", K.Model.Requests.UnionRequestModel _goodsData = null)
+        public static UnionPayResult UnionPayFunc(string func = "", string amt = "", string unionFlowId = "", string scanCode = "", K.Model.Requests.UnionRequestModel _goodsData = null)
         {
             // On an exception Status stays 0 and only Msg is set.
             UnionPayResult result = new UnionPayResult();

@@ -1,25 +1,12 @@
 using K.Core;
-using K.Core.Global;
 using K.Core.Models;
 using K.Service;
-using K.Service.Payment;
-using K.Model.Dtos.Carry;
-using K.Model.Vo.Cashier;
 using K.Controls.Properties;
 using K.Core.Tools;
-using K.Service.Member;
 using System.Windows;
 using K.Core.Common;
-using K.Core.Helpers;
-using K.Model.Vo.Goods;
 using Mapster;
-using K.Core.Fos;
-using K.Model.Vo.Common;
-using K.Model.Dtos.Sales;
-using K.Service.Sales;
 using Newtonsoft.Json;
-using K.Model.Dtos.Common;
-using K.Model.Dtos.Cloud;
 
 namespace K.CashierModule.Models.Dialogs
 {

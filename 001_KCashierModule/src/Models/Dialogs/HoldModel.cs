@@ -1,5 +1,4 @@
 using K.Core.Models;
-using K.Core.Utility;
 using System.Windows;
 using System.Collections.ObjectModel;
 

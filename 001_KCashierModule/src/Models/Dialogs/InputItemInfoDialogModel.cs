@@ -1,6 +1,5 @@
 using K.Core.Common;
 using K.Core.Models;
-using K.Core.Utility;
 
 namespace K.CashierModule.Models.Dialogs
 {

@@ -1,5 +1,4 @@
 using K.Core.Models;
-using K.Model.Configurations;
 using Mapster;
 
 namespace K.CashierModule.Models.Dialogs

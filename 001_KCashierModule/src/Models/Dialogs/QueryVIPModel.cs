@@ -1,7 +1,6 @@
 using K.Controls.Controls.Helper;
 using K.Core.Common;
 using K.Core.Models;
-using K.Model.Configurations;
 using Mapster;
 using System.Collections.ObjectModel;
 using System.Windows;

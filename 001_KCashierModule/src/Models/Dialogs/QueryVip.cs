@@ -1,13 +1,9 @@
-using K.Controls.Controls.Dialog;
 using K.Controls.Controls.Helper;
 using K.Controls.Properties;
 using K.Core.Common;
-using K.Core.Helpers;
 using K.Core.Models;
-using K.Core.NLog;
 using K.Core.Tools;
 using K.Model.Responses;
-using K.Service.Services;
 using System.Collections.Generic;
 using System.Windows;
 

@@ -5,8 +5,6 @@ using K.Core.Tools;
 using System.Windows;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
-using K.Core.Helpers;
-using K.Service.Services;
 
 namespace K.CashierModule.Models.Dialogs
 {

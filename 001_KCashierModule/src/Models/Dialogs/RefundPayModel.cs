@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using K.Controls.Properties;
 using K.Core.Common;
-using K.Core.DataAccess;
-using K.Core.Log;
 using K.Core.Models;
 using K.Core.Tools;
 

@@ -1,7 +1,7 @@
 using J.Core.Ioc;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
-using K.Core.EventAggregator;
+using J.Core.Events;
 using K.Core.ViewModels;
 using K.Service;
 using System;

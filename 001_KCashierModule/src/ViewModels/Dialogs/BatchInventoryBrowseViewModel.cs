@@ -8,7 +8,6 @@ using K.Core.Common;
 using K.Core.ViewModels;
 using K.Model.Responses;
 using K.Service;
-using Microsoft.Expression.Interactivity.Core;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

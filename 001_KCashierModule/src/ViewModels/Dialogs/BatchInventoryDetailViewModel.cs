@@ -24,8 +24,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using J.Core.Ioc;
 using K.Controls.Controls.Helper;
-using K.Core.Helpers;
-using K.Core.Enums;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {

@@ -7,7 +7,6 @@ using K.Core.Common;
 using K.Core.Definition;
 using K.Core.Events;
 using K.Core.Extensions;
-using K.Core.Helpers;
 using K.Core.ViewModels;
 using K.Model.Requests;
 using K.Model.Responses;

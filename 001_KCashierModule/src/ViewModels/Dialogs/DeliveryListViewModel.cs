@@ -1,6 +1,5 @@
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models;
-using K.Controls.ViewModels;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
@@ -14,7 +13,6 @@ using J.Core.Ioc;
 using K.Core.Common;
 using System.Threading.Tasks;
 using K.Core.Events;
-using K.Core.Helpers;
 using K.Controls.Properties;
 using K.Core.ViewModels;
 

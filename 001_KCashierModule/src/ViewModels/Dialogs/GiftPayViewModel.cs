@@ -7,7 +7,6 @@ using J.Core.Ioc;
 using K.Controls.Properties;
 using K.Core.Common;
 using K.Core.Extensions;
-using K.Core.Ioc;
 using K.Core.Tools;
 using K.Model.Requests;
 using K.Model.Responses;

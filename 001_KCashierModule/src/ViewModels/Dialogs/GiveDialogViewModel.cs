@@ -3,7 +3,6 @@ using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs;
 using K.CashierModule.Views.Dialogs;
-using K.Controls.Controls.AutoControl;
 using K.Controls.Properties;
 using K.Core.Common;
 using K.Core.ViewModels;

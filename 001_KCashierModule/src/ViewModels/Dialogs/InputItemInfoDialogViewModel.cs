@@ -4,7 +4,7 @@ using K.CashierModule.Models.Dialogs;
 using K.CashierModule.Views.Dialogs;
 using K.Controls.Properties;
 using K.Core.Common;
-using K.Core.Ioc;
+using J.Core.Ioc;
 using K.Core.ViewModels;
 using K.Service;
 using System;

@@ -1,7 +1,6 @@
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
-using K.Controls.Helpers;
 using K.Controls.Tools;
 using K.Core.Common;
 using K.Core.ViewModels;

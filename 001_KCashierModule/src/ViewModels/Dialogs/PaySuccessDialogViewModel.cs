@@ -11,7 +11,6 @@ using K.Core.Common;
 using K.Model.Responses;
 using K.Model.Requests;
 using Newtonsoft.Json;
-using K.Controls.Views;
 using K.Core.Tools;
 
 namespace K.CashierModule.ViewModels.Dialogs

@@ -10,7 +10,6 @@ using K.CashierModule.Views.Dialogs;
 using K.Core.Common;
 using K.Core.Events;
 using K.Core.Tools;
-using K.Core.Utils;
 using K.Core.ViewModels;
 using K.Service;
 using K.Service.Dtos.Nfc;

@@ -9,7 +9,6 @@ using K.Controls.Properties;
 using K.Controls.Tools;
 using K.Core.Common;
 using K.Core.Events;
-using K.Core.Resources;
 using K.Core.Tools;
 using K.Core.ViewModels;
 using K.Model.Responses;

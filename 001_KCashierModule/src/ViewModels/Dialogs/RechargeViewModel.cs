@@ -14,7 +14,6 @@ using K.Core.IniConfig;
 using K.Core.Models;
 using K.Core.ViewModels;
 using K.Model.Data;
-using K.Model.Plugins.Dialogs;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;

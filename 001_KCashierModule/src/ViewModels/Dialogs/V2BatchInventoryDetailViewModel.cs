@@ -7,7 +7,6 @@ using K.CashierModule.Models;
 using K.CashierModule.Views.Dialogs;
 using K.Controls.Controls.Helper;
 using K.Controls.Properties;
-using K.CoreModule.Helpers;
 using K.Core.ViewModels;
 using K.Core.Common;
 using K.Core.Definition;
@@ -28,10 +27,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
-using K.Core.Model;
-using K.Controls.Constants;
 using K.Controls.Tools;
-using K.CoreModule.Definition;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {

@@ -3,7 +3,6 @@ using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs;
 using K.Core.Common;
-using K.Core.Ext;
 using K.Core.Tools;
 using K.Model.Requests;
 using K.Model.Responses;

@@ -22,7 +22,6 @@ using K.CashierModule.Views.Dialogs.Take;
 using K.CashierModule.Views.Dialogs.Vip;
 using K.CashierModule.Views.V2;
 using K.Controls.Controls.Helper;
-using K.Controls.Controls.Printing;
 using K.Controls.Properties;
 using K.Controls.Tools;
 using K.Core.Common;

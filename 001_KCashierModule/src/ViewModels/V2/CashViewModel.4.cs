@@ -6,40 +6,24 @@ using K.CashierModule.Views.Dialogs;
 using K.CashierModule.Views.V2;
 using J.Wpf.Services.Dialogs;
 using J.Wpf.Regions;
-using K.Controls.Common;
 using K.Controls.Properties;
 using K.Controls.Tools;
 using K.Core.Common;
-using K.Core.Consts;
-using K.Core.Controls;
 using K.Core.Definition;
 using K.Core.Events;
-using K.Core.Logs;
 using K.Core.Models;
 using K.Core.Tools;
 using K.Core.ViewModels;
-using K.Hub.Model;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
-using K.Service.ForthMethod;
-using K.Service.HostUpload.Models;
-using K.Service.Impressions;
-using K.Service.Info;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Threading;
-using K.Controls.Common.Interface;
-using K.Model.Printers;
-using K.Model.Models;
 using K.CashierModule.Views;
 using System.Diagnostics;
-using K.Core.Controls.ButtonControls;
-using K.Core.IO;
 using K.Service.Enums;
-using static K.Core.Common.GlobalEnumClass;
-using K.Core.CollectionExtensions;
 using K.Controls.Controls.Helper;
 
 namespace K.CashierModule.ViewModels.V2
@@ -142,7 +126,7 @@ namespace K.CashierModule.ViewModels.V2
                 if (!string.IsNullOrWhiteSpace(result?.Data?.pay_warn_message))
                 {
                     var msgParam = new ShowMessageParam(Controls.Properties.Lang.label_payment_failures,
-                        result?.Data?.pay_warn_message, Controls.Properties.Lang.bt_understand, new QuickKey("F5"));
+                        result?.Data?.pay_warn_message, Controls.Properties.Lang.bt_understand, new QuickKey("F5", 94));
                     CurrentView.Dispatcher.Invoke(new Action(() =>
                     {
                         ShowMessage(msgParam);

@@ -23,11 +23,9 @@ using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
 using Mapster;
-using K.Core.Dialog;
 using K.Core.Definition;
 using Newtonsoft.Json;
 using System.Diagnostics;
-using K.Service.Properties;
 using K.CashierModule.Views;
 using MessageInfo = K.Model.Responses.MessageInfo;
 

@@ -7,7 +7,6 @@ using K.CashierModule.Models;
 using K.CashierModule.Views;
 using K.CashierModule.Views.V2;
 using K.Controls.Controls;
-using K.Controls.Settings;
 using K.Controls.Tools;
 using K.Core.Definition;
 using K.Core.Extensions;
@@ -15,7 +14,6 @@ using K.Core.Models;
 using K.Core.Tools;
 using K.Core.ViewModels;
 using K.Model.Data;
-using K.Model.UI;
 using K.Service;
 using libUsbContorl;
 using Newtonsoft.Json;
@@ -33,8 +31,6 @@ using System.Windows.Resources;
 using System.Windows.Threading;
 using Timer = System.Timers.Timer;
 using K.Controls.Controls.Helper;
-using K.Core.Tools.AIEntitys;
-using K.Service.Services.AI;
 
 namespace K.CashierModule.ViewModels.V2
 {

@@ -1,6 +1,5 @@
 using K.Controls.Controls;
 using K.Core.Definition;
-using K.Core.Utility;
 using K.CashierModule.ViewModels.Dialogs;
 using System;
 using System.Windows;

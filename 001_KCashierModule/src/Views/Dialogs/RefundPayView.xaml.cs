@@ -4,8 +4,6 @@ using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
 using K.Core.Definition;
 using K.Core.Tools;
-using K.Service.ExtensionService.Model;
-using K.Service.PluginService.Model;
 using System;
 using System.Linq;
 using System.Windows;

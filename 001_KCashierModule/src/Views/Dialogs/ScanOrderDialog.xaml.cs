@@ -2,14 +2,10 @@ using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
 using K.Core.Definition;
 using K.Core.Tools;
-using K.Model.Session;
-using K.Service.PluginService;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using static K.CashierModule.ViewModels.Dialogs.RefundPayByScanCodeViewModel;
-using K.Service.PluginService.Model;
-using K.Core.Model;
 
 namespace K.CashierModule.Views.Dialogs
 {

@@ -1,16 +1,13 @@
-using cxPOS.Module.Captain.Common;
 using K.CashierModule.ViewModels;
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
 using K.Core.Common;
-using K.Core.Helper;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using K.Controls.Controls.Helper;
 using K.Controls.Properties;
-using K.Controls.Helper;
 
 namespace K.CashierModule.Views.Dialogs
 {

@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
 using K.Core.Definition;
-using K.Core.Navigation;
 
 namespace K.CashierModule.Views.Dialogs
 {

@@ -7,7 +7,6 @@ using K.Controls.Properties;
 using K.Controls.Tools;
 using K.Core.Common;
 using K.Core.Definition;
-using K.Core.Paid;
 using System;
 using System.Collections.Generic;
 using System.Linq;

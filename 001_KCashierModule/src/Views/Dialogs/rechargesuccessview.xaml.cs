@@ -7,7 +7,6 @@ using K.Core.Definition;
 using K.Controls.Controls;
 using K.Controls.Tools;
 using K.Core.Common;
-using K.Core.Paid;
 
 namespace K.CashierModule.Views.Dialogs
 {

@@ -2,8 +2,6 @@ using J.Core.Commands;
 using J.Core.Ioc;
 using J.Core.Mvvm;
 using J.Wpf.Services.Dialogs;
-using K.Controls.Services;
-using K.Core.Print;
 using K.Core.Tools;
 using K.Core.Common;
 using System;

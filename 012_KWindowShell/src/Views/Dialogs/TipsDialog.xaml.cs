@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using K.Controls.Controls;
-using K.Model.Core;
 using K.WindowShell.ViewModels.Dialogs;
 
 namespace K.WindowShell.Views.Dialogs

@@ -8,7 +8,6 @@ using K.Core.Common;
 using K.Core.Events;
 using K.Model.Requests;
 using K.Model.Responses;
-using Microsoft.Expression.Interactions.Core;
 using Mapster;
 using Newtonsoft.Json;
 using System;

@@ -18,7 +18,6 @@ using J.Core.Commands;
 using K.Core.Tools;
 using K.Model.Requests;
 using System.Threading.Tasks;
-using K.Core.Manager;
 using System.Windows.Threading;
 
 namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem

@@ -9,8 +9,6 @@ using K.CashierModule.ViewModels.Dialogs;
 using K.CashierModule.Views.CommonDialog.Pay;
 using K.Controls.Properties;
 using K.Core.Common;
-using K.Core.Ioc;
-using K.Core.Native;
 using K.Core.ViewModels;
 using K.Model.Requests;
 using K.Model.Responses;

@@ -1,9 +1,7 @@
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.Controls.Properties;
-using K.Core.Binding;
 using K.Core.Common;
-using K.Core.Helper;
 using K.Model.Responses;
 using System;
 using System.Threading.Tasks;

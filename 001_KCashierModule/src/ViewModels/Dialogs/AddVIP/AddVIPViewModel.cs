@@ -1,10 +1,7 @@
 using K.Controls.Controls.Helper;
-using K.Controls.Extensions;
 using K.Controls.Properties;
 using J.Core.Commands;
 using K.Core.Common;
-using K.Core.Contract;
-using K.Core.DataBase.FreeSql;
 using K.Core.ViewModels;
 using K.Model.Requests;
 using K.Model.Responses;

@@ -5,15 +5,10 @@ using K.CashierModule.Views.Dialogs.OrderRemark;
 using K.Controls.Controls.Helper;
 using K.Controls.Properties;
 using K.Core.Common;
-using K.Core.Definition.Events;
 using K.Core.Tools;
 using K.Core.ViewModels;
-using K.Model.Entities.Print;
 using K.Model.Responses;
 using K.Service;
-using K.Service.Entities.Event;
-using K.Service.Events;
-using K.Service.Services;
 using System;
 
 namespace K.CashierModule.ViewModels.Dialogs.OrderRemark

@@ -8,7 +8,6 @@ using K.CashierModule.Views.Dialogs.SettingView;
 using K.Controls.Controls.Helper;
 using K.Controls.Properties;
 using K.Core.Common;
-using K.Core.Extentions;
 using K.Core.Tools;
 using K.Core.ViewModels;
 using K.Model.Responses;

@@ -20,7 +20,6 @@ using K.Core.Tools;
 using Newtonsoft.Json;
 using K.CashierModule.Models.Dialogs;
 using System.Windows.Controls;
-using K.Core.Service;
 using K.Controls.Controls.Helper;
 using K.Controls.Properties;
 

@@ -4,7 +4,6 @@ using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs.Vip;
 using K.Core.Common;
 using K.Core.ViewModels;
-using K.Model.Datas;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;

@@ -1,10 +1,6 @@
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.ViewModels.CommonDialog.ModifySaleItem;
 using K.CashierModule.Views.CommonDialog.Pay;
-using K.CoreSystem.HardWare.SystemUtils;
-using K.CoreSystem.Models;
-using K.Service.Dtos.Api.Request.CashierModule;
-using K.Service.Extensions;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,7 +8,6 @@ using K.Controls.Properties;
 using static System.Collections.Generic.Dictionary<string, string>;
 using K.Service.Dtos;
 using K.Controls.Controls;
-using K.CoreSystem.Tools;
 
 namespace K.CashierModule.Views.CommonDialog.ModifySaleItem
 {

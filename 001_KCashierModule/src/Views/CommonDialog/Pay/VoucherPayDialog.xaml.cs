@@ -1,7 +1,6 @@
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.ViewModels.CommonDialog.Pay;
 using K.Controls.Properties;
-using K.Service.Extensions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

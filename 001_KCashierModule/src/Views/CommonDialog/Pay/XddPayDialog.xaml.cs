@@ -1,10 +1,6 @@
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.ViewModels.CommonDialog.Pay;
 using K.Controls.Properties;
-using K.CoreSystem.Extensions;
-using K.CoreSystem.Models;
-using K.Service.Dtos.Api.Request.CashierModule;
-using K.Service.Extensions;
 using static System.Collections.Generic.Dictionary<string, string>;
 using System.Collections.Generic;
 using System.Windows;
@@ -12,10 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using K.Service.Dtos;
-using K.CoreSystem.HardWare.SystemUtils;
 using K.Controls.Controls;
-using K.Service.Dtos.CashierModule.OrderQuery;
-using K.Service.Dtos.CashierModule.CommonApi;
 
 namespace K.CashierModule.Views.CommonDialog.Pay
 {

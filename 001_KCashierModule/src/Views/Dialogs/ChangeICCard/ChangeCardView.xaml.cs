@@ -1,15 +1,11 @@
 using K.CashierModule.Helpers;
 using K.CashierModule.ViewModels.Dialogs.ChangeICCard;
-using K.Controls.Commands;
 using K.Controls.Controls;
-using K.Controls.ViewModels.Messages;
-using K.Controls.ViewModels.Popups;
 using K.CashierModule.Models.Dialogs.ChangeICCard;
 using K.Controls.Properties;
 using K.Core;
 using K.Core.Definition;
 using K.Core.IniConfig;
-using Microsoft.Expression.Interactivity.Core;
 using System;
 using System.Linq;
 using System.Windows;

@@ -1,8 +1,6 @@
 using K.Controls.Controls;
 using K.CashierModule.ViewModels.Dialogs.ExChangeGoods;
-using K.Controls.Controls.Commands;
 using K.Controls.Controls.Helper;
-using K.Controls.Helper;
 using K.Controls.Properties;
 using K.Core.Definition;
 using NLog;

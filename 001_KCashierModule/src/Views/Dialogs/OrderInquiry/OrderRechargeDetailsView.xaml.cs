@@ -1,6 +1,5 @@
 using K.CashierModule.ViewModels.Dialogs.OrderInquiry;
 using K.Core.Definition;
-using K.Core.Extension;
 using System;
 using System.Media;
 using System.Windows;

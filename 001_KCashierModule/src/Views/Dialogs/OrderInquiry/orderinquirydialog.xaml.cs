@@ -13,7 +13,6 @@ using K.Controls.Properties;
 using K.Core;
 using K.Core.Common;
 using K.Core.Definition;
-using K.Core.Definition.Service;
 using K.Core.IniConfig;
 using K.Core.Tools;
 using K.Model;

@@ -6,7 +6,6 @@ namespace K.CashierModule.Views.Dialogs.Recharge
     using K.Controls.Controls;
     using K.Core.Common;
     using K.Core.Definition;
-    using K.Core.Utility;
     using System;
     using System.Linq;
     using System.Windows;

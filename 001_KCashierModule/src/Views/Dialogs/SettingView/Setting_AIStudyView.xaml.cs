@@ -10,7 +10,6 @@ using K.Core.Tools;
 using K.Controls.Controls;
 using System.Windows.Media.Animation;
 using K.Core.Common;
-using K.Core.OfflineData;
 using System.Windows.Controls.Primitives;
 
 namespace K.CashierModule.Views.Dialogs.SettingView

@@ -7,7 +7,6 @@ using K.Core.Common;
 using K.Controls.Controls;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
-using K.Core.Tests;
 
 namespace K.CashierModule.Views.Dialogs.SettingView
 {

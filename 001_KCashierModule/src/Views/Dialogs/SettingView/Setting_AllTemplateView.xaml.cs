@@ -1,6 +1,5 @@
 using K.CashierModule.ViewModels.Dialogs.SettingView;
 using K.Controls.Controls;
-using K.Core.Constants;
 using System.Drawing.Printing;
 
 using System.Windows;

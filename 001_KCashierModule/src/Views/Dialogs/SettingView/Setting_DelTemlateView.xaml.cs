@@ -1,7 +1,6 @@
 using K.Controls.Controls;
 using K.CashierModule.Models;
 using K.CashierModule.ViewModels.Dialogs.SettingView;
-using K.Common.Utils;
 using Newtonsoft.Json;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using K.Core.Common;
-using K.Core.DevicesDriver.Enums;
-using K.Core.Tests;
 
 namespace K.CashierModule.Views.Dialogs.Settlement
 {

@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.ViewModels.Dialogs.Take;
 using K.Controls.Controls;
-using K.Core.Services;
-using K.Core.WpfEx;
 
 namespace K.CashierModule.Views.Dialogs.Take
 {

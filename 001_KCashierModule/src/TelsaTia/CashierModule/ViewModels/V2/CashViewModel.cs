@@ -13,7 +13,6 @@ using K.Core.Definition;
 using K.Core.Events;
 using K.Core.Tools;
 using K.Core.ViewModels;
-using K.CustomerPolling;
 using K.Model;
 using K.Model.Data;
 using K.Model.Requests;
