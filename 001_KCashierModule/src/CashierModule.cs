@@ -158,7 +158,7 @@ namespace K.CashierModule
             containerRegistry.RegisterDialog<PayInView, PayInViewModel>();
             containerRegistry.RegisterDialog<PayTimeoutDialog, PayTimeoutDialogViewModel>();
             containerRegistry.RegisterDialog<ScanOrderDialog, ScanOrderDialogViewModel>();
-            containerRegistry.RegisterDialog<ManualConfirmDialog, ViewModels.CommonDialog.Pay.ManualConfirmDialogViewModel>();
+            containerRegistry.RegisterDialog<ManualConfirmDialog, ViewModels.Dialogs.ManualConfirmDialogViewModel>();
             containerRegistry.RegisterDialog<DutyDateChangeView, DutyDateChangeViewModel>();
             containerRegistry.RegisterDialog<DeliveryListView, DeliveryListViewModel>();
             containerRegistry.RegisterDialog<CouponReasonView, CouponReasonViewModel>();

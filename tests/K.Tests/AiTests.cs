@@ -109,6 +109,22 @@ namespace K.Tests
         }
 
         /// <summary>
+        /// BaiLunSi's tray area is kept in device pixels and shown at 0.75 of that: what is saved comes back as drawn.
+        /// </summary>
+        [Fact]
+        public void NativeScaleAreaIsStoredInDevicePixels()
+        {
+            SeeGoods("A1001,95,苹果");
+            var client = Connect("0");
+
+            client.SaveScaleSetting(new ScaleSettingDto { X = 300, Y = 150, Width = 450, Height = 300 });
+
+            Assert.Equal("{\"left\":400,\"top\":200,\"width\":600,\"height\":400}", File.ReadAllText(Path.Combine(_dir, "sdm_ai_calib.txt")));
+            var area = client.GetScaleSetting();
+            Assert.Equal(new[] { 300, 150, 450, 300 }, new[] { area.X, area.Y, area.Width, area.Height });
+        }
+
+        /// <summary>
         /// Each vendor service: recognition returns the goods it holds, a correction is learned, and deleting the
         /// learned goods makes the engine forget it; all through the vendor's own session.
         /// </summary>
@@ -152,6 +168,26 @@ namespace K.Tests
             Assert.False(string.IsNullOrEmpty(result.Message));
             Assert.Empty(result.Items);
             Assert.ThrowsAny<Exception>(() => client.GetDeviceInfo());
+        }
+
+        /// <summary>
+        /// 由由 answers code 2002 for a device without activation: the recognition reports that reason, not goods.
+        /// </summary>
+        [Fact]
+        public void DeviceWithoutActivationReportsIt()
+        {
+            SeeGoods("A1001,95,苹果");
+            using (var engine = new EvdaRenEngine(new Goods(_goodsFile)) { Activated = false })
+            {
+                engine.Start();
+                var client = Connect("2");
+
+                var result = client.AutoDetect();
+
+                Assert.Equal("2", result.Code);
+                Assert.Equal("由由返回错误：设备未激活！", result.Message);
+                Assert.Empty(result.Items);
+            }
         }
 
         /// <summary>

@@ -15,7 +15,6 @@ using System.Windows;
 using J.Wpf.Regions;
 using K.Core.Definition;
 using K.Core.Tools;
-using CallingVoice;
 using K.Controls.Tools;
 using K.CashierModule.Models;
 

@@ -7,6 +7,7 @@ using K.CashierModule.Models;
 using K.CashierModule.Views;
 using K.Controls.Controls.Helper;
 using K.Core.Common;
+using K.Core.Events;
 using K.Core.Tools;
 using K.Core.ViewModels;
 using K.Model.Requests;

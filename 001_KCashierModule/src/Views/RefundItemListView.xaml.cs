@@ -287,7 +287,7 @@ namespace K.CashierModule.Views
             // Fully returned lines (Org_qty 0) can't be opened for detail.
             if(Convert.ToDouble(good.Org_qty) == 0)
             {
-                vm.SetTopTips(Common.IconTypes.warn, "商品已退完");
+                vm.SetTopTips(IconTypes.warn, "商品已退完");
                 return;
             }
 
@@ -349,7 +349,7 @@ namespace K.CashierModule.Views
                 curGood.Check = true;
                 if(Convert.ToDouble(curGood.Org_qty) == 0)
                 {
-                    vm.SetTopTips(Common.IconTypes.warn, "商品已退完");
+                    vm.SetTopTips(IconTypes.warn, "商品已退完");
                     return;
                 }
 

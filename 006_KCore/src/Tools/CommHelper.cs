@@ -393,7 +393,7 @@ namespace K.Core.Tools
         }
 
         /// <summary>
-        /// CPU 序列号（WMI），取不到返回空串
+        /// CPU 序列号（WMI）
         /// </summary>
         public static string GetCPUSerialNumber()
         {
@@ -401,31 +401,28 @@ namespace K.Core.Tools
         }
 
         /// <summary>
-        /// 主板 UUID（WMI），取不到返回空串
+        /// 主板 UUID（WMI）
         /// </summary>
         public static string GetBiosUUID()
         {
             return GetWmiValue("Win32_ComputerSystemProduct", "UUID");
         }
 
+        /// <summary>
+        /// 读 WMI 属性，没有值返回空串；WMI 不可用时抛出异常，由调用方记录并改用保存的值
+        /// </summary>
         private static string GetWmiValue(string wmiClass, string property)
         {
-            try
+            using (var searcher = new ManagementObjectSearcher($"SELECT {property} FROM {wmiClass}"))
             {
-                using (var searcher = new ManagementObjectSearcher($"SELECT {property} FROM {wmiClass}"))
+                foreach (var o in searcher.Get())
                 {
-                    foreach (var o in searcher.Get())
+                    var v = o[property]?.ToString();
+                    if (!string.IsNullOrEmpty(v))
                     {
-                        var v = o[property]?.ToString();
-                        if (!string.IsNullOrEmpty(v))
-                        {
-                            return v.Trim();
-                        }
+                        return v.Trim();
                     }
                 }
-            }
-            catch (Exception)
-            {
             }
             return "";
         }

@@ -1,5 +1,6 @@
 // Stand-in for the AoShi (傲视) service OSAI_Service_gRPC: GET http://127.0.0.1:47000/grpc/{call}?{params}, reply a JSON
-// object with "code" 1 (2002 not activated, 2007 trial not started) and the call's fields; POST calls reply {"code":0,"data":...}.
+// object with "code" 1 (other codes are errors) and the call's fields; POST calls reply {"code":0,"data":...}.
+// The device holds an activation already; activation codes and trials are refused (no licence behind the stand-in).
 using System.Collections.Specialized;
 using System.Linq;
 
@@ -10,7 +11,6 @@ namespace AiEngines
         public const int Port = 47000;
         private const string Prefix = "/grpc/";
         private string _cdKey = "AS-STUB-KEY";
-        private bool _trialStarted = true;
 
         public AoShiEngine(Goods goods) : base(Port, goods) { }
 
@@ -36,16 +36,13 @@ namespace AiEngines
                 case "camera/setarea":
                     return Ok();
                 case "ai/trialpermission":
-                    _trialStarted = true;
-                    return Ok();
+                    return Json(new { code = 2008, msg = "设备不可试用" });
                 case "activate":
-                    _cdKey = query["code"];
-                    return Ok();
+                    return Json(new { code = 2003, msg = "激活码无效" });
                 case "unbind":
                     _cdKey = null;
                     return Ok();
                 case "deviceinfo":
-                    if (!_trialStarted) return Json(new { code = 2007, msg = "设备待试用" });
                     return Ok(new { deviceInfo = new { deviceId = "AS-STUB-0001", cdKey = _cdKey } });
                 case "camera/stream":
                     return Bytes(TrayImage);

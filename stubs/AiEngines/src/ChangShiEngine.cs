@@ -1,5 +1,6 @@
 // Stand-in for the ChangShi (畅识) service craft_cata_32: http://127.0.0.1:17339/{call}. GET replies are the object itself,
-// POST replies {"code":0,"msg":...,"data":...}; errors come as HTTP 400 with {"errorCode":...,"message":...}.
+// POST replies {"code":0,"msg":...,"data":...}; errors come as HTTP 400 with {"errorCode":...,"message":...}. The device is
+// registered already; registering a code and the trial are refused (no licence behind the stand-in).
 using System.Collections.Specialized;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -9,8 +10,7 @@ namespace AiEngines
     public class ChangShiEngine : EngineListener
     {
         public const int Port = 17339;
-        private string _passphrase = "CS-STUB-KEY";
-        private bool _trial;
+        private const string Passphrase = "CS-STUB-KEY";
 
         public ChangShiEngine(Goods goods) : base(Port, goods) { }
 
@@ -25,7 +25,7 @@ namespace AiEngines
                 switch (call)
                 {
                     case "register":
-                        return Json(new { deviceId = _passphrase == null && !_trial ? null : "CS-STUB-0001", deviceSerial = "CS-SERIAL", passphrase = _passphrase, trial = _trial });
+                        return Json(new { deviceId = "CS-STUB-0001", deviceSerial = "CS-SERIAL", passphrase = Passphrase, trial = false });
                     case "predict-product-simple":
                         return Json(new { products = Goods.Read().OrderByDescending(x => x.Score).Select(x => new { sku = x.Code, name = x.Name }) });
                     case "camera-images":
@@ -39,11 +39,7 @@ namespace AiEngines
                 switch (call)
                 {
                     case "register":
-                        if ((string)req["code"] == _passphrase)
-                            return Json(new { errorCode = "10005", message = "code used" }, 400);
-                        _passphrase = (string)req["code"];
-                        _trial = false;
-                        return Ok();
+                        return Json(new { errorCode = "10004", message = "激活码无效" }, 400);
                     case "prediction-feedback-simple":
                         Goods.Add((string)req["sku"], (string)req["name"]);
                         return Ok();
@@ -57,10 +53,7 @@ namespace AiEngines
                         return Ok();
                 }
                 if (call.StartsWith("trials/"))
-                {
-                    _trial = true;
-                    return Ok();
-                }
+                    return Json(new { errorCode = "10006", message = "设备不可试用" }, 400);
             }
             return Json(new { errorCode = "404", message = "not found" }, 404);
         }

@@ -1,5 +1,6 @@
 // Stand-in for the EvdaRen (由由) recognition service: POST http://127.0.0.1:18085/torrivia/{call}, JSON in,
-// reply {"code":"1","msg":...,"data":...}; code 2002 while the device is not activated.
+// reply {"code":"1","msg":...,"data":...}; code 2002 while the device is not activated. Activation codes are refused (no
+// licence behind the stand-in); a test may take the device's activation away.
 using System;
 using System.Collections.Specialized;
 using System.Linq;
@@ -32,8 +33,7 @@ namespace AiEngines
                 case "getVersion":
                     return Ok(new { sdkVersion = "stub-1.0", machineVersion = "stub" });
                 case "activate":
-                    Activated = true;
-                    return Ok();
+                    return Json(new { code = "3003", msg = "激活码无效" });
             }
             if (!Activated) return Json(new { code = "2002", msg = "设备未激活" });
             switch (call)

@@ -1,5 +1,6 @@
 // Stand-in for the LiuXiaoXiang (六小象) SDK service sanqingniaosdk: the session starts it with "-port N -vc .. -vk .." and
-// POSTs JSON to http://localhost:N/rpc/{call}; replies {"code":"1","msg":...,"data":...}, code 1500 while not activated.
+// POSTs JSON to http://localhost:N/rpc/{call}; replies {"code":"1","msg":...,"data":...}.
+// The device holds an activation already; activation codes and the free trial are refused (no licence behind the stand-in).
 using System.Collections.Specialized;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -9,7 +10,7 @@ namespace AiEngines
     public class LiuXiaoXiangEngine : EngineListener
     {
         private const string Prefix = "/rpc/";
-        private string _activateCode = "LXX-STUB-KEY";
+        private const string ActivateCode = "LXX-STUB-KEY";
         private long _identifyId;
         private string _model = "0";
 
@@ -25,17 +26,14 @@ namespace AiEngines
             switch (call)
             {
                 case "device/activate":
-                    _activateCode = (string)req["activateCode"];
-                    return Ok();
+                    return Json(new { code = "1502", msg = "激活码无效" });
                 case "device/free/trial":
-                    _activateCode = "TRIAL";
-                    return Ok();
+                    return Json(new { code = "1504", msg = "设备禁止重复试用" });
             }
-            if (_activateCode == null) return Json(new { code = "1500", msg = "设备未激活" });
             switch (call)
             {
                 case "device/get/info":
-                    return Ok(new { deviceInfo = new { deviceSN = "LXX-STUB-0001", activateInfo = new { activateCode = _activateCode }, shop = new { code = "0001" } } });
+                    return Ok(new { deviceInfo = new { deviceSN = "LXX-STUB-0001", activateInfo = new { activateCode = ActivateCode }, shop = new { code = "0001" } } });
                 case "camera/frame":
                     return Bytes(TrayImage);
                 case "ai/unsafe/matching":

@@ -1,5 +1,6 @@
 // Stand-in for the ShiFang (食方) plug-in SFScalePlugin: POST http://127.0.0.1:5567/cmd/api/RequestCommand with
-// {"cmd":n,...}, reply {"isSuccess":true,"errCode":0,"errMsg":"","data":...}.
+// {"cmd":n,...}, reply {"isSuccess":true,"errCode":0,"errMsg":"","data":...}. The plug-in holds a licence already; binding a
+// new licence and the free trial are refused (no licence behind the stand-in).
 using System;
 using System.Collections.Specialized;
 using System.Linq;
@@ -36,8 +37,9 @@ namespace AiEngines
                     Goods.Remove((string)req["code"]);
                     return Ok();
                 case 202: // 绑定
-                    _license = (string)req["data"]?["license"];
-                    return Ok();
+                    return Json(new { isSuccess = false, errCode = 2, errMsg = "激活码无效" });
+                case 229: // 试用
+                    return Json(new { isSuccess = false, errCode = 3, errMsg = "设备不可试用" });
                 case 208: // 解绑
                     _license = null;
                     return Ok();
@@ -46,7 +48,6 @@ namespace AiEngines
                 case 103:
                 case 219:
                 case 220:
-                case 229:
                     return Ok();
             }
             return Json(new { isSuccess = false, errCode = 1, errMsg = "unknown cmd" });

@@ -1,5 +1,6 @@
 // Stand-in for the YuanMang (元芒) recognition service wmdigit-aceKG-server: http://127.0.0.1:3000/api/ace-kg/{call},
-// POST with JSON or GET, reply {"code":0,"message":...,"data":...}.
+// POST with JSON or GET, reply {"code":0,"message":...,"data":...}. The device holds an activation already; activation codes,
+// code checks and trials are refused (no licence behind the stand-in).
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -29,15 +30,15 @@ namespace AiEngines
                 case "setCameraId":
                 case "reopenCamera":
                 case "saveScaleSetting":
-                case "probation":
                 case "close":
                 case "preLearning":
-                case "snCodeVerification":
                 case "openSettings":
                     return Ok();
                 case "initPos":
-                    _snCode = (string)req["snCode"];
-                    return Ok();
+                case "snCodeVerification":
+                    return Json(new { code = -1, message = "激活码无效", data = (object)null });
+                case "probation":
+                    return Json(new { code = -1, message = "设备不可试用", data = (object)null });
                 case "unBindPos":
                     _snCode = null;
                     return Ok();

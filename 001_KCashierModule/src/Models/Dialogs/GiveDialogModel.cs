@@ -261,6 +261,119 @@ namespace K.CashierModule.Models.Dialogs
         #endregion
     }
     /// <summary>
+    /// One entry in the List collection: a gift or trade-in item row.
+    /// </summary>
+    public class ListInfo : BaseModel
+    {
+        #region 属性
+        public string Row
+        {
+            get { return row; }
+            set { row = value; OnPropertyChanged("Row"); }
+        }
+        public string Id
+        {
+            get { return id; }
+            set { id = value; OnPropertyChanged("Id"); }
+        }
+        public string Code
+        {
+            get { return code; }
+            set { code = value; OnPropertyChanged("Code"); }
+        }
+        public string Name
+        {
+            get { return name; }
+            set { name = value; OnPropertyChanged("Name"); }
+        }
+        public string ItemType
+        {
+            get { return itemType; }
+            set { itemType = value; OnPropertyChanged("ItemType"); }
+        }
+        public string OldPrice
+        {
+            get { return oldPrice; }
+            set { oldPrice = value; OnPropertyChanged("OldPrice"); }
+        }
+        public string NewPrice
+        {
+            get { return newPrice; }
+            set { newPrice = value; OnPropertyChanged("NewPrice"); }
+        }
+        public string Qty
+        {
+            get { return qty; }
+            set { qty = value; OnPropertyChanged("Qty"); }
+        }
+        public string OrgQty
+        {
+            get { return orgQty; }
+            set { orgQty = value; OnPropertyChanged("OrgQty"); }
+        }
+        public string AmtText
+        {
+            get { return amtText; }
+            set { amtText = value; OnPropertyChanged("AmtText"); }
+        }
+        public string QtyText
+        {
+            get { return qtyText; }
+            set { qtyText = value; OnPropertyChanged("QtyText"); }
+        }
+        public string BtnText
+        {
+            get { return btnText; }
+            set { btnText = value; OnPropertyChanged("BtnText"); }
+        }
+        public bool BtnEnabled
+        {
+            get { return btnEnabled; }
+            set { btnEnabled = value; OnPropertyChanged("BtnEnabled"); }
+        }
+        public bool IsAdd
+        {
+            get { return isAdd; }
+            set { isAdd = value; OnPropertyChanged("IsAdd"); }
+        }
+        public bool can_add
+        {
+            get { return _can_add; }
+            set { _can_add = value; OnPropertyChanged("can_add"); }
+        }
+        public bool can_reduce
+        {
+            get { return _can_reduce; }
+            set { _can_reduce = value; OnPropertyChanged("can_reduce"); }
+        }
+        public bool Check
+        {
+            get { return check; }
+            set { check = value; OnPropertyChanged("Check"); }
+        }
+        #endregion
+
+        #region 字段
+        private string row;
+        private string id;
+        private string code;
+        private string name;
+        private string itemType;
+        private string oldPrice;
+        private string newPrice;
+        private string qty;
+        private string orgQty;
+        private string amtText;
+        private string qtyText;
+        private string btnText;
+        private bool btnEnabled;
+        private bool isAdd;
+        private bool _can_add;
+        private bool _can_reduce;
+        private bool check;
+        #endregion
+    }
+    /// <summary>
     /// The colours are kept as strings and passed to the view unconverted.
     /// </summary>
     public class ListType:BaseModel

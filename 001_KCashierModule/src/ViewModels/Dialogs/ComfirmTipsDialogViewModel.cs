@@ -1,3 +1,4 @@
+using J.Core.Commands;
 using J.Core.Events;
 using J.Wpf.Services.Dialogs;
 using K.Core.Common;

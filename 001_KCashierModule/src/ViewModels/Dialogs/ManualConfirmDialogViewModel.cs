@@ -1,8 +1,8 @@
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
-using K.CashierModule.Models.Dialogs;
-using K.CashierModule.Views.Dialogs;
+using K.CashierModule.Models.CommonDialog.Pay;
+using K.CashierModule.Views.CommonDialog.Pay;
 using K.Controls.Properties;
 using K.Controls.Tools;
 using K.Core.Common;

@@ -22,6 +22,11 @@ namespace K.CashierModule.Views.CommonDialog.Pay
                 // The view passes itself to the view model once the DataContext has been matched.
                 model.LoadMethod(this);
             }
+            else if (this.DataContext is ViewModels.Dialogs.ManualConfirmDialogViewModel dialogModel)
+            {
+                // 扫码核销弹窗（ShowDialog）用的是 Dialogs 下的 ViewModel
+                dialogModel.LoadCmd.Execute(this);
+            }
         }
 
         private void txt_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
