@@ -20,7 +20,22 @@ namespace K.Service
         /// </summary>
         Empty,
         CashPayment,
-        CheckOutWithIP
+        CheckOutWithIP,
+        TurnOn,
+        BroadCast,
+        OperateSuccess,
+        CODE_ERROR,
+        NOT_AUTH,
+        unionpayFailed,
+        FourFailMessage,
+        ManualConfirm,
+        ManualPaySuccess,
+        ManaulPayFailTip,
+        Combined_payment_failure,
+        SCPts,
+        FIG_GZ_020,
+        FIG_GZ_025,
+        Fig_gz_030
     }
     /// <summary>
     /// 语音服务

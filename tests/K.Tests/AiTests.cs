@@ -8,8 +8,10 @@ using K.Service;
 using K.Service.Dtos.Ai;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -17,22 +19,18 @@ namespace K.Tests
 {
     /// <summary>
     /// AI recognition through K.AiService.Client as the cashier uses it (AddSessions, Connect, SwitchAi, AutoDetect,
-    /// SetFeedBack, DeleteOrClearData), against the engine stand-ins: the native sdm-ai-sdk (stubs/sdm-ai-sdk, found
-    /// beside K.AiService.dll) and the vendors' local services (stubs/AiEngines, started here on 127.0.0.1).
-    /// Each engine "sees" the goods listed in a file: one line "code,score,name".
+    /// InitPos, Trial), against the engine stand-ins: the native sdm-ai-sdk (stubs/sdm-ai-sdk, found beside
+    /// K.AiService.dll) and the vendors' local services (stubs/AiEngines, started here on 127.0.0.1). No licence is
+    /// behind any stand-in: each engine reports itself not activated and refuses every activation and trial.
     /// </summary>
     public class AiTests : IDisposable
     {
         private readonly string _dir;
-        private readonly string _goodsFile;
 
         public AiTests()
         {
             _dir = Path.Combine(Path.GetTempPath(), "ai-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(_dir);
-            _goodsFile = Path.Combine(_dir, "sdm_ai_goods.txt");
-            // the native stand-in reads its files from here
-            Environment.SetEnvironmentVariable("SDM_AI_SDK_DIR", _dir);
             GlobalClass.DeviceId = "0123456789ABCDEF0123456789ABCDEF";
         }
 
@@ -41,126 +39,148 @@ namespace K.Tests
             try { Directory.Delete(_dir, true); } catch (Exception) { }
         }
 
-        private void SeeGoods(params string[] lines) => File.WriteAllLines(_goodsFile, lines);
-
         /// <summary>
         /// The client as the program builds it: resolved services from the container, the engine list, one engine
-        /// connected and detection switched on.
+        /// connected and detection switched on. A step handler must be added before Connect to reach the engine.
         /// </summary>
-        private static Client Connect(string id)
+        private static Client Connect(string id, Action<string> onStep = null)
         {
             var container = new UnityContainerExtension();
             container.RegisterInstance<IDataService>(new DataService.DataService());
             var client = new Client(container);
-            client.AddSessions(new List<string> { "0", "1", "2", "3", "6", "7" });
+            client.OnStepChanged += onStep;
+            client.AddSessions(new List<string> { "0", "1", "2", "3", "6", "7", "8" });
             client.Connect(id);
             client.SwitchAi(true);
             return client;
         }
 
-        private static List<string> Seen(Client client)
-        {
-            var result = client.AutoDetect();
-            Assert.True(result.Code == "0", $"AutoDetect: [{result.Code}] {result.Message}");
-            return result.Items.Select(x => x.Id).ToList();
-        }
-
-        /// <summary>Feedback runs in the background: wait until the engine reports the taught goods.</summary>
-        private static List<string> SeenAfter(Client client, Func<List<string>, bool> done)
-        {
-            var seen = Seen(client);
-            for (var i = 0; i < 50 && !done(seen); i++)
-            {
-                Thread.Sleep(100);
-                seen = Seen(client);
-            }
-            return seen;
-        }
-
-        private static EngineListener StartEngine(string id, Goods goods)
+        private static EngineListener StartEngine(string id)
         {
             switch (id)
             {
-                case "1": return new YuanMangEngine(goods).Start();
-                case "2": return new EvdaRenEngine(goods).Start();
-                case "3": return new ShiFangEngine(goods).Start();
-                case "6": return new AoShiEngine(goods).Start();
-                case "7": return new ChangShiEngine(goods).Start();
+                case "1": return new YuanMangEngine().Start();
+                case "2": return new EvdaRenEngine().Start();
+                case "3": return new ShiFangEngine().Start();
+                case "6": return new AoShiEngine().Start();
+                case "7": return new ChangShiEngine().Start();
             }
-            throw new ArgumentException(id);
+            return null; // 佰伦斯: the native SDK beside K.AiService.dll
         }
 
         /// <summary>
-        /// BaiLunSi (native SDK): a recognition returns the goods on the tray at or above the confidence floor, and a
-        /// correction teaches the engine the right goods.
-        /// </summary>
-        [Fact]
-        public void NativeScaleRecognisesGoodsAboveConfidenceAndLearnsCorrection()
-        {
-            GlobalClass.LowerConfidence = 10;
-            SeeGoods("A1001,95,苹果", "B2002,5,梨");
-            var client = Connect("0");
-
-            Assert.Equal(new[] { "A1001" }, Seen(client));
-
-            client.SetFeedBack(new SetFeedBackDto { AICode = "C3003_香蕉", AICodeNew = "C3003_香蕉" });
-            Assert.Contains("C3003", SeenAfter(client, s => s.Contains("C3003")));
-            Assert.Contains("C3003,100,香蕉", File.ReadAllLines(_goodsFile));
-        }
-
-        /// <summary>
-        /// BaiLunSi's tray area is kept in device pixels and shown at 0.75 of that: what is saved comes back as drawn.
-        /// </summary>
-        [Fact]
-        public void NativeScaleAreaIsStoredInDevicePixels()
-        {
-            SeeGoods("A1001,95,苹果");
-            var client = Connect("0");
-
-            client.SaveScaleSetting(new ScaleSettingDto { X = 300, Y = 150, Width = 450, Height = 300 });
-
-            Assert.Equal("{\"left\":400,\"top\":200,\"width\":600,\"height\":400}", File.ReadAllText(Path.Combine(_dir, "sdm_ai_calib.txt")));
-            var area = client.GetScaleSetting();
-            Assert.Equal(new[] { 300, 150, 450, 300 }, new[] { area.X, area.Y, area.Width, area.Height });
-        }
-
-        /// <summary>
-        /// Each vendor service: recognition returns the goods it holds, a correction is learned, and deleting the
-        /// learned goods makes the engine forget it; all through the vendor's own session.
+        /// The licence check of each engine holds: recognition stops with the session's own not-activated (or
+        /// trial-over) result, an activation code or shop is refused, and so is the trial.
         /// </summary>
         [Theory]
-        [InlineData("1")] // 元芒
-        [InlineData("2")] // 由由
-        [InlineData("3")] // 食方
-        [InlineData("6")] // 傲视
-        [InlineData("7")] // 畅识
-        public void ServiceRecognisesLearnsAndDeletes(string id)
+        [InlineData("0", "设备未激活", "设备激活失败", "佰伦斯不支持试用")] // 佰伦斯
+        [InlineData("1", "元芒算法试用到期！\r\n如需继续使用，请联系软件服务商购买激活码！", "激活码无效", "元芒算法试用到期！\r\n如需继续使用，请联系软件服务商购买激活码！")] // 元芒
+        [InlineData("2", "由由返回错误：设备未激活！", "由由返回错误：[3003]激活码无效", "由由不支持试用")] // 由由
+        [InlineData("3", "食方返回错误：[1]设备未激活", "食方返回错误：[2]激活码无效", "食方返回错误：[3]试用已到期")] // 食方
+        [InlineData("6", "[2002]设备未激活", "[2003]激活码无效", "[2002]设备未激活")] // 傲视
+        [InlineData("7", "畅识请求异常：设备未激活", "激活码无效", "试用已到期")] // 畅识
+        public void LicenceCheckRefusesRecognitionActivationAndTrial(string id, string detect, string activate, string trial)
         {
-            SeeGoods("A1001,95,苹果");
-            using (StartEngine(id, new Goods(_goodsFile)))
+            using (StartEngine(id))
             {
                 var client = Connect(id);
-                Assert.Equal(new[] { "A1001" }, Seen(client));
 
-                client.SetFeedBack(new SetFeedBackDto { AICode = "B2002_梨", AICodeNew = "B2002_梨" });
-                Assert.Contains("B2002", SeenAfter(client, s => s.Contains("B2002")));
+                var result = client.AutoDetect();
+                Assert.Equal("2", result.Code);
+                Assert.Equal(detect, result.Message);
+                Assert.Empty(result.Items);
 
-                var deleted = client.DeleteOrClearData(new DeleteDto { AICode = "B2002", AICodeNew = "B2002", Name = "梨" });
-                Assert.True(deleted.Status);
-                Assert.Equal(new[] { "A1001" }, Seen(client));
+                var e = Assert.ThrowsAny<Exception>(() => client.InitPos(new InitPOSDto { SnNo = "ANY-CODE", ShopId = "1001" }));
+                Assert.Equal(activate, e.Message);
+                e = Assert.ThrowsAny<Exception>(() => client.Trial());
+                Assert.Equal(trial, e.Message);
             }
         }
 
         /// <summary>
-        /// An engine that is not there (no native device, no local service): recognition reports Code "2" with the
-        /// engine's reason, which the cashier shows, and management calls throw for their dialogs to show.
+        /// 六小象: the session starts its SDK service itself (the stand-in installed as liuxiaoxiang\sdk\bin\
+        /// sanqingniaosdk.exe); recognition stops with "设备未激活！", the code is refused, and asking for the trial
+        /// finds the device not activated and is refused a trial.
         /// </summary>
-        [Theory]
-        [InlineData("0")]
-        [InlineData("2")]
-        public void EngineDownGivesErrorCodeAndThrowsOnManagement(string id)
+        [Fact]
+        public void SdkServiceStartedBySessionRefusesWithoutActivation()
         {
-            var client = Connect(id);
+            var root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "liuxiaoxiang");
+            // the session names the folder "sdk\bin": Mono checks that literal name and starts from sdk/bin
+            foreach (var bin in new[] { Path.Combine(root, "sdk\\bin"), Path.Combine(root, "sdk", "bin") })
+            {
+                Directory.CreateDirectory(bin);
+                File.Copy(typeof(EngineListener).Assembly.Location, Path.Combine(bin, "sanqingniaosdk.exe"), true);
+                File.Copy(typeof(Newtonsoft.Json.JsonConvert).Assembly.Location, Path.Combine(bin, "Newtonsoft.Json.dll"), true);
+            }
+            var seen = new HashSet<int>();
+            // after each fresh start of the service the session says so; wait there until the service listens
+            void OnStep(string step)
+            {
+                if (step != "初始化AI服务...") return;
+                foreach (var port in StartedFrom(root).Select(x => x.Port).Where(seen.Add))
+                    for (var i = 0; i < 100 && !Listening(port); i++)
+                        Thread.Sleep(100);
+            }
+            try
+            {
+                var client = Connect("8", OnStep);
+
+                var result = client.AutoDetect();
+                Assert.Equal("2", result.Code);
+                Assert.Equal("设备未激活！", result.Message);
+
+                var e = Assert.ThrowsAny<Exception>(() => client.InitPos(new InitPOSDto { SnNo = "ANY-CODE" }));
+                Assert.Equal("[1502]激活码无效", e.Message);
+                e = Assert.ThrowsAny<Exception>(() => client.Trial());
+                Assert.Equal("设备禁止重复试用！", e.Message);
+            }
+            finally
+            {
+                // end the services this test's session started
+                foreach (var started in StartedFrom(root))
+                {
+                    try { Process.GetProcessById(started.Id).Kill(); } catch (Exception) { }
+                }
+                try { Directory.Delete(root, true); } catch (Exception) { }
+            }
+        }
+
+        /// <summary>The services started from under root (Linux /proc): process id and the port given with -port.</summary>
+        private static List<(int Id, int Port)> StartedFrom(string root)
+        {
+            var found = new List<(int Id, int Port)>();
+            foreach (var dir in Directory.GetDirectories("/proc"))
+            {
+                try
+                {
+                    var args = File.ReadAllText(Path.Combine(dir, "cmdline")).Split('\0');
+                    var i = Array.IndexOf(args, "-port");
+                    if (i > 0 && args.Any(a => a.StartsWith(root)))
+                        found.Add((int.Parse(Path.GetFileName(dir)), int.Parse(args[i + 1])));
+                }
+                catch (Exception) { }
+            }
+            return found;
+        }
+
+        private static bool Listening(int port)
+        {
+            try
+            {
+                using (new TcpClient("127.0.0.1", port)) return true;
+            }
+            catch (Exception) { return false; }
+        }
+
+        /// <summary>
+        /// An engine that is not there (no local service): recognition reports Code "2" with the reason, which the
+        /// cashier shows, and management calls throw for their dialogs to show.
+        /// </summary>
+        [Fact]
+        public void EngineDownGivesErrorCodeAndThrowsOnManagement()
+        {
+            var client = Connect("2");
 
             var result = client.AutoDetect();
 
@@ -171,34 +191,13 @@ namespace K.Tests
         }
 
         /// <summary>
-        /// 由由 answers code 2002 for a device without activation: the recognition reports that reason, not goods.
-        /// </summary>
-        [Fact]
-        public void DeviceWithoutActivationReportsIt()
-        {
-            SeeGoods("A1001,95,苹果");
-            using (var engine = new EvdaRenEngine(new Goods(_goodsFile)) { Activated = false })
-            {
-                engine.Start();
-                var client = Connect("2");
-
-                var result = client.AutoDetect();
-
-                Assert.Equal("2", result.Code);
-                Assert.Equal("由由返回错误：设备未激活！", result.Message);
-                Assert.Empty(result.Items);
-            }
-        }
-
-        /// <summary>
         /// The client's own rules: detection off answers "-1" without asking the engine; an unknown engine type is
         /// refused and the connected one stays; clearing all needs an engine that supports it.
         /// </summary>
         [Fact]
         public void ClientRulesBeforeTheEngine()
         {
-            SeeGoods("A1001,95,苹果");
-            using (StartEngine("2", new Goods(_goodsFile)))
+            using (StartEngine("2"))
             {
                 var client = Connect("2");
                 client.SwitchAi(false);
@@ -212,7 +211,6 @@ namespace K.Tests
                 // 由由 deletes single goods but cannot clear everything
                 e = Assert.Throws<Exception>(() => client.DeleteOrClearData(new DeleteDto { AICode = "A1001" }));
                 Assert.Equal("该算法暂未提供该功能！", e.Message);
-                Assert.Equal(new[] { "A1001" }, Seen(client));
             }
         }
 

@@ -52,5 +52,16 @@ namespace K.CashierModule.Models
             get { return _isNew; }
             set { _isNew = value; OnPropertyChanged("IsNew"); }
         }
+
+        private string _tipTxt;
+
+        /// <summary>
+        /// 参数说明提示
+        /// </summary>
+        public string TipTxt
+        {
+            get { return _tipTxt; }
+            set { _tipTxt = value; OnPropertyChanged("TipTxt"); }
+        }
     }
 }

@@ -31,7 +31,7 @@ namespace K.CashierModule.ViewModels
 
         public CashierDiscountDetailViewModel(IContainerExtension containerExtension) : base(containerExtension)
         {
-            dataService= containerProvider.Resolve<IDataService>();
+            dataService= containerExtension.Resolve<IDataService>();
             DataModel = new CashierDiscountDetailModel();
             LoadCmd = new DelegateCommand(LoadMethod);
             CloseCmd = new DelegateCommand(CloseMethod);

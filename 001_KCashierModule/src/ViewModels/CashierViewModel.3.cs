@@ -61,7 +61,7 @@ namespace K.CashierModule.ViewModels
             // away through the else branch.
             if (GlobalClass.EnableSalePrint)
             {
-                dialogService.ShowDialog(nameof(TipsDialog),
+                dialogService.ShowDialog("TipsDialog",
                     new DialogParameters(
                         $"icontype=warn&title=关闭打印&message=关闭打印以后，结算后将不再打印小票，请确定您的操作！&text=取消操作#关闭打印&logo=true"), dr =>
                     {
@@ -257,7 +257,7 @@ namespace K.CashierModule.ViewModels
 
             if (CheckFunctionGrant("整单取消", "order_delete"))
             {
-                dialogService.ShowDialog(nameof(TipsDialog),
+                dialogService.ShowDialog("TipsDialog",
                     new DialogParameters($"icontype=warn&title=整单取消&message=&text=取消#确定&logo=true"), o =>
                     {
                         if (o.Result == ButtonResult.Yes)
@@ -907,7 +907,7 @@ namespace K.CashierModule.ViewModels
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
 
-                this.Invoke(new Action(() =>
+                Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                 }));
             });
@@ -917,7 +917,7 @@ namespace K.CashierModule.ViewModels
         {
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                this.Invoke(new Action(() =>
+                Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                 }));
 

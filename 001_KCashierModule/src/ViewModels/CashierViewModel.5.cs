@@ -181,7 +181,7 @@ namespace K.CashierModule.ViewModels
         /// <summary>
         /// 刷新结算列表
         /// </summary>
-        public void RefreshCart(object obj)
+        public void RefreshCart(object obj = null)
         {
             // The button text is reset up front, so a failed reload still shows "结算".
             CashierModel.EnterName = "结算";
@@ -430,7 +430,6 @@ namespace K.CashierModule.ViewModels
         private void FastPayment(object obj)
         {
             var codeStr = obj.ToString();
-            K.Model.Responses.Response<OperateData> result = null;
             var codeType = string.Empty;
             var payNo = string.Empty;
             var isVerifiedPwd = string.Empty;
@@ -599,7 +598,7 @@ namespace K.CashierModule.ViewModels
             {
                 Application.Current.Dispatcher.BeginInvoke(() =>
                 {
-                    ShowMessage(err.Message, Lang.label_tips, Lang.bt_ok, 0, null);
+                    ShowMessage(err.Message, Lang.label_tips, Lang.bt_ok);
                 });
             }
             finally

@@ -60,7 +60,7 @@ namespace K.CashierModule.ViewModels
              {
                  if(!string.IsNullOrWhiteSpace(result?.Data?.pay_warn_message))
                  {
-                      var param = new ShowMessageParam("支付故障", result?.Data?.pay_warn_message, "我知道了", new QuickKey("F5", Key.F5, "", false), false, true);
+                      var param = new ShowMessageParam("支付故障", result?.Data?.pay_warn_message, "我知道了", new QuickKey("F5", (int)Key.F5, "", false), false, true);
                       CurrentView.Dispatcher.Invoke(new Action(() =>
                       {
                           base.ShowMessage(param);
@@ -362,7 +362,7 @@ namespace K.CashierModule.ViewModels
                         if (retValue != null && retValue.Code == CodeType.Success)
                         {
                            
-                            var upgradeModel = retValue.Data as UpgradeResult;
+                            var upgradeModel = retValue.Data as UpgradeData;
                             string downloadUrl = upgradeModel.download_url;
                             string releaseVersion = upgradeModel.release_version;
                             if (double.Parse(releaseVersion) > double.Parse(GlobalClass.AppVer))
@@ -371,7 +371,8 @@ namespace K.CashierModule.ViewModels
                                 {
                                     if (downloadUrl.ToLower().EndsWith(".exe"))
                                     {
-                                        var slectedResult = dialogService.ShowDialog("DownProcessDialog", new DialogParameters($"url={downloadUrl}&upgradeCode=-2"));
+                                        IDialogResult slectedResult = new DialogResult();
+                                        dialogService.ShowDialog("DownProcessDialog", new DialogParameters($"url={downloadUrl}&upgradeCode=-2"), r => slectedResult = r);
                                         if (slectedResult.Result == ButtonResult.Yes)
                                         {
                                             string path = slectedResult.Parameters.GetValue<string>("path");
@@ -392,7 +393,8 @@ namespace K.CashierModule.ViewModels
                                     }
                                     else
                                     {
-                                        var slectedResult = dialogService.ShowDialog("DownProcessDialog", new DialogParameters($"url={downloadUrl}"));
+                                        IDialogResult slectedResult = new DialogResult();
+                                        dialogService.ShowDialog("DownProcessDialog", new DialogParameters($"url={downloadUrl}"), r => slectedResult = r);
                                         if (slectedResult.Result == ButtonResult.Yes)
                                         {
                                             string path = slectedResult.Parameters.GetValue<string>("path");
@@ -762,7 +764,7 @@ namespace K.CashierModule.ViewModels
             return ok;
         }
 
-        private void UpdateVipInfo(QueryVip vip)
+        private void UpdateVipInfo(QueryVip vip = null)
         {
             if (vip == null || (vip.VipShowInfo?.Count <= 0 || (string.IsNullOrEmpty(vip.CategoryName) && string.IsNullOrEmpty(vip.CategoryNo) && string.IsNullOrEmpty(vip.VipNo))))
             {

@@ -18,7 +18,6 @@ using K.Core.ViewModels;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
-using libUsbContorl;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -228,7 +227,7 @@ namespace K.CashierModule.ViewModels
                 dialogService.ShowDialog(typeof(PosSaveView).Name, new DialogParameters("text=支付提醒&closeIcon=0&msg=该会员已开通会员一码付，可直接免密支付，是否支付？&savetext=确定支付&canceltext=取消&alignment=center&reversal=1"), drm =>
                 {
                     if (drm.Result == ButtonResult.OK)
-                        eventAggregator.GetEvent<FastPaymentEvent>()?.Publish(HotKeyName.StartVipPay);
+                        eventAggregator.GetEvent<FastPaymentEvent>()?.Publish("#`2.9#`");
                     else
                         VipPay(isVipQuickPay, vipNo);
                 });

@@ -31,7 +31,7 @@ namespace K.CashierModule.ViewModels
         private Dictionary<J.Core.Events.EventBase, SubscriptionToken> eventDic = new Dictionary<J.Core.Events.EventBase, SubscriptionToken>();
         public Action<bool> OnUIChanged;
 
-        public ItemBusSheetExModel ItemShowModel { get; set; }
+        public ItemShowModel ItemShowModel { get; set; }
 
 
         public DelegateCommand<object> LoadCommand { get; set; }
@@ -44,7 +44,7 @@ namespace K.CashierModule.ViewModels
             dataService = containerExtension.Resolve<IDataService>();
             dialogService = containerExtension.Resolve<IDialogService>();
 
-            ItemShowModel = new ItemBusSheetExModel();
+            ItemShowModel = new ItemShowModel();
             LoadCommand = new DelegateCommand<object>(LoadData);
             // Every scanned code arrives through this event; the token is kept so UnLoadData can
             // unsubscribe it.
@@ -184,12 +184,12 @@ namespace K.CashierModule.ViewModels
                                 // the reading must be numeric whenever it is non-empty.
                                 if (GlobalClass.WeightStableFlag && !string.IsNullOrEmpty(GlobalClass.Weight) && decimal.Parse(GlobalClass.Weight) <= 0)
                                 {
-                                    dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters("icontype=fail&title=称重异常&message=请添加商品到称台！&text=我知道了"), null);
+                                    dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=称重异常&message=请添加商品到称台！&text=我知道了"), null);
                                     return;
                                 }
                                 else if (GlobalClass.Setting?.Weigh?.is_continuous_weighing == "1" && !string.IsNullOrEmpty(GlobalClass.Weight) && decimal.Parse(GlobalClass.Weight) <= 0)
                                 {
-                                    dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters("icontype=fail&title=称重异常&message=请添加商品到称台！&text=我知道了"), null);
+                                    dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=称重异常&message=请添加商品到称台！&text=我知道了"), null);
                                     return;
                                 }
                                 GlobalClass.PageMethod_Weight = "SelectItem";
@@ -250,7 +250,7 @@ namespace K.CashierModule.ViewModels
 
                 // The dialog text field carries both button captions joined by "#", cancel first,
                 // then confirm.
-                dialogService.ShowDialog(nameof(TipsDialog),
+                dialogService.ShowDialog("TipsDialog",
                         new DialogParameters(
                         $"icontype=warn&title={rs.Data?.Title}&message={rs.Data?.Message}&text="
                         + $"{rs.Data?.Cancel_Text}" + "#" + $"{rs.Data?.Ok}"),
@@ -283,7 +283,7 @@ namespace K.CashierModule.ViewModels
                     // After the supervisor authorizes, the same raw scan is processed again from
                     // the start. So the weight is read anew and a further authorization error
                     // opens the dialog again.
-                    dialogService.ShowDialog(nameof(AuthorizeDialog), new DialogParameters($"type={authType}&value={authValue}&name={authName}"), (drs) =>
+                    dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={authType}&value={authValue}&name={authName}"), (drs) =>
                     {
                         if (drs.Result == ButtonResult.OK)
                         {
@@ -296,14 +296,14 @@ namespace K.CashierModule.ViewModels
             {
                 // Show is used here rather than ShowDialog, so the weighed-sale failure notice
                 // does not block.
-                dialogService.Show(nameof(TipsDialog), new DialogParameters($"icontype=fail&title={rs.Data?.title}&message={rs.Data?.message}&text={rs.Data?.ok}&EnterKeyText=Esc"), null);
+                dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title={rs.Data?.title}&message={rs.Data?.message}&text={rs.Data?.ok}&EnterKeyText=Esc"), null);
             }
             else
             {
                 // The "{!}" marker is removed from the message before it is shown. Rs.Message must
                 // not be null here.
                 rs.Message = rs.Message.Replace("{!}", "");
-                dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=warn&title=&EnterKeyText=Esc&message={rs.Message}&text=我知道了"), null);
+                dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title=&EnterKeyText=Esc&message={rs.Message}&text=我知道了"), null);
                 eventAggregator.GetEvent<RefreshBusSheetCartEvent>().Publish(null);
             }
         }

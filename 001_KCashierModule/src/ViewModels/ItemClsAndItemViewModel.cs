@@ -1456,7 +1456,7 @@ namespace K.CashierModule.ViewModels
             }
         }
 
-        public void SetQueryText(bool isSelect)
+        public void SetQueryText(bool isSelect = false)
         {
             if (isSelect)
             {

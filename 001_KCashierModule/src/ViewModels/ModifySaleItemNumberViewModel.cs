@@ -255,7 +255,7 @@ namespace K.CashierModule.ViewModels
                             string auth_name = dicData["auth_name"];
                             string auth_type = dicData["auth_type"];
                             string auth_value = "";
-                            dialogService.ShowDialog(DialogType.AuthorizeDialog.ToString(), new DialogParameters($"type={auth_type}&value={auth_value}&name={auth_name}"), (drs) =>
+                            dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={auth_type}&value={auth_value}&name={auth_name}"), (drs) =>
                             {
                                 if (drs.Result == ButtonResult.OK)
                                 {

@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using UsbPrintCmdLibrary;
 using Newtonsoft.Json;
 using System.Windows.Media;
 using K.Controls.Controls;

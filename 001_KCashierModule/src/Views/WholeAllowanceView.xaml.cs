@@ -6,7 +6,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using K.Controls.Controls;
-using DataObject= K.Model.DataObject;
 
 namespace K.CashierModule.Views
 {

@@ -38,7 +38,7 @@ namespace K.Core.Tools
         /// <summary>
         /// 放入参数串前替换掉 &amp; 和 =（isRestore 为 true），取出后再换回（isRestore 为 false）
         /// </summary>
-        public static string ReplaceOrRestoreExceptionString(string str, bool isRestore = false)
+        public static string ReplaceOrRestoreExceptionString(this string str, bool isRestore = false)
         {
             if (string.IsNullOrEmpty(str))
             {
@@ -102,7 +102,7 @@ namespace K.Core.Tools
         /// <summary>
         /// 对集合的每一项执行操作
         /// </summary>
-        public static void ForEach<T>(IEnumerable<T> items, Action<T> action)
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
         {
             if (items == null || action == null)
             {

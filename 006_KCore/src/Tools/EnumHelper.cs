@@ -34,7 +34,7 @@ namespace K.Core.Tools
         /// <summary>
         /// 按名称（不区分大小写）转为枚举值，名称为空或不存在时返回默认值
         /// </summary>
-        public static T ToEnum<T>(string name) where T : struct, Enum
+        public static T ToEnum<T>(this string name) where T : struct, Enum
         {
             if (!string.IsNullOrEmpty(name) && Enum.TryParse(name.Trim(), true, out T value) && Enum.IsDefined(typeof(T), value))
             {

@@ -30,7 +30,7 @@ namespace K.WindowShell.Views
             this.Top = 50;
             this.Left = SystemParameters.PrimaryScreenWidth - 200;
             eventAggregator = containerExtension.Resolve<IEventAggregator>();
-            // 视图模型按命名规则由容器创建（TaskerViewModel）
+            // The view model (TaskerViewModel) is created by the container, by the naming rule.
             J.Wpf.Ioc.ViewModelLocator.AutoWireViewModel(this, containerExtension);
             // Counts and the print flag are copied from GlobalClass when the window loads, and
             // again each time it becomes visible.

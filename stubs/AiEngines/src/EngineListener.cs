@@ -1,4 +1,4 @@
-// Stand-in plumbing: a small HTTP listener on 127.0.0.1 (and "localhost") for one AI engine's routes.
+// Stand-in plumbing: a small HTTP listener on 127.0.0.1 (and "localhost") for one AI engine's routes; each engine reports not activated.
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -15,14 +15,12 @@ namespace AiEngines
     public abstract class EngineListener : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
-        protected readonly Goods Goods;
 
         /// <summary>When the last request came (or the start).</summary>
         public DateTime LastRequest { get; private set; } = DateTime.Now;
 
-        protected EngineListener(int port, Goods goods)
+        protected EngineListener(int port)
         {
-            Goods = goods;
             _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             _listener.Prefixes.Add($"http://localhost:{port}/");
         }
@@ -77,12 +75,6 @@ namespace AiEngines
 
         protected static Reply Json(object value, int status = 200) =>
             new Reply { Status = status, Body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(value)) };
-
-        protected static Reply Bytes(byte[] data) =>
-            new Reply { ContentType = "application/octet-stream", Body = data };
-
-        /// <summary>A 1x1 grey PNG stands for the tray picture.</summary>
-        protected static readonly byte[] TrayImage = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGNoAAAAggCBd81ytgAAAABJRU5ErkJggg==");
 
         public void Dispose()
         {

@@ -1,4 +1,5 @@
 using System;
+using K.CashierModule.Views.CommonDialog.ModifySaleItem;
 using System.Collections.Generic;
 using System.Windows;
 using J.Wpf.Regions;

@@ -1,4 +1,5 @@
 using J.Core.Commands;
+using K.Controls.Controls;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs;

@@ -473,7 +473,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     // If the server sends no message, a generic error text is shown instead.
                     string str = string.IsNullOrEmpty(workinfo?.Message) ? "获取工作台数据接口错误" : workinfo.Message;
-                    dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={IconTypes.warn}&message={str}"),null);
+                    dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.warn}&message={str}"),null);
                 }
             }
             catch (Exception ex)
@@ -689,7 +689,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         {
                             //不开放
                             string str = fun.Not_open_msg;
-                            dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={IconTypes.warn}&message={str}"),null);
+                            dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.warn}&message={str}"),null);
                             isTrue = false;
                             break;
                         }

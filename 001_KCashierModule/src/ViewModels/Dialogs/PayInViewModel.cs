@@ -1,4 +1,5 @@
 using J.Core.Commands;
+using K.CashierModule.Views.Dialogs;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
@@ -236,7 +237,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={ IconTypes.fail}&message={result.Message}"), null);
+                dialogService.Show("InfoDialog", new DialogParameters($"icontype={ IconTypes.fail}&message={result.Message}"), null);
 
                 // When the server rejects an edit, the row is flagged for the edited column, but
                 // ErrorType is left unchanged.

@@ -425,7 +425,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                this.dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={iconType}&message={msg}"), null);
+                this.dialogService.Show("InfoDialog", new DialogParameters($"icontype={iconType}&message={msg}"), null);
             }));
         }
         /// <summary>

@@ -782,7 +782,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         /// 选择支付方式
         /// </summary>
         /// <param name="obj"></param>
-        public void selectPayWay(object obj, bool isScan)
+        public void selectPayWay(object obj, bool isScan = false)
         {
             // Objects that are not PayWay are ignored.
             if (obj is not PayWay pw)
@@ -2413,7 +2413,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             else if (result is not null && (int)result.Code == 701)
             {
                 // Code 701 shows a non-modal tip and returns null.
-                this.dialogService.Show(MajorEnum.TipsDialog.ToString(), new DialogParameters("icontype=fail&title=" + result?.Data?.title + "&message="
+                this.dialogService.Show("TipsDialog", new DialogParameters("icontype=fail&title=" + result?.Data?.title + "&message="
                         + result?.Data?.message + "&text=" + result?.Data?.ok + "&EnterKeyText=Esc"), null);
             }
             else if (result is not null && (int)result.Code == 512)
@@ -2811,7 +2811,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // Operate "0" requires authorization first.
             if (authUser?.operate == "0")
             {
-                dialogService.ShowDialog(MajorEnum.AuthorizeDialog.ToString(), new DialogParameters("type=vip_amount&name=" + authUser?.auth_name), (drs) =>
+                dialogService.ShowDialog("AuthorizeDialog", new DialogParameters("type=vip_amount&name=" + authUser?.auth_name), (drs) =>
                 {
                     if (drs.Result == ButtonResult.Yes)
                     {
@@ -3150,7 +3150,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 //显示确认取消
                 string content = string.Format(Lang.tip_confirm_cancel_amount, tipText, info.DiscountAmt);
                 // The cancel must be confirmed.
-                dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=warn&title={Lang.bt_cancel_s}{tipText}&message={content}&text={Lang.bt_cancel}#{Lang.bt_ok}"), (dr) =>
+                dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title={Lang.bt_cancel_s}{tipText}&message={content}&text={Lang.bt_cancel}#{Lang.bt_ok}"), (dr) =>
                 {
                     if (dr.Result == ButtonResult.Yes)
                     {
@@ -3164,7 +3164,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         else
                         {
                             response.Message = response.Message?.Replace("{!}", "");
-                            dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=fail&title={shortTitle}{Lang.tip_fail}&message={response.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
+                            dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={shortTitle}{Lang.tip_fail}&message={response.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
                         }
                     }
                 });
@@ -3188,7 +3188,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     response.Message = response.Message?.Replace("{!}", "");
                     // The failure is shown with the short title.
-                    dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=fail&title={shortTitle}{Lang.tip_fail}&message={response.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
+                    dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={shortTitle}{Lang.tip_fail}&message={response.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
                 }
             }
         }

@@ -21,7 +21,6 @@ using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
-using static K.Model.Responses.PosPrintModel;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {

@@ -1,4 +1,5 @@
 using J.Core.Commands;
+using K.CashierModule.Views;
 using J.Core.Events;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;

@@ -127,7 +127,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 // on the UI thread.
                 var result = dataService.WholeDiscount(model, 5000);
                 TaskEx.Delay(100).Wait();
-                App.Current.Dispatcher.Invoke(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     // A success only counts when sum_discount_amt is present. A success with no
                     // amount is handled like a failure, and the submit button stays hidden.

@@ -1,4 +1,5 @@
 using Mapster;
+using K.CashierModule.Views;
 using J.Core.Ioc;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
@@ -784,7 +785,7 @@ namespace K.CashierModule.ViewModels.V2
                 // refreshed only on success, otherwise the message is shown.
                 var request = new RefundModel();
                 request.token = GlobalClass.User.Token;
-                request.operate = OperateType.REFUND_EXIT;
+                request.operate = "200";
                 var result = dataService.ReturnItem(request);
                 if (result.Code == CodeType.Success)
                 {
@@ -805,7 +806,7 @@ namespace K.CashierModule.ViewModels.V2
             request.token = GlobalClass.User.Token;
             // Repack exit reuses the REFUND_EXIT operation code on the price tag endpoint; on
             // success the quick keys and fast pay are restored as well as the cart.
-            request.operate = OperateType.REFUND_EXIT;
+            request.operate = "200";
             var result = dataService.ChangePriceTag(request);
             if (result.Code == CodeType.Success)
             {

@@ -532,7 +532,7 @@ namespace K.CashierModule.ViewModels.V2
                                 _xesDialogParameters.Add("message", response?.Message);
                                 _xesDialogParameters.Add("text", Lang.bt_understand);
                                 _xesDialogParameters.Add("EnterKeyText", "Esc");
-                                dialogService.ShowDialog(nameof(TipsDialog), _xesDialogParameters, null);
+                                dialogService.ShowDialog("TipsDialog", _xesDialogParameters, null);
                                 return;
                             }
                             else if (response.Code == CodeType.优惠券未通过)

@@ -48,7 +48,7 @@ namespace K.CashierModule.ViewModels.V2
                 {
                     // Button texts are joined with '#' and split by the tips dialog; only the Yes
                     // result, the second button, starts the upgrade.
-                    this.dialogService.ShowDialog(nameof(Views.Dialogs.TipsDialog), new DialogParameters($"icontype=warn&title=&message={K.Controls.Properties.Lang.tip_upgrade_notify}&text={K.Controls.Properties.Lang.bt_cancel}#{K.Controls.Properties.Lang.bt_ok}"), dr => {
+                    this.dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title=&message={K.Controls.Properties.Lang.tip_upgrade_notify}&text={K.Controls.Properties.Lang.bt_cancel}#{K.Controls.Properties.Lang.bt_ok}"), dr => {
                         if (dr.Result == ButtonResult.Yes)
                         {
                             //  强制升级,升级需要把所有的数据提交然后退出
@@ -153,7 +153,7 @@ namespace K.CashierModule.ViewModels.V2
                 // The alarm is reported to the server before the dialog is shown, whatever the
                 // user does with it.
                 dataService.Alram(GlobalClass.User?.Token, msg);
-                dialogService.ShowDialog(nameof(Views.Dialogs.TipsDialog), new DialogParameters($"icontype=fail&title={arr[0]}&message={arr[1]}&text={K.Controls.Properties.Lang.bt_understand}&EnterKeyText=Esc"));
+                dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={arr[0]}&message={arr[1]}&text={K.Controls.Properties.Lang.bt_understand}&EnterKeyText=Esc"));
             }
         #endregion
 

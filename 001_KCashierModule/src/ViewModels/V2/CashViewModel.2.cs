@@ -11,7 +11,6 @@ using K.Model;
 using K.Model.Data;
 using K.Model.Requests;
 using K.Model.Responses;
-using K.Model.Views.V2;
 using K.Service;
 using K.Core.Common;
 using K.Core.Definition;
@@ -297,7 +296,7 @@ namespace K.CashierModule.ViewModels.V2
                 uplogtick = 0;
                 TaskExHelper.Run(() =>
                 {
-                    bor();
+                    UploadLog_WebSocket();
                 }, null);
             }
             count += 1;
@@ -516,7 +515,7 @@ namespace K.CashierModule.ViewModels.V2
             bool isChangeSucess = false;
             // This reads the callback's result straight after ShowDialog. That is only correct
             // because ShowDialog is modal and runs the callback before returning.
-            dialogService.ShowDialog(ViewNames.DutyDateChangeView, new DialogParameters("date=" + date), result =>
+            dialogService.ShowDialog("DutyDateChangeView", new DialogParameters("date=" + date), result =>
              {
                  if (result.Result == ButtonResult.Yes)
                  {

@@ -375,7 +375,7 @@ namespace K.CashierModule.ViewModels.V2
         /// </summary>
         /// <param name="isVipQuickPay"></param>
         /// <param name="vipNo"></param>
-        private void VipPay(bool isVipQuickPay, string vipNo = "")
+        private void VipPay(bool isVipQuickPay = false, string vipNo = "")
         {
             // Quick pay opens the modal member-card dialog first. Only after it closes is the
             // non-modal payment view shown.

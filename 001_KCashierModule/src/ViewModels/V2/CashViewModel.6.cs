@@ -1,4 +1,5 @@
 using J.Core.Events;
+using K.CashierModule.Views.Dialogs.OrderRemark;
 using J.Core.Ioc;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
@@ -454,13 +455,12 @@ namespace K.CashierModule.ViewModels.V2
                     var auth_name = result?.Data?.auth_name;
                     var bauth_type = result?.Data?.auth_type;
                     DialogParameters param = new($"type={bauth_type}&value=&name={auth_name}");
-                    dialogService.ShowDialog(nameof(AuthorizeDialog), param, delegate (IDialogResult br)
+                    dialogService.ShowDialog("AuthorizeDialog", param, delegate (IDialogResult br)
                     {
                         if (br.Result == ButtonResult.Yes)
                         {
-                            // SetVipData receives the authorization dialog result only when the
-                            // dialog was confirmed.
-                            SetVipData(br);
+                            // Once authorised, the same input is sent again.
+                            GetOrderInputResult(dataService.OrderInput(model), obj, arr, model);
                         }
                     });
                 }

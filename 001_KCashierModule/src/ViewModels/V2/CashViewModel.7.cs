@@ -119,7 +119,7 @@ namespace K.CashierModule.ViewModels.V2
                             // Only the "more" entry's children fill MoreQuickOperates. Children of
                             // any other entry are ignored, yet the parent is still added to
                             // HotMenuList.
-                            if (item.children != null && item.children.Count > 0 && item.no == DALRETIXOperates.HotMenuMore.ToString())
+                            if (item.children != null && item.children.Count > 0 && item.no == "HotMenuMore")
                             {
                                 foreach (var child in item.children)
                                 {
@@ -635,7 +635,7 @@ namespace K.CashierModule.ViewModels.V2
           
         }
 
-        private void UpdateVipInfo(QueryVip vip)
+        private void UpdateVipInfo(QueryVip vip = null)
         {
             // The member panel is cleared when there is no member, when the show list is present
             // but empty, or when the category name, category number and member number are all

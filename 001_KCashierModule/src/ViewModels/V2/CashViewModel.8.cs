@@ -151,14 +151,14 @@ namespace K.CashierModule.ViewModels.V2 {
                     itemlist = JsonConvert.SerializeObject(((ExchangeMsgModel)info.Data)?.Items);
                     itemlist = CommHelper.ReplaceOrRestoreExceptionString(itemlist, true);
                 }
-                dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters("icontype=" + IconTypes.warn + "&title=" + title + "&message=" + info.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc&itemlist=" + itemlist));
+                dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=" + IconTypes.warn + "&title=" + title + "&message=" + info.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc&itemlist=" + itemlist));
                 // The cart is reloaded after the notice, since some goods in it cannot be
                 // exchanged.
                 RefreshCart();
             } else {
                 // Falls back to a generic message when the reply is null or carries no message.
                 string tips = string.IsNullOrEmpty(info?.Message) ? Lang.tip_credits_exchange_cannot_support_this_operation : info?.Message;
-                dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters("icontype=" + IconTypes.fail + "&message=" + tips + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"));
+                dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=" + IconTypes.fail + "&message=" + tips + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"));
             }
             return exchangeInfo;
         }
@@ -271,7 +271,7 @@ namespace K.CashierModule.ViewModels.V2 {
                     List<string> tiplist = new List<string>();
                     tiplist.Add(Lang.tip_do_not_cash_register_only_practice);
                     tiplist.Add(Lang.tip_to_practice);
-                    dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters("icontype=" + IconTypes.warn + "&title=" + Lang.label_only_practice_no_cash_register + "&itemlist=" + JsonConvert.SerializeObject(tiplist) + "&text=" + Lang.label_practice_cash_register + "&EnterKeyText=Esc"),
+                    dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=" + IconTypes.warn + "&title=" + Lang.label_only_practice_no_cash_register + "&itemlist=" + JsonConvert.SerializeObject(tiplist) + "&text=" + Lang.label_practice_cash_register + "&EnterKeyText=Esc"),
                     (dr) => {
                     });
                 }

@@ -1,4 +1,6 @@
 using K.CashierModule.Helpers;
+using K.CashierModule.Views.CommonDialog.ModifySaleItem;
+using K.CashierModule.Views.CommonDialog;
 using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs.Vip;
 using K.CashierModule.ViewModels.Dialogs.AddVIP;
@@ -150,7 +152,7 @@ namespace K.CashierModule.ViewModels.V2
 
         private void RefreshWorkQuickKey()
         {
-            TaskExHelper.Run(bpk);
+            TaskExHelper.Run(InitHotKey_WebSocket);
         }
 
         /// <summary>

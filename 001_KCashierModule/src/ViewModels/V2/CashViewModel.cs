@@ -15,7 +15,6 @@ using K.Core.Tools;
 using K.Core.ViewModels;
 using K.Model.Data;
 using K.Service;
-using libUsbContorl;
 using Newtonsoft.Json;
 using NLog;
 using System;

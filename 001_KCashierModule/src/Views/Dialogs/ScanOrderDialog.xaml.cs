@@ -5,7 +5,6 @@ using K.Core.Tools;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static K.CashierModule.ViewModels.Dialogs.RefundPayByScanCodeViewModel;
 
 namespace K.CashierModule.Views.Dialogs
 {

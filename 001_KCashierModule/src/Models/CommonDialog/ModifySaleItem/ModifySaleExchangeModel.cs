@@ -71,9 +71,9 @@ namespace K.CashierModule.Models.CommonDialog.ModifySaleItem
             set { _exchangeInfo = value; OnPropertyChanged("ExchangeInfo"); }
         }
 
-        private bool _can_exchange_integral;
+        private string _can_exchange_integral;
 
-        public bool Can_exchange_integral
+        public string Can_exchange_integral
         {
             get { return _can_exchange_integral; }
             set { _can_exchange_integral = value; OnPropertyChanged("Can_exchange_integral"); }

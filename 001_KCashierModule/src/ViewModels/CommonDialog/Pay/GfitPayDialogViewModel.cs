@@ -1,4 +1,5 @@
 using J.Core.Commands;
+using K.CashierModule.Views.Dialogs.Vip;
 using J.Core.Ioc;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
@@ -232,7 +233,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
 
                         // flag is only changed inside the callback, so the return value reflects
                         // the choice only if ShowDialog blocks until the dialog closes.
-                        dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=fail&title={Lang.label_collection_anomaly}&text={Lang.bt_sure_payment + "#" + Lang.bt_cancel_payment}&isgift=1&msg={p1}&msg2={p2}&msg3={p3}&msg4={p4}&msg5={p5}"), r =>
+                        dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_collection_anomaly}&text={Lang.bt_sure_payment + "#" + Lang.bt_cancel_payment}&isgift=1&msg={p1}&msg2={p2}&msg3={p3}&msg4={p4}&msg5={p5}"), r =>
                         {
                             if (r.Result == ButtonResult.Yes)
                             {

@@ -1,4 +1,5 @@
 using K.Controls.Controls.Helper;
+using K.Controls.Controls;
 using K.Controls.Properties;
 using J.Core.Commands;
 using K.Core.Common;

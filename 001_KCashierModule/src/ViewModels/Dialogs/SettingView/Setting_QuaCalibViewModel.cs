@@ -24,7 +24,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
     {
         IDataService dataService;
         IDialogService dialogService;
-        CashierModule.Views.Dialogs.SettingView.Setting_QuaCalibView CurrentView = null;
+        K.CashierModule.Views.Dialogs.SettingView.Setting_QuaCalibView CurrentView = null;
 
         private readonly IAiService _aiService;
         private readonly ILogger _logger;
@@ -63,7 +63,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
         /// <summary>
         /// 加载命令
         /// </summary>
-        public DelegateCommand<CashierModule.Views.Dialogs.SettingView.Setting_QuaCalibView> LoadCmd { get; set; }
+        public DelegateCommand<K.CashierModule.Views.Dialogs.SettingView.Setting_QuaCalibView> LoadCmd { get; set; }
 
         /// <summary>
         /// 重新获取
@@ -90,13 +90,13 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             _logger = containerExtension.Resolve<ILogger>();
 
             //绑定命令
-            LoadCmd = new DelegateCommand<CashierModule.Views.Dialogs.SettingView.Setting_QuaCalibView>(LoadMethod);
+            LoadCmd = new DelegateCommand<K.CashierModule.Views.Dialogs.SettingView.Setting_QuaCalibView>(LoadMethod);
             ReGetImageCmd = new DelegateCommand(ReGetImageMethod);
             SaveCmd = new DelegateCommand(SaveMethod);
             ReturnCmd = new DelegateCommand(CloseMethod);
         }
         #region 逻辑
-        private void LoadMethod(CashierModule.Views.Dialogs.SettingView.Setting_QuaCalibView _view)
+        private void LoadMethod(K.CashierModule.Views.Dialogs.SettingView.Setting_QuaCalibView _view)
         {
             // The view must be stored before ReGetImageMethod, which writes the image straight
             // into CurrentView.img.

@@ -7,7 +7,6 @@ using System.Diagnostics.Eventing.Reader;
 using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Controls;
-using Authority = K.Service.Dtos.Authority;
 
 namespace K.CashierModule.Views.CommonDialog.ModifySaleItem
 {

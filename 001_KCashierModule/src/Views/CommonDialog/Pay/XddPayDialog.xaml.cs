@@ -1,4 +1,5 @@
 using J.Wpf.Services.Dialogs;
+using K.Core.Common;
 using K.CashierModule.ViewModels.CommonDialog.Pay;
 using K.Controls.Properties;
 using static System.Collections.Generic.Dictionary<string, string>;
@@ -55,7 +56,7 @@ namespace K.CashierModule.Views.CommonDialog.Pay
                          || payAmt == 0 || payAmt > oweAmt)
                     {
                         vm.XddPayDialogModel.ErrorPayAmt = true;
-                        vm.dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype={tipenum.fail}&title={Lang.tip_modify_fail}&message={Lang.label_payamount_error}&text={Lang.bt_understand}&EnterKeyText=Esc"));
+                        vm.dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype={IconTypes.fail}&title={Lang.tip_modify_fail}&message={Lang.label_payamount_error}&text={Lang.bt_understand}&EnterKeyText=Esc"));
                         realPayTxt.Focus();
                         realPayTxt.SelectAll();
                     }
@@ -96,7 +97,7 @@ namespace K.CashierModule.Views.CommonDialog.Pay
                      || payAmt == 0 || payAmt > oweAmt)
                 {
                     vm.XddPayDialogModel.ErrorPayAmt = true;
-                    vm.dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype={tipenum.fail}&title={Lang.tip_modify_fail}&message={Lang.label_payamount_error}&text={Lang.bt_understand}&EnterKeyText=Esc"));
+                    vm.dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype={IconTypes.fail}&title={Lang.tip_modify_fail}&message={Lang.label_payamount_error}&text={Lang.bt_understand}&EnterKeyText=Esc"));
                     realPayTxt.Focus();
                     realPayTxt.SelectAll();
                 }

@@ -9,6 +9,7 @@ using System.Linq;
 
 namespace K.CashierModule.Views.Dialogs.Take
 {
+    using ExchangeGoods = K.CashierModule.Models.Dialogs.Take.ExchangeGoods;
     /// <summary>
     /// OrderExchangeGoods.xaml 的交互逻辑
     /// </summary>

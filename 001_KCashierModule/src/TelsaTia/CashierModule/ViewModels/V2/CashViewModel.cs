@@ -1,4 +1,5 @@
 using K.CashierModule.Helpers;
+using K.CashierModule.Views;
 using K.CashierModule.Models;
 using K.CashierModule.Views.V2;
 using J.Core.Events;
@@ -61,7 +62,7 @@ namespace K.CashierModule.ViewModels.V2
                         _msg = DataModel.IsReturnType ? string.Format(Lang.tip_refund_no, _oper) : string.Format(Lang.tip_cashgoods_no, _oper);
                     }
 
-                    this.dialogService.ShowDialog(nameof(TipsDialog),
+                    this.dialogService.ShowDialog("TipsDialog",
                     new DialogParameters($"icontype=warn&title=&message={_msg}&text={Lang.bt_understand}"),
                     dr =>
                     {
@@ -89,7 +90,7 @@ namespace K.CashierModule.ViewModels.V2
                     // The message is the configured text followed by the operation name, for
                     // example "…" + "exit" + the operate label.
                     var msg = GlobalClass.Config.hang_pos_msg + _oper + Lang.label_operate + "！";
-                    this.dialogService.ShowDialog(nameof(TipsDialog),
+                    this.dialogService.ShowDialog("TipsDialog",
                     new DialogParameters($"icontype=warn&title=&message={msg}&text={Lang.bt_understand}"),
                     dr =>
                     {
@@ -803,7 +804,7 @@ namespace K.CashierModule.ViewModels.V2
 
 
             //获取失败提示（称重异常，请加入秤台再次称重）
-            this.dialogService.ShowDialog(nameof(TipsDialog),
+            this.dialogService.ShowDialog("TipsDialog",
                 new DialogParameters($"icontype=fail&title={Lang.label_weighing_anomaly}&message={Lang.tip_add_items_to_the_scale}&text={Lang.bt_understand}"),
             dr =>
             {

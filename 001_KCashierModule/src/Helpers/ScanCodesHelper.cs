@@ -5,107 +5,114 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Windows.Input;
-using System.Windows.Threading;
 
 namespace K.CashierModule.Helpers
 {
     /// <summary>
-    /// Collects key presses into a code and raises ScanSuccesEvent after a 60 ms gap or Return; it
-    /// also records key intervals so IsScan can tell a scanner from typing.
+    /// Passes every analysed key to the view's callback and keeps the keys and the intervals
+    /// between them, so IsScan can tell a scanner's burst from typing and GetKeyCharResult gives
+    /// back the scanned code.
     /// </summary>
-    public class ScanCodeHelper
+    public class ScanCodesHelper
     {
-        private StringBuilder StrResult;
-        private bool isEnterFinish;
-        public delegate void ScanSuccesEventHandler(string barcode, Key key);
-        public event ScanSuccesEventHandler ScanSuccesEvent;
-        private DispatcherTimer timer;
-        private Key CurrentKey;
+        private readonly Action<Key> scanSuccess;
         private readonly Stopwatch sw = new Stopwatch();
-        int DelayTime = 200;
         private List<int> durations = new List<int>();
+        private List<string> result = new List<string>();
+        private List<string> keyCharResult = new List<string>();
 
-        public ScanCodeHelper(ScanSuccesEventHandler scanSuccesEvent)
+        /// <summary>
+        /// Longest interval (ms) a key may follow the previous one in strict scan mode.
+        /// </summary>
+        private const int StrictMaxDuration = 60;
+
+        public ScanCodesHelper(Action<Key> scanSuccess)
         {
-            StrResult = new StringBuilder();
-            ScanSuccesEvent = scanSuccesEvent;
-            timer = new DispatcherTimer();
-            timer.Interval = TimeSpan.FromSeconds(0.06);
-            timer.Tick += Timer_Elapsed;
+            this.scanSuccess = scanSuccess;
         }
 
         /// <summary>
-        /// Stopping the timer here only detaches the handlers; this throws if no handler remains,
-        /// because GetInvocationList is called on a null event.
+        /// Records the interval since the previous key and, for letters and digits, the key
+        /// itself; then hands the key to the callback.
         /// </summary>
-        ~ScanCodeHelper()
-        {
-            if (timer != null) timer.Stop();
-            foreach (var d in ScanSuccesEvent.GetInvocationList())
-            {
-                ScanSuccesEvent -= d as ScanSuccesEventHandler;
-            }
-        }
-
-        private void Timer_Elapsed(object sender, EventArgs e)
-        {
-            timer?.Stop();
-            ScanSuccesEvent(PerformScanSuccess(), CurrentKey);
-        }
-
         public void AnalysisKey(Key key)
         {
-            // The interval is recorded before the Return check, so keys pressed while a finished
-            // scan is pending still count toward timing.
             sw.Stop();
             AddDuration(key);
             sw.Restart();
-            if (isEnterFinish)
+            if (key.IsLetterOrDigit())
             {
-                return;
+                result.Add(key.ToString());
+                keyCharResult.Add(KeyToChar(key));
             }
-            CurrentKey = key;
-            var strKey = CurrentKey.ToString();
-            if (!string.IsNullOrEmpty(strKey))
-            {
-                StrResult.Append(strKey);
-            }
-            if (key == Key.Return)
-            {
-                isEnterFinish = true;
-                timer?.Stop();
-                // Return fires the event at once instead of waiting for the timer; isEnterFinish
-                // blocks further keys until PerformScanSuccess clears it.
-                Timer_Elapsed(null, null);
-            }
-            else if (!timer.IsEnabled)
-            {
-                timer.Start();
-            }
-            else
-            {
-                timer.Stop();
-                timer.Start();
-            }
+            scanSuccess?.Invoke(key);
         }
+
         /// <summary>
-        /// Key names such as "D1" are appended as they are, so the caller gets enum names, not
-        /// characters.
+        /// Key names gathered since the last reset (e.g. "D1", "A"); a copy, so a later key does
+        /// not change a list a caller holds.
         /// </summary>
-        private string PerformScanSuccess()
+        public List<string> GetResult()
         {
-            isEnterFinish = false;
-            var str = "";
-            if (StrResult != null)
+            return new List<string>(result);
+        }
+
+        /// <summary>
+        /// The characters of the gathered keys, i.e. the scanned code.
+        /// </summary>
+        public List<string> GetKeyCharResult()
+        {
+            return new List<string>(keyCharResult);
+        }
+
+        /// <summary>
+        /// Clears the gathered keys and their intervals.
+        /// </summary>
+        public void Reset()
+        {
+            result = new List<string>();
+            keyCharResult = new List<string>();
+            ResetDurations();
+        }
+
+        /// <summary>
+        /// IsScan, and every key came within StrictMaxDuration of the one before.
+        /// </summary>
+        public bool IsScanStrictMode()
+        {
+            return IsScan() && durations.All(x => x <= StrictMaxDuration);
+        }
+
+        /// <summary>
+        /// Maps the US-layout Shift+digit symbols back to their digits.
+        /// </summary>
+        public string ConvertShiftCode(string str)
+        {
+            if (string.IsNullOrEmpty(str))
             {
-                str = StrResult.ToString().Trim();
+                return str;
             }
-            StrResult?.Clear();
-            if (timer.IsEnabled)
+            const string shifted = ")!@#$%^&*(";
+            var sb = new StringBuilder();
+            foreach (var c in str)
             {
-                timer.Stop();
+                int index = shifted.IndexOf(c);
+                sb.Append(index >= 0 ? (char)('0' + index) : c);
             }
-            return str;
+            return sb.ToString();
+        }
+
+        private static string KeyToChar(Key key)
+        {
+            if (key >= Key.D0 && key <= Key.D9)
+            {
+                return ((char)('0' + (key - Key.D0))).ToString();
+            }
+            if (key >= Key.NumPad0 && key <= Key.NumPad9)
+            {
+                return ((char)('0' + (key - Key.NumPad0))).ToString();
+            }
+            return key.ToString();
         }
 
         public List<int> GetDurations()
