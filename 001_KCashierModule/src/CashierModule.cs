@@ -224,7 +224,7 @@ namespace K.CashierModule
             containerRegistry.RegisterDialog<TakeTips, TakeTipsViewModel>();
 
 
-            containerRegistry.RegisterDialog<QueryDialog, QueryDialogViewModel>();
+            containerRegistry.RegisterDialog<K.Controls.Controls.QueryDialog, QueryDialogViewModel>();
             containerRegistry.RegisterDialog<TakeDataTimeSelectView, TakeDataTimeSelectViewModel>();
             #endregion
 

@@ -42,11 +42,11 @@ namespace K.Tests
         #region 字符串
 
         [Fact]
-        public void Split_OnMultiCharSeparator_KeepsSingleHash()
+        public void Split_OnEachSeparatorChar_GivesResetUserAndPassword()
         {
-            // 与重置登录信息相同：用户#`其它#`密码
-            var arr = CommHelper.Split("admin#`x#`p#1", "#`");
-            Assert.Equal(new[] { "admin", "x", "p#1" }, arr);
+            // 与重置登录信息相同：收银发 用户#`密码，ShellView.Reset 取 [0] 为用户、[2] 为密码
+            var arr = CommHelper.Split("admin#`p1", "#`");
+            Assert.Equal(new[] { "admin", "", "p1" }, arr);
 
             Assert.Single(CommHelper.Split("admin", "#`"));
             Assert.Equal(new[] { "取消", "确定" }, CommHelper.Split("取消#确定", "#"));

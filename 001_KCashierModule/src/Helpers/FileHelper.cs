@@ -35,5 +35,43 @@ namespace K.CashierModule.Helpers
             }
         }
 
+        /// <summary>
+        /// 图片文件存在且不为空
+        /// </summary>
+        public static bool IsImageExist(string path)
+        {
+            return File.Exists(path) && new FileInfo(path).Length > 0;
+        }
+
+        /// <summary>
+        /// 解压 zip 包到目标目录（已有文件覆盖），成功返回 true
+        /// </summary>
+        public static bool UnCompress(string zipFile, string targetDir)
+        {
+            try
+            {
+                Directory.CreateDirectory(targetDir);
+                using (var archive = System.IO.Compression.ZipFile.OpenRead(zipFile))
+                {
+                    foreach (var entry in archive.Entries)
+                    {
+                        string file = Path.Combine(targetDir, entry.FullName);
+                        if (string.IsNullOrEmpty(entry.Name))
+                        {
+                            Directory.CreateDirectory(file);
+                            continue;
+                        }
+                        Directory.CreateDirectory(Path.GetDirectoryName(file));
+                        System.IO.Compression.ZipFileExtensions.ExtractToFile(entry, file, true);
+                    }
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
     }
 }

@@ -9,7 +9,7 @@ using ZXing.QrCode;
 
 namespace K.CashierModule.Helpers
 {
-    public class QRCodeHelper
+    public static class QRCodeHelper
     {
         /// <summary>
         /// 生成 QR Code
@@ -37,7 +37,7 @@ namespace K.CashierModule.Helpers
         /// <summary>
         /// 把bitmap转成OS.Media.ImageSource格式用来显示
         /// </summary>
-        public static System.Windows.Media.ImageSource ToImageSource(Bitmap bitmap)
+        public static System.Windows.Media.ImageSource ToImageSource(this Bitmap bitmap)
         {
             BitmapImage bitmapImage = new BitmapImage();
             try

@@ -1737,5 +1737,35 @@ namespace K.CashierModule.Models
             get { return _wifiGeometry; }
             set { _wifiGeometry = value; OnPropertyChanged("WifiGeometry"); }
         }
+
+        private HandOppayment _selectHandOppayment;
+
+        /// <summary>
+        /// 会员快捷支付选中的支付方式
+        /// </summary>
+        public HandOppayment SelectHandOppayment
+        {
+            get { return _selectHandOppayment; }
+            set { _selectHandOppayment = value; OnPropertyChanged("SelectHandOppayment"); }
+        }
+
+        /// <summary>
+        /// 按当前皮肤重新读取会员图标资源
+        /// </summary>
+        public void InitResource()
+        {
+            DefaultVipIcon = Application.Current.Resources["DefaultVipIcon"]?.ToString();
+            SelectVipIcon = Application.Current.Resources["SelectVipIcon"]?.ToString();
+        }
+    }
+
+    /// <summary>
+    /// 支付方式（编码、名称）
+    /// </summary>
+    public class HandOppayment
+    {
+        public string id { get; set; }
+
+        public string name { get; set; }
     }
 }

@@ -243,6 +243,17 @@ namespace K.CashierModule.Models
             get { return _key; }
         }
 
+        private string _iD;
+
+        /// <summary>
+        /// 列表中的唯一标识（如 编码_AI、编码_Preset）
+        /// </summary>
+        public string ID
+        {
+            get { return _iD; }
+            set { _iD = value; OnPropertyChanged("ID"); }
+        }
+
         /// <summary>
         /// AI图片路径
         /// </summary>

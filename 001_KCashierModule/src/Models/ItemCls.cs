@@ -52,5 +52,16 @@ namespace K.CashierModule.Models
             get { return _items; }
             set { _items = value; OnPropertyChanged("Items"); }
         }
+
+        private bool _isAi;
+
+        /// <summary>
+        /// 是否 AI 识别分类
+        /// </summary>
+        public bool IsAi
+        {
+            get { return _isAi; }
+            set { _isAi = value; OnPropertyChanged("IsAi"); }
+        }
     }
 }

@@ -158,9 +158,9 @@ namespace K.CashierModule.Models
             set { _currentPage = value; OnPropertyChanged("CurrentPage"); }
         }
 
-        private int _controlHeight;
+        private double _controlHeight;
 
-        public int ControlHeight
+        public double ControlHeight
         {
             get { return _controlHeight; }
             set { _controlHeight = value; OnPropertyChanged("ControlHeight"); }
@@ -310,9 +310,9 @@ namespace K.CashierModule.Models
             set { _singleWidth = value; OnPropertyChanged("SingleWidth"); }
         }
 
-        private int _singleHeight;
+        private double _singleHeight;
 
-        public int SingleHeight
+        public double SingleHeight
         {
             get { return _singleHeight; }
             set { _singleHeight = value; OnPropertyChanged("SingleHeight"); }
@@ -374,17 +374,17 @@ namespace K.CashierModule.Models
             set { _amtDecFontSize = value; OnPropertyChanged("AmtDecFontSize"); }
         }
 
-        private int _singleImageWidth;
+        private double _singleImageWidth;
 
-        public int SingleImageWidth
+        public double SingleImageWidth
         {
             get { return _singleImageWidth; }
             set { _singleImageWidth = value; OnPropertyChanged("SingleImageWidth"); }
         }
 
-        private int _singleImageHeight;
+        private double _singleImageHeight;
 
-        public int SingleImageHeight
+        public double SingleImageHeight
         {
             get { return _singleImageHeight; }
             set { _singleImageHeight = value; OnPropertyChanged("SingleImageHeight"); }

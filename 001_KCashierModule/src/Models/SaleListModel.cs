@@ -262,9 +262,9 @@ namespace K.CashierModule.Models
             set { _saleListFontFamilyString = value; OnPropertyChanged("SaleListFontFamilyString"); }
         }
 
-        private string _nameAndCodeForBrush;
+        private System.Windows.Media.Brush _nameAndCodeForBrush;
 
-        public string NameAndCodeForBrush
+        public System.Windows.Media.Brush NameAndCodeForBrush
         {
             get { return _nameAndCodeForBrush; }
             set { _nameAndCodeForBrush = value; OnPropertyChanged("NameAndCodeForBrush"); }

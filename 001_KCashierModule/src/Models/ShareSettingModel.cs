@@ -60,9 +60,9 @@ namespace K.CashierModule.Models
             set { _expireTime = value; OnPropertyChanged("ExpireTime"); }
         }
 
-        private string _qrCodeImg;
+        private System.Windows.Media.ImageSource _qrCodeImg;
 
-        public string QrCodeImg
+        public System.Windows.Media.ImageSource QrCodeImg
         {
             get { return _qrCodeImg; }
             set { _qrCodeImg = value; OnPropertyChanged("QrCodeImg"); }

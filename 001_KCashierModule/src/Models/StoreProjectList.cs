@@ -27,5 +27,15 @@ namespace K.CashierModule.Models
             get { return _imgOddOrEven; }
             set { _imgOddOrEven = value; OnPropertyChanged("ImgOddOrEven"); }
         }
+    
+        private bool _isSelectStore;
+        /// <summary>
+        /// 当前选中的项目
+        /// </summary>
+        public bool IsSelectStore
+        {
+            get { return _isSelectStore; }
+            set { _isSelectStore = value; OnPropertyChanged("IsSelectStore"); }
+        }
     }
 }

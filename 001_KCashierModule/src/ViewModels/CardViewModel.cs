@@ -30,7 +30,7 @@ namespace K.CashierModule.ViewModels
 
         public CardViewModel(IContainerExtension containerExtension):base(containerExtension)
         {
-            cardService = containerProvider.Resolve<ICardDeviceService>();
+            cardService = containerExtension.Resolve<ICardDeviceService>();
             CardModel = new CardModel();
             SelectCommand=new DelegateCommand<object>(select);
             SaveCommand = new DelegateCommand<object>(Save);

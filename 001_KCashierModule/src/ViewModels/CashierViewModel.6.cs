@@ -492,6 +492,21 @@ namespace K.CashierModule.ViewModels
         }
 
         /// <summary>
+        /// 标记最新的升级程序（写一个空的 .lk 标记文件）
+        /// </summary>
+        private void markNewestFileFlag(string flagFile)
+        {
+            try
+            {
+                File.WriteAllText(flagFile, string.Empty);
+            }
+            catch (Exception ex)
+            {
+                logger?.Info($"markNewestFileFlag异常:" + ex.Message);
+            }
+        }
+
+        /// <summary>
         /// 找出拷贝来的更新文件，拷贝完毕后不删除该文件夹，在app启动完成后在删除
         /// </summary>
         /// <returns></returns>

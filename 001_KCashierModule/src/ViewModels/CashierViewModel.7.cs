@@ -603,7 +603,7 @@ namespace K.CashierModule.ViewModels
                 // isVerifiedPsw "1" marks a retry after the server asked for one. "0" is used
                 // after the password dialog or on the first attempt.
                 model.verified_pwd = isVerifiedPsw;
-                return dataService.VipFastPay(model);
+                return dataService.VipFastPay(model.verified_pwd);
             }).ContinueWith(t =>
             {
 
@@ -652,6 +652,22 @@ namespace K.CashierModule.ViewModels
                     dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=支付失败&message=" + result.Message + "&text=我知道了&EnterKeyText=Esc"), null);
                 }
             });
+        }
+
+        /// <summary>
+        /// 会员快捷支付成功
+        /// </summary>
+        private void VipFastPayFinished(Response<PayDataModel> result)
+        {
+            PayFinished(result, false);
+        }
+
+        /// <summary>
+        /// 会员快捷支付失败
+        /// </summary>
+        private void VipFastPayFail(Response<PayDataModel> result)
+        {
+            PayVipFail(result);
         }
 
         private void PayVoucherFail(Response<PayDataModel> result)

@@ -15,6 +15,7 @@ using K.Core.Events;
 using K.CashierModule.Views.Dialogs;
 using K.Controls.Tools;
 using K.Core.Models;
+using K.Model.Requests;
 using K.Model.Responses;
 using System.Windows;
 

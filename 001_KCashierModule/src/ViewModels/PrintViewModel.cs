@@ -817,7 +817,7 @@ namespace K.CashierModule.ViewModels
         /// 展示提示信息
         /// </summary>
         /// <param name="obj"></param>
-        public bool ShowTips(object obj)
+        public bool ShowTips(object obj = null)
         {
             bool isClose = false;
 

@@ -408,7 +408,7 @@ namespace K.CashierModule.ViewModels
             RefundDetailModel m = new RefundDetailModel();
             m.token = GlobalClass.User.Token;
             m.operate = "500";
-            Response<object> result = dataService.ReturnDetail(m);
+            var result = dataService.ReturnDetail(m);
             eventAggregator.GetEvent<CloseViewEvent>().Publish($"TipsDialog#{flag}");
             cardService?.CloseAfter();
         }

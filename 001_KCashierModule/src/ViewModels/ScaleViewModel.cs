@@ -798,7 +798,7 @@ public class ScaleViewModel : BaseViewModel
     /// meaning the page may close. The result is read after ShowDialog returns, so it relies on the
     /// dialog callback having run by then.
     /// </summary>
-    public bool ShowTips(object obj)
+    public bool ShowTips(object obj = null)
     {
         bool isClose = false;
         dialogService.ShowDialog(nameof(PosSaveView), new DialogParameters($"text={Controls.Properties.Lang.label_save_reminder}&msg={ Controls.Properties.Lang.tip_save_reminder_warning}&savetext={ Controls.Properties.Lang.bt_go_save}&canceltext={ Controls.Properties.Lang.bt_do_not_save}&reversal=1"), dr =>
@@ -819,7 +819,7 @@ public class ScaleViewModel : BaseViewModel
 
     private void ShowContinueWeightTips()
     {
-        dialogService?.ShowDialog(nameof(Controls.Dialogs.TipsDialog), new DialogParameters($"icontype=warn&title=&message={Controls.Properties.Lang.tip_continuous_weight_warning}&text={Controls.Properties.Lang.bt_understand}"), null);
+        dialogService?.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title=&message={Controls.Properties.Lang.tip_continuous_weight_warning}&text={Controls.Properties.Lang.bt_understand}"), null);
     }
     private void GetBluetoothPrintList()
     { 

@@ -194,7 +194,7 @@ namespace K.CashierModule.Views
 			// the check below; the first pass therefore uses the previous or fallback width.
 			Dispatcher.BeginInvoke(new Action(() =>
 			{
-				foreach (Border item in list.GetChildObjects<Border>())
+				foreach (Border item in list.FindVisualChildren<Border>())
 				{
 					if (item.Name == "bd")
 					{

@@ -277,7 +277,7 @@ namespace K.CashierModule.Views
         {
             if (type == "0")
             {
-                if (vm?.IsOpenVirtualKeyboard == true)
+                if (this.vm?.IsOpenVirtualKeyboard == true)
                 {
                     listpage.Visibility = Visibility.Hidden;
                     keyboardbg.Source = (ImageSource)Application.Current.Resources["KeyBoardDownIcon"];

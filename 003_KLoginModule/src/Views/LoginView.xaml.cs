@@ -315,6 +315,14 @@ namespace K.LoginModule.Views
             vm?.ExitCommand.Execute();
         }
 
+        /// <summary>
+        /// 登录按钮：与回车登录相同，交出密码框的真实内容
+        /// </summary>
+        private void btnLogin_Click(object sender, RoutedEventArgs e)
+        {
+            vm?.LoginCommand.Execute(password.PasswordStr);
+        }
+
         private void txtName_GotFocus(object sender, RoutedEventArgs e)
         {
             ChangeTextBoderBrush();

@@ -32,6 +32,10 @@
          None = -1,
          KeyboardMode = 0,
          TouchMode = 1,
-         MixedMode = 2
+         MixedMode = 2,
+         /// <summary>
+         /// 存酒模式（本版本没有设为此模式的地方，收银界面的优惠券提示按它判断）
+         /// </summary>
+         存酒模式 = 3
      }
  }

@@ -52,7 +52,7 @@ namespace K.Core.Tools
         }
 
         /// <summary>
-        /// 按分隔串拆分（分隔串可以是多个字符），保留空项
+        /// 按分隔符拆分（分隔串中的每个字符都是分隔符，如 "#`" 把 用户#`密码 拆成 用户、空、密码），保留空项
         /// </summary>
         public static string[] Split(string str, string separator)
         {
@@ -60,13 +60,13 @@ namespace K.Core.Tools
             {
                 return new string[0];
             }
-            return str.Split(new string[] { separator }, StringSplitOptions.None);
+            return str.Split(separator.ToCharArray(), StringSplitOptions.None);
         }
 
         /// <summary>
         /// 字符串的显示长度：汉字等非 ASCII 字符算 2
         /// </summary>
-        public static int StrLen(string str)
+        public static int StrLen(this string str)
         {
             if (string.IsNullOrEmpty(str))
             {

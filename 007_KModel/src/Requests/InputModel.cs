@@ -9,6 +9,9 @@ namespace K.Model.Requests
         //token标识
         public string token { get; set; }
 
+        //操作标识
+        public string operate { get; set; }
+
         //业务场景 0.进货；1.进货退货；2.配送入库；3.配送入库出库
         public string scene { get; set; }
 

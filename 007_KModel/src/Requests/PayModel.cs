@@ -97,5 +97,11 @@ namespace K.Model.Requests
 
         //支付宝nfc支付标识
         public string is_alipay_nfc { get; set; }
+
+        //银联返回的输出类型
+        public string output_type { get; set; }
+
+        //银联返回的商户订单号
+        public string out_trade_no { get; set; }
     }
 }

@@ -30,6 +30,16 @@ namespace K.Model.Responses
         public string Total_qty { get; set; }
 
         /// <summary>
+        /// AI 助手是否已连接 0-否 1-是
+        /// </summary>
+        public string AIAstConnected { get; set; }
+
+        /// <summary>
+        /// 是否有 AI 智能联想商品 0-否 1-是
+        /// </summary>
+        public string HasAIAstItem { get; set; }
+
+        /// <summary>
         /// 优惠金额
         /// </summary>
         public string Total_promote_amt { get; set; }

@@ -225,5 +225,10 @@ namespace K.Model.Responses
         /// 购物车字体大小 0-默认 1-调整大小
         /// </summary>
         public string cart_font_size { get; set; }
+
+        /// <summary>
+        /// 是否显示桌面商品信息 0-否 1-是
+        /// </summary>
+        public string is_show_desktop_goods_info { get; set; }
     }
 }

@@ -70,6 +70,30 @@ namespace J.Wpf.Ioc
         }
 
         /// <summary>
+        /// 附加属性：为 true 时，在 XAML 中嵌入的视图（未经区域或对话框创建）也由应用的容器创建其视图模型
+        /// </summary>
+        public static readonly DependencyProperty AutoWireViewModelProperty = DependencyProperty.RegisterAttached(
+            "AutoWireViewModel", typeof(bool), typeof(ViewModelLocator), new PropertyMetadata(false, OnAutoWireViewModelChanged));
+
+        public static bool GetAutoWireViewModel(DependencyObject obj)
+        {
+            return (bool)obj.GetValue(AutoWireViewModelProperty);
+        }
+
+        public static void SetAutoWireViewModel(DependencyObject obj, bool value)
+        {
+            obj.SetValue(AutoWireViewModelProperty, value);
+        }
+
+        private static void OnAutoWireViewModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.NewValue is true && Application.Current is PrismApplicationBase app && app.Container != null)
+            {
+                AutoWireViewModel(d, app.Container);
+            }
+        }
+
+        /// <summary>
         /// 视图自身未设置 DataContext 时，由容器创建其视图模型并设为 DataContext
         /// </summary>
         public static void AutoWireViewModel(object view, IContainerProvider container)

@@ -1,5 +1,5 @@
 // Stand-in for the Blend SDK interactivity libraries (System.Windows.Interactivity and Microsoft.Expression.Interactions),
-// which no registry serves here: the attached Interaction.Behaviors collection and the MouseDragElementBehavior the cashier screens use.
+// which no registry serves here: the attached Interaction.Behaviors and Interaction.Triggers collections and the MouseDragElementBehavior the cashier screens use.
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Markup;
@@ -26,6 +26,20 @@ namespace System.Windows.Interactivity
                 obj.SetValue(BehaviorsProperty, behaviors);
             }
             return behaviors;
+        }
+
+        private static readonly DependencyProperty TriggersProperty =
+            DependencyProperty.RegisterAttached("ShadowTriggers", typeof(TriggerCollection), typeof(Interaction));
+
+        public static TriggerCollection GetTriggers(DependencyObject obj)
+        {
+            var triggers = (TriggerCollection)obj.GetValue(TriggersProperty);
+            if (triggers == null)
+            {
+                triggers = new TriggerCollection { Owner = obj };
+                obj.SetValue(TriggersProperty, triggers);
+            }
+            return triggers;
         }
     }
 

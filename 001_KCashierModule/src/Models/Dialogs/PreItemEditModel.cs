@@ -30,17 +30,17 @@ namespace K.CashierModule.Models.Dialogs
             set { _listItem = value; OnPropertyChanged("ListItem"); }
         }
 
-        private float _singleWidth;
+        private double _singleWidth;
 
-        public float SingleWidth
+        public double SingleWidth
         {
             get { return _singleWidth; }
             set { _singleWidth = value; OnPropertyChanged("SingleWidth"); }
         }
 
-        private int _singleHeight;
+        private double _singleHeight;
 
-        public int SingleHeight
+        public double SingleHeight
         {
             get { return _singleHeight; }
             set { _singleHeight = value; OnPropertyChanged("SingleHeight"); }

@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using K.Controls.Controls.Helper;
 using J.Core.Commands;
+using J.Core.Ioc;
 using K.Core.Tools;
 
 namespace K.CashierModule.ViewModels.Dialogs
@@ -20,6 +21,11 @@ namespace K.CashierModule.ViewModels.Dialogs
     public class AboutDialogViewModel : BaseViewModel,IDialogAware
     {
         private IDataService dataService;
+
+        public AboutDialogViewModel(IContainerExtension containerExtension) : base(containerExtension)
+        {
+            dataService = containerExtension.Resolve<IDataService>();
+        }
         #region ---属性
         /// <summary>
         /// 标题

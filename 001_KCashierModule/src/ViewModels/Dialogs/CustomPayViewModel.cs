@@ -273,7 +273,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             _pw = parameters.GetValue<PayWay>("PayWay");
         }
 
-        protected void CommonShow(string name, IDialogParameters parameters, Action<IDialogResult> callback)
+        protected void CommonShow(string name, IDialogParameters parameters, Action<IDialogResult> callback = null)
         {
             if (dialogService == null)
             {

@@ -70,8 +70,8 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                dialogService.ShowDialog(typeof(TipsDialog).Name,
-                        new DialogParameters($"icontype={ResultType.fail}&title={Lang.tip_trade_date_modification_failed}" +
+                dialogService.ShowDialog("TipsDialog",
+                        new DialogParameters($"icontype={IconTypes.fail}&title={Lang.tip_trade_date_modification_failed}" +
                         $"&message={result?.Message}"
                         + $"&text={Lang.bt_understand}&EnterKeyText=Enter"
                         ), null);

@@ -233,7 +233,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                DataModel.ShowTip = true;
+                DataModel.ShowError = true;
                 DataModel.TipTxt = string.IsNullOrEmpty(pagingResponse?.Message) ? "请求超时，请稍后再试" : pagingResponse?.Message;
             }
         }

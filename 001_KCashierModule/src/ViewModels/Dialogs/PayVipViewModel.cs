@@ -1036,18 +1036,18 @@ namespace K.CashierModule.ViewModels.Dialogs
 
         public void OnDialogOpened(IDialogParameters parameters)
         {
-            this.PayVipModel.Title = parameters.GetValue<string>(nameof(parameters_agr.title));
-            this.PayVipModel.PayNo = parameters.GetValue<string>(nameof(parameters_agr.payway));
-            this.PayVipModel.OweAmt = parameters.GetValue<string>(nameof(parameters_agr.ower));
-            string vipNo = parameters.GetValue<string>(nameof(parameters_agr.vipno));
+            this.PayVipModel.Title = parameters.GetValue<string>("title");
+            this.PayVipModel.PayNo = parameters.GetValue<string>("payway");
+            this.PayVipModel.OweAmt = parameters.GetValue<string>("ower");
+            string vipNo = parameters.GetValue<string>("vipno");
             this.PayVipModel.VipNo = vipNo;
-            this.QueryVipModel.VipQuickPay = parameters.GetValue<bool>(nameof(parameters_agr.quickpay));
-            this.VipPayMode = parameters.GetValue<string>(nameof(parameters_agr.vippaymode));
-            string tempScene = parameters.GetValue<string>(nameof(parameters_agr.tempscene));
+            this.QueryVipModel.VipQuickPay = parameters.GetValue<bool>("quickpay");
+            this.VipPayMode = parameters.GetValue<string>("vippaymode");
+            string tempScene = parameters.GetValue<string>("tempscene");
             scene_str = tempScene;
             this.logger.Info($"PayVip当前页面场景值为：{this.scene_str}");
 
-            string sance = parameters.GetValue<string>(nameof(parameters_agr.sance));
+            string sance = parameters.GetValue<string>("sance");
             // A sance of "0" or empty keeps the default query operator.
             if (!String.IsNullOrEmpty(sance) && sance != "0")
             {
@@ -1080,7 +1080,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 this.logger.Info($"PayVip当前页面场景值异常为空null：{this.scene_str}");
             }
-            string isReturn = parameters.GetValue<string>(nameof(parameters_agr.isReturn));
+            string isReturn = parameters.GetValue<string>("isReturn");
             // In return flows, the buttons switch to refund wording. The global return flag also
             // clears VipPayMode so no payment mode is used.
             if (!string.IsNullOrEmpty(isReturn) && isReturn == "1")

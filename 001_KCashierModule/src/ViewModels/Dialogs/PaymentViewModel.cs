@@ -2828,7 +2828,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             ButtonResult drResult = ButtonResult.None;
             // A successful recharge closes the full-payment view, clears the stored member code
             // and opens member payment with quick-pay before returning true.
-            dialogService.ShowDialog(MajorEnum.RechargeView.ToString(), new DialogParameters($"value=" + vipNo + "&categoryno=" + vipClsNo + "&isVipFullPay=true"), re =>
+            dialogService.ShowDialog("RechargeView", new DialogParameters($"value=" + vipNo + "&categoryno=" + vipClsNo + "&isVipFullPay=true"), re =>
             {
                 drResult = re.Result;
                 if (re.Result == ButtonResult.Yes)

@@ -654,7 +654,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     string parameter = "text=" + K.Controls.Properties.Lang.label_tips + "&msg=" + msg + "&balignment=stretch&alignment=center&savetext=" + K.Controls.Properties.Lang.bt_yes + "&canceltext=" + K.Controls.Properties.Lang.bt_no;
-                    dialogService.ShowDialog(typeof(CashierModule.Views.PosSaveView).Name, new DialogParameters(parameter),
+                    dialogService.ShowDialog(typeof(K.CashierModule.Views.PosSaveView).Name, new DialogParameters(parameter),
                    (dr) =>
                    {
                        if (dr.Result == ButtonResult.Yes)
@@ -775,7 +775,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 phone = QueryVipModel.QueryText;
             }
-            dialogService.ShowDialog(typeof(CashierModule.Views.Dialogs.AddVIP.AddVIPView).Name, new DialogParameters("isqueryadd=1&phone=" + phone), null);
+            dialogService.ShowDialog(typeof(K.CashierModule.Views.Dialogs.AddVIP.AddVIPView).Name, new DialogParameters("isqueryadd=1&phone=" + phone), null);
         }
         #endregion
         #region 新增按钮
@@ -840,7 +840,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 string userId = QueryVipModel.Vip.UserId;
                 string scene = QueryVipModel.IsQueryFuncMode ? "2" : "0";
                 string _type = "vip_modify";
-                dialogService.ShowDialog(typeof(CashierModule.Views.Dialogs.AddVIP.AddVIPView).Name, new DialogParameters("isModifyVip=true&isFunQuery=" + _isFunQuery + "&phone=" + phone + "&type=" + _type + "&name=" + K.Controls.Properties.Lang.label_modify_member_information + "&result=" + result + "&userId=" + userId + "&modifyQueryScene=" + scene), (dr) =>
+                dialogService.ShowDialog(typeof(K.CashierModule.Views.Dialogs.AddVIP.AddVIPView).Name, new DialogParameters("isModifyVip=true&isFunQuery=" + _isFunQuery + "&phone=" + phone + "&type=" + _type + "&name=" + K.Controls.Properties.Lang.label_modify_member_information + "&result=" + result + "&userId=" + userId + "&modifyQueryScene=" + scene), (dr) =>
                 {
                     if (dr.Result == ButtonResult.Yes)
                     {
@@ -1088,7 +1088,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     string parameter = "text=" + K.Controls.Properties.Lang.label_tips + "&msg=" + QueryVipModel.Vip.Recharge_Message + "&balignment=stretch&alignment=center&savetext=" + K.Controls.Properties.Lang.bt_go_to_recharge + "&canceltext=" + K.Controls.Properties.Lang.bt_not_recharge;
-                    dialogService.ShowDialog(typeof(CashierModule.Views.PosSaveView).Name, new DialogParameters(parameter),
+                    dialogService.ShowDialog(typeof(K.CashierModule.Views.PosSaveView).Name, new DialogParameters(parameter),
                    (dr) =>
                    {
                        // The flag is set whatever the operator chose, so Ok does not stop on the

@@ -68,7 +68,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             Application.Current.Dispatcher.Invoke(() =>
             {
-                dialogService.Show(nameof(InfoDialog), new DialogParameters($"icontype={iconType}&message={msg}"), null);
+                dialogService.Show("InfoDialog", new DialogParameters($"icontype={iconType}&message={msg}"), null);
             });
         }
 
@@ -466,7 +466,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                dialogService.Show(nameof(TipsDialog), new DialogParameters($"icontype=warn&title=&message={responseModel?.Message}&text={Lang.bt_understand}"), null);
+                dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title=&message={responseModel?.Message}&text={Lang.bt_understand}"), null);
             }
         }
 

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using NLog;
 using J.Core.Commands;
+using J.Core.Events;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
@@ -753,7 +754,7 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
                                 RefundModel.IsEnable = false;
                                 string orderid = response?.Data?.pay_way_info?.order_id;
                                 string returnOrderId = response?.Data?.pay_way_info?.return_order_id;
-                                RunUnionPayResult payResult = RunUnionPayHelper.RunUnionPay("0", "0", "03", GlobalClass.User.Branch_Code, GlobalClass.User.Pos_Id, GlobalClass.User.User_Code, orderid, returnOrderId);
+                                RunUnionPayResult payResult = RunUnionPayHelper.RunUnionPay(0, 0, "03", GlobalClass.User.Branch_Code, GlobalClass.User.Pos_Id, GlobalClass.User.User_Code, orderid, returnOrderId);
                                 logger?.Info("商联通支付程序返回数据：" + JsonConvert.SerializeObject(payResult));
                                 RefundModel.IsEnable = true;
                                 if (payResult != null && string.IsNullOrEmpty(payResult.Msg))
@@ -1133,7 +1134,7 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
         {
             if (dr.Result == ButtonResult.Yes)
             {
-                Response<RefundPayDataModel> response = JsonConvert.DeserializeObject<Response<RefundPayDataModel>>(CommHelper.ReplaceOrRestoreExceptionString(dr.Parameters.GetValue<string>("result"), toOriginal: false));
+                Response<RefundPayDataModel> response = JsonConvert.DeserializeObject<Response<RefundPayDataModel>>(CommHelper.ReplaceOrRestoreExceptionString(dr.Parameters.GetValue<string>("result"), isRestore: false));
                 resultData = response;
             }
             else

@@ -263,7 +263,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         /// </summary>
         /// <param name="obj"></param>
         /// <returns></returns>
-        public bool ShowTips(object obj)
+        public bool ShowTips(object obj = null)
         {
             var isClose = false;
             // isClose is read after ShowDialog returns, so this relies on the callback having run

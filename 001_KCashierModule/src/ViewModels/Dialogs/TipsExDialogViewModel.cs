@@ -14,11 +14,16 @@ namespace K.CashierModule.ViewModels.Dialogs
     {
         public TipsExModel TipsModel { get; set; }
 
+        /// <summary>
+        /// 弹窗内 TipsExRegion 区域所用的区域管理器
+        /// </summary>
+        public IRegionManager regionManager;
+
         public TipsExDialogViewModel(IContainerExtension containerExtension) : base(containerExtension)
         {
             TipsModel = new TipsExModel();
-            // The region manager is resolved here, but the result is not kept.
-            containerExtension.Resolve<IRegionManager>();
+            // The view hosts the "navigation" view in TipsExRegion through this region manager.
+            regionManager = containerExtension.Resolve<IRegionManager>();
         }
 
         public string Title => "提示";

@@ -24,6 +24,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Newtonsoft.Json;
+using PayVipModel = K.Model.Requests.PayVipModel;
 
 
 namespace K.CashierModule.ViewModels.Dialogs
@@ -408,7 +409,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     var response = dataService.OrderFullPay(request_model);
                     if (response.Code != K.Model.Responses.CodeType.Success)
                     {
-                        dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=warn&title={M.Lang.label_pay_fail}&message={response?.Message}&text={M.Lang.bt_understand}"));
+                        dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title={M.Lang.label_pay_fail}&message={response?.Message}&text={M.Lang.bt_understand}"));
                         logger?.Info($"会员全额支付失败:{response?.Message}结束");
                     }
                     this.PayEnter(isVerifiedPsw);
@@ -434,7 +435,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 // Strips the "{!}" marker from the server message before it is shown.
                 result.Message = result.Message.Replace("{!}", "");
-                this.dialogService.Show(nameof(TipsDialog), new DialogParameters($"icontype=warn&title={M.Lang.label_pay_fail}&message={result.Message}&text={M.Lang.bt_understand}"));
+                this.dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title={M.Lang.label_pay_fail}&message={result.Message}&text={M.Lang.bt_understand}"));
             }
         }
 

@@ -1,4 +1,5 @@
 using J.Wpf.Regions;
+using K.CashierModule.Helpers;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models;
 using K.CashierModule.Views.Dialogs;

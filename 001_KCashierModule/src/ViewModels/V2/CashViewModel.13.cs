@@ -1,4 +1,5 @@
 using K.CashierModule.Models;
+using Newtonsoft.Json.Linq;
 using J.Core.Events;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
@@ -403,7 +404,7 @@ namespace K.CashierModule.ViewModels.V2
                 logger?.Error($"双屏插入 110条码 出错\r\n{ex.ToString()}");
 
                 var resultIncomplete = dataService.OrderResetItemStockMessage(GlobalClass.User.Token);
-                dialogService.Show("TipsDialog", new DialogParameters($"icontype=question&title={resultIncomplete?.Data?.title}&message={resultIncomplete?.Data?.message}&text={resultIncomplete?.Data?.ok}"), dr =>
+                dialogService.Show("TipsDialog", new DialogParameters($"icontype=question&title={(resultIncomplete?.Data as JObject)?["title"]}&message={(resultIncomplete?.Data as JObject)?["message"]}&text={(resultIncomplete?.Data as JObject)?["ok"]}"), dr =>
                 {
                     dataService.OrderResetItemStockMessage(GlobalClass.User.Token);
                 });

@@ -31,7 +31,7 @@ namespace K.CashierModule.ViewModels.V2
             // upload below runs in the background and does not wait for or affect the upgrade
             // result.
             this.SetTopTips(IconTypes.warn,K.Controls.Properties.Lang.label_newupdate_verifying);
-            var result = this.dataService.Upgrade(new HouseListModel() { token =GlobalClass.User?.Token,scene="0"});
+            var result = this.dataService.Upgrade("1");
             TaskExHelper.Run(() => {
                 logger?.Info("开始提交错误日志：");
                 var path = $"{AppDomain.CurrentDomain.BaseDirectory}{GlobalClass.ErrorFileLog.LogPath}";

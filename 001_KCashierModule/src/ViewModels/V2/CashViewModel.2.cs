@@ -534,7 +534,7 @@ namespace K.CashierModule.ViewModels.V2
             var valid = dataService.AfterLoginValid();
             // Code 9005 means the shift date needs adjusting. That case is routed to AdjustDate
             // and returns early, so the generic failure tip is not shown as well.
-            if (valid != null && valid.Code == 9005)
+            if (valid != null && (int)valid.Code == 9005)
             {
                 AdjustDate(valid);
                 return;

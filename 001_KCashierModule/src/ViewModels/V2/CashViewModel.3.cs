@@ -322,7 +322,7 @@ namespace K.CashierModule.ViewModels.V2
 
                         // The preinfo call runs off the UI thread, so the wait dialog must be
                         // opened through the UI dispatcher.
-                        _ = DispatcherHelper.UIDispatcher.BeginInvoke(new Action(() =>
+                        _ = Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
                             try
                             {
@@ -419,6 +419,11 @@ namespace K.CashierModule.ViewModels.V2
 
         }
 
+        /// <summary>
+        /// 本次移动支付金额
+        /// </summary>
+        private decimal payAmount;
+
         private void FastPayment(object obj)
         {
             String codeStr = obj.ToString();
@@ -490,8 +495,8 @@ namespace K.CashierModule.ViewModels.V2
 
             // The screen stays disabled until one of the dispatcher blocks below turns it back on.
             DataModel.IsEnable = false;
-            string goodsData = GetUnionPayGoodsInfo();
-            logger?.Info("购物车商品（银联快捷支付）：" + goodsData);
+            UnionRequestModel goodsData = GetUnionPayGoodsInfo();
+            logger?.Info("购物车商品（银联快捷支付）：" + JsonConvert.SerializeObject(goodsData));
             ShowLoadingView.ShowLoading(Application.Current.MainWindow, "正在请求中...");
             Task.Factory.StartNew(() =>
             {
@@ -508,9 +513,9 @@ namespace K.CashierModule.ViewModels.V2
                     mapParam.Add(UnionPayUtils.UNION_ORDER_ID, orderid);
                     mapParam.Add(UnionPayUtils.EXCELINE_POS_CODE, resultEnable.Data.eposCode);
                     mapParam.Add(UnionPayUtils.UNION_TOKEN_KEY, GlobalClass.User.Token);
-                    mapParam.Add(UnionPayUtils.UNION_OPER_CODE, GlobalClass.User.Code);
-                    mapParam.Add(UnionPayUtils.UNION_POS_CODE, GlobalClass.User.Tillmachine);
-                    mapParam.Add(UnionPayUtils.UNION_POS_USER_CODE, GlobalClass.User.Cashierno);
+                    mapParam.Add(UnionPayUtils.UNION_OPER_CODE, GlobalClass.User.User_Code);
+                    mapParam.Add(UnionPayUtils.UNION_POS_CODE, GlobalClass.User.Pos_Id);
+                    mapParam.Add(UnionPayUtils.UNION_POS_USER_CODE, GlobalClass.User.User_Code);
 
                     Dictionary<string, object> inputParam = new Dictionary<string, object>();
                     inputParam.Add(UnionPayUtils.UNION_PAY_CODE, codeStr);
@@ -576,7 +581,7 @@ namespace K.CashierModule.ViewModels.V2
                                                 dataService.PosException(requestModelY);
                                             });
                                             logger?.Info("end1fastunionpay:" + result);
-                                            this.Dispatcher.Invoke(() =>
+                                            this.CurrentView.Dispatcher.Invoke(() =>
                                             {
                                                 ShowLoadingView.HideLoading(Application.Current.MainWindow);
                                                 DataModel.IsEnable = true;
@@ -613,7 +618,7 @@ namespace K.CashierModule.ViewModels.V2
                                                 // When the server does not accept the payment, the
                                                 // terminal is told the transaction failed.
                                                 UnionPayUtils.OrderConfirmEx(UnionPayConfirmStatus.UNION_PAY_CHECK_FAILED_REQ);//支付失败 POS通知pod事务失败
-                                                this.Dispatcher.Invoke(() =>
+                                                this.CurrentView.Dispatcher.Invoke(() =>
                                                 {
                                                     this.SetTopTips(IconTypes.fail);
                                                     this.SetTextFocus();
@@ -631,7 +636,7 @@ namespace K.CashierModule.ViewModels.V2
                         }
                         // This runs after every callback, even an empty one or after an exception,
                         // so loading is always hidden and input is turned back on.
-                        this.Dispatcher.Invoke(() =>
+                        this.CurrentView.Dispatcher.Invoke(() =>
                         {
                             SetTextFocus();
                             ShowLoadingView.HideLoading(Application.Current.MainWindow);
@@ -641,7 +646,7 @@ namespace K.CashierModule.ViewModels.V2
                 }
                 else
                 {
-                    this.Dispatcher.Invoke(() =>
+                    this.CurrentView.Dispatcher.Invoke(() =>
                     {
                         ShowLoadingView.HideLoading(Application.Current.MainWindow);
                         DataModel.IsEnable = true;

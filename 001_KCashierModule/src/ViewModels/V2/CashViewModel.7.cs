@@ -1,4 +1,5 @@
 using System;
+using J.Wpf.Services.Dialogs;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -252,7 +253,7 @@ namespace K.CashierModule.ViewModels.V2
                 #region 库存提示
                 if (!string.IsNullOrEmpty(result?.Data?.item_stock_message))
                 {
-                    dialogService.ShowDialog("TipsDialog", new Dialogs.DialogParameters($"icontype=warn&title={Lang.tip_insufficient_inventory}&message={result?.Data?.item_stock_message}&text={Lang.bt_understand}&EnterKeyText=Esc"), dr =>
+                    dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title={Lang.tip_insufficient_inventory}&message={result?.Data?.item_stock_message}&text={Lang.bt_understand}&EnterKeyText=Esc"), dr =>
                     {
                         // The stock message is reset on the server when the dialog closes,
                         // whatever the result, so the same warning does not come back on the next

@@ -210,7 +210,7 @@ namespace K.CashierModule.ViewModels.V2 {
         /// without blocking. It uses the non-modal Show, so the notice does not stop the flow that
         /// raised it.
         /// </summary>
-        private void SetTopTips(IconTypes iconType, string msg) {
+        private void SetTopTips(IconTypes iconType, string msg = "") {
             System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)(() => {
                 dialogService.Show("InfoDialog", new DialogParameters("icontype=" + iconType + "&message=" + msg));
             }), System.Windows.Threading.DispatcherPriority.Render);

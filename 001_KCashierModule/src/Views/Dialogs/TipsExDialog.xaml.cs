@@ -1,4 +1,5 @@
 using K.CashierModule.ViewModels.Dialogs;
+using J.Wpf.Regions;
 using K.Controls.Controls;
 using System.Windows;
 using System.Windows.Controls;
@@ -22,6 +23,10 @@ namespace K.CashierModule.Views.Dialogs
             {
                 Focusable = true;
                 Focus();
+                // 在弹窗内的区域显示传入的引导页（如 WXGuide）
+                vm.regionManager.Regions.Remove("TipsExRegion");
+                RegionManager.SetRegionManager(this, vm.regionManager);
+                vm.regionManager.RequestNavigate("TipsExRegion", vm.TipsModel.ViewName);
             }
         }
     }

@@ -75,7 +75,7 @@ namespace K.CashierModule.Views.Dialogs
                 // Emptying the keyboard query reloads the current tab's goods unfiltered.
                 if (vm?.DataModel?.ShowKeyQuery == true && string.IsNullOrWhiteSpace(vm.DataModel.KeyQueryStr))
                 {
-                    vm?.RefreshCurrentTabGoodsData_Query(true, false, "", isKeyBoard: true);
+                    vm?.RefreshCurrentTabGoodsData_Query(true, false, "", _queryStr: true);
                 }
             };
 

@@ -1,5 +1,6 @@
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -13,6 +14,20 @@ namespace K.CashierModule.Views.Dialogs
         public VipPayListEditDialog()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 选中并显示正在编辑的支付项（没有时选第一项）
+        /// </summary>
+        public void ChoseItem()
+        {
+            if (this.DataContext is VipPayListEditDialogViewModel vm && vm.VipPayListEditDialogModel.PayList.Count > 0)
+            {
+                var item = vm.VipPayListEditDialogModel.PayList.FirstOrDefault(p => p.IsEdit) ?? vm.VipPayListEditDialogModel.PayList[0];
+                paylist.SelectedItem = item;
+                paylist.ScrollIntoView(item);
+                paylist.Focus();
+            }
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)

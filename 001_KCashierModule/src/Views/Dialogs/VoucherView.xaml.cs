@@ -159,7 +159,7 @@ namespace K.CashierModule.Views.Dialogs
             {
                 // Ignored while loading, so a second press or shortcut cannot start a second
                 // request.
-                if (vm != null && vm.DataModel?.ShowLoding == false)
+                if (vm != null && vm.DataModel?.ShowLoding != Visibility.Visible)
                 {
                     // Once the step is CanCommite, the press pays on the paper, Tiktok or exchange
                     // page; before that it runs the check. Query and confirm share this handler.
@@ -192,7 +192,7 @@ namespace K.CashierModule.Views.Dialogs
             vm?.logger?.Info("抖音券---关闭");
             // Closing is blocked while a request is running; e is null when called from the
             // shortcut.
-            if (vm?.DataModel?.ShowLoding == false)
+            if (vm?.DataModel?.ShowLoding != Visibility.Visible)
             {
                 Window.GetWindow(this)?.Close();
                 if (e != null)

@@ -60,6 +60,26 @@ namespace K.Controls.Controls.Helper
         }
 
         /// <summary>
+        /// 取 DataGrid 指定行、列的单元格（行未生成时先滚动到该行）
+        /// </summary>
+        public static System.Windows.Controls.DataGridCell GetCell(this System.Windows.Controls.DataGrid grid, int row, int column)
+        {
+            if (grid == null || row < 0 || row >= grid.Items.Count)
+            {
+                return null;
+            }
+            var rowContainer = grid.ItemContainerGenerator.ContainerFromIndex(row) as System.Windows.Controls.DataGridRow;
+            if (rowContainer == null)
+            {
+                grid.UpdateLayout();
+                grid.ScrollIntoView(grid.Items[row]);
+                rowContainer = grid.ItemContainerGenerator.ContainerFromIndex(row) as System.Windows.Controls.DataGridRow;
+            }
+            var presenter = rowContainer.GetChildObject<System.Windows.Controls.Primitives.DataGridCellsPresenter>();
+            return presenter?.ItemContainerGenerator.ContainerFromIndex(column) as System.Windows.Controls.DataGridCell;
+        }
+
+        /// <summary>
         /// 查找指定类型（及名称）的父元素，名称为空时只按类型
         /// </summary>
         public static T GetParentObject<T>(this DependencyObject obj, string name = null) where T : FrameworkElement

@@ -110,9 +110,9 @@ namespace K.CashierModule.Models.Dialogs.ChangeICCard
             set { _queryOldCardTxt = value; OnPropertyChanged("QueryOldCardTxt"); }
         }
 
-        private bool _isWrteCard;
+        private bool? _isWrteCard;
 
-        public bool IsWrteCard
+        public bool? IsWrteCard
         {
             get { return _isWrteCard; }
             set { _isWrteCard = value; OnPropertyChanged("IsWrteCard"); }
@@ -188,6 +188,16 @@ namespace K.CashierModule.Models.Dialogs.ChangeICCard
         {
             get { return _keyIcon; }
             set { _keyIcon = value; OnPropertyChanged("KeyIcon"); }
+        }
+    
+        private string _iCCardNo;
+        /// <summary>
+        /// 读到的卡号（学习读卡号）
+        /// </summary>
+        public string ICCardNo
+        {
+            get { return _iCCardNo; }
+            set { _iCCardNo = value; OnPropertyChanged("ICCardNo"); }
         }
     }
 }

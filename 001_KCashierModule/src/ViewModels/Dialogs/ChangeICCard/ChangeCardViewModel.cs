@@ -373,7 +373,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
                     DataModel.IsShowWriteCardWait = false;
                 if (!writeFlag && !string.IsNullOrEmpty(msg))
                 {
-                    dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=fail&title={Lang.label_tips}&message={msg}&text={Lang.bt_understand}&EnterKeyText=Enter"), null);
+                    dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_tips}&message={msg}&text={Lang.bt_understand}&EnterKeyText=Enter"), null);
                 }
                 else
                 {
@@ -385,7 +385,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
                     }
                     else
                     {
-                        dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=fail&title={Lang.label_tips}&message={Lang.tip_ic_card_failed_to_write_card}&text={Lang.bt_understand}&EnterKeyText=Enter"), null);
+                        dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_tips}&message={Lang.tip_ic_card_failed_to_write_card}&text={Lang.bt_understand}&EnterKeyText=Enter"), null);
                     }    
                 }
                 },new object[0]);
@@ -442,7 +442,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
                 }
                 else
                 {
-                    dialogService.ShowDialog(nameof(TipsDialog), new DialogParameters($"icontype=fail&title={Lang.label_change_card}&message={result?.Message}&text={Lang.bt_understand}&EnterKeyText=Enter"), null);
+                    dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_change_card}&message={result?.Message}&text={Lang.bt_understand}&EnterKeyText=Enter"), null);
                     msg = string.Empty;
                 }
             });

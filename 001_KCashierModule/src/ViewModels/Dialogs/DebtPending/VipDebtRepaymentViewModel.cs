@@ -165,7 +165,7 @@ namespace K.CashierModule.ViewModels.Dialogs.DebtPending
             {
                 DataModel.ShowLoading = true;
                 var result = dataService.QueryVipCredit(GlobalClass.User.Token, DataModel.VipCardNo);
-                App.Current.Dispatcher.Invoke(() =>
+                System.Windows.Application.Current.Dispatcher.Invoke(() =>
                 {
                     DataModel.ShowLoading = false;
 

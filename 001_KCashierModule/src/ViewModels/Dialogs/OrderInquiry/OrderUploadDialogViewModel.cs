@@ -5,6 +5,7 @@ using J.Wpf.Services.Dialogs;
 using K.Core.Common;
 using K.Core.Events;
 using K.Core.ViewModels;
+using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs.OrderInquiry;
 using K.CashierModule.Views.Dialogs.OrderInquiry;
 using K.Service;

@@ -1,5 +1,6 @@
 using J.Core.Commands;
 using J.Core.Ioc;
+using J.Wpf.Extensions;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models.Dialogs;

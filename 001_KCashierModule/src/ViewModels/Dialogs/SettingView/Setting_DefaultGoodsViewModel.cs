@@ -486,6 +486,76 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
         /// 切换预设范围
         /// </summary>
         /// <param name="obj"></param>
+        /// <summary>
+        /// 一级分类
+        /// </summary>
+        private void GetTabList()
+        {
+            var _result = dataService.GetPresetItemPreviewTabList(GlobalClass.User.Token);
+            DataModel.TabList = new ObservableCollection<Setting_PreTabinfoModel>();
+            if (_result is not null && _result.Code == CodeType.Success && _result.Data?.Tabs != null)
+            {
+                // The server names the current tab; without one the first tab is current.
+                var _current = string.IsNullOrWhiteSpace(_result.Data.current_tab) ? _result.Data.Tabs.FirstOrDefault()?.tab_no : _result.Data.current_tab;
+                foreach (var item in _result.Data.Tabs)
+                {
+                    DataModel.TabList.Add(new Setting_PreTabinfoModel() { tab_no = item.tab_no, tab_name = item.tab_name, can_edit = item.can_edit, IsCurrent = item.tab_no == _current, IsEdit = DataModel.IsEditMode });
+                }
+                DataModel.Current_Tab = _current;
+                DataModel.FirstCurrentIndex = Math.Max(0, DataModel.TabList.IndexOf(DataModel.TabList.FirstOrDefault(p => p.IsCurrent)));
+            }
+        }
+        /// <summary>
+        /// 二级分类，第 EndCurrentIndex 个为当前
+        /// </summary>
+        private void GetEndTabList(string tabno)
+        {
+            DataModel.EndTabList = new ObservableCollection<Setting_PreTabinfoModel>();
+            if (string.IsNullOrWhiteSpace(tabno))
+                return;
+            var _result = dataService.GetPresetItemPreviewEndtab(GlobalClass.User.Token, tabno);
+            if (_result is not null && _result.Code == CodeType.Success && _result.Data?.Tabs != null)
+            {
+                foreach (var item in _result.Data.Tabs)
+                {
+                    DataModel.EndTabList.Add(new Setting_PreTabinfoModel() { tab_no = item.tab_no, tab_name = item.tab_name, can_edit = item.can_edit });
+                }
+                if (DataModel.EndTabList.Count > 0)
+                {
+                    if (DataModel.EndCurrentIndex < 0 || DataModel.EndCurrentIndex >= DataModel.EndTabList.Count)
+                        DataModel.EndCurrentIndex = 0;
+                    DataModel.EndTabList[DataModel.EndCurrentIndex].IsCurrent = true;
+                }
+            }
+        }
+        /// <summary>
+        /// 每行显示的列数
+        /// </summary>
+        private void ColumnCheckMethod(string obj)
+        {
+            switch (obj)
+            {
+                case "3":
+                    DataModel.OneLineShow = false;
+                    DataModel.TwoLineShow = DataModel.Column7Vis;
+                    break;
+                case "4":
+                case "5":
+                    DataModel.OneLineShow = false;
+                    DataModel.TwoLineShow = false;
+                    break;
+                case "6":
+                case "7":
+                    DataModel.OneLineShow = true;
+                    DataModel.TwoLineShow = false;
+                    break;
+            }
+            // As with the scope, a failure reloads the stored setting.
+            if (!SetPreSetting("101", obj))
+            {
+                GetSettingInfo();
+            }
+        }
         private void ScopeCheckMethod(string obj)
         {
             switch (obj)

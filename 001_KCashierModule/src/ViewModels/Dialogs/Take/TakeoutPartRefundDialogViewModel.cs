@@ -300,7 +300,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
         /// 添加/减少商品数量
         /// isSelectItem: 是否设置选中状态
         /// </summary>
-        public bool AddOrSubItemQty(object obj, string type, bool isSelectItem = true)
+        public bool AddOrSubItemQty(object obj, string type = null, bool isSelectItem = true)
         {
             bool b = true;
             string method = "";

@@ -79,7 +79,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
                 // thread. Results without a "result" key are ignored.
                 cardService.Read((t) =>
                 {
-                    App.Current.Dispatcher.Invoke(() =>
+                    System.Windows.Application.Current.Dispatcher.Invoke(() =>
                     {
                         if (t != null && t.ContainsKey("result"))
                         {

@@ -246,7 +246,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
                         OpenCardSuccess(result);
                         // The password dialog is keyed by the vip_no and user_id returned by the
                         // server, and haspwd=false presents it as a first-time password.
-                        dialogService.ShowDialog(nameof(BaseDialog), new DialogParameters("viewname=" + nameof(Views.Dialogs.ModifyPayPasswordView) + "&value=" + result?.Data?.vip_no
+                        dialogService.ShowDialog("BaseDialog", new DialogParameters("viewname=" + nameof(Views.Dialogs.ModifyPayPasswordView) + "&value=" + result?.Data?.vip_no
                             + "&haspwd=false" + "&userid=" + result?.Data?.user_id), (re) => { });
                     }
                     else

@@ -1,0 +1,26 @@
+using J.Core.Ioc;
+using J.Wpf.Services.Dialogs;
+
+namespace K.CashierModule.ViewModels.Dialogs
+{
+    /// <summary>
+    /// 储值/付费会员的收款：与结算收款相同（scene 由打开方传入），另记录是否为反充
+    /// </summary>
+    public class RechargePaymentViewModel : PaymentViewModel, IDialogAware
+    {
+        /// <summary>
+        /// 反充（负数储值）
+        /// </summary>
+        public bool IsNegative { get; set; }
+
+        public RechargePaymentViewModel(IContainerExtension containerExtension) : base(containerExtension)
+        {
+        }
+
+        public new void OnDialogOpened(IDialogParameters parameters)
+        {
+            base.OnDialogOpened(parameters);
+            IsNegative = parameters.GetValue<bool>("negative");
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using K.Controls.Controls;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace K.CashierModule.Views.Dialogs
+{
+    /// <summary>
+    /// PlanDetailsView.xaml 的交互逻辑
+    /// </summary>
+    public partial class PlanDetailsView : UserControl
+    {
+        public PlanDetailsView()
+        {
+            InitializeComponent();
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            AutoControl.Apply(grid);
+        }
+    }
+}
