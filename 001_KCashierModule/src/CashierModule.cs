@@ -316,6 +316,7 @@ namespace K.CashierModule
             containerRegistry.RegisterForNavigation<ModifyPayPasswordView>();
             //补打小票页面
             containerRegistry.RegisterForNavigation<ReprintView>();
+            containerRegistry.RegisterForNavigation<CardView>();
             //整单让利界面
             containerRegistry.RegisterForNavigation<WholeAllowanceView>();
             containerRegistry.RegisterForNavigation<ModifyPosView>();

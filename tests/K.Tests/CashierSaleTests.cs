@@ -40,6 +40,7 @@ namespace K.Tests
         {
             var model = new GiveDialogModel { Scene = scene };
 
+            Assert.False(string.IsNullOrEmpty(model.PriceTip));
             Assert.Equal(gift ? Lang.label_complimentary_price : Lang.label_trade_in_price, model.PriceTip);
             Assert.Equal(gift ? Lang.bt_confirm_gift : Lang.bt_confirm_replace, model.BtnText);
         }

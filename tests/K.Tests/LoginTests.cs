@@ -1,7 +1,13 @@
+using J.Core.Events;
+using J.Core.Ioc;
+using J.Wpf.Regions;
 using K.Controls.Controls.Helper;
 using K.Model.Requests;
 using K.Model.Responses;
+using NLog;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 namespace K.Tests
@@ -96,5 +102,80 @@ namespace K.Tests
                 }
             }
         }
+
+        #region 重置后的自动登录
+
+        /// <summary>
+        /// 只记下导航的区域（LoginModule 只用 Regions["MainViewRegion"].RequestNavigate）
+        /// </summary>
+        private class Region : IRegion, IRegionCollection
+        {
+            public readonly List<(string Source, NavigationParameters Parameters)> Navigations = new List<(string, NavigationParameters)>();
+            public string Name => "MainViewRegion";
+            public IViewsCollection Views => null;
+            public IViewsCollection ActiveViews => null;
+            public IRegionManager RegionManager { get; set; }
+            public IRegion this[string regionName] => regionName == Name ? this : null;
+            public void Add(object view) { }
+            public void Remove(object view) { }
+            public void RemoveAll() { }
+            public void Activate(object view) { }
+            public void Deactivate(object view) { }
+            public void RequestNavigate(string source) => RequestNavigate(source, null);
+            public void RequestNavigate(string source, NavigationParameters navigationParameters) => Navigations.Add((source, navigationParameters));
+            public void Add(IRegion region) { }
+            public bool Remove(string regionName) => false;
+            public bool ContainsRegionWithName(string regionName) => regionName == Name;
+            public IEnumerator<IRegion> GetEnumerator() { yield return this; }
+            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        }
+
+        private class RegionManager : IRegionManager
+        {
+            public readonly Region Main = new Region();
+            public IRegionCollection Regions => Main;
+            public void RequestNavigate(string regionName, string source) => Main.RequestNavigate(source);
+            public void RequestNavigate(string regionName, string source, NavigationParameters navigationParameters) => Main.RequestNavigate(source, navigationParameters);
+        }
+
+        [Fact]
+        public void UserAndPasswordSavedByTheShellsResetReachLoginViewOnce()
+        {
+            var saved = new[] { "User", "Pwd" }.ToDictionary(k => k, ConfigHelper.ReadValue);
+            try
+            {
+                // ShellView.Reset: the cashier's "1001#`123456" is kept as User and Pwd
+                var arr = K.Core.Tools.CommHelper.Split("1001#`123456", "#`");
+                ConfigHelper.WriteValue("User", arr[0]);
+                ConfigHelper.WriteValue("Pwd", arr[2]);
+
+                var regions = new RegionManager();
+                var container = new UnityContainerExtension();
+                container.RegisterInstance<ILogger>(LogManager.CreateNullLogger());
+                container.RegisterSingleton<IEventAggregator, EventAggregator>();
+                container.RegisterInstance<IRegionManager>(regions);
+
+                new K.LoginModule.LoginModule().OnInitialized(container);
+                // the next start (no reset) passes nothing
+                new K.LoginModule.LoginModule().OnInitialized(container);
+
+                Assert.Equal(new[] { "LoginView", "LoginView" }, regions.Main.Navigations.Select(n => n.Source));
+                var first = regions.Main.Navigations[0].Parameters;
+                Assert.Equal("1001", first.GetValue<string>("user"));
+                Assert.Equal("123456", first.GetValue<string>("pwd"));
+                var second = regions.Main.Navigations[1].Parameters;
+                Assert.True(string.IsNullOrEmpty(second.GetValue<string>("user")));
+                Assert.True(string.IsNullOrEmpty(second.GetValue<string>("pwd")));
+            }
+            finally
+            {
+                foreach (var item in saved)
+                {
+                    ConfigHelper.WriteValue(item.Key, item.Value);
+                }
+            }
+        }
+
+        #endregion
     }
 }

@@ -52,7 +52,7 @@ namespace K.CashierModule.ViewModels
             dialogService = containerExtension.Resolve<IDialogService>();
             Model = new OtherDeviceDataModel { video_device = new VideoSupInfo(), alipay_nfc = new AlipayNfcInfo() };
             ShowScanCommand = new DelegateCommand(() => dialogService.ShowDialog(nameof(Setting_ScanView), new DialogParameters(), null));
-            ShowCardCommand = new DelegateCommand(() => dialogService.ShowDialog(nameof(CardView), new DialogParameters(), null));
+            ShowCardCommand = new DelegateCommand(() => dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={nameof(CardView)}"), null));
             IsOpenNfcCommand = new DelegateCommand(() => { Model.alipay_nfc.is_open = IsOpenNfc ? "1" : "0"; });
             SaveCommand = new DelegateCommand(Save);
         }

@@ -155,7 +155,8 @@ namespace K.CashierModule.ViewModels
         /// </summary>
         private void Query()
         {
-            string opentypes = JsonConvert.SerializeObject(unionPayArgs);
+            // 只传列表需要的编码、名称和行号（图标等界面资源不序列化）
+            string opentypes = JsonConvert.SerializeObject(unionPayArgs.Select(o => new { o.Code, o.Name, o.Row }));
             dialogService.ShowDialog(nameof(UnionPayListView), new DialogParameters($"code={DataModel.SelectCode}&opentypes={opentypes}&isnew={DataModel.IsNew}"), dr =>
             {
                 if (dr?.Result == ButtonResult.OK)

@@ -250,6 +250,9 @@ namespace PosSrv
             return null;
         }
 
+        /// <summary>本替身所代表的内核服务版本：与本版程序（K.Core 的 VersionManager）相配</summary>
+        const string ServeVersion = "2.0.5.0.24092401";
+
         /// <summary>按成员名分派</summary>
         static Response<object> Call(string name, JObject q)
         {
@@ -303,7 +306,7 @@ namespace PosSrv
                     return Ok(new AboutDataModel
                     {
                         company_no = C("company_no"), company_name = C("company_name"), branch_no = C("branch_no"), branch_name = C("branch_name"), mac_no = C("pos_code"),
-                        oper_no = db.session?.account, oper_name = db.session?.name, erp_no = C("erp_no"), erp_name = C("erp_name"), version = "1.0", serve_version = "stand-in",
+                        oper_no = db.session?.account, oper_name = db.session?.name, erp_no = C("erp_no"), erp_name = C("erp_name"), version = "1.0", serve_version = ServeVersion,
                         server_addr = "127.0.0.1", server_online = "1", store_house_no = "0001"
                     });
                 case "SetPos":

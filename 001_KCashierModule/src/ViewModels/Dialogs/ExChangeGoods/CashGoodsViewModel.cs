@@ -16,7 +16,7 @@ using System.Linq;
 namespace K.CashierModule.ViewModels.Dialogs.ExChangeGoods
 {
     /// <summary>
-    /// 包裹提货：按提货码列出可提的商品，确认后生成提货单；可返回商品查询
+    /// 包裹提货：按提货码列出可提的商品，确认后记入兑换单；可返回商品查询
     /// </summary>
     public class CashGoodsViewModel : BaseViewModel, INavigationAware
     {
@@ -77,25 +77,19 @@ namespace K.CashierModule.ViewModels.Dialogs.ExChangeGoods
         }
 
         /// <summary>
-        /// 确认提货
+        /// 确认提货：把选中的商品记入兑换单后关闭，收银界面随后刷新购物车
         /// </summary>
         private void CashGoods()
         {
             if (DataModel.Item == null) return;
             var input = dataService.ExChangeOrderInput(new ExChangeGoodsQueryModel { token = GlobalClass.User.Token, operate = "300", code = DataModel.Item.key });
-            if (input == null || input.Code != CodeType.Success)
-            {
-                DataModel.Msg = input?.Message;
-                return;
-            }
-            var result = dataService.ExChangeOrder(GlobalClass.User.Token);
-            if (result != null && result.Code == CodeType.Success)
+            if (input != null && input.Code == CodeType.Success)
             {
                 CloseCommand.Execute();
             }
             else
             {
-                DataModel.Msg = result?.Message;
+                DataModel.Msg = input?.Message;
             }
         }
 

@@ -15,7 +15,7 @@ using System.Linq;
 namespace K.CashierModule.ViewModels.Dialogs.ExChangeGoods
 {
     /// <summary>
-    /// 兑换换货：按兑换码取出可兑换的商品，可查询更换换入商品并修改数量，确认后生成兑换单
+    /// 兑换商品：显示兑换单金额，可查询更换换入商品并修改数量，确认后记入兑换单
     /// </summary>
     public class ExchangeGoodsViewModel : BaseViewModel, INavigationAware
     {
@@ -49,17 +49,16 @@ namespace K.CashierModule.ViewModels.Dialogs.ExChangeGoods
         /// </summary>
         private void ShowExChangeDetail()
         {
-            var input = dataService.ExChangeOrderInput(new ExChangeGoodsQueryModel { token = GlobalClass.User.Token, operate = "100", code = DataModel.Txt });
-            if (input == null || input.Code != CodeType.Success)
-            {
-                DataModel.TipTxt = input?.Message;
-                DataModel.IsShowTip = true;
-                return;
-            }
+            // 兑换单在打开兑换窗口前已由服务端建立（ExChangeOrder），这里只取当前兑换金额
             var detail = dataService.ExChangeOrderDetail(GlobalClass.User.Token);
             if (detail != null && detail.Code == CodeType.Success)
             {
                 DataModel.sum_amt = detail.Data?.sum_amt;
+            }
+            else
+            {
+                DataModel.TipTxt = detail?.Message;
+                DataModel.IsShowTip = true;
             }
             if (DataModel.InGoodsItem == null)
             {
@@ -94,7 +93,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ExChangeGoods
         }
 
         /// <summary>
-        /// 确认兑换
+        /// 确认兑换：把换入商品和数量记入兑换单后关闭，收银界面随后刷新购物车
         /// </summary>
         private void ReturnOK()
         {
@@ -103,20 +102,13 @@ namespace K.CashierModule.ViewModels.Dialogs.ExChangeGoods
                 return;
             }
             var input = dataService.ExChangeOrderInput(new ExChangeGoodsQueryModel { token = GlobalClass.User.Token, operate = "300", code = DataModel.InGoodsItem.Item_code + "#" + DataModel.InGoodsItem.Qty });
-            if (input == null || input.Code != CodeType.Success)
-            {
-                DataModel.TipTxt = input?.Message;
-                DataModel.IsShowTip = true;
-                return;
-            }
-            var result = dataService.ExChangeOrder(GlobalClass.User.Token);
-            if (result != null && result.Code == CodeType.Success)
+            if (input != null && input.Code == CodeType.Success)
             {
                 Close();
             }
             else
             {
-                DataModel.TipTxt = result?.Message;
+                DataModel.TipTxt = input?.Message;
                 DataModel.IsShowTip = true;
             }
         }

@@ -132,6 +132,8 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
         public DelegateCommand<object> LoadCmd { get; set; }
         public DelegateCommand AiImagesAdaptorCommand { get; set; }
         public DelegateCommand AiPreLearningCommand { get; set; }
+        public DelegateCommand SaveCmd { get; set; }
+        public DelegateCommand ReturnCmd { get; set; }
 
         public Setting_AIViewModel(IContainerExtension containerExtension) : base(containerExtension)
         {
@@ -141,6 +143,8 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             LoadCmd = new DelegateCommand<object>(o => LoadData());
             AiImagesAdaptorCommand = new DelegateCommand(AiImagesAdaptor);
             AiPreLearningCommand = new DelegateCommand(AiPreLearning);
+            SaveCmd = new DelegateCommand(Save);
+            ReturnCmd = new DelegateCommand(() => RequestClose?.Invoke(new DialogResult(ButtonResult.Cancel)));
         }
 
         /// <summary>
@@ -169,6 +173,37 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             IsBind = !string.IsNullOrEmpty(DeviceType) && DeviceType != "0";
             IsShare = SelectAiType?.IsShare ?? false;
             BindingText = IsBind ? "解绑" : "绑定";
+        }
+
+        /// <summary>
+        /// 保存AI设置，并按新设置开关、连接识别厂商
+        /// </summary>
+        private void Save()
+        {
+            var request = new SettingWeightModel
+            {
+                token = GlobalClass.User.Token,
+                operate = "200",
+                is_open = IsOpenAi ? "1" : "0",
+                current = SelectAiType?.Type,
+                branch_no = InputStoreNo,
+                is_show_pic = IsShowAIPic ? "1" : "0",
+                is_pre_learning = IsAiPreLearningOpen ? "1" : "0"
+            };
+            var response = dataService.SettingAIWeigh(request);
+            if (response == null || response.Code != CodeType.Success)
+            {
+                TipTxt = response?.Message;
+                return;
+            }
+            DeviceType = request.current;
+            if (IsOpenAi && !string.IsNullOrEmpty(request.current))
+            {
+                aiService.Connect(request.current);
+                Task.Factory.StartNew(() => aiService.Init());
+            }
+            aiService.SwitchAi(IsOpenAi);
+            RequestClose?.Invoke(new DialogResult(ButtonResult.OK));
         }
 
         public void ShowNoSupportAIpic()

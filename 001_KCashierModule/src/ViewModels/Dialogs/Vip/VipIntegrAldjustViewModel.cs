@@ -222,7 +222,8 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
         {
             LoadData();
             CheckRadioButton();
-            ShowQueryVip(false);
+            // 窗口显示后再打开会员查询
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => ShowQueryVip(false)));
         }
     }
 }
