@@ -3,7 +3,7 @@ using K.Core.Models;
 
 namespace K.CashierModule.Models.CommonDialog.Pay
 {
-    public class BankPayDialogModel : BaseModel
+    public class BankPayDialogModel : BasePayModel
     {
         private bool _errorPayAmt;
 
@@ -27,46 +27,6 @@ namespace K.CashierModule.Models.CommonDialog.Pay
         {
             get { return _isError; }
             set { _isError = value; OnPropertyChanged("IsError"); }
-        }
-
-        private string _payNo;
-
-        public string PayNo
-        {
-            get { return _payNo; }
-            set { _payNo = value; OnPropertyChanged("PayNo"); }
-        }
-
-        private PayWay _payWay;
-
-        public PayWay PayWay
-        {
-            get { return _payWay; }
-            set { _payWay = value; OnPropertyChanged("PayWay"); }
-        }
-
-        private string _scene;
-
-        public string Scene
-        {
-            get { return _scene; }
-            set { _scene = value; OnPropertyChanged("Scene"); }
-        }
-
-        private string _isReturn;
-
-        public string IsReturn
-        {
-            get { return _isReturn; }
-            set { _isReturn = value; OnPropertyChanged("IsReturn"); }
-        }
-
-        private string _hasOrder;
-
-        public string HasOrder
-        {
-            get { return _hasOrder; }
-            set { _hasOrder = value; OnPropertyChanged("HasOrder"); }
         }
 
         private string _payRealAmt;

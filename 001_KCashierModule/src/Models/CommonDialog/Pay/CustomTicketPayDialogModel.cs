@@ -3,7 +3,7 @@ using K.Core.Models;
 
 namespace K.CashierModule.Models.CommonDialog.Pay
 {
-    public class CustomTicketPayDialogModel : BaseModel
+    public class CustomTicketPayDialogModel : BasePayModel
     {
         private bool _isShowTip;
 
@@ -53,60 +53,12 @@ namespace K.CashierModule.Models.CommonDialog.Pay
             set { _ticketNoTbName = value; OnPropertyChanged("TicketNoTbName"); }
         }
 
-        private PayWay _payWay;
-
-        public PayWay PayWay
-        {
-            get { return _payWay; }
-            set { _payWay = value; OnPropertyChanged("PayWay"); }
-        }
-
         private string _ticketNo;
 
         public string TicketNo
         {
             get { return _ticketNo; }
             set { _ticketNo = value; OnPropertyChanged("TicketNo"); }
-        }
-
-        private string _isReturn;
-
-        public string IsReturn
-        {
-            get { return _isReturn; }
-            set { _isReturn = value; OnPropertyChanged("IsReturn"); }
-        }
-
-        private string _hasOrder;
-
-        public string HasOrder
-        {
-            get { return _hasOrder; }
-            set { _hasOrder = value; OnPropertyChanged("HasOrder"); }
-        }
-
-        private string _payNo;
-
-        public string PayNo
-        {
-            get { return _payNo; }
-            set { _payNo = value; OnPropertyChanged("PayNo"); }
-        }
-
-        private string _orderId;
-
-        public string OrderId
-        {
-            get { return _orderId; }
-            set { _orderId = value; OnPropertyChanged("OrderId"); }
-        }
-
-        private string _scene;
-
-        public string Scene
-        {
-            get { return _scene; }
-            set { _scene = value; OnPropertyChanged("Scene"); }
         }
 
         private string _ticketNoTbMarkName;

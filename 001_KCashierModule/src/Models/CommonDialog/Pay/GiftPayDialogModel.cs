@@ -2,24 +2,8 @@ using K.Core.Models;
 
 namespace K.CashierModule.Models.CommonDialog.Pay
 {
-    public class GiftPayDialogModel : BaseModel
+    public class GiftPayDialogModel : BasePayModel
     {
-        private string _payNo;
-
-        public string PayNo
-        {
-            get { return _payNo; }
-            set { _payNo = value; OnPropertyChanged("PayNo"); }
-        }
-
-        private string _scene;
-
-        public string Scene
-        {
-            get { return _scene; }
-            set { _scene = value; OnPropertyChanged("Scene"); }
-        }
-
         private string _input;
 
         public string Input
@@ -76,14 +60,6 @@ namespace K.CashierModule.Models.CommonDialog.Pay
             set { _tipTxt = value; OnPropertyChanged("TipTxt"); }
         }
 
-        private string _actualPayName;
-
-        public string ActualPayName
-        {
-            get { return _actualPayName; }
-            set { _actualPayName = value; OnPropertyChanged("ActualPayName"); }
-        }
-
         private string _oweAmt;
 
         public string OweAmt
@@ -92,36 +68,12 @@ namespace K.CashierModule.Models.CommonDialog.Pay
             set { _oweAmt = value; OnPropertyChanged("OweAmt"); }
         }
 
-        private string _isReturn;
-
-        public string IsReturn
-        {
-            get { return _isReturn; }
-            set { _isReturn = value; OnPropertyChanged("IsReturn"); }
-        }
-
-        private string _needPayName;
-
-        public string NeedPayName
-        {
-            get { return _needPayName; }
-            set { _needPayName = value; OnPropertyChanged("NeedPayName"); }
-        }
-
         private bool _isCustom;
 
         public bool IsCustom
         {
             get { return _isCustom; }
             set { _isCustom = value; OnPropertyChanged("IsCustom"); }
-        }
-
-        private string _hasOrder;
-
-        public string HasOrder
-        {
-            get { return _hasOrder; }
-            set { _hasOrder = value; OnPropertyChanged("HasOrder"); }
         }
 
         private bool _isShowVip;

@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 
 namespace K.CashierModule.Models.CommonDialog.Pay
 {
-    public class MultiCurrencyDialogModel : BaseModel
+    public class MultiCurrencyDialogModel : BasePayModel
     {
         private int _currentIndex;
 
@@ -71,22 +71,6 @@ namespace K.CashierModule.Models.CommonDialog.Pay
             set { _isEnterEnabled = value; OnPropertyChanged("IsEnterEnabled"); }
         }
 
-        private string _isReturn;
-
-        public string IsReturn
-        {
-            get { return _isReturn; }
-            set { _isReturn = value; OnPropertyChanged("IsReturn"); }
-        }
-
-        private string _hasOrder;
-
-        public string HasOrder
-        {
-            get { return _hasOrder; }
-            set { _hasOrder = value; OnPropertyChanged("HasOrder"); }
-        }
-
         private string _paidAmount;
 
         public string PaidAmount
@@ -95,28 +79,5 @@ namespace K.CashierModule.Models.CommonDialog.Pay
             set { _paidAmount = value; OnPropertyChanged("PaidAmount"); }
         }
 
-        private string _orderId;
-
-        public string OrderId
-        {
-            get { return _orderId; }
-            set { _orderId = value; OnPropertyChanged("OrderId"); }
-        }
-
-        private string _scene;
-
-        public string Scene
-        {
-            get { return _scene; }
-            set { _scene = value; OnPropertyChanged("Scene"); }
-        }
-
-        private PayWay _payWay;
-
-        public PayWay PayWay
-        {
-            get { return _payWay; }
-            set { _payWay = value; OnPropertyChanged("PayWay"); }
-        }
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace K.CashierModule.Models.CommonDialog.Pay
 {
-    public class TikTokPayDialogModel : BaseModel
+    public class TikTokPayDialogModel : BasePayModel
     {
         private string _input;
 
@@ -20,22 +20,6 @@ namespace K.CashierModule.Models.CommonDialog.Pay
         {
             get { return _tipTxt; }
             set { _tipTxt = value; OnPropertyChanged("TipTxt"); }
-        }
-
-        private string _payNo;
-
-        public string PayNo
-        {
-            get { return _payNo; }
-            set { _payNo = value; OnPropertyChanged("PayNo"); }
-        }
-
-        private string _scene;
-
-        public string Scene
-        {
-            get { return _scene; }
-            set { _scene = value; OnPropertyChanged("Scene"); }
         }
 
         private bool _showDetail;
@@ -86,14 +70,6 @@ namespace K.CashierModule.Models.CommonDialog.Pay
             set { _curQty = value; OnPropertyChanged("CurQty"); }
         }
 
-        private PayWay _payWay;
-
-        public PayWay PayWay
-        {
-            get { return _payWay; }
-            set { _payWay = value; OnPropertyChanged("PayWay"); }
-        }
-
         private List<PayWay> _listChildPayItem;
 
         public List<PayWay> ListChildPayItem
@@ -118,12 +94,5 @@ namespace K.CashierModule.Models.CommonDialog.Pay
             set { _subName = value; OnPropertyChanged("SubName"); }
         }
 
-        private string _orderId;
-
-        public string OrderId
-        {
-            get { return _orderId; }
-            set { _orderId = value; OnPropertyChanged("OrderId"); }
-        }
     }
 }
