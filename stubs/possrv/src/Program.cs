@@ -1,7 +1,7 @@
 // Stand-in for possrv.win32, the local POS server behind K.DataService (the real one is a separate program that also talks to the back office).
 // Start: possrv.win32.exe "<RunModel JSON>" (mono possrv.win32.exe '{"Port":"9090","Data_Path":"/tmp/pos"}'); listens on 127.0.0.1:Port only.
 // Rule: POST /{IDataService member} with the arguments as JSON, reply a JSON Response<T>; GET /StartService is the push channel (one SocketData JSON a line).
-// Data: JSON files under {Data_Path}/possrv/, seeded from data/seed.json beside the program.
+// Data: JSON files under {Data_Path}/possrv/, seeded from data/*.json beside the program (seed.json and one file per area).
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
@@ -20,16 +20,16 @@ using System.Threading;
 namespace PosSrv
 {
     /// <summary>商品</summary>
-    public class Goods { public string code, name, unit; public decimal price; }
+    public partial class Goods { public string code, name, unit; public decimal price; }
 
     /// <summary>收银员</summary>
-    public class User { public string account, password, name; public List<string> powers = new List<string>(); }
+    public partial class User { public string account, password, name; public List<string> powers = new List<string>(); }
 
     /// <summary>会员</summary>
-    public class Vip { public string vip_no, name, telephone, password, category_no, category_name; public decimal balance, integral; }
+    public partial class Vip { public string vip_no, name, telephone, password, category_no, category_name; public decimal balance, integral; }
 
     /// <summary>单据行</summary>
-    public class Line
+    public partial class Line
     {
         public string code, name, unit, sales_no;
         public decimal price, org_price, qty = 1, discount = 1;
@@ -37,10 +37,10 @@ namespace PosSrv
     }
 
     /// <summary>付款行</summary>
-    public class Pay { public string pay_no, pay_name; public decimal amt; }
+    public partial class Pay { public string pay_no, pay_name; public decimal amt; }
 
     /// <summary>单据：购物车、挂单、退货、充值和已完成的订单都用它</summary>
-    public class Bill
+    public partial class Bill
     {
         public string order_id, kind = "sale", time, oper_no, oper_name, vip_no, refund_of, return_status = "0";
         public int row;
@@ -55,7 +55,7 @@ namespace PosSrv
     public class Session { public string token, account, name, time; }
 
     /// <summary>全部数据；每个字段存为 {字段名}.json</summary>
-    public class Db
+    public partial class Db
     {
         public Dictionary<string, string> company = new Dictionary<string, string>();
         public List<User> users = new List<User>();
@@ -73,7 +73,7 @@ namespace PosSrv
         public List<JObject> shifts = new List<JObject>();
     }
 
-    internal static class Program
+    internal static partial class Program
     {
         static Db db;
         static string dir;
@@ -85,7 +85,10 @@ namespace PosSrv
             var run = JsonConvert.DeserializeObject<RunModel>(args.Length > 0 ? args[0] : "{}") ?? new RunModel();
             dir = Path.Combine(string.IsNullOrEmpty(run.Data_Path) ? AppDomain.CurrentDomain.BaseDirectory : run.Data_Path, "possrv");
             Directory.CreateDirectory(dir);
-            var seed = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "seed.json")));
+            // 初始数据：data 下各区域的 JSON 合在一起（seed.json 与各区域文件）
+            var seed = new JObject();
+            foreach (var file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"), "*.json"))
+                seed.Merge(JObject.Parse(File.ReadAllText(file)));
             db = new Db();
             foreach (var f in typeof(Db).GetFields())
             {
@@ -253,10 +256,45 @@ namespace PosSrv
         /// <summary>本替身所代表的内核服务版本：与本版程序（K.Core 的 VersionManager）相配</summary>
         const string ServeVersion = "2.0.5.0.24092401";
 
+        /// <summary>各区域的成员；不接的成员返回 null</summary>
+        static readonly Func<string, JObject, Response<object>>[] Areas = { Start, Sale, Payment, Members, Orders, TakeOut, Shift, Settings };
+
+        /// <summary>请求里的一个参数（没有时为空串）</summary>
+        static string Arg(JObject q, string key) => q[key]?.Type == JTokenType.Null ? "" : (string)q[key] ?? "";
+
+        /// <summary>
+        /// 小票：按 PrintBase.ResolvePrint 读的栏排出单据（抬头、单号、商品栏 goods、合计、付款、找零），rows 为其后的"名称, 值"行；
+        /// 销售、退货、补打、充值、结算、缴款的应答都用它带 prints
+        /// </summary>
+        static List<PrintTemplateData> Prints(string title, Bill b, params string[][] rows)
+        {
+            var slip = new List<PrintTemplateData>();
+            void Row(params PrintTemplate[] cells) => slip.Add(new PrintTemplateData { print_infos = cells.ToList() });
+            PrintTemplate T(string text, string align = "left") => new PrintTemplate { type = "text", text_value = text, text_align = align, weight = "1" };
+            Row(new PrintTemplate { type = "text", text_value = C("branch_name"), text_align = "center", text_font = "big" });
+            Row(T(title, "center"));
+            if (b != null)
+            {
+                Row(T("单号：" + b.order_id));
+                Row(T("时间：" + b.time));
+                Row(T("收银员：" + b.oper_name));
+                Row(new PrintTemplate { type = "line" });
+                Row(new PrintTemplate { type = "goods", text_value = JsonConvert.SerializeObject(b.lines.Select(CartRow)) });
+                Row(new PrintTemplate { type = "line" });
+                Row(T("合计"), T(S(b.Total), "right"));
+                foreach (var p in b.pays) Row(T(p.pay_name), T(S(p.amt), "right"));
+                Row(T("找零"), T(S(b.change), "right"));
+            }
+            foreach (var r in rows) Row(r.Select((v, i) => T(v, i == 0 ? "left" : "right")).ToArray());
+            Row(new PrintTemplate { type = "line" });
+            Row(T(C("company_name"), "center"));
+            return slip;
+        }
+
         /// <summary>按成员名分派</summary>
         static Response<object> Call(string name, JObject q)
         {
-            string A(string key) => q[key]?.Type == JTokenType.Null ? "" : (string)q[key] ?? "";
+            string A(string key) => Arg(q, key);
             var token = A("token");
             if (token != "" && token != db.session?.token) return Fail("登录已失效，请重新登录", CodeType.Auth);
             var op = A("operate");
@@ -522,14 +560,10 @@ namespace PosSrv
                     return Ok(shift);
                 #endregion
             }
-            // 其他成员：空的成功应答，Data 为该成员返回类型的空对象（其中的列表为空列表）
-            var method = typeof(IDataService).GetMethods().FirstOrDefault(m => m.Name == name);
-            var type = method?.ReturnType.IsGenericType == true ? method.ReturnType.GetGenericArguments()[0] : typeof(object);
-            if (type == typeof(object) || type == typeof(string) || type.GetConstructor(Type.EmptyTypes) == null) return Ok();
-            var empty = Activator.CreateInstance(type);
-            foreach (var p in type.GetProperties().Where(p => p.CanWrite && p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>)))
-                p.SetValue(empty, Activator.CreateInstance(p.PropertyType));
-            return Ok(empty);
+            // 其他成员：按区域的文件（Start、Sale、Payment、Members、Orders、TakeOut、Shift、Settings）依次问，都不接的答失败
+            foreach (var area in Areas)
+                if (area(name, q) is Response<object> reply) return reply;
+            return Fail($"本地服务替身未实现 {name}");
         }
     }
 }
