@@ -64,7 +64,6 @@ namespace PosSrv
         public List<PayWayModel> pay_ways = new List<PayWayModel>();
         public ConfigModel config = new ConfigModel();
         public SettingModel setting = new SettingModel();
-        public Dictionary<string, string> pos_settings = new Dictionary<string, string>();
         public Session session;
         public Bill cart = new Bill();
         public List<Bill> hung = new List<Bill>();
@@ -347,9 +346,6 @@ namespace PosSrv
                         oper_no = db.session?.account, oper_name = db.session?.name, erp_no = C("erp_no"), erp_name = C("erp_name"), version = "1.0", serve_version = ServeVersion,
                         server_addr = "127.0.0.1", server_online = "1", store_house_no = "0001"
                     });
-                case "SetPos":
-                    if (op == "200" && A("req_data") != "") db.pos_settings["req_data"] = A("req_data");
-                    return Ok(new SetPosDataModel { is_proxy_show = db.config.is_proxy_show, preset_item_exist = "0", preset_item_count = "0", is_xdd_pay_show = "0", is_hot_menu_show = "0" });
                 #endregion
 
                 #region 商品、购物车
