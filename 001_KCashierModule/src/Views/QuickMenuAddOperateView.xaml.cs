@@ -1,3 +1,4 @@
+using K.CashierModule.Models.Dialogs;
 using K.CashierModule.ViewModels;
 using K.Controls.Controls;
 using System.Windows;
@@ -23,6 +24,17 @@ namespace K.CashierModule.Views
                 Focusable = true;
                 Focus();
                 vm.LoadCmd.Execute(this);
+            }
+        }
+
+        /// <summary>
+        /// 把一个功能加入或移出快捷菜单：所在分组的编号与功能编号
+        /// </summary>
+        private void Func_Click(object sender, RoutedEventArgs e)
+        {
+            if (sender is CheckBox box && box.DataContext is ItemFuncInfo func && this.DataContext is QuickMenuAddOperateViewModel vm)
+            {
+                vm.CheckItem((ItemsControl.ItemsControlFromItemContainer(box.TemplatedParent).DataContext as WorkModel)?.No, func.No);
             }
         }
     }

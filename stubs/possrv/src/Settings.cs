@@ -19,6 +19,8 @@ namespace PosSrv
         /// <summary>小票模板</summary>
         public List<JObject> printers = new List<JObject>();
         public string printer_current = "1";
+        /// <summary>快捷菜单：存下的（item_operate 商品操作、other_operate 其他操作，is_check 为显示在销售界面的），编辑中的草稿，添加功能前的草稿</summary>
+        public JObject hot_menu, hot_menu_draft, hot_menu_add_from;
     }
 
     internal static partial class Program
@@ -70,6 +72,18 @@ namespace PosSrv
             data["settings"] = new JArray(db.printers);
             data["current_setting"] = db.printers.FirstOrDefault(p => (string)p["id"] == db.printer_current) ?? db.printers.FirstOrDefault();
             return data;
+        }
+
+        /// <summary>快捷菜单的预览：两组里选中的操作（销售界面购物车的 Hot_Menu_List 也取它）</summary>
+        static List<HotMenuPreview> HotMenuPreview(JObject menu) => menu == null ? null
+            : menu["item_operate"].Concat(menu["other_operate"]).Where(i => (string)i["is_check"] == "1").Select(i => MenuItem(i).ToObject<HotMenuPreview>()).ToList();
+
+        static JObject MenuItem(JToken item)
+        {
+            var o = (JObject)item.DeepClone();
+            o["is_enable"] = o["is_open"] = "1";
+            o["is_check"] = (string)o["is_check"] ?? "0";
+            return o;
         }
 
         /// <summary>设置：各页 operate 200/300 存，100 读回；小票模板；快捷菜单；上传图片；设置页；不接的成员返回 null</summary>
@@ -128,6 +142,60 @@ namespace PosSrv
                 case "XddSet":
                     Keep("XddSet", q, true);
                     return Ok();
+
+                #region 快捷菜单：在草稿上勾选、排序、添加功能，400 保存（1）或放弃（0）
+                case "SetHotMenu":
+                    var menu = db.hot_menu_draft ?? (db.hot_menu_draft = (JObject)db.hot_menu.DeepClone());
+                    var key = op == "300" ? (A("operate_type") == "1" ? "other_operate" : "item_operate") : A("operate_type") == "2" ? "other_operate" : "item_operate";
+                    if (op == "200")
+                    {
+                        var item = menu[key].FirstOrDefault(i => (string)i["no"] == A("no"));
+                        if (item == null) return Fail("操作不存在");
+                        item["is_check"] = (string)item["is_check"] == "1" ? "0" : "1";
+                    }
+                    else if (op == "300")
+                    {
+                        var order = JArray.Parse(A("req_data")).Select(n => (string)n).ToList();
+                        menu[key] = new JArray(menu[key].OrderBy(i => order.IndexOf((string)i["no"])));
+                    }
+                    else if (op == "400")
+                    {
+                        if (A("operate_type") == "1") db.hot_menu = menu;
+                        db.hot_menu_draft = null;
+                    }
+                    return Ok(new
+                    {
+                        can_add = "1",
+                        list = new { hot_menu_list = new { item_operate = menu["item_operate"].Select(MenuItem), other_operate = menu["other_operate"].Select(MenuItem) }, hot_menu_preview = HotMenuPreview(menu) }
+                    });
+                case "SettingHotMenuAdd":
+                    var adding = db.hot_menu_draft ?? (db.hot_menu_draft = (JObject)db.hot_menu.DeepClone());
+                    if (db.hot_menu_add_from == null) db.hot_menu_add_from = (JObject)adding.DeepClone();
+                    var others = (JArray)adding["other_operate"];
+                    var catalogue = db.setting_defaults["HotMenuAdd"]["groups"];
+                    if (op == "200")
+                    {
+                        var had = others.FirstOrDefault(i => (string)i["no"] == A("no"));
+                        var func = catalogue.SelectMany(g => g["Children"]).FirstOrDefault(c => (string)c["No"] == A("no"));
+                        if (had != null) had.Remove();
+                        else if (func == null) return Fail("功能不存在");
+                        else others.Add(new JObject { ["no"] = func["No"], ["name"] = func["Name"], ["is_check"] = "1" });
+                    }
+                    else if (op == "300")
+                    {
+                        if (A("operate_type") == "0") db.hot_menu_draft = db.hot_menu_add_from;
+                        db.hot_menu_add_from = null;
+                    }
+                    return Ok(new
+                    {
+                        can_add = "1",
+                        list = catalogue.Select(g => new
+                        {
+                            No = g["No"], Name = g["Name"], Is_open = "1",
+                            Children = g["Children"].Select(c => new { No = c["No"], Name = c["Name"], Is_open = "1", is_hot_menu_add_check = others.Any(i => (string)i["no"] == (string)c["No"]) ? "1" : "0" })
+                        })
+                    });
+                #endregion
 
                 #region 小票模板
                 case "Printer":
