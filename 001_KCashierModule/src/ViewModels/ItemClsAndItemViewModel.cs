@@ -150,7 +150,7 @@ namespace K.CashierModule.ViewModels
                 {
                     switch (mgmr.Type)
                     {
-                        case EventsType.RefreshUI:
+                        case EventsType.CashierListRefresh:
                             {
                                 if (GlobalClass.CurPageBusiness != BusinessType.Inventory)
                                 {

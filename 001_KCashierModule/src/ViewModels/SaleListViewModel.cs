@@ -305,7 +305,7 @@ namespace K.CashierModule.ViewModels
         public void RefreshCart(object obj)
         {
             MessageManager messageManager = obj as MessageManager;
-            if (messageManager != null && messageManager.Type == EventsType.RefreshCartEx)
+            if (messageManager != null && messageManager.Type == EventsType.CashierListRefresh)
             {
                 logger?.Info($"SaleListViewModel.RefreshCart");
                 GetCart(messageManager.Data);

@@ -47,7 +47,7 @@ namespace PosSrv
         public decimal change, gift;
         public List<Line> lines = new List<Line>();
         public List<Pay> pays = new List<Pay>();
-        [JsonIgnore] public decimal Total => lines.Sum(l => l.Amt);
+        [JsonIgnore] public decimal Total => lines.Sum(l => l.Amt) - allowance;
         [JsonIgnore] public decimal Owed => Total - pays.Sum(p => p.amt);
     }
 
@@ -180,9 +180,10 @@ namespace PosSrv
         static CartDataModel CartData(Bill b) => new CartDataModel
         {
             order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)),
-            Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = "1", Page_current = "1",
+            Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = "1", Page_current = "0",
             Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = "0", cart_type = "0",
-            Trade_date = DateTime.Now.ToString("yyyy-MM-dd"), item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList()
+            Trade_date = DateTime.Now.ToString("yyyy-MM-dd"), item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList(),
+            Has_Preset_Item = db.tabs.Count > 0 ? "1" : "0", Itemlist = string.Join(";", b.lines.Select(l => l.code))
         };
 
         static PayDataModel PayData(Bill b) => new PayDataModel
@@ -359,8 +360,10 @@ namespace PosSrv
                     var parts = A("code").Split(new[] { "{#}" }, StringSplitOptions.None);
                     var goods = db.goods.FirstOrDefault(g => g.code == parts[0].Trim());
                     if (goods == null) return Fail($"商品不存在：{parts[0]}");
-                    var qty = parts.Length > 1 && D(parts[1]) > 0 ? D(parts[1]) : 1;
-                    var same = parts.Length == 1 ? cart.lines.FirstOrDefault(l => l.code == goods.code && l.price == goods.price && l.discount == 1) : null;
+                    // 称重商品取秤上的重量，重量为零时让前台等稳定重量（0.7）；其他商品数量为 1
+                    var qty = goods.weighed ? (parts.Length > 1 ? D(parts[1]) : 0) : 1;
+                    if (qty <= 0) return Ok(new InputDataModel { Operate = "0", Assist = "0.7", key = goods.code, message = goods.name });
+                    var same = !goods.weighed ? cart.lines.FirstOrDefault(l => l.code == goods.code && l.price == goods.price && l.discount == 1) : null;
                     if (same != null) same.qty += qty;
                     else cart.lines.Add(same = new Line { code = goods.code, name = goods.name, unit = goods.unit, price = goods.price, org_price = goods.price, qty = qty });
                     cart.row = cart.lines.IndexOf(same);
@@ -378,7 +381,7 @@ namespace PosSrv
                     if (cart.lines.Count == 0) return Fail("购物车为空");
                     if (op == "P") cart.row = Math.Max(cart.row - 1, 0);
                     else if (op == "N") cart.row = Math.Min(cart.row + 1, cart.lines.Count - 1);
-                    else if (int.TryParse(op, out var index) && index >= 0 && index < cart.lines.Count) cart.row = index;
+                    else if (int.TryParse(op, out var index) && index >= 1 && index <= cart.lines.Count) cart.row = index - 1;
                     else return Fail("行号错误");
                     return Ok();
                 case "OrderOperate":
