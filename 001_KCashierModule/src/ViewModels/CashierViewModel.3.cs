@@ -357,6 +357,7 @@ namespace K.CashierModule.ViewModels
                         var result = dataService.WholeAllowance(wholeAllowanceModel);
                         if (result.Code == CodeType.Success)
                         {
+                            RefreshCart(null);
                             if (!string.IsNullOrEmpty(result?.Data?.allowance_info?.sum_allowance_amt))
                             {
                                 SetTopTips(IconTypes.fail, "整单折让" + result?.Data?.allowance_info?.sum_allowance_amt + "元!");

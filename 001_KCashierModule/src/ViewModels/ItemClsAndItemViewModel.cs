@@ -1568,6 +1568,7 @@ namespace K.CashierModule.ViewModels
                                 {
                                     ItemClsName = result.Data.Tabs[i].tab_name,
                                     tab_no = result.Data.Tabs[i].tab_no,
+                                    IsAi = result.Data.Tabs[i].tab_no == "pos_ai",
                                     With = withCls,
                                     Row = i
                                 };

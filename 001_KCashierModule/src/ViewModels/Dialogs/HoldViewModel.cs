@@ -82,6 +82,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         private void LoadMethod(HoldView obj)
         {
             CurrentView = obj;
+            GetHold();
         }
 
         private void SelectItemMethod()

@@ -254,6 +254,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // The scene must be set before LoadData or CheckData is called, since every request
             // sends it.
             DataModel.scene = parameters.GetValue<string>("scene");
+            LoadData();
         }
         #endregion
     }
