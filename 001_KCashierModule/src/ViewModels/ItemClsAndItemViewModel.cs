@@ -150,7 +150,7 @@ namespace K.CashierModule.ViewModels
                 {
                     switch (mgmr.Type)
                     {
-                        case EventsType.RefreshUI:
+                        case EventsType.CashierListRefresh:
                             {
                                 if (GlobalClass.CurPageBusiness != BusinessType.Inventory)
                                 {
@@ -1568,6 +1568,7 @@ namespace K.CashierModule.ViewModels
                                 {
                                     ItemClsName = result.Data.Tabs[i].tab_name,
                                     tab_no = result.Data.Tabs[i].tab_no,
+                                    IsAi = result.Data.Tabs[i].tab_no == "pos_ai",
                                     With = withCls,
                                     Row = i
                                 };
