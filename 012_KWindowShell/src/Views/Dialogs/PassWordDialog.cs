@@ -100,6 +100,11 @@ namespace K.WindowShell.Views.Dialogs
             ResetStyle();
         }
 
+        private void btnOk_Click(object sender, RoutedEventArgs e)
+        {
+            ValidPassWord();
+        }
+
         private void ButtonUserControl_Click(object sender, RoutedEventArgs e)
         {
             var window = Window.GetWindow(this);
