@@ -748,7 +748,7 @@ namespace K.CashierModule.ViewModels
                     dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={authtype}&value=&name={res?.Data?.auth_name}")
                     , (dresult =>
                     {
-                        if (dresult.Result != ButtonResult.OK)
+                        if (dresult.Result != ButtonResult.Yes)
                         {
                             grantResult = false;
                         }

@@ -89,7 +89,7 @@ namespace K.CashierModule.ViewModels
                         string auth_value = "";
                         dialogService.ShowDialog("AuthorizeDialog", new DialogParameters("type=" + auth_type + "&value=" + auth_value + "&name=" + auth_name), drs =>
                         {
-                            if (drs.Result == ButtonResult.OK)
+                            if (drs.Result == ButtonResult.Yes)
                             {
                                 // After authorization the whole method runs again. The cart count
                                 // is checked afresh, so a cart emptied meanwhile leads to the

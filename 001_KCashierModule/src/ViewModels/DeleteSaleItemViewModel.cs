@@ -137,7 +137,7 @@ namespace K.CashierModule.ViewModels
                         J.Wpf.Services.Dialogs.IDialogParameters parameters = new J.Wpf.Services.Dialogs.DialogParameters("type=" + auth_type + "&value=" + auth_value + "&name=" + auth_name);
                         dialogService.ShowDialog("AuthorizeDialog", parameters, drs =>
                         {
-                            if (drs.Result == J.Wpf.Services.Dialogs.ButtonResult.OK)
+                            if (drs.Result == J.Wpf.Services.Dialogs.ButtonResult.Yes)
                             {
                                 // After approval the whole delete is retried from the start and
                                 // may ask for authorization again.

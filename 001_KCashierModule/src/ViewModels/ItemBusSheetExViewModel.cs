@@ -285,7 +285,7 @@ namespace K.CashierModule.ViewModels
                     // opens the dialog again.
                     dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={authType}&value={authValue}&name={authName}"), (drs) =>
                     {
-                        if (drs.Result == ButtonResult.OK)
+                        if (drs.Result == ButtonResult.Yes)
                         {
                             Enter(obj);
                         }

@@ -93,7 +93,7 @@ namespace K.CashierModule.ViewModels
                                     {
                                         dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={result.Data?.auth_type}&value={ModifyPosModel.NewPosCode}&name={result.Data?.auth_name}"), (drs) =>
                                         {
-                                            if (drs.Result == ButtonResult.OK)
+                                            if (drs.Result == ButtonResult.Yes)
                                             {
                                                 SaveSuccess(result);
                                             }

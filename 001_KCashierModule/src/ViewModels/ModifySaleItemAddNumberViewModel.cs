@@ -229,7 +229,7 @@ namespace K.CashierModule.ViewModels
                             var auth_value = "";
                             dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={auth_type}&value={auth_value}&name={auth_name}"), (drs) =>
                             {
-                                if (drs.Result == ButtonResult.OK)
+                                if (drs.Result == ButtonResult.Yes)
                                 {
                                     Confirm();
                                 }

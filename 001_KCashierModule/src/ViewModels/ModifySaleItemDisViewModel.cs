@@ -117,7 +117,7 @@ namespace K.CashierModule.ViewModels
                         var auth_value = m.code;
                         dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={auth_type}&value={auth_value}&name={auth_name}"), (drs) =>
                         {
-                            if (drs.Result == ButtonResult.OK)
+                            if (drs.Result == ButtonResult.Yes)
                             {
                                 Confirm();
                             }

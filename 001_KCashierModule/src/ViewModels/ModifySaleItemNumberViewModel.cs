@@ -257,7 +257,7 @@ namespace K.CashierModule.ViewModels
                             string auth_value = "";
                             dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={auth_type}&value={auth_value}&name={auth_name}"), (drs) =>
                             {
-                                if (drs.Result == ButtonResult.OK)
+                                if (drs.Result == ButtonResult.Yes)
                                 {
                                     // After the manager approves, the same request is sent again.
                                     // A decline reloads the dialog from the line, which resets the

@@ -484,7 +484,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 						// refused dialog leaves the stock hidden.
 						dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={type}" + $"&value=" + $"&name={name}"), (drs) =>
 						{
-							if (drs.Result == ButtonResult.OK)
+							if (drs.Result == ButtonResult.Yes)
 							{
 								ViewStockMethod();
 							}

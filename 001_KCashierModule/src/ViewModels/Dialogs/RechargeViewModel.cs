@@ -842,7 +842,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     {
                         dialogService.ShowDialog("AuthorizeDialog", new DialogParameters("type=vip_deduct&name=" + UserPower?.Data?.auth_name), drs =>
                         {
-                            if (drs.Result == ButtonResult.OK)
+                            if (drs.Result == ButtonResult.Yes)
                             {
                                 RequestConfirmCustom();
                             }

@@ -160,7 +160,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         var authType = result.Data.auth_type;
                         var value = DataModel.DiscountAmt;
                             dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={authType}&value={value}&name={authName}"), (drs) => {
-                            if (drs.Result == ButtonResult.OK)
+                            if (drs.Result == ButtonResult.Yes)
                             {
                                 // Approval runs CheckData again with the same discount. The second
                                 // request may succeed, or it may ask for approval once more.

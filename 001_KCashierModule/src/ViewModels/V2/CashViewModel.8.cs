@@ -136,7 +136,7 @@ namespace K.CashierModule.ViewModels.V2 {
                 string type = "vip_buy";
                 string value = "";
                 dialogService.ShowDialog("AuthorizeDialog", new DialogParameters("type=" + type + "&value=" + value + "&name=" + funName), (drs) => {
-                    if (drs.Result == ButtonResult.OK) {
+                    if (drs.Result == ButtonResult.Yes) {
                         exchangeInfo = CheckExchangeItem();
                     }
                 });
@@ -196,7 +196,7 @@ namespace K.CashierModule.ViewModels.V2 {
                 // The flag is set inside the dialog callback, so the returned value depends on
                 // that callback running before the return statement.
                 dialogService.ShowDialog("AuthorizeDialog", new DialogParameters("type=" + type + "&value=&name=" + data?.auth_name), (drs) => {
-                    if (drs.Result == ButtonResult.OK) {
+                    if (drs.Result == ButtonResult.Yes) {
                         flag = true;
                     }
                 });

@@ -137,7 +137,7 @@ namespace K.CashierModule.ViewModels.V2
                 dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={type}&value={value}&name={task?.auth_name}"),
                 dr =>
                 {
-                    if (dr.Result == ButtonResult.OK)
+                    if (dr.Result == ButtonResult.Yes)
                     {
                         ok = true;
                     }
@@ -822,7 +822,7 @@ namespace K.CashierModule.ViewModels.V2
                     dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={type}&value=&name={task.Data?.auth_name}"),
                     drs =>
                     {
-                        if (drs.Result != ButtonResult.OK)
+                        if (drs.Result != ButtonResult.Yes)
                         {
                             grantResult = false;
                         }
