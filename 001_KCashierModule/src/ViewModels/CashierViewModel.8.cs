@@ -295,7 +295,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                dialogService.Show(typeof(PaymentView).Name, new Action<IDialogResult>(brr =>
+                dialogService.Show(typeof(PaymentView).Name, new DialogParameters($"vipno={vipNo}"), new Action<IDialogResult>(brr =>
                 {
                     ExecuseGetFocuseAction();
                     logger?.Info("CashierViewModel.Payment");

@@ -172,11 +172,11 @@ namespace K.CashierModule.ViewModels
         /// </summary>
         private void NfcServiceInit(bool isOpen)
         {
-            // The device is closed first on every call. It then stays closed when NFC auth is off
-            // in config or no reader model is detected.
+            // The device is closed first on every call. It then stays closed when the setting is
+            // off, NFC auth is off in config or no reader model is detected.
             _nfcService.Open(false);
 
-            if (GlobalClass.Config.is_nfc_alipay_auth != "1")
+            if (!isOpen || GlobalClass.Config.is_nfc_alipay_auth != "1")
             {
                 return;
             }

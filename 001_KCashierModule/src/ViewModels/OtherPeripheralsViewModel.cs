@@ -5,6 +5,8 @@ using K.CashierModule.Views;
 using K.CashierModule.Views.Dialogs.SettingView;
 using K.Controls.Properties;
 using K.Core.Common;
+using K.Core.Definition;
+using K.Core.Events;
 using K.Core.ViewModels;
 using K.Model.Requests;
 using K.Model.Responses;
@@ -92,6 +94,7 @@ namespace K.CashierModule.ViewModels
             {
                 GlobalClass.Setting.cust_dispay = Model.cust_display;
                 GlobalClass.Setting.video_device = Model.video_device;
+                eventAggregator.GetEvent<CommonEvent>().Publish(EventsType.UpdateVideoSuperposerSetting.ToString());
                 oldSetting = JsonConvert.SerializeObject(Model);
                 dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=success&title={Lang.label_tips}&message={Lang.tip_save_suc}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
             }

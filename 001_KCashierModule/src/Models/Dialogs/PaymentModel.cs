@@ -38,7 +38,7 @@ namespace K.CashierModule.Models.Dialogs
             set { _payWayItemHeight = value; OnPropertyChanged("PayWayItemHeight"); }
         }
 
-        private ObservableCollection<PayWay> _payWayList;
+        private ObservableCollection<PayWay> _payWayList = new ObservableCollection<PayWay>();
 
         public ObservableCollection<PayWay> PayWayList
         {
@@ -110,7 +110,7 @@ namespace K.CashierModule.Models.Dialogs
             set { _totalPayListPage = value; OnPropertyChanged("TotalPayListPage"); }
         }
 
-        private ObservableCollection<PayList> _payList;
+        private ObservableCollection<PayList> _payList = new ObservableCollection<PayList>();
 
         public ObservableCollection<PayList> PayList
         {
@@ -118,7 +118,7 @@ namespace K.CashierModule.Models.Dialogs
             set { _payList = value; OnPropertyChanged("PayList"); }
         }
 
-        private ObservableCollection<DiscountInfo> _orderDiscounts;
+        private ObservableCollection<DiscountInfo> _orderDiscounts = new ObservableCollection<DiscountInfo>();
 
         public ObservableCollection<DiscountInfo> OrderDiscounts
         {

@@ -135,6 +135,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
             // The custom model is a Mapster copy of BasePayModel, so later changes to one are not
             // seen by the other.
             CustomPayDialogModel = BasePayModel.Adapt<CustomPayDialogModel>();
+            OnPropertyChanged(nameof(CustomPayDialogModel));
 
             // An outstanding amount passed as "ower" fills both the owed amount and the default
             // input.

@@ -337,6 +337,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
             // Adapting from BasePayModel replaces the model built in the constructor, dropping any
             // state set before navigation.
             GiftPayDialogModel = BasePayModel.Adapt<GiftPayDialogModel>();
+            OnPropertyChanged(nameof(GiftPayDialogModel));
             //应付金额
             if (navigationContext.Parameters.TryGetValue("ower", out string ower))
             {

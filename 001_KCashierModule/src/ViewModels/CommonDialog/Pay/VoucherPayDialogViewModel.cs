@@ -138,6 +138,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
             // The model is rebuilt from the shared base model on every navigation, so earlier
             // input and details are discarded.
             VoucherPayDialogModel = BasePayModel.Adapt<VoucherPayDialogModel>();
+            OnPropertyChanged(nameof(VoucherPayDialogModel));
         }
         #endregion
     }
