@@ -1,4 +1,4 @@
-// Stand-in for possrv.win32 (see Program.cs): payment: pre-pay, vouchers, gift coupons, custom pay ways, bank card, devices.
+// Stand-in for possrv.win32 (see Program.cs): payment: pre-pay, vouchers, gift coupons, custom pay ways, pay codes, bank card, devices.
 using K.Model.Requests;
 using K.Model.Responses;
 using Newtonsoft.Json;
@@ -6,14 +6,107 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace PosSrv
 {
+    /// <summary>券：代金券（纸券 coupon_mold "1" 抵 amount，兑换券抵 item_code 商品的零售价）与礼券（抵 amount）；pay_no 为收它的付款方式</summary>
+    public class Coupon { public string coupon_no, coupon_name, coupon_type, coupon_mold, item_code, end_date, pay_no, used; public decimal amount; }
+
+    public partial class Db
+    {
+        public List<Coupon> coupons = new List<Coupon>();
+        /// <summary>外设设置（客显、视频叠加、支付宝 NFC），OtherDevice 存取</summary>
+        public OtherDeviceDataModel other_device = new OtherDeviceDataModel();
+    }
+
     internal static partial class Program
     {
+        /// <summary>付款码：微信 10–15 开头、支付宝 25–30 开头，共 16–24 位；返回记账的付款方式（26 微信、21 支付宝），不是付款码时为 null</summary>
+        static string PayCodeWay(string code) =>
+            Regex.IsMatch(code ?? "", @"^1[0-5]\d{14,22}$") ? "26" : Regex.IsMatch(code ?? "", @"^(2[5-9]|30)\d{14,22}$") ? "21" : null;
+
+        /// <summary>结算页的输入（OrderInput 场景 2、5、6）：付款码（操作 2，辅助 2.1 支付宝、2.2 微信）、会员号（2.10 会员码）或现金金额（5）</summary>
+        static Response<object> PayInput(string code)
+        {
+            if (PayCodeWay(code) is string way) return Ok(new InputDataModel { Operate = "2", Assist = way == "21" ? "2.1" : "2.2" });
+            if (FindVip(code) != null) return Ok(new InputDataModel { Operate = "2", Assist = "2.10" });
+            return D(code) > 0 ? Ok(new InputDataModel { Operate = "5" }) : Fail("无效的付款金额或付款码");
+        }
+
+        /// <summary>券能否使用；能用时为 null</summary>
+        static string CouponFail(Coupon c) =>
+            c == null ? "券不存在" : c.used != null ? "该券已使用" : string.CompareOrdinal(c.end_date ?? "9999", DateTime.Now.ToString("yyyy-MM-dd")) < 0 ? "该券已过期" : null;
+
+        /// <summary>券抵的金额</summary>
+        static decimal CouponAmt(Coupon c) => c.item_code != null && c.coupon_mold != "1" ? db.goods.FirstOrDefault(g => g.code == c.item_code)?.price ?? 0 : c.amount;
+
+        /// <summary>
+        /// OrderPay 中按付款码或券号记账的操作：操作 2（付款码，按码记在 21/26 下，金额缺省为尚欠）、券号付款（记在券的付款方式下并核销）；
+        /// 其他操作返回 null，由通用的付款处理
+        /// </summary>
+        static Response<object> PayWith(Bill b, string kind, string op, JObject q)
+        {
+            var code = Arg(q, "code").Trim();
+            var amount = D(Arg(q, "amount"));
+            if (op == "2")
+            {
+                var way = PayCodeWay(code);
+                if (way == null) return Fail("无效的付款码");
+                return AddPay(b, kind, way, amount > 0 ? Math.Min(amount, b.Owed) : b.Owed) ?? Ok(PayData(b));
+            }
+            var coupon = db.coupons.FirstOrDefault(c => c.coupon_no == code && c.pay_no == op);
+            if (coupon == null) return null;
+            if (CouponFail(coupon) is string why) return Fail(why);
+            if (AddPay(b, kind, op, Math.Min(CouponAmt(coupon), b.Owed)) is Response<object> failed) return failed;
+            coupon.used = Now();
+            return Ok(PayData(b));
+        }
+
         /// <summary>支付：预付、代金券、礼券、自定义支付、银行卡、外设；不接的成员返回 null</summary>
         static Response<object> Payment(string name, JObject q)
         {
+            string A(string key) => Arg(q, key);
+            var op = A("operate");
+            var bill = A("scene") == "1" ? db.recharge : db.cart;
+            switch (name)
+            {
+                case "OrderPrePay":
+                    if (!db.pay_ways.Any(p => p.pay_no == op)) return Fail($"不支持的支付方式 {op}");
+                    if (bill == null || bill.lines.Count == 0) return Fail("没有待支付的单据");
+                    return Ok(new GiftCheckModel { amount = S(bill.Owed), pay_amt = S(bill.Owed), dibs_amt = S(bill.Owed), is_show_pay_amt = "0" });
+                case "OrderGiftPrePay":
+                    if (bill == null || bill.lines.Count == 0) return Fail("没有待支付的单据");
+                    // 银行卡：只问单据能否付款
+                    if (op.StartsWith("50")) return Ok(new GiftCheckModel { pay_no = op, pay_amt = S(bill.Owed), dibs_amt = S(bill.Owed) });
+                    var coupon = db.coupons.FirstOrDefault(c => c.coupon_no == A("code").Trim() && c.pay_no == op);
+                    if (CouponFail(coupon) is string why) return Fail(why);
+                    var goods = db.goods.FirstOrDefault(g => g.code == coupon.item_code);
+                    return Ok(new GiftCheckModel
+                    {
+                        amount = S(CouponAmt(coupon)), is_promote_gift_coupon = "0", coupon_no = coupon.coupon_no, coupon_name = coupon.coupon_name, coupon_type = coupon.coupon_type,
+                        coupon_mold = coupon.coupon_mold, coupon_deduction_money = S(coupon.amount), pay_no = coupon.pay_no, exchange_enddate = coupon.end_date,
+                        item_code = coupon.item_code, item_name = goods?.name, item_unit = goods?.unit, reference_retail_price = S(goods?.price ?? 0)
+                    });
+                case "OrderPayBefore":
+                    // 会员码：会员用余额付（member_code_pay "0"），否则按移动支付码等候
+                    var vip = FindVip(A("code"));
+                    return Ok(new Dictionary<string, string> { ["member_code_pay"] = vip != null ? "0" : "1", ["vip_no"] = vip?.vip_no ?? "" });
+                case "OrderCustomPay":
+                    return A("code") == "" ? Fail("请输入卡券号") : Ok(new CustomPayDataModel { is_need_pwd = "0" });
+                case "GetUnionPayCashInfo":
+                    return Ok(db.cart.lines.Select(CartRow).ToList());
+                case "OtherDevice":
+                    if (op == "200") db.other_device = JsonConvert.DeserializeObject<OtherDeviceDataModel>(A("req_data") == "" ? "{}" : A("req_data"));
+                    return Ok(db.other_device);
+                // 只看 Code 的上报：银联失败、POS 异常、设备报警、小哪点设备登记、开钱箱
+                case "UnionPayFail":
+                case "PosException":
+                case "Alram":
+                case "XddSet":
+                case "Cashbox":
+                    return Ok();
+            }
             return null;
         }
     }

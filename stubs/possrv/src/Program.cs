@@ -192,7 +192,7 @@ namespace PosSrv
             Total_qty = Q(b.lines.Sum(l => l.qty)), sale_time = b.time, oper_no = b.oper_no, oper_name = b.oper_name, vip_no = b.vip_no,
             company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
             List = b.pays.Select((p, i) => new PayListModel { Row = (i + 1).ToString(), Pay_name = p.pay_name, Pay_amt = S(p.amt) }).ToList(),
-            Item = b.lines.Select(CartRow).ToList()
+            Item = b.lines.Select(CartRow).ToList(), prints = b.time != null ? Prints(b.kind == "recharge" ? "充值小票" : "销售小票", b) : null
         };
 
         static QueryVipMDetailModel VipDetail(Vip v) => new QueryVipMDetailModel
@@ -234,7 +234,7 @@ namespace PosSrv
             if (kind == "recharge") db.recharge = null;
         }
 
-        /// <summary>记一笔付款；会员卡付款从会员余额里扣（退货时退回）；付清即完成</summary>
+        /// <summary>记一笔付款；会员卡付款从会员余额里扣（退货时退回）；付清即完成（会员卡付清的销售、充值待 op 99）</summary>
         static Response<object> AddPay(Bill b, string kind, string payNo, decimal amount)
         {
             var way = db.pay_ways.FirstOrDefault(p => p.pay_no == payNo);
@@ -249,7 +249,8 @@ namespace PosSrv
                 vip.balance += kind == "refund" ? amount : -amount;
             }
             b.pays.Add(new Pay { pay_no = way.pay_no, pay_name = way.pay_name, amt = amount });
-            if (b.Owed <= 0) Finish(b, kind);
+            // 会员卡付清后由随后的 op 99 结单（退款除外）
+            if (b.Owed <= 0 && (way.is_vip != "1" || kind == "refund")) Finish(b, kind);
             return null;
         }
 
@@ -349,13 +350,18 @@ namespace PosSrv
                     });
                 case "SetPos":
                     if (op == "200" && A("req_data") != "") db.pos_settings["req_data"] = A("req_data");
-                    return Ok(new SetPosDataModel { is_proxy_show = db.config.is_proxy_show, preset_item_exist = "0", preset_item_count = "0", is_xdd_pay_show = "0", is_hot_menu_show = "0" });
+                    return Ok(new SetPosDataModel
+                    {
+                        is_proxy_show = db.config.is_proxy_show, preset_item_exist = "0", preset_item_count = "0", is_xdd_pay_show = "0", is_hot_menu_show = "0",
+                        show_data = db.pos_settings.TryGetValue("req_data", out var shown) ? JsonConvert.DeserializeObject<ShowData>(shown)
+                            : new ShowData { pos_code = C("pos_code"), lang = "zh", label_column = db.config.label_column, is_takeout = db.config.is_takeout, is_input_search = db.config.is_input_search, is_dual_screen = db.config.is_dual_screen, cart_font_size = "0" }
+                    });
                 #endregion
 
                 #region 商品、购物车
                 case "OrderInput":
                     if (A("scene") == "2" || A("scene") == "5" || A("scene") == "6")
-                        return D(A("code")) > 0 ? Ok(new InputDataModel { Operate = "5" }) : Fail("无效的付款金额或付款码");
+                        return PayInput(A("code"));
                     var parts = A("code").Split(new[] { "{#}" }, StringSplitOptions.None);
                     var goods = db.goods.FirstOrDefault(g => g.code == parts[0].Trim());
                     if (goods == null) return Fail($"商品不存在：{parts[0]}");
@@ -435,6 +441,7 @@ namespace PosSrv
                     if (paying == null || paying.lines.Count == 0) return Fail("没有待支付的单据");
                     if (op == "300") paying.pays.RemoveAt(Math.Min(Math.Max((int)D(A("code")) - 1, 0), paying.pays.Count - 1));
                     else if (op == "99" && paying.Owed <= 0) Finish(paying, kind);
+                    else if (PayWith(paying, kind, op, q) is Response<object> coded) return coded;
                     else if (op == "99" || op == "5" || db.pay_ways.Any(p => p.pay_no == op))
                         return AddPay(paying, kind, op == "99" || op == "5" ? "05" : op, D(A("amount"))) ?? Ok(PayData(paying));
                     return Ok(PayData(paying));
