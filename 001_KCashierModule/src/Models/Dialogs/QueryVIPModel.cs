@@ -211,7 +211,13 @@ namespace K.CashierModule.Models.Dialogs
         /// <summary>
         /// Starts empty, not null, so text reads need no null check until something assigns null.
         /// </summary>
-        public string QueryText = string.Empty;
+        private string queryText = string.Empty;
+
+        public string QueryText
+        {
+            get { return queryText; }
+            set { queryText = value; OnPropertyChanged("QueryText"); }
+        }
 
         public string QueryOperator = "0";
 

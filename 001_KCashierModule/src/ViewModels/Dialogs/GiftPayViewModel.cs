@@ -293,7 +293,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                            //1表示改页面完成
                            if (s.Result == ButtonResult.Yes)
                            {
-                               var param = s.Parameters.GetValue<string>("param");
+                               var param = s.Parameters.GetValue<string>("result");
                                // The verification dialog builds its own pay parameter, and it is
                                // forwarded unchanged as this dialog's result.
                                Close(new DialogResult(ButtonResult.Yes, new DialogParameters($"param={param}")));

@@ -399,6 +399,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         /// </summary>
         private void close()
         {
+            Close();
         }
         #endregion
         #region 查询

@@ -22,6 +22,8 @@ namespace K.CashierModule.Views.Dialogs
             {
                 Focusable = true;
                 Focus();
+                // 传入的 code 打开即查
+                if (!string.IsNullOrEmpty(vm.QueryVipModel.QueryText)) vm.QueryVip();
             }
         }
     }

@@ -118,7 +118,7 @@ namespace K.CashierModule.Models.Dialogs.ChangeICCard
             set { _isWrteCard = value; OnPropertyChanged("IsWrteCard"); }
         }
 
-        private CardVipInfo _vip;
+        private CardVipInfo _vip = new CardVipInfo();
 
         public CardVipInfo Vip
         {

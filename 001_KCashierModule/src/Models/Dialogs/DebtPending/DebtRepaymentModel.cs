@@ -21,7 +21,7 @@ namespace K.CashierModule.Models.Dialogs.DebtPending
             set { _fontSize32_28 = value; OnPropertyChanged("FontSize32_28"); }
         }
 
-        private int _pageSize;
+        private int _pageSize = 10;
 
         public int PageSize
         {
@@ -37,7 +37,7 @@ namespace K.CashierModule.Models.Dialogs.DebtPending
             set { _vipCardNo = value; OnPropertyChanged("VipCardNo"); }
         }
 
-        private int _curPage;
+        private int _curPage = 1;
 
         public int CurPage
         {

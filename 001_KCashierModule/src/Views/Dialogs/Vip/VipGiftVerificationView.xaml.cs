@@ -1,7 +1,9 @@
+using K.CashierModule.Models.Dialogs.Vip;
 using K.CashierModule.ViewModels.Dialogs.Vip;
 using K.Controls.Controls;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace K.CashierModule.Views.Dialogs.Vip
 {
@@ -20,8 +22,42 @@ namespace K.CashierModule.Views.Dialogs.Vip
             AutoControl.Apply(grid);
             if (this.DataContext is VipGiftVerificationViewModel vm)
             {
+                vm.LoadView(this);
                 Focusable = true;
                 Focus();
+            }
+        }
+
+        /// <summary>
+        /// 上下键移动光标，回车选中/取消当前券
+        /// </summary>
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            if (DataContext is VipGiftVerificationViewModel vm)
+            {
+                if (e.Key == Key.Up || e.Key == Key.Down)
+                {
+                    vm.hotOperate = e.Key == Key.Up ? "up" : "down";
+                    vm.UpDownAction();
+                }
+                else if (e.Key == Key.Return)
+                {
+                    vm.SelectCommand.Execute();
+                }
+            }
+            base.OnPreviewKeyDown(e);
+        }
+
+        /// <summary>
+        /// 点选一张券：光标移到该券并选中/取消
+        /// </summary>
+        private void item_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (DataContext is VipGiftVerificationViewModel vm && (sender as FrameworkElement)?.DataContext is VipGift gift)
+            {
+                foreach (var g in vm.VipGiftVerificationModel.VipGiftList) g.Check = false;
+                gift.Check = true;
+                vm.SelectCommand.Execute();
             }
         }
     }
