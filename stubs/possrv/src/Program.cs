@@ -182,7 +182,7 @@ namespace PosSrv
             order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)),
             Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = "1", Page_current = "1",
             Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = "0", cart_type = "0",
-            Trade_date = DateTime.Now.ToString("yyyy-MM-dd"), item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList()
+            Trade_date = DateTime.Now.ToString("yyyy-MM-dd"), item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList(), vip = CartVip(b)
         };
 
         static PayDataModel PayData(Bill b) => new PayDataModel
@@ -195,11 +195,11 @@ namespace PosSrv
             Item = b.lines.Select(CartRow).ToList()
         };
 
-        static QueryVipMDetailModel VipDetail(Vip v) => new QueryVipMDetailModel
+        static QueryVipMDetailModel VipDetail(Vip v) => VipMore(new QueryVipMDetailModel
         {
             vip_no = v.vip_no, name = v.name, telephone = v.telephone, category_no = v.category_no, category_name = v.category_name,
             balance = S(v.balance), account_balance = S(v.balance), integral = Q(v.integral)
-        };
+        }, v);
 
         static RechargeVipInfoModel RechargeVip(Vip v) => new RechargeVipInfoModel
         {
@@ -228,7 +228,7 @@ namespace PosSrv
             b.order_id = $"{DateTime.Now:yyyyMMdd}{C("pos_code")}{db.orders.Count + 1:00000}";
             db.orders.Add(b);
             if (kind == "refund") Order(b.refund_of).return_status = "2";
-            if (kind == "recharge") FindVip(b.vip_no).balance += b.Total + b.gift;
+            if (kind == "recharge") Recharged(b);
             if (kind == "sale") db.cart = new Bill();
             if (kind == "refund") db.refund = null;
             if (kind == "recharge") db.recharge = null;
@@ -425,16 +425,17 @@ namespace PosSrv
                 #region 支付
                 case "PayInfo":
                 case "PayPreInfo":
-                    var bill = A("scene") == "1" ? db.recharge : cart;
+                    var bill = A("scene") == "1" || A("scene") == "2" ? db.recharge : cart;
                     if (bill == null || bill.Total <= 0 && bill.lines.Count == 0) return Fail("没有待支付的单据");
                     return Ok(name == "PayInfo" ? (object)new OrderPayInfoModel { is_quick_pay = "0" }
                         : new PayPreInfoModel { result = "1", total_qty = Q(bill.lines.Sum(l => l.qty)), payable_amount = S(bill.Owed), discount_amount = "0.00", exchange_amount = "0.00" });
                 case "OrderPay":
-                    var kind = A("scene") == "1" ? "recharge" : "sale";
+                    var kind = A("scene") == "1" || A("scene") == "2" ? "recharge" : "sale";
                     var paying = kind == "recharge" ? db.recharge : cart;
                     if (paying == null || paying.lines.Count == 0) return Fail("没有待支付的单据");
                     if (op == "300") paying.pays.RemoveAt(Math.Min(Math.Max((int)D(A("code")) - 1, 0), paying.pays.Count - 1));
                     else if (op == "99" && paying.Owed <= 0) Finish(paying, kind);
+                    else if (op == "90") return Credit(paying, kind, A("code"), D(A("amount"))) ?? Ok(PayData(paying));
                     else if (op == "99" || op == "5" || db.pay_ways.Any(p => p.pay_no == op))
                         return AddPay(paying, kind, op == "99" || op == "5" ? "05" : op, D(A("amount"))) ?? Ok(PayData(paying));
                     return Ok(PayData(paying));
@@ -496,35 +497,6 @@ namespace PosSrv
                 #endregion
 
                 #region 会员：查询、充值、会员支付
-                case "QueryVipM":
-                case "QueryVip":
-                    var vips = db.vips.Where(v => A("code") != "" && (v.vip_no == A("code") || v.telephone == A("code") || v.name.Contains(A("code")))).ToList();
-                    if (vips.Count == 0) return Fail("会员不存在");
-                    return Ok(new QueryVipMDataModel
-                    {
-                        total_count = vips.Count,
-                        vips = vips.Select((v, i) => new QueryVipMListModel { line_id = (i + 1).ToString(), vip_no = v.vip_no, name = v.name, vip_name = v.name, telephone = v.telephone, category_no = v.category_no, category_name = v.category_name, balance = S(v.balance), account_balance = S(v.balance), integral = Q(v.integral), is_recharge = "1" }).ToList()
-                    });
-                case "QueryVipMDetail":
-                case "QueryVipMConfirm":
-                    return FindVip(A("code")) is Vip detail ? Ok(VipDetail(detail)) : Fail("会员不存在");
-                case "RechargeVIP":
-                    var member = FindVip(A("vip_no"));
-                    if (member == null) return Fail("会员不存在");
-                    db.recharge = new Bill { kind = "recharge", vip_no = member.vip_no };
-                    return Ok(new RechargeResponsModel { vip = RechargeVip(member), is_show_custom = "1", is_custom_tab = "1", sum_amt = "0.00" });
-                case "RechargeConfirmCustom":
-                    if (db.recharge == null) return Fail("请先选择会员");
-                    if (D(A("recharge_amount")) <= 0) return Fail("充值金额不能为零", CodeType.RechargeAmtZero);
-                    db.recharge.lines = new List<Line> { new Line { code = "recharge", name = "会员充值", price = D(A("recharge_amount")), org_price = D(A("recharge_amount")) } };
-                    db.recharge.gift = D(A("gift_amount"));
-                    return Ok(new RechargeResponsModel { vip = RechargeVip(FindVip(db.recharge.vip_no)), sum_amt = S(db.recharge.Total) });
-                case "RechargeQuery":
-                case "RechargeReprint":
-                    return db.orders.LastOrDefault(o => o.kind == "recharge") is Bill paid ? Ok(PayData(paid)) : Fail("没有充值记录");
-                case "RechargeCancel":
-                    db.recharge = null;
-                    return Ok(new RechargeResultModel());
                 case "PayVip":
                     var payer = FindVip(A("vip_no"));
                     if (payer == null) return Fail("会员不存在");
