@@ -181,7 +181,7 @@ namespace PosSrv
         {
             order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)),
             Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = "1", Page_current = "1",
-            Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = "0", cart_type = "0",
+            Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = b.item_return ? "2" : "0", cart_type = "0",
             Trade_date = DateTime.Now.ToString("yyyy-MM-dd"), item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList()
         };
 
@@ -213,13 +213,15 @@ namespace PosSrv
             company_name = C("company_name"), create_time = o.time, sale_time = o.time, total_qty = Q(o.lines.Sum(l => l.qty)), wait_amt = S(o.Total),
             paid_amt = S(o.pays.Sum(p => p.amt)), curr_change = S(o.change), vip_no = o.vip_no, scene = o.kind == "refund" ? "1" : "0",
             item = o.lines.Select((l, i) => new ReprintOrderItemModel { row = (i + 1).ToString(), code = l.code, name = l.name, unit = l.unit, price = S(l.price * l.discount), org_price = S(l.org_price), qty = Q(l.qty), amt = S(l.Amt) }).ToList(),
-            list = o.pays.Select((p, i) => new ReprintOrderPayModel { row = (i + 1).ToString(), pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList()
+            list = o.pays.Select((p, i) => new ReprintOrderPayModel { row = (i + 1).ToString(), pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList(),
+            prints = Prints((o.kind == "refund" ? "退货小票" : "销售小票") + "（补打）", o)
         };
         #endregion
 
         /// <summary>单据付清：记为订单，并做单据类别的后续（退货标记原单，充值加余额）</summary>
         static void Finish(Bill b, string kind)
         {
+            if (b.item_return) kind = "refund";
             b.kind = kind;
             b.change = -b.Owed;
             b.time = Now();
@@ -227,7 +229,7 @@ namespace PosSrv
             b.oper_name = db.session?.name;
             b.order_id = $"{DateTime.Now:yyyyMMdd}{C("pos_code")}{db.orders.Count + 1:00000}";
             db.orders.Add(b);
-            if (kind == "refund") Order(b.refund_of).return_status = "2";
+            if (kind == "refund") Refunded(b);
             if (kind == "recharge") FindVip(b.vip_no).balance += b.Total + b.gift;
             if (kind == "sale") db.cart = new Bill();
             if (kind == "refund") db.refund = null;
@@ -444,54 +446,28 @@ namespace PosSrv
                     return (cart.Owed > 0 ? AddPay(cart, "sale", "05", cart.Owed) : null) ?? Ok(PayData(cart));
                 #endregion
 
-                #region 订单查询、补打、退货
+                #region 补打、退款
                 case "Reprint":
                     if (op == "200")
                         return Order(A("code")) is Bill one ? Ok(new ReprintDataModel { order = ReprintOrder(one) }) : Fail("单据不存在");
                     var found = db.orders.Where(o => o.kind != "recharge" && (op == "300" ? o.time.StartsWith(DateTime.Now.ToString("yyyy-MM-dd")) : o.order_id.Contains(A("code")) || FindVip(A("code"))?.vip_no == o.vip_no && o.vip_no != null)).ToList();
                     if (op == "100" && found.Count == 0) return Fail("单据不存在");
                     return Ok(new ReprintDataModel { reprint_max_days = "7", orders = found.Select((o, i) => new ReprintOrdersModel { line_id = (i + 1).ToString(), order_id = o.order_id, sale_time = o.time, sum_amt = S(o.kind == "refund" ? -o.Total : o.Total), vip_phone = FindVip(o.vip_no)?.telephone }).ToList() });
-                case "Return":
-                    var sale = Order(A("code"));
-                    switch (op)
-                    {
-                        case "200":
-                            var sales = db.orders.Where(o => o.kind == "sale" && (A("code") == "" || o.order_id.Contains(A("code")))).ToList();
-                            if (sales.Count == 0) return Fail("单据不存在");
-                            return Ok(new RefundDataModel { order_info = new RefundOrderInfoModel { total_count = sales.Count.ToString(), orders = sales.Select((o, i) => new RefundListOrderModel { line_id = (i + 1).ToString(), row = (i + 1).ToString(), order_id = o.order_id, create_time = o.time, sale_time = o.time, sum_amt = S(o.Total), vip_no = o.vip_no, return_status = o.return_status }).ToList() } });
-                        case "300":
-                            if (sale == null) return Fail("单据不存在");
-                            return Ok(new RefundDataModel
-                            {
-                                order_bill = new RefundOrderBillModel
-                                {
-                                    order_id = sale.order_id, oper_no = sale.oper_no, oper_name = sale.oper_name, company_name = C("company_name"), mac_no = C("pos_code"), create_time = sale.time, sale_time = sale.time,
-                                    total_qty = Q(sale.lines.Sum(l => l.qty)), wait_amt = S(sale.Total), paid_amt = S(sale.pays.Sum(p => p.amt)),
-                                    details = sale.lines.Select((l, i) => new RefundOrderBillDetallsModel { line_id = (i + 1).ToString(), item_id = l.code, code = l.code, name = l.name, unit = l.unit, org_qty = Q(l.qty), org_price = S(l.org_price), org_amt = S(l.org_price * l.qty), qty = Q(l.qty), price = S(l.price * l.discount), amt = S(l.Amt) }).ToList(),
-                                    pays = sale.pays.Select((p, i) => new RefundOrderBillPaysModel { order_id = sale.order_id, line_id = (i + 1).ToString(), pay_no = p.pay_no, pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList()
-                                }
-                            });
-                        case "400":
-                            return Fail("此服务只支持整单退货");
-                        case "500":
-                            if (sale == null || sale.kind != "sale") return Fail("单据不存在");
-                            if (sale.return_status == "2") return Fail("该单已退货");
-                            db.refund = new Bill { kind = "refund", refund_of = sale.order_id, vip_no = sale.vip_no, lines = sale.lines.ToList() };
-                            return Ok(new RefundDataModel());
-                    }
-                    return Ok(new RefundDataModel());
                 case "RefundPay":
                     var back = db.refund;
                     if (back == null) return Fail("没有待退款的单据");
                     if (op == "200") db.refund = null;
                     else if (op == "500") back.pays.RemoveAt(Math.Min(Math.Max((int)D(A("code")) - 1, 0), back.pays.Count - 1));
                     else if (op == "300" && AddPay(back, "refund", A("code"), D(A("amount"))) is Response<object> failed) return failed;
+                    // 600：选了退款方式，按尚欠金额退
+                    var way = op == "600" ? new RefundPayPayWayInfoModel { org_pay_amt = S(Math.Max(back.Owed, 0)), is_pay = "1", order_id = back.refund_of, return_order_id = back.order_id } : null;
                     return Ok(new RefundPayDataModel
                     {
                         is_refund_default_pay = "0", order_id = back.order_id ?? back.refund_of, finished = back.time != null ? "1" : "0", wait_amt = S(back.Total), paid_amt = S(back.pays.Sum(p => p.amt)),
                         dibs_amt = S(Math.Max(back.Owed, 0)), curr_amt = S(Math.Max(back.Owed, 0)), change_amt = S(back.change), total_qty = Q(back.lines.Sum(l => l.qty)), sale_time = back.time,
                         oper_no = back.oper_no, oper_name = back.oper_name, company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
-                        list = back.pays.Select((p, i) => new RefundPayBillPayModel { row = (i + 1).ToString(), pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList()
+                        list = back.pays.Select((p, i) => new RefundPayBillPayModel { row = (i + 1).ToString(), pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList(),
+                        pay_way_info = way, prints = back.time != null ? Prints("退货小票", back) : null
                     });
                 #endregion
 
