@@ -6,13 +6,16 @@ using K.CashierModule.Models.Dialogs.Take;
 using K.CashierModule.Views.Dialogs.Take;
 using K.Controls.Controls;
 using K.Controls.Properties;
+using J.Core.Events;
 using K.Core.Common;
+using K.Core.Events;
 using K.Core.ViewModels;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -79,6 +82,11 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
         private string lastConditionIds;
         private string lastPlatform = "0";
 
+        /// <summary>
+        /// 订阅的事件，关闭时退订
+        /// </summary>
+        private Dictionary<EventBase, SubscriptionToken> eventDic = new Dictionary<EventBase, SubscriptionToken>();
+
         public DelegateCommand<object> RefreshTakeCommand { get; set; }
         public DelegateCommand<object> OperTakeOrderCommand { get; set; }
         public DelegateCommand<object> OperTakePrintCommand { get; set; }
@@ -105,6 +113,10 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             SelectStartTimeCommand = new DelegateCommand(() => SelectTime(true));
             SelectEndTimeCommand = new DelegateCommand(() => SelectTime(false));
             CloseDetailCommand = new DelegateCommand(() => TakeOrderDialogModel.IsShowShadow = false);
+            // 明细里的操作（退款、取消、派单、妥投等）、推送的新单和打印后，刷新渠道状态数量与订单列表
+            eventDic.Add(eventAggregator.GetEvent<RefreshTakeEvent>(), eventAggregator.GetEvent<RefreshTakeEvent>().Subscribe(() => RefreshTakeCommand.Execute(null)));
+            eventDic.Add(eventAggregator.GetEvent<NewTakeEvent>(), eventAggregator.GetEvent<NewTakeEvent>().Subscribe(() => RefreshTakeCommand.Execute(null)));
+            eventDic.Add(eventAggregator.GetEvent<PrintCountTakeEvent>(), eventAggregator.GetEvent<PrintCountTakeEvent>().Subscribe(id => NewRefreshOrderEx(lastConditionIds, lastPlatform)));
         }
 
         /// <summary>
@@ -184,12 +196,12 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
         private TakeOrderInfo CreateInfo(TakeOrderModel order)
         {
             var info = new TakeOrderInfo { Id = order.order_id, Status = order.status, Order = order, PrintCount = order.print_number };
-            // 待处理的订单可开始备货（operate 1），已在备货的可完成备货（operate 2）；都可打印（98）
-            if (order.status == "3")
+            // 待备货（1）的订单可开始备货（operate 1），备货中（3）、已核销（15）的可完成备货（operate 2），状态码同订单明细；都可打印（98）
+            if (order.status == "1")
             {
                 info.Oper.Add(new TaskOrderOper { Id = "1", OrderId = order.order_id, Name = "开始备货" });
             }
-            else if (order.status == "4")
+            else if (order.status == "3" || order.status == "15")
             {
                 info.Oper.Add(new TaskOrderOper { Id = "2", OrderId = order.order_id, Name = "备货完成" });
             }
@@ -308,6 +320,11 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
 
         public void OnDialogClosed()
         {
+            foreach (var key in eventDic.Keys)
+            {
+                key.Unsubscribe(eventDic[key]);
+            }
+            eventDic.Clear();
         }
 
         public void OnDialogOpened(IDialogParameters parameters)
