@@ -151,7 +151,9 @@ namespace PosSrv
                     var subs = A("search_status").Split(',').Where(s => TakeTabs["33"].Contains(s)).ToList();
                     DateTime.TryParse(A("start_time"), out var since);
                     var to = DateTime.TryParse(A("end_time"), out var end) ? end.AddDays(1) : DateTime.MaxValue;
-                    var found = db.takeouts.Select(t => Take(t.order_id)).Where(t => TakeTabs[tab].Contains(t.status) && (tab != "1" || t.pick_up_state == "0")
+                    // 按单号/货号查时不分页签（"22"、"33" 除外，它们按日期查）
+                    var any = (A("keyword") != "" || A("item_code") != "") && tab != "22" && tab != "33";
+                    var found = db.takeouts.Select(t => Take(t.order_id)).Where(t => (any || TakeTabs[tab].Contains(t.status) && (tab != "1" || t.pick_up_state == "0"))
                         && (tab != "33" || subs.Count == 0 || subs.Contains(t.status))
                         && (A("platform_id") == "" || A("platform_id") == "0" || t.platform_id == A("platform_id"))
                         && (A("keyword") == "" || new[] { t.order_id, t.order_index, t.receiver_name, t.receiver_phone }.Any(s => s?.Contains(A("keyword")) == true))

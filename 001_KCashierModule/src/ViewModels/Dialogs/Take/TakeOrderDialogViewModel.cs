@@ -330,6 +330,8 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
         public void OnDialogOpened(IDialogParameters parameters)
         {
             LoadCatalogue();
+            // 扫到外卖单码时带来单号，按它查询
+            TakeOrderDialogModel.Txt = parameters?.GetValue<string>("keyword");
             var state = parameters?.GetValue<string>("state");
             var entry = TakeOrderDialogModel.TakeOrderState.FirstOrDefault(x => x.Id == state);
             if (entry != null)
