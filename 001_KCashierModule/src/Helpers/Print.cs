@@ -211,6 +211,18 @@ namespace K.CashierModule.Helpers
         }
 
         /// <summary>
+        /// 班结、日结单
+        /// </summary>
+        public void PrintSettlement(SettlementDataModel model, bool isOpenCashBox = false)
+        {
+            if (isOpenCashBox)
+            {
+                UsbOpenCashBox();
+            }
+            Send(new PrintClass(containerExtension).GetPrintData(model));
+        }
+
+        /// <summary>
         /// 积分兑换单
         /// </summary>
         public void PrintChangeIntegral(object prints)

@@ -1,6 +1,7 @@
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
+using K.CashierModule.Helpers;
 using K.CashierModule.Models.Dialogs;
 using K.Controls.Properties;
 using K.Core.Common;
@@ -306,7 +307,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         }
 
         /// <summary>
-        /// 打印并提交结算，成功后关闭
+        /// 提交结算并打印应答里的结算单（open_cash_box 为 1 时开钱箱），成功后关闭
         /// </summary>
         private void Print()
         {
@@ -315,6 +316,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             SettlementDialogModel.IsShowWait = false;
             if (result?.Code == CodeType.Success)
             {
+                containerExtension.Resolve<Print>().PrintSettlement(result.Data, result.Data?.open_cash_box == "1");
                 RequestClose?.Invoke(new DialogResult(ButtonResult.OK));
             }
             else
