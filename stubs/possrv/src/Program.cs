@@ -232,6 +232,7 @@ namespace PosSrv
             if (kind == "sale") db.cart = new Bill();
             if (kind == "refund") db.refund = null;
             if (kind == "recharge") db.recharge = null;
+            if (kind == "store") db.store = null;
         }
 
         /// <summary>记一笔付款；会员卡付款从会员余额里扣（退货时退回）；付清即完成</summary>
@@ -425,13 +426,13 @@ namespace PosSrv
                 #region 支付
                 case "PayInfo":
                 case "PayPreInfo":
-                    var bill = A("scene") == "1" ? db.recharge : cart;
+                    var bill = A("scene") == "1" ? db.recharge : A("scene") == "2" ? db.store : cart;
                     if (bill == null || bill.Total <= 0 && bill.lines.Count == 0) return Fail("没有待支付的单据");
                     return Ok(name == "PayInfo" ? (object)new OrderPayInfoModel { is_quick_pay = "0" }
                         : new PayPreInfoModel { result = "1", total_qty = Q(bill.lines.Sum(l => l.qty)), payable_amount = S(bill.Owed), discount_amount = "0.00", exchange_amount = "0.00" });
                 case "OrderPay":
-                    var kind = A("scene") == "1" ? "recharge" : "sale";
-                    var paying = kind == "recharge" ? db.recharge : cart;
+                    var kind = A("scene") == "1" ? "recharge" : A("scene") == "2" ? "store" : "sale";
+                    var paying = kind == "recharge" ? db.recharge : kind == "store" ? db.store : cart;
                     if (paying == null || paying.lines.Count == 0) return Fail("没有待支付的单据");
                     if (op == "300") paying.pays.RemoveAt(Math.Min(Math.Max((int)D(A("code")) - 1, 0), paying.pays.Count - 1));
                     else if (op == "99" && paying.Owed <= 0) Finish(paying, kind);
@@ -540,24 +541,6 @@ namespace PosSrv
                     target.vip_no = A("vip_no");
                     var amount = (JObject.Parse(A("param") == "" ? "{}" : A("param"))["pays"] as JArray)?.Sum(p => D((string)p["pay_amt"])) ?? 0;
                     return AddPay(target, A("scene") == "1" ? "recharge" : "sale", "40", amount) ?? Ok(PayData(target));
-                #endregion
-
-                #region 交班
-                case "Shift":
-                    var last = db.shifts.LastOrDefault();
-                    var done = db.orders.Skip((int?)last?["order_count"] ?? 0).ToList();
-                    var shift = JObject.FromObject(new
-                    {
-                        oper_no = db.session?.account, oper_name = db.session?.name, from = (string)last?["to"] ?? "", to = Now(), order_count = db.orders.Count,
-                        sale_count = done.Count(o => o.kind == "sale"), sale_amt = S(done.Where(o => o.kind == "sale").Sum(o => o.Total)),
-                        refund_count = done.Count(o => o.kind == "refund"), refund_amt = S(done.Where(o => o.kind == "refund").Sum(o => o.Total)),
-                        recharge_amt = S(done.Where(o => o.kind == "recharge").Sum(o => o.Total)),
-                        pays = done.SelectMany(o => o.pays.Select(p => new { p.pay_name, amt = o.kind == "refund" ? -p.amt : p.amt }))
-                            .GroupBy(p => p.pay_name).Select(g => new { pay_name = g.Key, amt = S(g.Sum(p => p.amt)) }),
-                        cash = S(done.Sum(o => o.pays.Where(p => p.pay_no == "05").Sum(p => p.amt) * (o.kind == "refund" ? -1 : 1) - (o.kind == "refund" ? 0 : o.change)))
-                    });
-                    db.shifts.Add(shift);
-                    return Ok(shift);
                 #endregion
             }
             // 其他成员：按区域的文件（Start、Sale、Payment、Members、Orders、TakeOut、Shift、Settings）依次问，都不接的答失败
