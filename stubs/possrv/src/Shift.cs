@@ -15,8 +15,8 @@ namespace PosSrv
     /// <summary>缴款单的一行：某支付方式本班应缴（due）与实缴（amt、qty，未录入为空）</summary>
     public class PayInLine { public string pay_no, pay_name, amt = "", qty = ""; public decimal due; }
 
-    /// <summary>门店收支单的收支类型（"1" 支出）；盘点单的批次、状态（"1" 草稿，"2" 已提交）、单号、上传时间、打印次数</summary>
-    public partial class Bill { public string store_type, batch_no, state, sheet_no, upload_time; public int print_count; }
+    /// <summary>门店收支单的方向（select_mode "1" 为从钱箱付出）；盘点单的批次、状态（"1" 草稿，"2" 已提交）、单号、上传时间、打印次数</summary>
+    public partial class Bill { public string select_mode, batch_no, state, sheet_no, upload_time; public int print_count; }
 
     public partial class Db
     {
@@ -43,10 +43,10 @@ namespace PosSrv
         static List<Bill> ShiftPayIns => db.pay_ins.Skip((int?)LastShift?["pay_in_count"] ?? 0).ToList();
         static Bill Counting => db.counts.FirstOrDefault(c => c.order_id == db.counting);
 
-        /// <summary>单据按支付方式的实收：现金减去找零；退货与门店支出为负</summary>
+        /// <summary>单据按支付方式的实收：现金减去找零；退货与付出的门店收支为负</summary>
         static IEnumerable<Pay> Takings(Bill o) => o.pays
             .Concat(o.change > 0 ? new[] { new Pay { pay_no = "05", pay_name = o.pays.First(p => p.pay_no == "05").pay_name, amt = -o.change } } : new Pay[0])
-            .Select(p => new Pay { pay_no = p.pay_no, pay_name = p.pay_name, amt = o.kind == "refund" || o.store_type == "1" ? -p.amt : p.amt });
+            .Select(p => new Pay { pay_no = p.pay_no, pay_name = p.pay_name, amt = o.kind == "refund" || o.select_mode == "1" ? -p.amt : p.amt });
 
         /// <summary>按支付方式汇总的结算行：pay_amt、detail.sum_amt 为净额，detail.total_amt 为不含退货的总额</summary>
         static List<T> PayLines<T>(IEnumerable<Bill> bills) => JArray.FromObject(bills.SelectMany(o => Takings(o).Select(p => new { p, o }))
@@ -237,7 +237,7 @@ namespace PosSrv
                     if (regs.Count == 0 || regs.Any(r => D(r.amt) <= 0 || D(r.qty) <= 0)) return Fail("金额和数量须大于零");
                     db.store = new Bill
                     {
-                        kind = "store", store_type = regs[0].type,
+                        kind = "store", select_mode = regs[0].select_mode,
                         lines = regs.Select(r => new Line { code = r.code, name = r.name, qty = D(r.qty), price = D(r.amt) / D(r.qty), org_price = D(r.amt) / D(r.qty) }).ToList()
                     };
                     return Ok();

@@ -2,6 +2,7 @@ using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace K.CashierModule.Views.Dialogs
 {
@@ -23,6 +24,18 @@ namespace K.CashierModule.Views.Dialogs
                 Focusable = true;
                 Focus();
                 vm.LoadCommand.Execute(this);
+            }
+        }
+
+        /// <summary>
+        /// 回车：输入的条码交给盘点单（"条码#`0"，0 为手输）
+        /// </summary>
+        private void txtQuery_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter && DataContext is BatchInventoryDetailViewModel vm)
+            {
+                vm.EnterCommand.Execute(txtQuery.Text + "#`0");
+                txtQuery.Clear();
             }
         }
     }
