@@ -21,6 +21,10 @@ namespace PosSrv
         public string printer_current = "1";
         /// <summary>快捷菜单：存下的（item_operate 商品操作、other_operate 其他操作，is_check 为显示在销售界面的），编辑中的草稿，添加功能前的草稿</summary>
         public JObject hot_menu, hot_menu_draft, hot_menu_add_from;
+        /// <summary>预设商品编辑：分类的草稿、设置的草稿（501 保存为 tabs，502 放弃），可加入预设的商品类别</summary>
+        public List<Tab> preset_draft;
+        public JObject preset_setting_draft;
+        public List<Tab> preset_classes = new List<Tab>();
     }
 
     internal static partial class Program
@@ -86,6 +90,22 @@ namespace PosSrv
             return o;
         }
 
+        /// <summary>自定义预设分类的编号（预设商品编辑里直接加商品的分类）</summary>
+        const string CustomPreset = "pos_preset";
+
+        static List<Tab> PresetDraft => db.preset_draft ?? (db.preset_draft = JsonConvert.DeserializeObject<List<Tab>>(JsonConvert.SerializeObject(db.tabs)));
+
+        /// <summary>预设商品的设置：已存的并上草稿</summary>
+        static JObject PresetSetting()
+        {
+            var setting = Keep("PresetSetting", new JObject(), false, null, new JObject { ["label_column"] = db.config.label_column, ["is_input_search"] = db.config.is_input_search });
+            setting.Merge(db.preset_setting_draft ?? new JObject(), Replace);
+            return setting;
+        }
+
+        /// <summary>编辑中的分类（AI 识别分类不在其中）</summary>
+        static IEnumerable<Tab> PresetTabs => PresetDraft.Where(t => t.tab_no != "pos_ai");
+
         /// <summary>设置：各页 operate 200/300 存，100 读回；小票模板；快捷菜单；上传图片；设置页；不接的成员返回 null</summary>
         static Response<object> Settings(string name, JObject q)
         {
@@ -97,6 +117,8 @@ namespace PosSrv
                 case "SetPos":
                     var pos = Keep("SetPos", q, saving, op == "300" ? "show_data.xdd_pay_setting" : "show_data", ShowDataDefaults());
                     if (op == "200") db.config = Into(db.config, pos["show_data"]);
+                    pos["preset_item_count"] = db.tabs.Where(t => t.tab_no != "pos_ai").Sum(t => t.codes.Count).ToString();
+                    pos["preset_item_exist"] = (string)pos["preset_item_count"] == "0" ? "0" : "1";
                     return Ok(pos);
                 case "SetLangs":
                     Keep("SetPos", new JObject(new JProperty("lang", A("lang"))), true, "show_data");
@@ -195,6 +217,81 @@ namespace PosSrv
                             Children = g["Children"].Select(c => new { No = c["No"], Name = c["Name"], Is_open = "1", is_hot_menu_add_check = others.Any(i => (string)i["no"] == (string)c["No"]) ? "1" : "0" })
                         })
                     });
+                #endregion
+
+                #region 预设商品编辑：分类与商品在草稿上增删、排序，501 保存
+                case "GetPresetItemPreviewSetting":
+                    return Ok(PresetSetting());
+                case "GetPresetItemPreviewTabList":
+                    return Ok(new { current_tab = PresetTabs.FirstOrDefault()?.tab_no, Tabs = PresetTabs.Select(t => new TabInfo { tab_no = t.tab_no, tab_name = t.tab_name, can_edit = "1" }) });
+                case "GetPresetItemPreviewEndtab":
+                    return Ok(new PresetItemEndTabs { Tabs = new List<TabInfo>() });
+                case "GetPresetItemPreviewItemList":
+                    var shown = PresetTabs.FirstOrDefault(t => t.tab_no == A("tab"))?.codes ?? new List<string>();
+                    return Ok(new QueryPresetItemResultModel { Page = "1", Page_Total = "1", List = shown.Select(c => db.goods.FirstOrDefault(g => g.code == c)).Where(g => g != null).Select(g => new QueryPresetItemDetails { key = g.code, Code = g.code, Name = g.name, Sale_Price = S(g.price), Unit = g.unit }).ToList() });
+                case "GetPresetItemPreviewOperate":
+                    var fields = new Dictionary<string, string> { ["101"] = "label_column", ["102"] = "is_fresh_preset", ["103"] = "is_input_search", ["104"] = "preset_item_scope", ["105"] = "is_sale_preset", ["106"] = "is_preset_item_secondary", ["107"] = "is_preset_item_secondary", ["108"] = "is_preset_item_keyboard", ["109"] = "is_show_item_image", ["110"] = "is_show_small_font" };
+                    var lists = op == "200" || op == "300" || op == "400" ? JArray.Parse(A("value")) : new JArray();
+                    if (fields.TryGetValue(op, out var field)) (db.preset_setting_draft ?? (db.preset_setting_draft = new JObject()))[field] = A("value");
+                    else if (op == "200")
+                        foreach (var l in lists) { var tab = PresetDraft.FirstOrDefault(t => t.tab_no == (string)l["tab_no"]); if (tab != null) tab.codes = ((string)l["codes"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList(); }
+                    else if (op == "300")
+                    {
+                        var order = lists.Select(l => (string)l["tab_no"]).ToList();
+                        db.preset_draft = PresetDraft.OrderBy(t => order.IndexOf(t.tab_no)).ToList();
+                    }
+                    else if (op == "400")
+                        foreach (var l in lists)
+                        {
+                            var codes = ((string)l["codes"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                            if (codes.Length == 0) PresetDraft.RemoveAll(t => t.tab_no == (string)l["tab_no"]);
+                            else PresetDraft.FirstOrDefault(t => t.tab_no == (string)l["tab_no"])?.codes.RemoveAll(codes.Contains);
+                        }
+                    else if (op == "501")
+                    {
+                        var saved = PresetSetting();
+                        db.settings["PresetSetting"] = saved;
+                        db.tabs = PresetDraft;
+                        db.config.label_column = (string)saved["label_column"];
+                        db.config.is_input_search = (string)saved["is_input_search"];
+                    }
+                    else if (op == "503" && (db.preset_setting_draft != null || JsonConvert.SerializeObject(PresetDraft) != JsonConvert.SerializeObject(db.tabs)))
+                        return Ok(new PreOperateModel { change_msg = "预设商品已修改，是否保存？" });
+                    if (op == "501" || op == "502" || op == "600") db.preset_draft = null;
+                    if (op == "501" || op == "502" || op == "600") db.preset_setting_draft = null;
+                    return Ok(new PreOperateModel());
+                case "GetPresetItemPreviewAddOperate":
+                    // 101/102 把一个类别加为预设分类或移出，103/104 二级分类（本替身没有）
+                    var cls = db.preset_classes.FirstOrDefault(c => c.tab_no == A("value"));
+                    if (op == "101" && cls != null && !PresetDraft.Any(t => t.tab_no == cls.tab_no)) PresetDraft.Add(new Tab { tab_no = cls.tab_no, tab_name = cls.tab_name, codes = cls.codes.ToList() });
+                    if (op == "102") PresetDraft.RemoveAll(t => t.tab_no == A("value"));
+                    return Ok(new PresetItemPreviewAddDataModel { is_preset_item_secondary = (string)PresetSetting()["is_preset_item_secondary"] ?? "0", preset_item_no = CustomPreset, max_level = "1", current_level = "1" });
+                case "GetPresetItemPreviewAddFirstTab":
+                    return Ok(db.preset_classes.Select(c => new LevelInfo { cls_no = c.tab_no, cls_name = c.tab_name, is_select = PresetDraft.Any(t => t.tab_no == c.tab_no) ? "1" : "0", can_edit = "0" }));
+                case "GetPresetItemPreviewAddEndTab":
+                    return Ok(new List<LevelInfo>());
+                case "GetPresetItemPreviewAddItem":
+                    var listed = (A("cls_no") == CustomPreset ? PresetDraft.FirstOrDefault(t => t.tab_no == CustomPreset) : db.preset_classes.FirstOrDefault(c => c.tab_no == A("cls_no")))?.codes ?? new List<string>();
+                    return Ok(listed.Select(c => db.goods.FirstOrDefault(g => g.code == c)).Where(g => g != null).Select((g, i) => new PresetPriviewItemInfo { row = (i + 1).ToString(), key = g.code, code = g.code, item_no = g.code, name = g.name, sale_price = S(g.price), unit = g.unit }));
+                case "QueryKindPresetItem":
+                    // 按商品（kind 0）或按类别查；is_preset_item 为是否已在该预设分类里
+                    var into = PresetDraft.FirstOrDefault(t => t.tab_no == A("item_clsno"))?.codes ?? new List<string>();
+                    if (A("kind") != "0")
+                        return Ok(new QueryKindPreItemDataModel { item_cls = db.preset_classes.Where(c => c.tab_name.Contains(A("code")) || c.tab_no == A("code")).Select((c, i) => new QueryItemClsListModel { row = (i + 1).ToString(), item_clsno = c.tab_no, item_clsname = c.tab_name, is_preset_item = PresetDraft.Any(t => t.tab_no == c.tab_no) ? "1" : "0" }).ToList() });
+                    var matched = db.goods.Where(g => g.code.Contains(A("code")) || g.name.Contains(A("code"))).ToList();
+                    if (matched.Count == 0) return Fail("商品不存在");
+                    return Ok(new QueryKindPreItemDataModel { list = matched.Select((g, i) => new QueryItemListModel { Row = i.ToString(), key = g.code, Code = g.code, Item_No = g.code, Name = g.name, Unit = g.unit, Sale_Price = S(g.price), Sale_Status = "1", is_preset_item = into.Contains(g.code) ? "1" : "0" }).ToList() });
+                case "PreItemAdd":
+                    // 按商品：把商品加入（0）或移出（1）预设分类；按类别：把类别加为预设分类或移出
+                    if (A("kind") != "0")
+                        return Settings("GetPresetItemPreviewAddOperate", new JObject { ["operate"] = A("operate") == "0" ? "101" : "102", ["value"] = A("item_clsno") }) is Response<object> done && done.Code == CodeType.Success ? Ok(new PreItemAddResultModel { changed = "1" }) : Fail("类别不存在");
+                    if (!db.goods.Any(g => g.code == A("code"))) return Fail("商品不存在");
+                    var target = PresetDraft.FirstOrDefault(t => t.tab_no == A("item_clsno"));
+                    if (target == null && A("item_clsno") == CustomPreset) PresetDraft.Add(target = new Tab { tab_no = CustomPreset, tab_name = "自定义" });
+                    if (target == null) return Fail("预设分类不存在");
+                    target.codes.Remove(A("code"));
+                    if (A("operate") == "0") target.codes.Add(A("code"));
+                    return Ok(new PreItemAddResultModel { changed = "1" });
                 #endregion
 
                 #region 小票模板
