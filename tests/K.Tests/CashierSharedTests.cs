@@ -5,9 +5,11 @@ using K.Model.Responses;
 using K.Service;
 using K.Service.CommandPrint.EscPos;
 using K.Service.PrintService;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -118,6 +120,26 @@ namespace K.Tests
             Assert.Contains(lines, x => x.StartsWith("矿泉水") && x.EndsWith("4.00"));
             Assert.Contains(lines, x => x.StartsWith("面包") && x.EndsWith("6.50"));
             Assert.Contains(lines, x => x.StartsWith("合计:") && x.EndsWith("10.50"));
+            Assert.Equal(new byte[] { 0x1D, 0x56, 0x42, 0x00 }, bytes.Skip(bytes.Length - 4));
+        }
+
+        /// <summary>
+        /// A take-out slip from the order's print template: the header counts the copy and this print (the template's printNo
+        /// plus one, marked as a manual reprint), and each layout row's cells share one line by their weights.
+        /// </summary>
+        [Fact]
+        public void TakeoutSlipCountsThePrintAndSharesEachRowByWeight()
+        {
+            string Row(params string[] cells) => JsonConvert.SerializeObject(cells.Select(c => c.Split('|'))
+                .Select(c => new TaskPrintLayoutContent { componentType = "text", content = c[0], textAlign = c[1], weight = c[2], fontSize = "normal", hideFieldName = "true" }));
+            var model = new TakePrintTemplateDataModel { printNum = "1", printNo = "1", layouts = new List<TaskPrintLayout> { new TaskPrintLayout { content = Row("面包|left|50", "x2|center|20", "13.00|right|30") } } };
+
+            NewPrint().PrintTakeOrder(model, "1", "1");
+
+            var bytes = File.ReadAllBytes(Path.Combine(dir, "printer.prn"));
+            var lines = EscPosPlainString.PrinterEncoding.GetString(bytes).Split('\n').Select(x => x.TrimEnd('\r', ' ')).ToList();
+            Assert.Contains(lines, x => x.Contains("第1联,第2次打印(1)"));
+            Assert.Contains(lines, x => x.Contains("面包") && x.IndexOf("x2") > x.IndexOf("面包") && x.EndsWith("13.00"));
             Assert.Equal(new byte[] { 0x1D, 0x56, 0x42, 0x00 }, bytes.Skip(bytes.Length - 4));
         }
 
