@@ -206,9 +206,7 @@ namespace K.CashierModule
 
 
             #region 取单
-            // TakeOrderDialog is registered for navigation, not as a dialog, even though its name
-            // says dialog. It has to be shown through a region. The dialog service cannot open it.
-            containerRegistry.RegisterForNavigation<TakeOrderDialog, TakeOrderDialogViewModel>();
+            containerRegistry.RegisterDialog<TakeOrderDialog, TakeOrderDialogViewModel>();
             containerRegistry.RegisterDialog<OrderTracking, OrderTrackingViewModel>();
             containerRegistry.RegisterDialog<OrderDetail, OrderDetailViewModel>();
             containerRegistry.RegisterDialog<OrderDetail_Refund, OrderDetailRefundViewModel>();
