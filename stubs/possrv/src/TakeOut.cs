@@ -135,7 +135,6 @@ namespace PosSrv
             switch (name)
             {
                 case "TakeCatalogue":
-                case "GetTakeOrderStatusList":
                     var all = db.takeouts.Select(t => Take(t.order_id)).ToList();
                     var names = new Dictionary<string, string> { ["0"] = "待处理", ["1"] = "待自提", ["2"] = "进行中", ["33"] = "退款/售后", ["22"] = "全部订单" };
                     return Ok(new TakeCatalogueDataModel
