@@ -8,6 +8,8 @@ using NLog;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 
 namespace K.Tests
@@ -43,9 +45,12 @@ namespace K.Tests
                 // ShellView: no PosId means the setup module loads
                 Assert.True(string.IsNullOrEmpty(ConfigHelper.ReadValue("PosId")));
 
-                // SetServerViewModel.DownAsync: the erp server is pinged as "http://host:port"
-                string address = "http://127.0.0.1", port = "8080";
+                // SetServerViewModel.DownAsync: the erp server is pinged as "http://host:port"; here it is a listener of the test's own
+                var erp = new TcpListener(IPAddress.Loopback, 0);
+                erp.Start();
+                string address = "http://127.0.0.1", port = ((IPEndPoint)erp.LocalEndpoint).Port.ToString();
                 var ping = service.Ping(new PingModel { server_type = "2", server_name = address + ":" + port }, 5000);
+                erp.Stop();
                 Assert.Equal(CodeType.Success, ping.Code);
 
                 // SetMerchantViewModel.LoadData: the store and terminal are filled in from GetRegisterModel

@@ -367,7 +367,12 @@ namespace K.CashierModule.ViewModels
                             string releaseVersion = upgradeModel.release_version;
                             if (double.Parse(releaseVersion) > double.Parse(GlobalClass.AppVer))
                             {
-                                if (!string.IsNullOrEmpty(downloadUrl))
+                                // 心跳已报本地升级包：确认后由升级程序安装
+                                if (CashierModel.HasUpdate)
+                                {
+                                    dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title=&message={K.Controls.Properties.Lang.tip_upgrade_notify}&text={K.Controls.Properties.Lang.bt_cancel}#{K.Controls.Properties.Lang.bt_ok}"), ShowUpgradeTip_ConfirmCall);
+                                }
+                                else if (!string.IsNullOrEmpty(downloadUrl))
                                 {
                                     if (downloadUrl.ToLower().EndsWith(".exe"))
                                     {

@@ -475,7 +475,7 @@ namespace K.CashierModule.ViewModels
 
         private void ShowUpgradeTip_ConfirmCall(IDialogResult dr)
         {
-            if (dr.Result == ButtonResult.OK)
+            if (dr.Result == ButtonResult.Yes)
             {
                 // 升级存在异步动作，重复进入时要过滤重复
                 if (verify(true, false, "升级"))
@@ -513,9 +513,9 @@ namespace K.CashierModule.ViewModels
                                 upgradefile = upgradefile.Replace(currentPath.Replace("\\", "/").ToLower(), "");
                                 string appName = "K.WindowShell.exe";
                                 logger?.Info("updatefile：" + upgradefile + "------ Version：" + VersionManager.Version + " ------- appName:" + appName + "  ---------------updateExePath：" + updateExePath);
-                                // The updater arguments are the upgrade path, the current version
-                                // and the app name, separated by spaces.
-                                string args = upgradefile + " " + VersionManager.Version + " " + appName;
+                                // The updater arguments are the upgrade path (quoted), the current
+                                // version and the app name, separated by spaces.
+                                string args = "\"" + upgradefile + "\" " + VersionManager.Version + " " + appName;
                                 Application.Current.Dispatcher.Invoke(() =>
                                 {
                                     IniHelper.Write("1", "");

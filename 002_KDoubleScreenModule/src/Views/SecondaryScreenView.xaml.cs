@@ -1,3 +1,4 @@
+using K.Core.Events;
 using K.DoubleScreenModule.Tools;
 using K.DoubleScreenModule.ViewModels;
 using System.Windows;
@@ -17,7 +18,20 @@ namespace K.DoubleScreenModule.Views
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             Util.AutoSize(grid);
-            (DataContext as SecondaryScreenViewModel)?.LoadCmd.Execute(this);
+            var vm = DataContext as SecondaryScreenViewModel;
+            vm?.LoadCmd.Execute(this);
+            vm?.eventAggregator.GetEvent<DataGridJumpRowEvent>().Subscribe(JumpRow);
+        }
+
+        /// <summary>
+        /// 商品列表滚动到当前行（行号从 0 起）
+        /// </summary>
+        private void JumpRow(string row)
+        {
+            if (int.TryParse(row, out int index) && index >= 0 && index < itemGrid.Items.Count)
+            {
+                itemGrid.ScrollIntoView(itemGrid.Items[index]);
+            }
         }
     }
 }

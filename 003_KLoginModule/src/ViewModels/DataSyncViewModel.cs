@@ -553,7 +553,7 @@ namespace K.LoginModule.ViewModels
                                 var workingDirectory = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory);
                                 destPath01 = destPath01.Replace(workingDirectory.Replace("\\", "/").ToLower(), "");
                                 string processName = "K.WindowShell.exe";
-                                string args = $"{destPath01} {VersionManager.Version} {processName}";
+                                string args = $"\"{destPath01}\" {VersionManager.Version} {processName}";
 
                                 Application.Current.Dispatcher.Invoke(() =>
                                 {

@@ -103,19 +103,15 @@ namespace K.Controls.Tools
         }
 
         /// <summary>
-        /// 查找升级目录中最新的升级程序
+        /// 查找升级目录与程序目录中最新的升级程序（调用方在程序目录里启动它；升级包旁没有时用程序自带的）
         /// </summary>
         /// <returns>文件名，没有时为空串</returns>
         public string FindNewestUpdateExe()
         {
             try
             {
-                var dir = UpgradeDir;
-                if (string.IsNullOrEmpty(dir) || !Directory.Exists(dir))
-                {
-                    return string.Empty;
-                }
-                var newest = new DirectoryInfo(dir).GetFiles(UpdaterPattern + ".exe")
+                var newest = new[] { UpgradeDir, AppDir }.Where(d => !string.IsNullOrEmpty(d) && Directory.Exists(d))
+                    .SelectMany(d => new DirectoryInfo(d).GetFiles(UpdaterPattern + ".exe"))
                     .OrderByDescending(x => x.LastWriteTime)
                     .FirstOrDefault();
                 OnSendMessage?.Invoke("最新升级程序:" + newest?.Name + " " + version);

@@ -82,7 +82,7 @@ namespace PosSrv
 
         static void Main(string[] args)
         {
-            var run = JsonConvert.DeserializeObject<RunModel>(args.Length > 0 ? args[0] : "{}") ?? new RunModel();
+            run = JsonConvert.DeserializeObject<RunModel>(args.Length > 0 ? args[0] : "{}") ?? new RunModel();
             dir = Path.Combine(string.IsNullOrEmpty(run.Data_Path) ? AppDomain.CurrentDomain.BaseDirectory : run.Data_Path, "possrv");
             Directory.CreateDirectory(dir);
             // 初始数据：data 下各区域的 JSON 合在一起（seed.json 与各区域文件）
@@ -154,7 +154,7 @@ namespace PosSrv
                     try { w.WriteLine(line); } catch (Exception) { channels.Remove(w); }
         }
 
-        static HeartbeatDataModel Heartbeat() => new HeartbeatDataModel { Online_status = "1", Vip_Online_Status = "1", Notify_count = "0", Order_count = "0", Login_Rate = 100, Now = Now() };
+        static HeartbeatDataModel Heartbeat() => new HeartbeatDataModel { Online_status = "1", Vip_Online_Status = "1", Notify_count = "0", Order_count = "0", Login_Rate = 100, Now = Now(), Upgrade_file_path = UpgradePackage() };
 
         #region 工具
         static Response<object> Ok(object data = null, string message = "成功") => new Response<object> { Code = CodeType.Success, Message = message, Data = data };
@@ -182,7 +182,7 @@ namespace PosSrv
             order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)),
             Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = "1", Page_current = "1",
             Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = "0", cart_type = "0",
-            Trade_date = DateTime.Now.ToString("yyyy-MM-dd"), item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList()
+            Trade_date = DateTime.Now.ToString("yyyy-MM-dd"), item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList(), dual_screen = Screen(b)
         };
 
         static PayDataModel PayData(Bill b) => new PayDataModel
@@ -192,7 +192,21 @@ namespace PosSrv
             Total_qty = Q(b.lines.Sum(l => l.qty)), sale_time = b.time, oper_no = b.oper_no, oper_name = b.oper_name, vip_no = b.vip_no,
             company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
             List = b.pays.Select((p, i) => new PayListModel { Row = (i + 1).ToString(), Pay_name = p.pay_name, Pay_amt = S(p.amt) }).ToList(),
-            Item = b.lines.Select(CartRow).ToList()
+            Item = b.lines.Select(CartRow).ToList(), dual_screen = Screen(b)
+        };
+
+        /// <summary>客显（副屏）：单据的商品、金额、付款（付清后加"找零"行）与会员</summary>
+        static DaulScreenModel Screen(Bill b) => new DaulScreenModel
+        {
+            goods = b.lines.Count == 0 ? null : new ScreenGoodsInfo
+            {
+                list = b.lines.Select(l => new GoodsDetail { name = l.name, price = S(l.price * l.discount), qty = Q(l.qty), unit = l.unit, amt = S(l.Amt) }).ToList(),
+                total_qty = Q(b.lines.Sum(l => l.qty)), row_index = b.row.ToString()
+            },
+            amount = new ScreenAmountInfo { amt = S(b.Total), prom_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), wait_amt = S(Math.Max(b.Owed, 0)) },
+            pay = b.pays.Select(p => new ScreenPayInfo { pay_type = p.pay_name, amt = S(p.amt) })
+                .Concat(b.time != null ? new[] { new ScreenPayInfo { pay_type = "找零", amt = S(b.change) } } : new ScreenPayInfo[0]).ToList(),
+            vip = FindVip(b.vip_no) is Vip v ? new ScreenVIPInfo { code = string.IsNullOrEmpty(v.telephone) ? v.vip_no : v.telephone, integral = Q(v.integral), balance = S(v.balance) } : null
         };
 
         static QueryVipMDetailModel VipDetail(Vip v) => new QueryVipMDetailModel
@@ -257,7 +271,7 @@ namespace PosSrv
         const string ServeVersion = "2.0.5.0.24092401";
 
         /// <summary>各区域的成员；不接的成员返回 null</summary>
-        static readonly Func<string, JObject, Response<object>>[] Areas = { Start, Sale, Payment, Members, Orders, TakeOut, Shift, Settings };
+        static readonly Func<string, JObject, Response<object>>[] Areas = { Start, Sale, Payment, Members, Orders, TakeOut, Shift, Settings, Reported };
 
         /// <summary>请求里的一个参数（没有时为空串）</summary>
         static string Arg(JObject q, string key) => q[key]?.Type == JTokenType.Null ? "" : (string)q[key] ?? "";
@@ -345,7 +359,7 @@ namespace PosSrv
                     {
                         company_no = C("company_no"), company_name = C("company_name"), branch_no = C("branch_no"), branch_name = C("branch_name"), mac_no = C("pos_code"),
                         oper_no = db.session?.account, oper_name = db.session?.name, erp_no = C("erp_no"), erp_name = C("erp_name"), version = "1.0", serve_version = ServeVersion,
-                        server_addr = "127.0.0.1", server_online = "1", store_house_no = "0001"
+                        server_addr = "127.0.0.1", server_online = "1", store_house_no = "0001", store_house_name = "主仓", front_version = run.Product_Version
                     });
                 case "SetPos":
                     if (op == "200" && A("req_data") != "") db.pos_settings["req_data"] = A("req_data");
@@ -560,7 +574,7 @@ namespace PosSrv
                     return Ok(shift);
                 #endregion
             }
-            // 其他成员：按区域的文件（Start、Sale、Payment、Members、Orders、TakeOut、Shift、Settings）依次问，都不接的答失败
+            // 其他成员：按区域的文件（Start、Sale、Payment、Members、Orders、TakeOut、Shift、Settings，最后是只回报的成员）依次问，都不接的答失败
             foreach (var area in Areas)
                 if (area(name, q) is Response<object> reply) return reply;
             return Fail($"本地服务替身未实现 {name}");

@@ -55,7 +55,7 @@ namespace K.CashierModule.Models.Dialogs
             set { _iconOrientation = value; OnPropertyChanged("IconOrientation"); }
         }
 
-        private ObservableCollection<ItemFuncInfo> _children;
+        private ObservableCollection<ItemFuncInfo> _children = new ObservableCollection<ItemFuncInfo>();
 
         public ObservableCollection<ItemFuncInfo> Children
         {

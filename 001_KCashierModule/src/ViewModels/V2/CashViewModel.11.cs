@@ -198,6 +198,7 @@ namespace K.CashierModule.ViewModels.V2
                 CurrentView.Dispatcher.BeginInvoke(
                 new Action(() =>
                 {
+                    VerifyUpdate();
                 }));
             }, null);
         }

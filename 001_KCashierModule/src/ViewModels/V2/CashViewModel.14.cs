@@ -107,7 +107,7 @@ namespace K.CashierModule.ViewModels.V2
 
                                         logger?.Info("updatefile：" + upgradefile + "------ Version：" + VersionManager.Version + " ------- appName:" + appName + "  ---------------updateExePath：" + updateExePath);
                                         //退出此程序，并且打开升级工具程序，传入需要升级的
-                                        string args = $"{upgradefile} {VersionManager.Version} {appName}";
+                                        string args = $"\"{upgradefile}\" {VersionManager.Version} {appName}";
 
                                         // 程序退出
                                         this.CurrentView.Dispatcher.Invoke(() =>
