@@ -388,7 +388,7 @@ namespace K.CashierModule.ViewModels
             var result = dataService.AfterLoginValid();
             // A wrong duty date gets the adjust-or-continue prompt instead of the login-failure
             // message.
-            if (result != null && result.Code == CodeType.DutyDateIsWrong)
+            if (result != null && result.Code == CodeType.TradeTip)
             {
                 AdjustDate(result);
             }

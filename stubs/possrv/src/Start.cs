@@ -135,7 +135,9 @@ namespace PosSrv
                 case "UnionPayFail":
                 case "StartVipCredit":
                 case "SyncOrder":
+                    return Ok();
                 case "SetLangs":
+                    db.pos_settings["lang"] = Arg(q, "lang");
                     return Ok();
             }
             return null;
