@@ -151,9 +151,11 @@ namespace PosSrv
                     foreach (var arg in (custom["pay_args"] as JArray ?? new JArray()).OfType<JObject>())
                         if (custom[(string)arg["no"]] is JObject set) arg["data"] = set["data"];
                     return Ok(custom);
-                case "PrinterSetting":
-                case "OtherDevice":
                 case "SettingAIWeigh":
+                    // 读由销售区答（db.ai_weigh）；保存的字段并入它
+                    db.ai_weigh = Into(db.ai_weigh, new JObject(q.Properties().Where(p => p.Name != "token" && p.Name != "operate" && p.Value.Type != JTokenType.Null)));
+                    return Ok(db.ai_weigh);
+                case "PrinterSetting":
                 case "SetPriceTag":
                     return Ok(Keep(name, q, saving));
                 case "StoreHouses":
@@ -161,9 +163,6 @@ namespace PosSrv
                     return Ok(Keep("StoreHouses", q, false)["houses"]);
                 case "XddInfo":
                     return Ok(new XddDataModel { merchant_id = C("company_no"), erp_merchant_desc = C("company_name"), erp_shop_id = C("branch_no"), erp_shop_desc = C("branch_name"), pos_id = C("pos_code"), oper_no = db.session?.account, oper_name = db.session?.name });
-                case "XddSet":
-                    Keep("XddSet", q, true);
-                    return Ok();
 
                 #region 快捷菜单：在草稿上勾选、排序、添加功能，400 保存（1）或放弃（0）
                 case "SetHotMenu":
