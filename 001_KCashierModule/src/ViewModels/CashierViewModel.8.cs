@@ -258,7 +258,7 @@ namespace K.CashierModule.ViewModels
             (dr) =>
             {
 
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     //无会员也可以走整单折让确认收款
                     var payResult = dataService.WholeOrderPay(string.Empty, string.IsNullOrEmpty(CashierModel.Amount) ? "0" : CashierModel.Amount);
@@ -287,7 +287,7 @@ namespace K.CashierModule.ViewModels
                 dialogService.Show(typeof(PaymentView).Name, new Action<IDialogResult>(brr =>
                 {
                     ExecuseGetFocuseAction();
-                    if (brr.Result == ButtonResult.OK)
+                    if (brr.Result == ButtonResult.Yes)
                     {
                         AfterPayCompleted();
                     }
@@ -301,7 +301,7 @@ namespace K.CashierModule.ViewModels
                     logger?.Info("CashierViewModel.Payment");
                     Stopwatch swNext = new Stopwatch();
                     swNext.Start();
-                    if (brr.Result == ButtonResult.OK)
+                    if (brr.Result == ButtonResult.Yes)
                     {
                         AfterPayCompleted();
                     }
@@ -418,7 +418,7 @@ namespace K.CashierModule.ViewModels
             param.AddFunc(ShowMessageFuncEnum.Ok, funcOK);
 
             var dr = ShowMessage(param);
-            if (dr.Result == ButtonResult.OK)
+            if (dr.Result == ButtonResult.Yes)
             {
                 logger.Info("校正当班日期");
                 IsAfterLoginValid = true;
@@ -429,14 +429,14 @@ namespace K.CashierModule.ViewModels
         }
         /// <summary>
         /// Relies on the modal ShowDialog callback having run before the return. The result is true
-        /// only when the date dialog returned OK.
+        /// only when the date dialog returned Yes.
         /// </summary>
         private bool ShowChangeDateView(string date)
         {
             bool isChangeSucess = false;
             dialogService.ShowDialog($"DutyDateChangeView", new DialogParameters($"date={date}"), drs =>
             {
-                if (drs.Result == ButtonResult.OK)
+                if (drs.Result == ButtonResult.Yes)
                 {
                     isChangeSucess = true;
                 }
@@ -614,7 +614,7 @@ namespace K.CashierModule.ViewModels
             {
                 dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={typeof(RoundUpView).Name}&code={code}&price={price}"), dpt =>
                 {
-                    if (dpt.Result == ButtonResult.OK)
+                    if (dpt.Result == ButtonResult.Yes)
                     {
                         logger.Debug($"dialogService.ShowDialog={(dpt.Result.ToString())}");
                         // The dialog can ask for a voice prompt, which is keyed by the item code.

@@ -367,7 +367,7 @@ namespace K.CashierModule.ViewModels
                     {
                         dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title=享钱验证&EnterKeyText=Esc&message={errmsg}&text=我知道了"), dr =>
                         {
-                            if (dr.Result == ButtonResult.OK)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 // Kill ends the process at once, without the normal application
                                 // shutdown.

@@ -256,7 +256,7 @@ namespace K.CashierModule.ViewModels
                         + $"{rs.Data?.Cancel_Text}" + "#" + $"{rs.Data?.Ok}"),
                         (dr) =>
                         {
-                            if (dr.Result == ButtonResult.OK)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 OperateModel operateModel = new OperateModel();
                                 operateModel.token = GlobalClass.User.Token;

@@ -89,7 +89,7 @@ namespace K.CashierModule.ViewModels
                             {
                                 dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title={Lang.label_channel_occupancy}&message={Lang.tip_current_pos_code_occupy1}{model.code}{Lang.tip_current_pos_code_occupy2}&text={Lang.bt_cancel}#{Lang.bt_to_authorize}"), (dr) =>
                                 {
-                                    if (dr.Result == ButtonResult.OK)
+                                    if (dr.Result == ButtonResult.Yes)
                                     {
                                         dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={result.Data?.auth_type}&value={ModifyPosModel.NewPosCode}&name={result.Data?.auth_name}"), (drs) =>
                                         {

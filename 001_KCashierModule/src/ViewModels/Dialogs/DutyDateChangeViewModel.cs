@@ -66,7 +66,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             var result = dataService.ChangeTradeDate(str);
             if (result != null&& result.Code == CodeType.Success)
             {
-                RequestClose?.Invoke(new J.Wpf.Services.Dialogs.DialogResult(J.Wpf.Services.Dialogs.ButtonResult.Yes)); 
+                RequestClose?.Invoke(new J.Wpf.Services.Dialogs.DialogResult(J.Wpf.Services.Dialogs.ButtonResult.Yes, new DialogParameters($"date={str}"))); 
             }
             else
             {

@@ -155,7 +155,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
                 dialogService.Show("TipsDialog", new DialogParameters("icontype=warn&title=" + cancelResult.Data.title + "&message=" + cancelResult.Data?.message + "&text=" + cancelResult.Data.cancel_text + "#" + cancelResult.Data.ok + "&logo=true"), o =>
                 {
-                    if (o.Result == ButtonResult.Abort)
+                    if (o.Result == ButtonResult.Yes)
                     {
                         RequestClose.Invoke(null);
                     }
@@ -532,7 +532,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             dialogService.ShowDialog(nameof(RechargePaymentView), new DialogParameters($"scene=1&upscene={upscene}&negative={DataModel.NegativeRadioBtnCheck}&inputCode={queryText}"), dr =>
                              {
                                  string strJson = dr.Parameters.GetValue<string>("result")?.ReplaceOrRestoreExceptionString();
-                                 if (dr.Result == ButtonResult.OK)
+                                 if (dr.Result == ButtonResult.Yes)
                                  {
                                      ShowPaySuccess(strJson);
                                  }

@@ -781,7 +781,7 @@ namespace K.CashierModule.ViewModels.V2
                     {
                         dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.tip_xdd_verify}&EnterKeyText=Esc&message={errmsg}&text={Lang.bt_understand}"), dr =>
                         {
-                            if (dr.Result == ButtonResult.OK)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 Process.GetCurrentProcess().Kill();
                             }

@@ -190,7 +190,7 @@ namespace K.CashierModule.ViewModels.V2
         {
             dialogService.Show("TipsDialog", new DialogParameters($"icontype=question&checked=1&title={DataModel.BarCode49Digit}&message={Lang.tip_check_event}&text={Lang.bt_confirm}&canceltext={Lang.btn_cancel}&EnterKeyText=Esc"), dr =>
             {
-                if (dr.Result == ButtonResult.Ok)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     InputModel request = new InputModel();
                     request.token = GlobalClass.User.Token;

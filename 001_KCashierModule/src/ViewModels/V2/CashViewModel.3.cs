@@ -391,7 +391,7 @@ namespace K.CashierModule.ViewModels.V2
                 dialogService.Show(typeof(PaymentView).Name, brr =>
                 {
                     this.SetTextFocus();
-                    if (brr.Result == ButtonResult.OK)
+                    if (brr.Result == ButtonResult.Yes)
                     {
                         this.SetTextFocus();
                     }
@@ -406,7 +406,7 @@ namespace K.CashierModule.ViewModels.V2
                     this.SetTextFocus();
                     Stopwatch stopwatch = new Stopwatch();
                     stopwatch.Start();
-                    if (br.Result == ButtonResult.OK)
+                    if (br.Result == ButtonResult.Yes)
                     {
                         this.SetTextFocus();
                     }
@@ -714,7 +714,7 @@ namespace K.CashierModule.ViewModels.V2
                 + pay_title_msg + "&text=" + Lang.bt_cancel + "#" + Lang.bt_ok),
                 (dra) =>
                 {
-                    if (dra.Result == ButtonResult.OK)
+                    if (dra.Result == ButtonResult.Yes)
                     {
                         KeyItem keyItem = new KeyItem();//整单赠送支付请求
                         keyItem.Key = "WholeItemGift";

@@ -409,7 +409,7 @@ namespace K.CashierModule.ViewModels.V2
                     $"icontype=warn&title={K.Controls.Properties.Lang.bt_delete_whole_order}&message=&text={K.Controls.Properties.Lang.bt_cancel}#{K.Controls.Properties.Lang.bt_ok}&logo=true"),
                 o =>
                 {
-                    if (o.Result == ButtonResult.OK)
+                    if (o.Result == ButtonResult.Yes)
                     {
                         // The cancel receipt prints only when the server confirms success and sale
                         // printing is on. A print failure is logged and does not stop the cart

@@ -255,9 +255,9 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
 
         void ceq(IDialogResult dr)
         {
-            if (dr.Result == ButtonResult.OK)
+            if (dr.Result == ButtonResult.Yes)
             {
-                // A successful payment (OK) closes the tips dialog with id "TipsDialog#1".
+                // A successful payment (Yes) closes the tips dialog with id "TipsDialog#1".
                 eventAggregator.GetEvent<CloseViewEvent>().Publish("TipsDialog#1");
             }
         }
