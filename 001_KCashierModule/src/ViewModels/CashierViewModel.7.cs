@@ -133,12 +133,12 @@ namespace K.CashierModule.ViewModels
                     double width = BtnVipWidth - 20;
                     dialogService.ShowDialog(nameof(HoldView), new DialogParameters("btnwidth=" + BtnHoldWidth.ToString("F2") + "&btnmargin=" + width.ToString("F2")), dr =>
                     {
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
                             try
                             {
                                 string param_value = dr.Parameters.GetValue<string>("value");
-                                // The dialog may return OK with no value. Then only focus is
+                                // The dialog may return Yes with no value. Then only focus is
                                 // restored.
                                 if (!string.IsNullOrEmpty(param_value))
                                 {

@@ -226,7 +226,7 @@ namespace K.CashierModule.ViewModels
             {
                 dialogService.ShowDialog(typeof(PosSaveView).Name, new DialogParameters("text=支付提醒&closeIcon=0&msg=该会员已开通会员一码付，可直接免密支付，是否支付？&savetext=确定支付&canceltext=取消&alignment=center&reversal=1"), drm =>
                 {
-                    if (drm.Result == ButtonResult.OK)
+                    if (drm.Result == ButtonResult.Yes)
                         eventAggregator.GetEvent<FastPaymentEvent>()?.Publish("#`2.9#`");
                     else
                         VipPay(isVipQuickPay, vipNo);

@@ -488,7 +488,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         {
                             drResult = dr.Result;
                         });
-                        if (drResult != ButtonResult.OK)
+                        if (drResult != ButtonResult.Yes)
                         {
                             currentView.Dispatcher.BeginInvoke(new Action(() =>
                             {
@@ -761,7 +761,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     dialogService.ShowDialog(nameof(PosSaveView), new DialogParameters($"text={Lang.label_tips}&msg={msg}&balignment=stretch&alignment=center&savetext={Lang.bt_yes}&canceltext={Lang.bt_no}"), dr =>
                     {
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
                             result = true;
                         }

@@ -170,7 +170,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         //显示弹窗
                         dialogService.ShowDialog("PosSaveView", new DialogParameters($"text=疑似付款码&ismark=1&frontmsg={firstMessage}&spcmsg={keywordMessage}&aftermsg={lastMessage}&alignment=center&savetext=确定成功&canceltext=重新扫码&saveKey=F5&cancelKey=Esc"), dr =>
                         {
-                            if (dr.Result == ButtonResult.OK)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 // Manual confirmation gets the amount from the response plus the
                                 // original scene, code and input view.

@@ -249,11 +249,11 @@ namespace K.CashierModule.ViewModels.V2
 
                 if (member_code_pay)//提示用会员码解决支付
                 {
-                    // OK pays with the member code through FastPayment. Any other result falls
+                    // Yes pays with the member code through FastPayment. Any other result falls
                     // back to the member or cash flow.
                     dialogService.ShowDialog(typeof(PosSaveView).Name, new DialogParameters("text=" + Lang.label_payment_reminder + "&closeIcon=0&msg=" + Lang.tip_member_one_yard_pay + "&savetext=" + Lang.bt_sure_payment + "&canceltext=" + Lang.bt_cancel + "&alignment=center&reversal=1"), (drm) =>
                     {
-                        if (drm.Result == ButtonResult.OK)
+                        if (drm.Result == ButtonResult.Yes)
                         {
                             // "#`2.9#`" splits into an empty code, code type "2.9" and an empty
                             // pay number, so the wait dialog opens with no scanned input and the

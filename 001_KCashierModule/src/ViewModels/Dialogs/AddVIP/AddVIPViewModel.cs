@@ -774,12 +774,12 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
                     {
                         dialogService.ShowDialog(nameof(Views.PosSaveView), new DialogParameters($"text={Lang.label_registered_suc}&savetext={Lang.bt_ok}&canceltext={Lang.bt_set_a_password}&cancelKey=F1&icontype=1&alignment=center&reversal=1"), dr =>
                         {
-                            if (dr.Result == ButtonResult.Save)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 CloseMethod();
                             }
                             //新增VIP后弹出设置密码窗口
-                            else if (dr.Result == ButtonResult.Cancel)
+                            else if (dr.Result == ButtonResult.No)
                             {
                                 dialogService.ShowDialog(nameof(Views.Dialogs.ModifyPwdView), new DialogParameters($"type=1&vipno={result?.Data.vip_no}&userid={result?.Data.user_id}&haspwd={result?.Data?.default_pwd}"), (drr) =>
                                 {

@@ -737,7 +737,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                             dialogService.ShowDialog(nameof(PosSaveView), new DialogParameters($"text={Lang.label_tips}&msg={result.Data?.change_msg}&alignment=center&savetext={Lang.bt_ok}&canceltext={Lang.bt_cancel}"),
                                 dr =>
                                 {
-                                    if (dr.Result == ButtonResult.OK)
+                                    if (dr.Result == ButtonResult.Yes)
                                     {
                                         // Operate "600" runs only after the user accepts the
                                         // server's scope change message. After that the settings
@@ -764,11 +764,11 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                             dialogService.ShowDialog(nameof(PosSaveView), new DialogParameters($"text={Lang.label_tips}&msg={result.Data?.change_msg}&alignment=center&savetext={Lang.bt_save}&canceltext={Lang.bt_do_not_save}"),
                                 dr =>
                                 {
-                                    if (dr.Result == ButtonResult.OK)
+                                    if (dr.Result == ButtonResult.Yes)
                                     {
                                         SaveMethod();
                                     }
-                                    else if (dr.Result == ButtonResult.Cancel)
+                                    else if (dr.Result == ButtonResult.No)
                                     {
                                         // Operate "502" discards the unsaved server-side changes.
                                         // The dialog closes only if the discard succeeds, so a
@@ -797,7 +797,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                             dialogService.ShowDialog(nameof(PosSaveView), new DialogParameters($"text={Lang.label_tips}&msg={result.Data?.show_msg}&alignment=center&savetext={Lang.bt_ok}&canceltext={Lang.bt_cancel}"),
                             dr =>
                             {
-                                if (dr.Result == ButtonResult.OK)
+                                if (dr.Result == ButtonResult.Yes)
                                 {
                                     // Operate "107" only asks the server whether turning secondary
                                     // categories on or off needs confirming. Operate "106" applies
@@ -912,7 +912,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 dialogService.ShowDialog(nameof(PosSaveView), new DialogParameters($"text={Lang.label_tips}&pagenum={DataModel.PageNum}&goodsnum={DataModel.GoodsNum}&alignment=center&savetext={Lang.bt_ok}&canceltext={Lang.bt_cancel}"),
                 dr =>
                 {
-                    if (dr.Result == ButtonResult.OK)
+                    if (dr.Result == ButtonResult.Yes)
                     {
                         //编辑模式退出
                         EditMethod("close");
