@@ -395,7 +395,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         {
                             this.dialogService.ShowDialog(nameof(RechargeView), new DialogParameters($"value={QueryVipModel?.Vip?.VipNo}&categoryno={QueryVipModel?.Vip?.CategoryNo}&isVipFullPay=true"), (re =>
                             {
-                                if (re.Result == ButtonResult.Yes)
+                                if (re.Result == ButtonResult.OK)
                                 {
                                     //充值支付成功
                                     isSuccess = true;
@@ -410,7 +410,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 this.dialogService.ShowDialog(nameof(RechargeView), new DialogParameters($"value={QueryVipModel?.Vip?.VipNo}&categoryno={QueryVipModel?.Vip?.CategoryNo}&isVipFullPay=true"), (re =>
                 {
-                    if (re.Result == ButtonResult.Yes)
+                    if (re.Result == ButtonResult.OK)
                     {
                         //充值支付成功
                         isSuccess = true;

@@ -2831,7 +2831,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             dialogService.ShowDialog("RechargeView", new DialogParameters($"value=" + vipNo + "&categoryno=" + vipClsNo + "&isVipFullPay=true"), re =>
             {
                 drResult = re.Result;
-                if (re.Result == ButtonResult.Yes)
+                if (re.Result == ButtonResult.OK)
                 {
                     isRechargeSuccess = true;
                     eventAggregator.GetEvent<CloseViewEvent>().Publish("VipFullPay");

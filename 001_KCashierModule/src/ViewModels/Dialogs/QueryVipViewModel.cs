@@ -247,7 +247,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         //充值
                         dialogService.ShowDialog(typeof(Views.Dialogs.RechargeView).Name, new DialogParameters($"value={QueryVipModel?.Vip?.VipNo}&categoryno={QueryVipModel?.Vip?.CategoryNo}"), re =>
                         {
-                            if (re.Result != ButtonResult.Yes)
+                            if (re.Result != ButtonResult.OK)
                             {
                                 return;
                             }
@@ -268,7 +268,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 dialogService.ShowDialog(typeof(Views.Dialogs.RechargeView).Name, new DialogParameters($"value={QueryVipModel?.Vip?.VipNo}&categoryno={QueryVipModel?.Vip?.CategoryNo}"), re =>
                 {
-                    if (re.Result != ButtonResult.Yes)
+                    if (re.Result != ButtonResult.OK)
                     {
                         return;
                     }
@@ -842,7 +842,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 string _type = "vip_modify";
                 dialogService.ShowDialog(typeof(K.CashierModule.Views.Dialogs.AddVIP.AddVIPView).Name, new DialogParameters("isModifyVip=true&isFunQuery=" + _isFunQuery + "&phone=" + phone + "&type=" + _type + "&name=" + K.Controls.Properties.Lang.label_modify_member_information + "&result=" + result + "&userId=" + userId + "&modifyQueryScene=" + scene), (dr) =>
                 {
-                    if (dr.Result == ButtonResult.Yes)
+                    if (dr.Result == ButtonResult.Save)
                     {
                         // Clearing name ends the preset modify flow, so the refresh below does not
                         // reopen the page. The search switches to the code returned by the edit.

@@ -912,7 +912,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             bool isCustomRecharge = currentView?.btn_CustomRecharge.IsChecked != null && currentView.btn_CustomRecharge.IsChecked.Value ? true : false;
             dialogService.ShowDialog(nameof(QueryVIPSmallView), new DialogParameters($"title={Lang.label_member_search}&type={K.CashierModule.Models.Dialogs.Vip.ShowPageType.VipRecharge}&querytext={DataModel.VipCode}&isquery={isQuery}"), dr =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     string VipNo = JsonConvert.DeserializeObject<QueryVip>(dr.Parameters.GetValue<string>("jsonvip")?.ReplaceOrRestoreExceptionString(false))?.VipNo;
                     DataModel.VipCode = dr.Parameters.GetValue<string>("queryTxt");
@@ -1148,7 +1148,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             dialogService.ShowDialog(nameof(QueryVIPSmallView), new DialogParameters($"title={Lang.label_member_search}&type={K.CashierModule.Models.Dialogs.Vip.ShowPageType.VipRecharge}"), dr =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     DataModel.VipCode = dr.Parameters.GetValue<string>("queryTxt");
                     string vip = dr.Parameters.GetValue<string>("jsonvip")?.ReplaceOrRestoreExceptionString(false);

@@ -578,7 +578,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             dialogService.ShowDialog(nameof(Views.Dialogs.RechargeView), new DialogParameters($"value={vipNo}&categoryno={vipClsNo}&isVipFullPay=true"), re =>
             {
-                if (re.Result == ButtonResult.Yes)
+                if (re.Result == ButtonResult.OK)
                 {
                     isRechargeSuccess = true;
                 }

@@ -97,7 +97,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
             // input, and asks for list data so the result can feed the gift verification view.
             dialogService.ShowDialog(typeof(QueryVIPSmallView).Name, new DialogParameters(string.Format("title={0}&type={1}&isshowlistdata=true&querytext={2}", Lang.label_member_search, ShowPageType.VipGiftVerificationView, input)), (result) =>
             {
-                if (result.Result == ButtonResult.OK)
+                if (result.Result == ButtonResult.Yes)
                 {
                     string queryText = result.Parameters.GetValue<string>("queryTxt");
                     // The returned JSON is passed through ReplaceOrRestoreExceptionString before
@@ -114,9 +114,9 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
             // split into extra keys; hence the string processing above.
             dialogService.ShowDialog(nameof(VipGiftVerificationView), new DialogParameters("jsondata=" + jsondata + "&operate=" + GiftPayDialogModel.PayNo + "&scene=" + GiftPayDialogModel.Scene), (dr) =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
-                    // Only an OK from the gift verification view closes this dialog, handing that
+                    // Only a Yes from the gift verification view closes this dialog, handing that
                     // result straight to the caller.
                     WindowClose?.Invoke(dr);
                 }

@@ -828,7 +828,7 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
         {
             dialogService.ShowDialog(nameof(Views.Dialogs.AddVIP.VIPClassifyView), new DialogParameters($"code={SelectVIPType?.no}&scene={scene}"), new Action<IDialogResult>(dr =>
             {
-                if (dr.Result == ButtonResult.Yes)
+                if (dr.Result == ButtonResult.OK)
                 {
                     // The picker returns the chosen category as JSON under "result"; the picked
                     // type replaces the shown text and refocuses the box for editing.

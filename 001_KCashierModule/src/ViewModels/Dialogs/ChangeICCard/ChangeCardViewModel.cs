@@ -250,7 +250,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
                             dialogService.ShowDialog(nameof(QueryVIPSmallView),
                                 new DialogParameters($"type={ShowPageType.ChangeCard}&querytext={DataModel.QueryOldCardTxt}&scene={model.scene}&isquery=true"), (t) =>
                                 {
-                                    if (t.Result == ButtonResult.OK)
+                                    if (t.Result == ButtonResult.Yes)
                                     {
                                         string vipno = t.Parameters.GetValue<string>("vipno");
                                         string querytext = t.Parameters.GetValue<string>("queryTxt");

@@ -307,7 +307,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
             }
             dialogService.ShowDialog(typeof(QueryVIPSmallView).Name, new DialogParameters($"title={_titleStr}&type={type}&queryMaskTxt={_queryMaskTxt}&isshowlistdata=true"), dr =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     //保存查询输入的数据
                     var queryTxt = dr.Parameters.GetValue<string>("queryTxt");
