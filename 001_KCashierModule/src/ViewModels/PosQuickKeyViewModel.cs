@@ -313,7 +313,7 @@ namespace K.CashierModule.ViewModels
             HotKeyInfoModel tmp = DataModel?.HotKeyTempList?.FirstOrDefault(p => p.IsCheck);
             dialogService.ShowDialog(nameof(Setting_MoreTemplateHotKeyView), new DialogParameters($"no={tmp?.No}"), dr =>
             {
-                if (dr.Result == ButtonResult.Yes)
+                if (dr.Result == ButtonResult.OK)
                 {
                     HotKeyInfoModel select = AllTempList?.FirstOrDefault(o => o.No == dr.Parameters.GetValue<string>("result"));
                     if (select != null)
@@ -453,7 +453,7 @@ namespace K.CashierModule.ViewModels
             settingJson = settingJson.Replace("&", "~#");
             dialogService.ShowDialog(nameof(Setting_SaveTemplateHotKeyView), new DialogParameters($"oldno={no}&settingjson={settingJson}"), dr =>
             {
-                if (dr.Result == ButtonResult.Yes)
+                if (dr.Result == ButtonResult.OK)
                 {
                     var selecttype = dr.Parameters.GetValue<string>("selecttype");
                     var editname = dr.Parameters.GetValue<string>("editname");

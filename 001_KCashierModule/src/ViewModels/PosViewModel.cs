@@ -569,7 +569,7 @@ namespace K.CashierModule.ViewModels
             dialogService.ShowDialog(nameof(Setting_DefaultGoodsView),
                 (dr) =>
                 {
-                    if (dr != null && dr?.Result == ButtonResult.Yes)
+                    if (dr != null && dr?.Result == ButtonResult.OK)
                     {
                         PosModel.IsCheckPreItem = true;
                         PosModel.InterfaceShowPreItem = true;
@@ -598,7 +598,7 @@ namespace K.CashierModule.ViewModels
             dialogService.ShowDialog(nameof(Setting_XddView),
                 (dr) =>
                 {
-                    if (dr != null && dr?.Result == ButtonResult.Yes)
+                    if (dr != null && dr?.Result == ButtonResult.OK)
                     {
                         PosModel.IsCheckXdd = true;
                         PosModel.IsShowXdd = true;

@@ -287,10 +287,10 @@ namespace K.CashierModule.ViewModels
             if (result.Code == CodeType.Success)
             {
                 // The payment dialog is non-modal; the return view closes only when the payment
-                // dialog reports OK.
+                // dialog reports Yes.
                 dialogService.Show(typeof(RefundPayView).Name, dr =>
                 {
-                    if (dr.Result == ButtonResult.OK)
+                    if (dr.Result == ButtonResult.Yes)
                     {
                         close(true);
                     }

@@ -463,7 +463,7 @@ namespace K.CashierModule.ViewModels
 
             if (GlobalClass.IsRefundDefaultPay)
             {
-                // The Yes check below only sees the cashier's choice if this callback has run by
+                // The OK check below only sees the cashier's choice if this callback has run by
                 // the time ShowDialog returns.
                 dialogService.ShowDialog("SelectRefundPlanView", new Action<IDialogResult>(dr =>
                 {
@@ -471,7 +471,7 @@ namespace K.CashierModule.ViewModels
                     drResult = dr.Result;
                 }));
 
-                if (drResult != ButtonResult.Yes)
+                if (drResult != ButtonResult.OK)
                 {
                     return;
                 }

@@ -615,7 +615,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             logger.Info("进入反充退款流程");
             dialogService.ShowDialog(nameof(RefundPayView), new DialogParameters($"scene=1"), dr =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     string strJson = dr.Parameters.GetValue<string>("result")?.ReplaceOrRestoreExceptionString();
                     ShowPaySuccess(strJson, false);

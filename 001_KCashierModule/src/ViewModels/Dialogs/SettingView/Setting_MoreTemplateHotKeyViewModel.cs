@@ -258,11 +258,11 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
 
             if (result?.Code == K.Model.Responses.CodeType.Success)
             {
-                // The delete-selection dialog opens only after the server call succeeds; its OK
+                // The delete-selection dialog opens only after the server call succeeds; its Save
                 // result sets the success tip that CloseMethod later checks.
                 dialogService.ShowDialog(typeof(Views.Dialogs.SettingView.Setting_DelTemlateView).Name, new DialogParameters($"type=hotkey"), (dr) =>
                 {
-                    if (dr.Result == ButtonResult.OK)
+                    if (dr.Result == ButtonResult.Save)
                     {
                         TipTxt = Controls.Properties.Lang.tip_deleted_suc;
                         dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.warn}&message={TipTxt}"), null);
