@@ -680,7 +680,7 @@ namespace K.CashierModule.ViewModels
             items_str = CommHelper.ReplaceOrRestoreExceptionString(items_str, true);
             dialogService.ShowDialog(nameof(VoucherPayFailView), new DialogParameters($"title={result.Data?.title}&message={result.Message}&eventtype={EventsType.VoucherDevice}&items={items_str}&onlineshowpay={result.Data?.online_show_pay}&onlinepayassist={result.Data?.online_pay_assist}&onlinepayamount={result.Data?.online_pay_amount}"), dr =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     // The dialog returns its result with '&' encoded as "~#", so it is restored
                     // before deserializing.
@@ -747,7 +747,7 @@ namespace K.CashierModule.ViewModels
             dialogService.ShowDialog(nameof(VipPayFailView), new DialogParameters($"title={result.Data?.title}&message={result.Message}&amt={result.Data?.amount}&ispay=true&eventtype={EventsType.VipBalancePay}&con={mode}&isreturn={isreturn}&curscene=0&cancel_text={result.Data?.Cancel_Text}&ok={result.Data?.Ok}"
                 ), dr =>
                 {
-                    if (dr.Result == ButtonResult.OK)
+                    if (dr.Result == ButtonResult.Yes)
                     {
                         var payResp = JsonConvert.DeserializeObject<Response<PayDataModel>>(dr.Parameters.GetValue<string>("result").Replace("~#", "&"));
                         if (result.Data.Finished == "1")//外卖支付继续POS外部支付

@@ -183,10 +183,10 @@ namespace K.CashierModule.ViewModels
                 {
                     // This relies on ShowDialog being modal, so the callback has updated
                     // isVipQuickPay and member_code_pay before they are read below. If the dialog
-                    // returns anything but OK, the values from the server stay in use.
+                    // returns anything but Yes, the values from the server stay in use.
                     dialogService.ShowDialog(typeof(GiveDialog).Name, new DialogParameters("type=0"), dr =>
                     {
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
 
                             // The dialog may change the quick-pay and one-code choices after items
@@ -207,7 +207,7 @@ namespace K.CashierModule.ViewModels
                 {
                     dialogService.ShowDialog(typeof(GiveDialog).Name, new DialogParameters("type=1"), dr =>
                     {
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
                             isVipQuickPay = dr.Parameters.GetValue<bool>("isVipQuickPay");
                             member_code_pay = dr.Parameters.GetValue<bool>("member_code_pay");
@@ -463,7 +463,7 @@ namespace K.CashierModule.ViewModels
                 string value = "";
                 dialogService.ShowDialog($"AuthorizeDialog", new DialogParameters($"type={verifyType}&value={value}&name={result?.Data?.auth_name}"), drs =>
                  {
-                     if (drs.Result == ButtonResult.OK)
+                     if (drs.Result == ButtonResult.Yes)
                      {
                          exchangeInfo = CheckExchangeItem();
                      }
@@ -525,7 +525,7 @@ namespace K.CashierModule.ViewModels
                         string value = "";
                         dialogService.ShowDialog($"AuthorizeDialog", new DialogParameters($"type={verifyType}&value={value}&name={name}"), drs =>
                         {
-                            if (drs.Result == ButtonResult.OK)
+                            if (drs.Result == ButtonResult.Yes)
                             {
                                 DeleteItem();
                             }
@@ -569,7 +569,7 @@ namespace K.CashierModule.ViewModels
                             string value = "";
                             dialogService.ShowDialog($"AuthorizeDialog", new DialogParameters($"type={verifyType}&value={value}&name={name}"), drs =>
                             {
-                                if (drs.Result == ButtonResult.OK)
+                                if (drs.Result == ButtonResult.Yes)
                                 {
                                     GiveItem();
                                 }
@@ -685,7 +685,7 @@ namespace K.CashierModule.ViewModels
                     var remark = memo == null ? null : CommHelper.ReplaceOrRestoreExceptionString(memo, true);
                     dialogService.ShowDialog("OrderRemarkView", new DialogParameters($"orderno={result?.Data?.order_id}&remark={remark}"), dr =>
                     {
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
                             SetTopTips(IconTypes.success, "保存备注成功！");
                         }

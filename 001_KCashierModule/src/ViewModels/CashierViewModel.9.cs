@@ -91,7 +91,7 @@ namespace K.CashierModule.ViewModels
                 {
                     dialogService.ShowDialog(nameof(PackingBoxView), new DialogParameters($"code={key}"), dr =>
                     {
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
                             var boxNo = dr.Parameters.GetValue<string>("boxno");
                             // A box item is added directly only when the weight is stable,

@@ -153,7 +153,7 @@ namespace K.CashierModule.ViewModels
         {
             dialogService.ShowDialog(typeof(DeliveryListView).Name, new DialogParameters("name=" + DeliveryModel.Txt), dr =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     var result = dr.Parameters.GetValue<string>("result");
                     // The dialog returns the chosen warehouse as a JSON string under the "result"

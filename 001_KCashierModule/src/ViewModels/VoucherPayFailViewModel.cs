@@ -57,7 +57,7 @@ namespace K.CashierModule.ViewModels
             if (mr.Success)
             {
                 string json = JsonConvert.SerializeObject(mr.Data).Replace("&", "~#");
-                RequestClose?.Invoke(new DialogResult(ButtonResult.OK, new DialogParameters($"result={json}")));
+                RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"result={json}")));
             }
             else
             {

@@ -297,7 +297,7 @@ namespace K.CashierModule.Views
                 new DialogParameters("row=" + line_id),
                 dr =>
                 {
-                    if (dr.Result == ButtonResult.Yes)
+                    if (dr.Result == ButtonResult.OK)
                     {
                         vm.RefundGoodCommand.Execute();
                         refresh();

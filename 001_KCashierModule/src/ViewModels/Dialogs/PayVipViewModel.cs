@@ -639,7 +639,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         this.logger.Info($"PayVip校验密码场景值：{scene_str}");
                         this.dialogService.ShowDialog(nameof(VipPayPwdView), new DialogParameters($"amt={this.PayVipModel.TotalAmt}&vipno={this.QueryVipModel.Vip.VipNo}&scene_str={scene_str}"), (dr =>
                         {
-                            if (dr.Result == ButtonResult.Yes)
+                            if (dr.Result == ButtonResult.OK)
                             {
                                 this.VipEnter(isVerifiedPsw: "1");
                             }

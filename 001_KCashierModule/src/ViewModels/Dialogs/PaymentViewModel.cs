@@ -1684,7 +1684,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 string amt = result.Data?.amount ?? PaymentModel.WaitAmt;
                 dialogService.ShowDialog(nameof(VipPayPwdView), new DialogParameters("amt=" + amt + "&vipno=" + result.Data.vip_no + "&scene_str=0"), drPwd =>
                 {
-                    if (drPwd.Result == ButtonResult.Yes)
+                    if (drPwd.Result == ButtonResult.OK)
                     {
                         PaymentModel.ShowWait = true;
                         PaymentModel.ShowLoadingVis = true;

@@ -656,7 +656,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     Close(false);
                 }
-                else if (drr.Result == ButtonResult.Retry)
+                else if (drr.Result == ButtonResult.OK)
                 {
                     Close(true);
                 }

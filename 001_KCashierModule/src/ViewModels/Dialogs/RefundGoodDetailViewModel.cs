@@ -257,7 +257,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 
             dialogService.ShowDialog(nameof(InputItemInfoDialog), new DialogParameters($"type={str}&orgqty={RefundGoodDetailModel.GoodDetail.org_qty}&qty={RefundGoodDetailModel.Qty}&orgprice={RefundGoodDetailModel.GoodDetail.org_price}&price={RefundGoodDetailModel.Price}&orgamt={RefundGoodDetailModel.GoodDetail.org_amt}&amt={org_amt}&qtyflag={RefundGoodDetailModel.QtyFlag}"), dr =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     // The input dialog returns the edited value under the same key as the field
                     // type.

@@ -176,7 +176,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                                 // original scene, code and input view.
                                 dialogService.ShowDialog("ManualConfirmDialog", new DialogParameters("amount=" + result.Data.amount + "&scene=" + _scene + "&code=" + model.code + "&inputview=" + Inputview), idr =>
                                 {
-                                    if (idr.Result == ButtonResult.Cancel)
+                                    if (idr.Result == ButtonResult.None)
                                     {
                                         currentView.txt.Focus();
                                         currentView.txt.SelectAll();

@@ -54,7 +54,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     txtFocusAction.Invoke();
                     return;
                 }
-                RequestClose?.Invoke(new DialogResult(ButtonResult.OK, new DialogParameters($"amt={amt}")));
+                RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"amt={amt}")));
             }
         }
 

@@ -368,7 +368,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     //吊起锁卡弹窗
                     dialogService.Show(nameof(VipPayPwdView), new DialogParameters($"amt={this.VipPayListEditDialogModel.TotalAmt}&vipno={this.vipNo}&scene_str={this.scene}"), (dr) =>
                     {
-                        if (dr.Result == ButtonResult.Yes)
+                        if (dr.Result == ButtonResult.OK)
                         {
                             PayEnter("1");
                         }

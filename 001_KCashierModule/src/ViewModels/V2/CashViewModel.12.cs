@@ -197,7 +197,7 @@ namespace K.CashierModule.ViewModels.V2
 
         private void OnVipFastPayPasswordClosed(IDialogResult dr)
         {
-            bool flag = dr.Result == ButtonResult.Yes;
+            bool flag = dr.Result == ButtonResult.OK;
             if (flag)
             {
                 this.VipFastPay("1");
@@ -253,7 +253,7 @@ namespace K.CashierModule.ViewModels.V2
                             string vipAmount = result.Data?.amount ?? this.DataModel.Total;
                             this.dialogService.ShowDialog(typeof(VipPayPwdView).Name, new DialogParameters("amt=" + vipAmount + "&vipno=" + this.DataModel.VipNo + "&scene_str=0"), delegate (IDialogResult drPwd)
                             {
-                                bool flag5 = drPwd.Result == ButtonResult.Yes;
+                                bool flag5 = drPwd.Result == ButtonResult.OK;
                                 if (flag5)
                                 {
                                     // The fast-payment argument joins the scanned code, the mode

@@ -216,7 +216,7 @@ namespace K.CashierModule.ViewModels.V2
                         // used below. On cancel the server values stay.
                         dialogService.ShowDialog(typeof(GiveDialog).Name, new DialogParameters("type=0"), dr =>
                         {
-                            if (dr.Result == ButtonResult.OK)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 isVipQuickPay = dr.Parameters.GetValue<bool>("isVipQuickPay");
                                 member_code_pay = dr.Parameters.GetValue<bool>("member_code_pay");
@@ -234,7 +234,7 @@ namespace K.CashierModule.ViewModels.V2
                     {
                         dialogService.ShowDialog(typeof(GiveDialog).Name, new DialogParameters("type=1"), dr =>
                         {
-                            if (dr.Result == ButtonResult.OK)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 isVipQuickPay = dr.Parameters.GetValue<bool>("isVipQuickPay");
                                 member_code_pay = dr.Parameters.GetValue<bool>("member_code_pay");
@@ -841,7 +841,7 @@ namespace K.CashierModule.ViewModels.V2
                 , result.Data?.title, result.Message, result.Data?.amount, EventsType.FastPayEvent,con,isReturn,"0", result.Data?.Cancel_Text, result.Data?.Ok)),
                 (dr) =>
                 {
-                    if (dr.Result == ButtonResult.OK)
+                    if (dr.Result == ButtonResult.Yes)
                     {
                         // The dialog returns "&" encoded as "~#" so it survives the parameter
                         // string. It is decoded before JSON parsing.

@@ -108,7 +108,7 @@ namespace K.CashierModule.ViewModels.V2 {
                     nameof(QueryVIPSmallView),
                     new DialogParameters($"title=" + Lang.label_member_consumption_statement + "&type=" + ShowPageType.VipBilling),
                     dr => {
-                        if (dr.Result == ButtonResult.OK) {
+                        if (dr.Result == ButtonResult.Yes) {
                             string queryTxt = dr.Parameters.GetValue<string>("queryTxt");
                             string operate = dr.Parameters.GetValue<string>("operate");
                             dialogService.ShowDialog(

@@ -465,7 +465,7 @@ namespace K.CashierModule.Views.Dialogs
                     {
                         // The refresh flag is read whatever button closed the edit dialog.
                         vm.isRefreshPayList = dr.Parameters.GetValue<bool>("isrefreshpaylist");
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
 
                             var result = dr.Parameters.GetValue<string>("result");

@@ -130,12 +130,12 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
                         dialogService.ShowDialog(nameof(VipPayPwdView), new DialogParameters($"iscustompay=true&amt={CustomTicketPayDialogModel.Input}"), (IDialogResult drPwd) =>
                         {
                             drResult = drPwd.Result;
-                            if (drPwd.Result == ButtonResult.Yes)
+                            if (drPwd.Result == ButtonResult.OK)
                             {
                                 paypwd = drPwd.Parameters.GetValue<string>("paypwd");
                             }
                         });
-                        if (drResult != ButtonResult.Yes)
+                        if (drResult != ButtonResult.OK)
                         {
                             return false;
                         }

@@ -846,8 +846,8 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
         {
             dialogService.ShowDialog(nameof(Views.Dialogs.AddVIP.DateSelectView), new DialogParameters($"date={VIPBirthday}"), new Action<IDialogResult>((dr) =>
             {
-                // Only Save applies the picked date; any other result keeps the previous birthday.
-                if (dr.Result == ButtonResult.Save)
+                // Only Yes applies the picked date; any other result keeps the previous birthday.
+                if (dr.Result == ButtonResult.Yes)
                 {
                     VIPBirthday = dr.Parameters.GetValue<string>("result");
                 }

@@ -125,7 +125,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
 		{
 			if (DataModel.EnterEnabled)
 			{
-				RequestClose?.Invoke(new DialogResult(ButtonResult.OK));
+				RequestClose?.Invoke(new DialogResult(ButtonResult.Yes));
 			}
 		}
 

@@ -333,7 +333,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                     + "&canceltext=" + Lang.bt_cancel
                     + "&alignment=center" + "&icontype=2"), dr =>
                     {
-                        if(dr.Result == ButtonResult.Save)
+                        if(dr.Result == ButtonResult.Yes)
                         {
                             // Starts as a failure, so any type other than "hotkey" or "print"
                             // reports the request-exception message.

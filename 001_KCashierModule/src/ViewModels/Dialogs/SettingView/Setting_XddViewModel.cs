@@ -179,7 +179,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
 			{
 				dialogService.ShowDialog(nameof(Views.PosSaveView), new DialogParameters($"text={Controls.Properties.Lang.label_save_tip}&msg={Controls.Properties.Lang.tip_xdd_modified_save}"), dr =>
 				{
-					if (dr.Result == ButtonResult.OK)
+					if (dr.Result == ButtonResult.Yes)
 					{
 						// Saving from the prompt closes the dialog only if the save succeeds; a
 						// failure leaves it open and shows the error.

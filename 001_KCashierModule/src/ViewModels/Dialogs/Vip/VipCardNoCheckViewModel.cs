@@ -119,7 +119,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
             var response = dataService.SwipeValidate(model);
             if (response != null && response.Code == CodeType.Success)
             {
-                RequestClose?.Invoke(new DialogResult(ButtonResult.OK));
+                RequestClose?.Invoke(new DialogResult(ButtonResult.Yes));
             }
             else
             {

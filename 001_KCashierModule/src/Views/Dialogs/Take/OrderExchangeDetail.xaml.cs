@@ -377,7 +377,7 @@ namespace K.CashierModule.Views.Dialogs.Take
                 vm.dialogService.ShowDialog(nameof(InputItemInfoDialog), new DialogParameters($"type=changeQty&qty={good.Qty}&regex=1&minQty=1&isShowNew=true"),
                           (dr) =>
                           {
-                              if (dr.Result == ButtonResult.OK)
+                              if (dr.Result == ButtonResult.Yes)
                               {
                                   var qty = dr.Parameters.GetValue<int>("qty");
                                   good.Qty = qty;
