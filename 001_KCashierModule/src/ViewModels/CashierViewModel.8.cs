@@ -183,10 +183,10 @@ namespace K.CashierModule.ViewModels
                 {
                     // This relies on ShowDialog being modal, so the callback has updated
                     // isVipQuickPay and member_code_pay before they are read below. If the dialog
-                    // returns anything but OK, the values from the server stay in use.
+                    // returns anything but Yes, the values from the server stay in use.
                     dialogService.ShowDialog(typeof(GiveDialog).Name, new DialogParameters("type=0"), dr =>
                     {
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
 
                             // The dialog may change the quick-pay and one-code choices after items
@@ -207,7 +207,7 @@ namespace K.CashierModule.ViewModels
                 {
                     dialogService.ShowDialog(typeof(GiveDialog).Name, new DialogParameters("type=1"), dr =>
                     {
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
                             isVipQuickPay = dr.Parameters.GetValue<bool>("isVipQuickPay");
                             member_code_pay = dr.Parameters.GetValue<bool>("member_code_pay");
@@ -226,7 +226,7 @@ namespace K.CashierModule.ViewModels
             {
                 dialogService.ShowDialog(typeof(PosSaveView).Name, new DialogParameters("text=支付提醒&closeIcon=0&msg=该会员已开通会员一码付，可直接免密支付，是否支付？&savetext=确定支付&canceltext=取消&alignment=center&reversal=1"), drm =>
                 {
-                    if (drm.Result == ButtonResult.OK)
+                    if (drm.Result == ButtonResult.Yes)
                         eventAggregator.GetEvent<FastPaymentEvent>()?.Publish("#`2.9#`");
                     else
                         VipPay(isVipQuickPay, vipNo);
@@ -258,7 +258,7 @@ namespace K.CashierModule.ViewModels
             (dr) =>
             {
 
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     //无会员也可以走整单折让确认收款
                     var payResult = dataService.WholeOrderPay(string.Empty, string.IsNullOrEmpty(CashierModel.Amount) ? "0" : CashierModel.Amount);
@@ -287,7 +287,7 @@ namespace K.CashierModule.ViewModels
                 dialogService.Show(typeof(PaymentView).Name, new Action<IDialogResult>(brr =>
                 {
                     ExecuseGetFocuseAction();
-                    if (brr.Result == ButtonResult.OK)
+                    if (brr.Result == ButtonResult.Yes)
                     {
                         AfterPayCompleted();
                     }
@@ -301,7 +301,7 @@ namespace K.CashierModule.ViewModels
                     logger?.Info("CashierViewModel.Payment");
                     Stopwatch swNext = new Stopwatch();
                     swNext.Start();
-                    if (brr.Result == ButtonResult.OK)
+                    if (brr.Result == ButtonResult.Yes)
                     {
                         AfterPayCompleted();
                     }
@@ -418,7 +418,7 @@ namespace K.CashierModule.ViewModels
             param.AddFunc(ShowMessageFuncEnum.Ok, funcOK);
 
             var dr = ShowMessage(param);
-            if (dr.Result == ButtonResult.OK)
+            if (dr.Result == ButtonResult.Yes)
             {
                 logger.Info("校正当班日期");
                 IsAfterLoginValid = true;
@@ -429,14 +429,14 @@ namespace K.CashierModule.ViewModels
         }
         /// <summary>
         /// Relies on the modal ShowDialog callback having run before the return. The result is true
-        /// only when the date dialog returned OK.
+        /// only when the date dialog returned Yes.
         /// </summary>
         private bool ShowChangeDateView(string date)
         {
             bool isChangeSucess = false;
             dialogService.ShowDialog($"DutyDateChangeView", new DialogParameters($"date={date}"), drs =>
             {
-                if (drs.Result == ButtonResult.OK)
+                if (drs.Result == ButtonResult.Yes)
                 {
                     isChangeSucess = true;
                 }
@@ -463,7 +463,7 @@ namespace K.CashierModule.ViewModels
                 string value = "";
                 dialogService.ShowDialog($"AuthorizeDialog", new DialogParameters($"type={verifyType}&value={value}&name={result?.Data?.auth_name}"), drs =>
                  {
-                     if (drs.Result == ButtonResult.OK)
+                     if (drs.Result == ButtonResult.Yes)
                      {
                          exchangeInfo = CheckExchangeItem();
                      }
@@ -525,7 +525,7 @@ namespace K.CashierModule.ViewModels
                         string value = "";
                         dialogService.ShowDialog($"AuthorizeDialog", new DialogParameters($"type={verifyType}&value={value}&name={name}"), drs =>
                         {
-                            if (drs.Result == ButtonResult.OK)
+                            if (drs.Result == ButtonResult.Yes)
                             {
                                 DeleteItem();
                             }
@@ -569,7 +569,7 @@ namespace K.CashierModule.ViewModels
                             string value = "";
                             dialogService.ShowDialog($"AuthorizeDialog", new DialogParameters($"type={verifyType}&value={value}&name={name}"), drs =>
                             {
-                                if (drs.Result == ButtonResult.OK)
+                                if (drs.Result == ButtonResult.Yes)
                                 {
                                     GiveItem();
                                 }
@@ -614,7 +614,7 @@ namespace K.CashierModule.ViewModels
             {
                 dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={typeof(RoundUpView).Name}&code={code}&price={price}"), dpt =>
                 {
-                    if (dpt.Result == ButtonResult.OK)
+                    if (dpt.Result == ButtonResult.Yes)
                     {
                         logger.Debug($"dialogService.ShowDialog={(dpt.Result.ToString())}");
                         // The dialog can ask for a voice prompt, which is keyed by the item code.
@@ -685,7 +685,7 @@ namespace K.CashierModule.ViewModels
                     var remark = memo == null ? null : CommHelper.ReplaceOrRestoreExceptionString(memo, true);
                     dialogService.ShowDialog("OrderRemarkView", new DialogParameters($"orderno={result?.Data?.order_id}&remark={remark}"), dr =>
                     {
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
                             SetTopTips(IconTypes.success, "保存备注成功！");
                         }

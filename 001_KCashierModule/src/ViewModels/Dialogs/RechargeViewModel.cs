@@ -155,7 +155,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
                 dialogService.Show("TipsDialog", new DialogParameters("icontype=warn&title=" + cancelResult.Data.title + "&message=" + cancelResult.Data?.message + "&text=" + cancelResult.Data.cancel_text + "#" + cancelResult.Data.ok + "&logo=true"), o =>
                 {
-                    if (o.Result == ButtonResult.Abort)
+                    if (o.Result == ButtonResult.Yes)
                     {
                         RequestClose.Invoke(null);
                     }
@@ -488,7 +488,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         {
                             drResult = dr.Result;
                         });
-                        if (drResult != ButtonResult.OK)
+                        if (drResult != ButtonResult.Yes)
                         {
                             currentView.Dispatcher.BeginInvoke(new Action(() =>
                             {
@@ -532,7 +532,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             dialogService.ShowDialog(nameof(RechargePaymentView), new DialogParameters($"scene=1&upscene={upscene}&negative={DataModel.NegativeRadioBtnCheck}&inputCode={queryText}"), dr =>
                              {
                                  string strJson = dr.Parameters.GetValue<string>("result")?.ReplaceOrRestoreExceptionString();
-                                 if (dr.Result == ButtonResult.OK)
+                                 if (dr.Result == ButtonResult.Yes)
                                  {
                                      ShowPaySuccess(strJson);
                                  }
@@ -615,7 +615,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             logger.Info("进入反充退款流程");
             dialogService.ShowDialog(nameof(RefundPayView), new DialogParameters($"scene=1"), dr =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     string strJson = dr.Parameters.GetValue<string>("result")?.ReplaceOrRestoreExceptionString();
                     ShowPaySuccess(strJson, false);
@@ -656,7 +656,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     Close(false);
                 }
-                else if (drr.Result == ButtonResult.Retry)
+                else if (drr.Result == ButtonResult.OK)
                 {
                     Close(true);
                 }
@@ -761,7 +761,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     dialogService.ShowDialog(nameof(PosSaveView), new DialogParameters($"text={Lang.label_tips}&msg={msg}&balignment=stretch&alignment=center&savetext={Lang.bt_yes}&canceltext={Lang.bt_no}"), dr =>
                     {
-                        if (dr.Result == ButtonResult.OK)
+                        if (dr.Result == ButtonResult.Yes)
                         {
                             result = true;
                         }
@@ -912,7 +912,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             bool isCustomRecharge = currentView?.btn_CustomRecharge.IsChecked != null && currentView.btn_CustomRecharge.IsChecked.Value ? true : false;
             dialogService.ShowDialog(nameof(QueryVIPSmallView), new DialogParameters($"title={Lang.label_member_search}&type={K.CashierModule.Models.Dialogs.Vip.ShowPageType.VipRecharge}&querytext={DataModel.VipCode}&isquery={isQuery}"), dr =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     string VipNo = JsonConvert.DeserializeObject<QueryVip>(dr.Parameters.GetValue<string>("jsonvip")?.ReplaceOrRestoreExceptionString(false))?.VipNo;
                     DataModel.VipCode = dr.Parameters.GetValue<string>("queryTxt");
@@ -1148,7 +1148,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             dialogService.ShowDialog(nameof(QueryVIPSmallView), new DialogParameters($"title={Lang.label_member_search}&type={K.CashierModule.Models.Dialogs.Vip.ShowPageType.VipRecharge}"), dr =>
             {
-                if (dr.Result == ButtonResult.OK)
+                if (dr.Result == ButtonResult.Yes)
                 {
                     DataModel.VipCode = dr.Parameters.GetValue<string>("queryTxt");
                     string vip = dr.Parameters.GetValue<string>("jsonvip")?.ReplaceOrRestoreExceptionString(false);

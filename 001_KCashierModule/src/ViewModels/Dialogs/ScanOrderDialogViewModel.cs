@@ -170,13 +170,13 @@ namespace K.CashierModule.ViewModels.Dialogs
                         //显示弹窗
                         dialogService.ShowDialog("PosSaveView", new DialogParameters($"text=疑似付款码&ismark=1&frontmsg={firstMessage}&spcmsg={keywordMessage}&aftermsg={lastMessage}&alignment=center&savetext=确定成功&canceltext=重新扫码&saveKey=F5&cancelKey=Esc"), dr =>
                         {
-                            if (dr.Result == ButtonResult.OK)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 // Manual confirmation gets the amount from the response plus the
                                 // original scene, code and input view.
                                 dialogService.ShowDialog("ManualConfirmDialog", new DialogParameters("amount=" + result.Data.amount + "&scene=" + _scene + "&code=" + model.code + "&inputview=" + Inputview), idr =>
                                 {
-                                    if (idr.Result == ButtonResult.Cancel)
+                                    if (idr.Result == ButtonResult.None)
                                     {
                                         currentView.txt.Focus();
                                         currentView.txt.SelectAll();

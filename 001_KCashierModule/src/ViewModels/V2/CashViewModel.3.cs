@@ -216,7 +216,7 @@ namespace K.CashierModule.ViewModels.V2
                         // used below. On cancel the server values stay.
                         dialogService.ShowDialog(typeof(GiveDialog).Name, new DialogParameters("type=0"), dr =>
                         {
-                            if (dr.Result == ButtonResult.OK)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 isVipQuickPay = dr.Parameters.GetValue<bool>("isVipQuickPay");
                                 member_code_pay = dr.Parameters.GetValue<bool>("member_code_pay");
@@ -234,7 +234,7 @@ namespace K.CashierModule.ViewModels.V2
                     {
                         dialogService.ShowDialog(typeof(GiveDialog).Name, new DialogParameters("type=1"), dr =>
                         {
-                            if (dr.Result == ButtonResult.OK)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 isVipQuickPay = dr.Parameters.GetValue<bool>("isVipQuickPay");
                                 member_code_pay = dr.Parameters.GetValue<bool>("member_code_pay");
@@ -249,11 +249,11 @@ namespace K.CashierModule.ViewModels.V2
 
                 if (member_code_pay)//提示用会员码解决支付
                 {
-                    // OK pays with the member code through FastPayment. Any other result falls
+                    // Yes pays with the member code through FastPayment. Any other result falls
                     // back to the member or cash flow.
                     dialogService.ShowDialog(typeof(PosSaveView).Name, new DialogParameters("text=" + Lang.label_payment_reminder + "&closeIcon=0&msg=" + Lang.tip_member_one_yard_pay + "&savetext=" + Lang.bt_sure_payment + "&canceltext=" + Lang.bt_cancel + "&alignment=center&reversal=1"), (drm) =>
                     {
-                        if (drm.Result == ButtonResult.OK)
+                        if (drm.Result == ButtonResult.Yes)
                         {
                             // "#`2.9#`" splits into an empty code, code type "2.9" and an empty
                             // pay number, so the wait dialog opens with no scanned input and the
@@ -391,7 +391,7 @@ namespace K.CashierModule.ViewModels.V2
                 dialogService.Show(typeof(PaymentView).Name, brr =>
                 {
                     this.SetTextFocus();
-                    if (brr.Result == ButtonResult.OK)
+                    if (brr.Result == ButtonResult.Yes)
                     {
                         this.SetTextFocus();
                     }
@@ -406,7 +406,7 @@ namespace K.CashierModule.ViewModels.V2
                     this.SetTextFocus();
                     Stopwatch stopwatch = new Stopwatch();
                     stopwatch.Start();
-                    if (br.Result == ButtonResult.OK)
+                    if (br.Result == ButtonResult.Yes)
                     {
                         this.SetTextFocus();
                     }
@@ -714,7 +714,7 @@ namespace K.CashierModule.ViewModels.V2
                 + pay_title_msg + "&text=" + Lang.bt_cancel + "#" + Lang.bt_ok),
                 (dra) =>
                 {
-                    if (dra.Result == ButtonResult.OK)
+                    if (dra.Result == ButtonResult.Yes)
                     {
                         KeyItem keyItem = new KeyItem();//整单赠送支付请求
                         keyItem.Key = "WholeItemGift";
@@ -841,7 +841,7 @@ namespace K.CashierModule.ViewModels.V2
                 , result.Data?.title, result.Message, result.Data?.amount, EventsType.FastPayEvent,con,isReturn,"0", result.Data?.Cancel_Text, result.Data?.Ok)),
                 (dr) =>
                 {
-                    if (dr.Result == ButtonResult.OK)
+                    if (dr.Result == ButtonResult.Yes)
                     {
                         // The dialog returns "&" encoded as "~#" so it survives the parameter
                         // string. It is decoded before JSON parsing.

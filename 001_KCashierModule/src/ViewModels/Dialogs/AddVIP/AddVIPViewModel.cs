@@ -774,12 +774,12 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
                     {
                         dialogService.ShowDialog(nameof(Views.PosSaveView), new DialogParameters($"text={Lang.label_registered_suc}&savetext={Lang.bt_ok}&canceltext={Lang.bt_set_a_password}&cancelKey=F1&icontype=1&alignment=center&reversal=1"), dr =>
                         {
-                            if (dr.Result == ButtonResult.Save)
+                            if (dr.Result == ButtonResult.Yes)
                             {
                                 CloseMethod();
                             }
                             //新增VIP后弹出设置密码窗口
-                            else if (dr.Result == ButtonResult.Cancel)
+                            else if (dr.Result == ButtonResult.No)
                             {
                                 dialogService.ShowDialog(nameof(Views.Dialogs.ModifyPwdView), new DialogParameters($"type=1&vipno={result?.Data.vip_no}&userid={result?.Data.user_id}&haspwd={result?.Data?.default_pwd}"), (drr) =>
                                 {
@@ -828,7 +828,7 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
         {
             dialogService.ShowDialog(nameof(Views.Dialogs.AddVIP.VIPClassifyView), new DialogParameters($"code={SelectVIPType?.no}&scene={scene}"), new Action<IDialogResult>(dr =>
             {
-                if (dr.Result == ButtonResult.Yes)
+                if (dr.Result == ButtonResult.OK)
                 {
                     // The picker returns the chosen category as JSON under "result"; the picked
                     // type replaces the shown text and refocuses the box for editing.
@@ -846,8 +846,8 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
         {
             dialogService.ShowDialog(nameof(Views.Dialogs.AddVIP.DateSelectView), new DialogParameters($"date={VIPBirthday}"), new Action<IDialogResult>((dr) =>
             {
-                // Only Save applies the picked date; any other result keeps the previous birthday.
-                if (dr.Result == ButtonResult.Save)
+                // Only Yes applies the picked date; any other result keeps the previous birthday.
+                if (dr.Result == ButtonResult.Yes)
                 {
                     VIPBirthday = dr.Parameters.GetValue<string>("result");
                 }
