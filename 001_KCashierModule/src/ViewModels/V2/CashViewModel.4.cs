@@ -493,9 +493,9 @@ namespace K.CashierModule.ViewModels.V2
         {
             OrderRowModel model = new OrderRowModel();
             model.token = GlobalClass.User.Token;
-            // Selecting a row sends the row index as text through the same OrderRow call that
-            // scrolling uses.
-            model.operate = DataModel.CurrentGoodsIndex.ToString();
+            // Selecting a row sends its 1-based row number (the Row the cart lines carry) through
+            // the same OrderRow call that scrolling uses.
+            model.operate = (DataModel.CurrentGoodsIndex + 1).ToString();
             var respond = dataService.OrderRow(model);
             if (respond.Code == CodeType.Success)
             {
