@@ -12,8 +12,14 @@ namespace PosSrv
     /// <summary>称重商品（取秤上的重量为数量）</summary>
     public partial class Goods { public bool weighed; }
 
-    /// <summary>整单折让金额、整单折扣（百分数）</summary>
-    public partial class Bill { public decimal allowance, whole_discount = 100; }
+    /// <summary>整单折让金额、整单折扣（百分数）；赠品：当前赠品组、选中行（从 1 起）、是否已确认</summary>
+    public partial class Bill { public decimal allowance, whole_discount = 100; public string give_group; public int give_row = 1; public bool give_done; }
+
+    /// <summary>赠品行所属的赠送规则（价格为 0）</summary>
+    public partial class Line { public string give_group; }
+
+    /// <summary>赠送规则：单据（赠品以外）满 min_amt，可从 codes 里挑 count 件赠品</summary>
+    public class GiveRule { public string group_id, group_name; public decimal min_amt; public int count; public List<string> codes = new List<string>(); }
 
     /// <summary>预设商品分类：tab_no 为 pos_ai 的是 AI 识别分类</summary>
     public class Tab { public string tab_no, tab_name; public List<string> codes = new List<string>(); }
@@ -23,6 +29,7 @@ namespace PosSrv
         public List<Tab> tabs = new List<Tab>();
         public List<string> hot = new List<string>();
         public SettingWeightModel ai_weigh = new SettingWeightModel();
+        public List<GiveRule> gives = new List<GiveRule>();
     }
 
     internal static partial class Program
@@ -44,6 +51,31 @@ namespace PosSrv
                     Select = db.cart.lines.Any(l => l.code == g.code) ? "1" : "0", amount = qty > 0 && g.weighed ? S(g.price * qty) : null
                 }).ToList()
             };
+        }
+
+        /// <summary>单据够条件的赠送规则</summary>
+        static List<GiveRule> GiveRules(Bill b) => db.gives.Where(r => b.lines.Where(l => l.give_group == null).Sum(l => l.Amt) >= r.min_amt).ToList();
+
+        /// <summary>某规则已赠出的件数</summary>
+        static decimal Given(Bill b, GiveRule r) => b.lines.Where(l => l.give_group == r.group_id).Sum(l => l.qty);
+
+        /// <summary>结算时是否还要弹出赠品选择</summary>
+        static bool HasGift(Bill b) => !b.give_done && GiveRules(b).Any(r => Given(b, r) < r.count);
+
+        /// <summary>改当前赠品组第 row 行的赠品数量（qty 为调整后的数量）</summary>
+        static Response<object> SetGift(Bill b, int row, Func<decimal, decimal> qty)
+        {
+            var rule = GiveRules(b).FirstOrDefault(r => r.group_id == b.give_group);
+            if (rule == null || row < 1 || row > rule.codes.Count) return Fail("请选择赠品");
+            var goods = db.goods.First(g => g.code == rule.codes[row - 1]);
+            var line = b.lines.FirstOrDefault(l => l.give_group == rule.group_id && l.code == goods.code);
+            var now = Math.Max(qty(line?.qty ?? 0), 0);
+            if (Given(b, rule) - (line?.qty ?? 0) + now > rule.count) return Fail($"最多可赠 {rule.count} 件");
+            if (line == null) b.lines.Add(line = new Line { code = goods.code, name = goods.name, unit = goods.unit, org_price = goods.price, price = 0, give_group = rule.group_id });
+            line.qty = now;
+            if (now == 0) b.lines.Remove(line);
+            b.give_row = row;
+            return Ok(new ExchangeGiftItemDataModel());
         }
 
         /// <summary>销售：商品分类、预设与热销商品、购物车行、整单折扣、称重、AI、赠品；不接的成员返回 null</summary>
@@ -110,6 +142,44 @@ namespace PosSrv
                     {
                         promote_name = "整单折扣", discount = Q(rate), sum_amt = S(org), sum_discount_amt = S(org - cart.lines.Sum(l => Math.Round(l.price * l.qty * rate / 100, 2)))
                     });
+                case "GiveGroup":
+                    return Ok(new GiveGroupDataModel { list = GiveRules(cart).Select((r, i) => new GiveGroupInfo { line_id = (i + 1).ToString(), group_id = r.group_id, group_name = r.group_name, count = Q(r.count - Given(cart, r)) }).ToList() });
+                case "GiveListItem":
+                    var rule = GiveRules(cart).FirstOrDefault(r => r.group_id == A("group_id")) ?? GiveRules(cart).FirstOrDefault();
+                    if (rule == null) return Fail("没有可选的赠品");
+                    cart.give_group = rule.group_id;
+                    var gifts = rule.codes.Select(c => db.goods.First(g => g.code == c)).ToList();
+                    return Ok(new GiveListItemDataModel
+                    {
+                        title = $"{rule.group_name}，还可选 {Q(rule.count - Given(cart, rule))} 件", current_page = "1", total_page = "1", total_count = gifts.Count.ToString(),
+                        current_line_id = cart.give_row.ToString(), total_qty = Q(Given(cart, rule)), total_amt = "0.00",
+                        item_list = gifts.Select((g, i) =>
+                        {
+                            var given = cart.lines.Where(l => l.give_group == rule.group_id && l.code == g.code).Sum(l => l.qty);
+                            return new GiveListItemInfo
+                            {
+                                line_id = (i + 1).ToString(), key = g.code, item_id = g.code, code = g.code, name = g.name, unit = g.unit, org_price = S(g.price), price = "0.00", page = "1",
+                                rebate = "", fresh_type = "0", discount_amt = S(g.price), qty = Q(given), max_qty = Q(rule.count - Given(cart, rule) + given)
+                            };
+                        }).ToList()
+                    });
+                case "GiveRow":
+                    cart.give_row = (int)D(op);
+                    return Ok();
+                case "ExchangeGive":
+                    var row = (int)D(A("line_id"));
+                    return SetGift(cart, row, old => op == "301" ? old + 1 : op == "302" ? old - 1 : D(A("qty")));
+                case "GiveSearch":
+                    var group = db.gives.FirstOrDefault(r => r.group_id == cart.give_group);
+                    var hit = group?.codes.FindIndex(c => c == A("keyword") || db.goods.Any(g => g.code == c && A("keyword") != "" && g.name.Contains(A("keyword")))) ?? -1;
+                    if (hit < 0) return Fail("赠品中没有该商品");
+                    return SetGift(cart, hit + 1, old => old + 1);
+                case "ExchangeGivePage":
+                    return Ok();
+                case "ExchangeGiveConfirm":
+                case "ManualGiveConfirm":
+                    cart.give_done = true;
+                    return Ok(new ExchangeGiveConfirmDataModel { has_exchange = "0", has_gift = "0", is_quick_pay = "0", member_code_pay = "0" });
                 case "SettingAIWeigh":
                     // 读出 AI 设置（保存由设置页的成员负责）
                     return op == "100" ? Ok(db.ai_weigh) : null;
