@@ -94,7 +94,8 @@ namespace K.CashierModule.ViewModels.V2
                             var itemtablist = new TabDataModel
                             {
                                 TabNo = info?.tab_no,
-                                TabName = info.tab_name
+                                TabName = info.tab_name,
+                                IsAI = info.tab_no == AITabNo
                             };
 
                             DataModel.TabList.Add(itemtablist);
