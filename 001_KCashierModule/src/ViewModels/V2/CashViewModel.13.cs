@@ -94,8 +94,7 @@ namespace K.CashierModule.ViewModels.V2
                             var itemtablist = new TabDataModel
                             {
                                 TabNo = info?.tab_no,
-                                TabName = info.tab_name,
-                                IsAI = info.tab_no == AITabNo
+                                TabName = info.tab_name
                             };
 
                             DataModel.TabList.Add(itemtablist);

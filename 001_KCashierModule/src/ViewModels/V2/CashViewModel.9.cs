@@ -335,7 +335,6 @@ namespace K.CashierModule.ViewModels.V2
                         {
                             TabNo = tab?.tab_no,
                             TabName = tab.tab_name,
-                            IsAI = tab.tab_no == AITabNo,
                         });
                     }
                     // The page size is label_column times 4, minus one. For example, label_column
