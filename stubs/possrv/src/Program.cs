@@ -174,7 +174,8 @@ namespace PosSrv
         {
             Row = (i + 1).ToString(), line_id = (i + 1).ToString(), Code = l.code, key = l.code, Name = l.name, Unit = l.unit, Qty = Q(l.qty),
             Price = S(l.price * l.discount), Org_price = S(l.org_price), Amt = S(l.Amt), Org_Amt = S(l.org_price * l.qty),
-            Promote_amt = S(l.org_price * l.qty - l.Amt), Sales_no = l.sales_no, animation_price = S(l.price)
+            Promote_amt = S(l.org_price * l.qty - l.Amt), Sales_no = l.sales_no, animation_price = S(l.price),
+            customer_display_price = S(l.price * l.discount), customer_display_org_price = S(l.org_price), customer_display_unit = l.unit
         };
 
         static CartDataModel CartData(Bill b) => new CartDataModel
