@@ -173,7 +173,8 @@ namespace PosSrv
         {
             Row = (i + 1).ToString(), line_id = (i + 1).ToString(), Code = l.code, key = l.code, Name = l.name, Unit = l.unit, Qty = Q(l.qty),
             Price = S(l.price * l.discount), Org_price = S(l.org_price), Amt = S(l.Amt), Org_Amt = S(l.org_price * l.qty),
-            Promote_amt = S(l.org_price * l.qty - l.Amt), Sales_no = l.sales_no, animation_price = S(l.price)
+            Promote_amt = S(l.org_price * l.qty - l.Amt), Sales_no = l.sales_no, animation_price = S(l.price),
+            customer_display_price = S(l.price * l.discount), customer_display_org_price = S(l.org_price), customer_display_unit = l.unit
         };
 
         static CartDataModel CartData(Bill b) => new CartDataModel
@@ -445,7 +446,7 @@ namespace PosSrv
                     // scene 2：门店收支单，或会员还款单（记在 recharge）
                     var bill = A("scene") == "1" ? db.recharge : A("scene") == "2" ? db.store ?? db.recharge : cart;
                     if (bill == null || bill.Total <= 0 && bill.lines.Count == 0) return Fail("没有待支付的单据");
-                    return Ok(name == "PayInfo" ? (object)new OrderPayInfoModel { is_quick_pay = "0" }
+                    return Ok(name == "PayInfo" ? (object)new OrderPayInfoModel { is_quick_pay = "0", has_gift = bill == cart && HasGift(bill) ? "1" : "0" }
                         : new PayPreInfoModel { result = "1", total_qty = Q(bill.lines.Sum(l => l.qty)), payable_amount = S(bill.Owed), discount_amount = "0.00", exchange_amount = "0.00" });
                 case "OrderPay":
                     var kind = A("scene") == "1" || A("scene") == "2" && db.store == null ? "recharge" : A("scene") == "2" ? "store" : "sale";
