@@ -22,7 +22,8 @@ namespace K.CashierModule.Helpers
     /// </summary>
     /// <remarks>
     /// 打印机由程序配置决定：PrintType 为 Usb/Drv（本机已安装的打印机，名称 PrintName）、
-    /// Com（串口 PrintCom 及其波特率等）、Lpt（并口或 USB-HID 设备路径 PrintCom）、HUI（一体秤自带打印机）。
+    /// Com（串口 PrintCom 及其波特率等）、Lpt（并口或 USB-HID 设备路径 PrintCom）、HUI（一体秤自带打印机）、
+    /// Net（网口打印机，PrintName 为 "IP:端口"）。
     /// </remarks>
     public class Print
     {
@@ -510,7 +511,14 @@ namespace K.CashierModule.Helpers
                             containerExtension.Resolve<IWeighService>()?.Print(data);
                             break;
                         default:
-                            var printer = containerExtension.Resolve<IPrinterService>("Usb");
+                            // Net：网口打印机，name 为 "IP:端口"（端口缺省 9100）；其它为本机已安装的打印机
+                            var printer = containerExtension.Resolve<IPrinterService>(type == "Net" ? "Net" : "Usb");
+                            if (type == "Net")
+                            {
+                                var address = (name ?? "").Split(':');
+                                printer.Ip = address[0];
+                                printer.Port = address.Length > 1 && int.TryParse(address[1], out int port) ? port : 9100;
+                            }
                             printer.Connect(name);
                             if (!printer.Conected)
                             {

@@ -13,6 +13,7 @@ using J.Core.Commands;
 using K.Core.Tools;
 using K.Controls.Controls.Helper;
 using K.Core.Events;
+using K.Core.Common;
 
 namespace K.CashierModule.ViewModels
 {
@@ -188,6 +189,7 @@ namespace K.CashierModule.ViewModels
                             cardService.Init(argsConfig);
                             cardService.Open();
                         }
+                        GlobalClass.HasCard = GlobalClass.IsContinueReadCard = cardService.OpenAfter();
 
                         this.eventAggregator.GetEvent<SettingMessageEvent>().Publish("保存成功");
                     }));

@@ -150,6 +150,12 @@ namespace K.CashierModule.ViewModels
                     {
                         PrintModel.UsbPrintList.Clear();
                         oldISUsbCheckName = string.Empty;
+                        // 网口打印机：PrintName 为 "IP:端口"
+                        if (printType == "Net")
+                        {
+                            var address = ConfigHelper.ReadValue("PrintName").Split(':');
+                            PrintModel.WanPrint = new WanPrint { Ip = address[0], Port = address.Length > 1 ? address[1] : "9100" };
+                        }
                         break;
                     }
             }
@@ -554,6 +560,12 @@ namespace K.CashierModule.ViewModels
 
                     break;
 
+                case "Net":
+                    var printNet = containerExtension.Resolve<Print>();
+                    var netName = $"{PrintModel.WanPrint.Ip}:{PrintModel.WanPrint.Port}";
+                    Task.Factory.StartNew(() => printNet.PrintTest(netName, type));
+                    break;
+
                 case "Com":
                     if (!string.IsNullOrEmpty(ComPrintM.Com))
                     {
@@ -686,6 +698,11 @@ namespace K.CashierModule.ViewModels
                     PrintModel.EnabedDrivePrint = false;
 
 
+                    break;
+                case "Net":
+                    ConfigHelper.WriteValue("PrintType", type);
+                    ConfigHelper.WriteValue("PrintName", $"{PrintModel.WanPrint.Ip}:{PrintModel.WanPrint.Port}");
+                    PrintModel.EnabedDrivePrint = false;
                     break;
                 case "Bluetooth":
 

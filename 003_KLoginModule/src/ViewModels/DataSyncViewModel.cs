@@ -755,6 +755,8 @@ namespace K.LoginModule.ViewModels
                         StartCommonIcService();
                         _cardService.Init(cardDic);
                         _cardService.Open();
+                        // 读卡器已打开：各界面显示读卡并持续读卡
+                        GlobalClass.HasCard = GlobalClass.IsContinueReadCard = _cardService.OpenAfter();
                     }
                 });
             }
