@@ -1,4 +1,8 @@
+using K.Core.Common;
+using K.Core.Tools;
+using K.Model.Requests;
 using K.Model.Responses;
+using km_unionpay_com;
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +12,8 @@ namespace K.CashierModule.Helpers
     /// 银联快捷支付（银码 POS 终端）参数名与终端操作
     /// </summary>
     /// <remarks>
-    /// 本机没有银码 POS 终端及其接口程序：EnableEx 答复未启用，其余操作不做任何事。
+    /// 终端经银联接口库（km_unionpay_com，与 UnionPayHelper 共用 Km_UnionCommon.km_payfun）交易：
+    /// 支付为功能 "1"、撤销为 "5"，库的返回码 Rtn "0" 为成功。
     /// </remarks>
     public static class UnionPayUtils
     {
@@ -48,25 +53,75 @@ namespace K.CashierModule.Helpers
         #endregion
 
         /// <summary>
-        /// 检查银码 POS 是否可用，可用时带回终端编号
+        /// 最近一次成功的交易（撤销时用）：金额、流水号
+        /// </summary>
+        private static string lastAmount, lastFlowNo;
+
+        /// <summary>
+        /// 检查银码 POS 是否可用，可用时带回终端编号（本机 POS 号）；银联接口库未接上时先签到
         /// </summary>
         public static Response<UnionPayEnableModel> EnableEx(string token)
         {
-            return new Response<UnionPayEnableModel> { Code = CodeType.Fail, Message = "未连接银联银码POS终端" };
+            if (Km_UnionCommon.km_payfun == null && !string.IsNullOrEmpty(token))
+            {
+                CheckIn();
+            }
+            if (Km_UnionCommon.km_payfun == null)
+            {
+                return new Response<UnionPayEnableModel> { Code = CodeType.Fail, Message = "未连接银联银码POS终端" };
+            }
+            return new Response<UnionPayEnableModel> { Code = CodeType.Success, Data = new UnionPayEnableModel { eposCode = GlobalClass.User?.Pos_Id } };
         }
 
         /// <summary>
-        /// 终端签到
+        /// 终端签到：按银联类型重新接上接口库
         /// </summary>
         public static void CheckIn()
         {
+            UnionPayHelper.UnionPayInit(GlobalClass.UnionPayType, "", "0");
         }
 
         /// <summary>
-        /// 通知终端交易结果
+        /// 通知终端交易结果：后台未认可的交易由终端撤销
         /// </summary>
         public static void OrderConfirmEx(UnionPayConfirmStatus status)
         {
+            if (status == UnionPayConfirmStatus.UNION_PAY_CHECK_FAILED_REQ && lastFlowNo != null && Km_UnionCommon.km_payfun != null)
+            {
+                Km_UnionCommon.km_payfun.OpenIni("BS", "5", lastAmount, lastFlowNo, new Km_UnionPayStrParm { RunPath = AppDomain.CurrentDomain.BaseDirectory });
+                lastFlowNo = null;
+            }
+        }
+
+        /// <summary>
+        /// 一笔支付：成功时 "0#`支付方式#`流水号"，终端不通或未付时 E10010（银码POS断链）
+        /// </summary>
+        internal static string Pay(Dictionary<string, object> initData)
+        {
+            var input = initData.TryGetValue(UNION_PAY_INPUTPARAM, out var i) ? i as Dictionary<string, object> : null;
+            var req = initData.TryGetValue(UNION_REQDATA, out var r) ? r as Dictionary<string, object> : null;
+            var amount = input != null && input.TryGetValue(UNION_INPUT_AMOUNT, out var a) ? a?.ToString() : "";
+            var goods = req != null && req.TryGetValue(UNION_PRODUCT_INFO, out var g) ? g as UnionRequestModel : null;
+            var parm = new Km_UnionPayStrParm
+            {
+                AuthCode = input != null && input.TryGetValue(UNION_PAY_CODE, out var c) ? c?.ToString() : "",
+                ItemNo = goods?.ItemNo, ItemName = goods?.ItemName, SaleQty = goods?.SaleQty, SalePrice = goods?.SalePrice,
+                RunPath = AppDomain.CurrentDomain.BaseDirectory
+            };
+            var pay = Km_UnionCommon.km_payfun;
+            if (pay == null)
+            {
+                return "E10010";
+            }
+            var flowNo = CommHelper.GetFlowNo();
+            pay.OpenIni("BS", "1", amount, flowNo, parm);
+            if (pay.PayStrParm?.Rtn != "0")
+            {
+                return "E10010";
+            }
+            lastAmount = amount;
+            lastFlowNo = string.IsNullOrEmpty(pay.PayStrParm.CardNo) ? flowNo : pay.PayStrParm.CardNo;
+            return $"0#`{pay.PayStrParm.PayMemo}#`{lastFlowNo}";
         }
     }
 
@@ -131,11 +186,11 @@ namespace K.CashierModule.Helpers
         }
 
         /// <summary>
-        /// 发起交易；没有终端，答复 E10010（银码POS断链）
+        /// 发起交易，终端的答复交给回调
         /// </summary>
         public void start(Dictionary<string, object> initData, UnionPayListener listener)
         {
-            listener?.OnResult("E10010");
+            listener?.OnResult(UnionPayUtils.Pay(initData));
         }
     }
 }

@@ -917,6 +917,8 @@ namespace K.CashierModule.ViewModels
         {
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
+                // 银联接口库按银联类型接上（刷卡 UnionPayHelper 与银码 POS UnionPayUtils 共用）
+                UnionPayUtils.CheckIn();
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                 }));
