@@ -174,7 +174,9 @@ namespace K.Tests
             Assert.Equal("6.50", offer.Data.pays[0].pay_amt);
             var paid = Service.PayVipEnter(new PayVipModel { token = token, operate = "200", scene = "0", vip_no = vip.vip_no, param = "{\"pays\":[{\"pay_no\":\"40\",\"pay_amt\":\"6.50\"}]}" });
 
-            Assert.Equal("1", paid.Data.Finished);
+            // The payment dialog closes the paid-off bill with Pay("0"), i.e. operate 99
+            Assert.Equal("0.00", paid.Data.Dibs_amt);
+            Assert.Equal("1", Service.OrderPay(new PayModel { token = token, operate = "99", code = "0.00", amount = "0.00", scene = "0" }).Data.Finished);
             var after = Service.QueryVipMDetail(new QueryVipMModel { token = token, code = vip.vip_no }).Data.balance;
             Assert.Equal((before + 50 - 6.5m).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), after);
 

@@ -183,6 +183,35 @@ namespace K.Tests
         }
 
         /// <summary>
+        /// A receipt printer set as "Net" with PrintName "IP:port" (the printer settings' network tab) gets the receipt
+        /// through Print over TCP.
+        /// </summary>
+        [Fact]
+        public void ReceiptGoesToTheNetworkPrinterInTheSettings()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var container = new J.Core.Ioc.UnityContainerExtension();
+            container.RegisterInstance<NLog.ILogger>(NLog.LogManager.GetLogger("test"));
+            container.RegisterSingleton<IPrinterService, NetPrinterService>("Net");
+            K.Controls.Controls.Helper.ConfigHelper.WriteValue("PrintType", "Net");
+            K.Controls.Controls.Helper.ConfigHelper.WriteValue("PrintName", "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+
+            new K.CashierModule.Helpers.Print(container).PrintRetail(new PayDataModel
+            {
+                prints = Newtonsoft.Json.Linq.JToken.Parse(@"[{""print_infos"":[{""type"":""text"",""text_value"":""示例门店""}]}]")
+            });
+
+            using (var client = listener.AcceptTcpClient())
+            using (var bytes = new MemoryStream())
+            {
+                client.GetStream().CopyTo(bytes);
+                Assert.Contains("示例门店", EscPosPlainString.PrinterEncoding.GetString(bytes.ToArray()));
+            }
+            listener.Stop();
+        }
+
+        /// <summary>
         /// Two-ended lines (a file of "label value" lines printed by the union-pay slip) put the label left and the
         /// value right across the line width, counting a Chinese character as two columns.
         /// </summary>
