@@ -185,6 +185,41 @@ namespace K.Tests
         }
 
         [Fact]
+        public void MemberChosenForTheCartShowsInItAndIsCleared()
+        {
+            var token = Login();
+            Service.OrderDetete(token);
+
+            Assert.Equal(CodeType.Success, Service.QueryVipMConfirm(new QueryVipMModel { token = token, code = "13800000000", scene = "0" }).Code);
+            var vip = Service.OrderCart(token).Data.vip;
+            Assert.Equal("V0001", vip.vip_no);
+            Assert.Equal(2, vip.show.Count);
+
+            Assert.Equal(CodeType.Success, Service.VipClear(token).Code);
+            var cleared = Service.OrderCart(token).Data.vip;
+            Assert.Null(cleared.vip_no);
+            Assert.Empty(cleared.show);
+        }
+
+        [Fact]
+        public void SaleOnCreditBecomesADebtThatARepaymentLowers()
+        {
+            var token = Login();
+            Service.OrderDetete(token);
+            decimal Debt() => decimal.Parse(Service.QueryVipCredit(token, "V0001").Data.total_amount, System.Globalization.CultureInfo.InvariantCulture);
+            var before = Debt();
+
+            Service.OrderInput(new InputModel { token = token, scene = "1", code = "6904567890123{#}2", way = "1" });
+            Assert.Equal("1", Service.OrderPay(new PayModel { token = token, operate = "90", scene = "11", code = "V0001", amount = "13" }).Data.Finished);
+            Assert.Equal(before + 13, Debt());
+
+            Assert.Equal(CodeType.Success, Service.UpdateVipCredit(token, "V0001", "10").Code);
+            Assert.Equal("1", Service.OrderPay(new PayModel { token = token, operate = "5", amount = "10", scene = "2" }).Data.Finished);
+            Assert.Equal(before + 3, Debt());
+            Assert.NotEqual(CodeType.Success, Service.UpdateVipCredit(token, "V0001", "1000").Code);
+        }
+
+        [Fact]
         public void HeldCartIsTakenBack()
         {
             var token = Login();

@@ -18,10 +18,12 @@ namespace K.CashierModule.Views.Dialogs
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             AutoControl.Apply(grid);
-            if (this.DataContext is QueryVipNewViewModel)
+            if (this.DataContext is QueryVipNewViewModel vm)
             {
                 txt.Focus();
                 txt.SelectAll();
+                // isquery：带入的 code 打开即查
+                if (vm.QueryVipModel.IsQuery) vm.QueryVip();
             }
         }
     }
