@@ -4,6 +4,19 @@ namespace K.CashierModule.Models
 {
     public class OrderGoods : BaseModel
     {
+        /// <summary>
+        /// 商品编码、名称、单位、售价与金额
+        /// </summary>
+        public string code { get; set; }
+
+        public string name { get; set; }
+
+        public string unit { get; set; }
+
+        public string price { get; set; }
+
+        public string amt { get; set; }
+
         private string _org_spec_price;
 
         public string org_spec_price

@@ -2,6 +2,7 @@ using K.CashierModule.ViewModels;
 using K.Controls.Controls;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace K.CashierModule.Views
 {
@@ -13,6 +14,20 @@ namespace K.CashierModule.Views
         public RefundQueryView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 上下键在订单列表中移动（到页首页尾时翻页）
+        /// </summary>
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            if (DataContext is RefundQueryViewModel vm && (e.Key == Key.Up || e.Key == Key.Down))
+            {
+                vm.hotOperate = e.Key == Key.Up ? "up" : "down";
+                vm.UpDownGoodsItemCmd.Execute();
+                e.Handled = true;
+            }
+            base.OnPreviewKeyDown(e);
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)

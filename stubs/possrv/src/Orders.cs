@@ -65,7 +65,7 @@ namespace PosSrv
                                 {
                                     order_id = sale.order_id, oper_no = sale.oper_no, oper_name = sale.oper_name, company_name = C("company_name"), mac_no = C("pos_code"), create_time = sale.time, sale_time = sale.time,
                                     total_qty = Q(sale.lines.Sum(l => l.qty)), wait_amt = S(sale.Total), paid_amt = S(sale.pays.Sum(p => p.amt)),
-                                    details = sale.lines.Select((l, i) => new RefundOrderBillDetallsModel { line_id = (i + 1).ToString(), item_id = l.code, code = l.code, name = l.name, unit = l.unit, org_qty = Q(l.qty), org_price = S(l.org_price), org_amt = S(l.org_price * l.qty), qty = Q(l.qty - l.returned), price = S(l.price * l.discount), amt = S(l.Amt) }).ToList(),
+                                    details = sale.lines.Select((l, i) => new RefundOrderBillDetallsModel { line_id = (i + 1).ToString(), item_id = l.code, code = l.code, name = l.name, unit = l.unit, org_qty = Q(l.qty), org_price = S(l.org_price), org_amt = S(l.org_price * l.qty), qty = Q(l.qty), price = S(l.price * l.discount), amt = S(l.Amt) }).ToList(),
                                     pays = sale.pays.Select((p, i) => new RefundOrderBillPaysModel { order_id = sale.order_id, line_id = (i + 1).ToString(), pay_no = p.pay_no, pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList()
                                 }
                             });

@@ -41,7 +41,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ExChangeGoods
             ChangeQueryPageCommand = new DelegateCommand(QueryGoods);
             ShowExChangeDetailCommand = new DelegateCommand(ShowExChangeDetail);
             ReturnOKCommand = new DelegateCommand(ReturnOK);
-            ShowQueryCommand = new DelegateCommand(() => { DataModel.IsShowQuery = true; DataModel.IsEditNum = false; });
+            ShowQueryCommand = new DelegateCommand(() => { DataModel.IsEditNum = false; });
         }
 
         /// <summary>

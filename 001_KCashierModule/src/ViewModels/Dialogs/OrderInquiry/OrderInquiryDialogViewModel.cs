@@ -1,4 +1,5 @@
 using J.Core.Commands;
+using J.Core.Events;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Helpers;
@@ -7,6 +8,7 @@ using K.CashierModule.Views;
 using K.CashierModule.Views.Dialogs.OrderInquiry;
 using K.Controls.Properties;
 using K.Core.Common;
+using K.Core.Events;
 using K.Core.ViewModels;
 using K.Model.Requests;
 using K.Model.Responses;
@@ -80,7 +82,19 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
             VIPBackChargeCmd = new DelegateCommand<OrderInquiryOper>(VipBackCharge);
             SyncRecordCommand = new DelegateCommand(SyncRecord);
             StartSyncCommand = new DelegateCommand(StartSync);
+            // 零售单变更推送（0003）：刷新未同步数量
+            stateToken = eventAggregator.GetEvent<RefreshOrderQueryStateEvent>().Subscribe(x =>
+            {
+                var state = JsonConvert.DeserializeObject<Models.QrderQueryStateSocketModel>(x?.ToString() ?? "");
+                if (state != null)
+                {
+                    OrderInquiryDialogModel.SyncQty = state.wait_sync_count;
+                    OrderInquiryDialogModel.UnsyncTitle.Qty = state.wait_sync_count;
+                }
+            });
         }
+
+        private SubscriptionToken stateToken;
 
         /// <summary>
         /// 当前选中的账目
@@ -164,10 +178,12 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
             info.OrderVipId = item.vip_show_info;
             info.Print_invoice_msg = item.print_invoice_msg;
             info.OrderTypeForColor = item.is_light == "1" ? Brushes.Red : Brushes.Black;
-            info.OperCheck = new OrderInquiryOper { Id = item.line_id, OrderId = item.order_id, VipNo = item.vip_no, Type = item.order_type, Name = item.recharge_type, PrintInvoiceMsg = item.print_invoice_msg };
-            info.OperPrint = info.OperCheck;
-            info.OperReturn = info.OperCheck;
-            info.OperBackChange = info.OperCheck;
+            // 四个按钮各带自己的操作号：99 详情、98 补打、97 退单、96 储值冲减（orderinquirydialog.btn_Click 按它分派）
+            OrderInquiryOper Oper(string id) => new OrderInquiryOper { Id = id, OrderId = item.order_id, VipNo = item.vip_no, Type = item.order_type, Name = item.recharge_type, PrintInvoiceMsg = item.print_invoice_msg };
+            info.OperCheck = Oper("99");
+            info.OperPrint = Oper("98");
+            info.OperReturn = Oper("97");
+            info.OperBackChange = Oper("96");
             info.OperPrintVis = CurrentAccount == SyncAccount ? Visibility.Collapsed : Visibility.Visible;
             info.OperReturnVis = item.can_refund == "1" ? Visibility.Visible : Visibility.Collapsed;
             info.OperBackChangeVis = item.can_vip_deduct == "1" ? Visibility.Visible : Visibility.Collapsed;
@@ -337,6 +353,7 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
 
         public void OnDialogClosed()
         {
+            eventAggregator.GetEvent<RefreshOrderQueryStateEvent>().Unsubscribe(stateToken);
         }
 
         public void OnDialogOpened(IDialogParameters parameters)

@@ -250,10 +250,15 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
         /// </summary>
         private void LoadMethod()
         {
-            // Opening always starts on the in-progress tab, matching the initial true value of
-            // IsSyncIng.
-            RequestData("2");    
+            // The opener's type picks the first tab: "1" (just started syncing) the in-progress
+            // list, "0" (the sync record) the finished uploads.
+            RequestData(openType == "0" ? "1" : "2");
         }
+
+        /// <summary>
+        /// 打开方式：0 同步记录，1 开始同步
+        /// </summary>
+        private string openType;
         /// <summary>
         /// 退出
         /// </summary>
@@ -431,6 +436,7 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
 
         public void OnDialogOpened(IDialogParameters parameters)
         {
+            openType = parameters?.GetValue<string>("type");
         }
         #endregion
     }
