@@ -135,9 +135,6 @@ namespace PosSrv
                     return Ok();
                 case "PreUnionPay":
                     return draft == null ? Fail("没有待退款的单据") : Ok(new PreUnionPayDataModel { order_id = draft.refund_of, amount = S(Math.Max(draft.Owed, 0)) });
-                case "VipClear":
-                    db.cart.vip_no = null;
-                    return Ok();
                 #endregion
 
                 #region 兑奖（换入商品进购物车）
@@ -323,8 +320,8 @@ namespace PosSrv
         #endregion
 
         #region 订单查询
-        /// <summary>账目：1 零售（销售、退货、兑奖），2 充值类，3 门店</summary>
-        static string Account(Bill o) => o.kind == "sale" || o.kind == "refund" ? "1" : o.kind == "store" ? "3" : "2";
+        /// <summary>账目：1 零售（销售、退货、兑奖），2 充值类（充值、退卡、还款，详情按 recharge_type 分），3 门店</summary>
+        static string Account(Bill o) => o.kind == "sale" || o.kind == "refund" ? "1" : o.kind == "store" ? "3" : o.kind == "recharge" || o.kind == "refund_card" || o.kind == "credit" ? "2" : "";
 
         static string CanRefund(Bill o) => o.kind == "sale" && o.return_status != "2" ? "1" : "0";
 
