@@ -65,7 +65,7 @@ namespace PosSrv
                                 {
                                     order_id = sale.order_id, oper_no = sale.oper_no, oper_name = sale.oper_name, company_name = C("company_name"), mac_no = C("pos_code"), create_time = sale.time, sale_time = sale.time,
                                     total_qty = Q(sale.lines.Sum(l => l.qty)), wait_amt = S(sale.Total), paid_amt = S(sale.pays.Sum(p => p.amt)),
-                                    details = sale.lines.Select((l, i) => new RefundOrderBillDetallsModel { line_id = (i + 1).ToString(), item_id = l.code, code = l.code, name = l.name, unit = l.unit, org_qty = Q(l.qty), org_price = S(l.org_price), org_amt = S(l.org_price * l.qty), qty = Q(l.qty - l.returned), price = S(l.price * l.discount), amt = S(l.Amt) }).ToList(),
+                                    details = sale.lines.Select((l, i) => new RefundOrderBillDetallsModel { line_id = (i + 1).ToString(), item_id = l.code, code = l.code, name = l.name, unit = l.unit, org_qty = Q(l.qty), org_price = S(l.org_price), org_amt = S(l.org_price * l.qty), qty = Q(l.qty), price = S(l.price * l.discount), amt = S(l.Amt) }).ToList(),
                                     pays = sale.pays.Select((p, i) => new RefundOrderBillPaysModel { order_id = sale.order_id, line_id = (i + 1).ToString(), pay_no = p.pay_no, pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList()
                                 }
                             });
@@ -135,9 +135,6 @@ namespace PosSrv
                     return Ok();
                 case "PreUnionPay":
                     return draft == null ? Fail("没有待退款的单据") : Ok(new PreUnionPayDataModel { order_id = draft.refund_of, amount = S(Math.Max(draft.Owed, 0)) });
-                case "VipClear":
-                    db.cart.vip_no = null;
-                    return Ok();
                 #endregion
 
                 #region 兑奖（换入商品进购物车）
@@ -323,8 +320,8 @@ namespace PosSrv
         #endregion
 
         #region 订单查询
-        /// <summary>账目：1 零售（销售、退货、兑奖），2 充值类，3 门店</summary>
-        static string Account(Bill o) => o.kind == "sale" || o.kind == "refund" ? "1" : o.kind == "store" ? "3" : "2";
+        /// <summary>账目：1 零售（销售、退货、兑奖），2 充值类（充值、退卡、还款，详情按 recharge_type 分），3 门店</summary>
+        static string Account(Bill o) => o.kind == "sale" || o.kind == "refund" ? "1" : o.kind == "store" ? "3" : o.kind == "recharge" || o.kind == "refund_card" || o.kind == "credit" ? "2" : "";
 
         static string CanRefund(Bill o) => o.kind == "sale" && o.return_status != "2" ? "1" : "0";
 
