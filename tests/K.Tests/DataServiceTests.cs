@@ -215,6 +215,25 @@ namespace K.Tests
         }
 
         [Fact]
+        public void ShiftSettlementShowsThePayWaysPrintsItsSlipAndTheNextStartsFromZero()
+        {
+            var token = Login();
+            Service.Shift();
+            Sell(token);
+            var query = new SettlementModel { token = token, operate = "settle_duty", date = "", is_print = "0" };
+            var cash = Assert.Single(Service.Settlement(query).Data.duty_settlement.sale.pays);
+            Assert.Equal("6.00", cash.pay_amt);
+
+            query.is_print = "1";
+            var printed = Service.Settlement(query).Data;
+
+            Assert.Equal("1", printed.open_cash_box);
+            Assert.True(new K.CashierModule.Helpers.PrintTool.PrintClass(null).GetPrintData(printed).Count > 3);
+            query.is_print = "0";
+            Assert.Empty(Service.Settlement(query).Data.duty_settlement.sale.pays);
+        }
+
+        [Fact]
         public void SignedOutTokenIsRefused()
         {
             var token = Login();
