@@ -182,7 +182,7 @@ namespace PosSrv
             order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)),
             Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = "1", Page_current = "1",
             Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = "0", cart_type = "0",
-            Trade_date = DateTime.Now.ToString("yyyy-MM-dd"), item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList()
+            Trade_date = TradeDate, item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList()
         };
 
         static PayDataModel PayData(Bill b) => new PayDataModel
@@ -233,6 +233,7 @@ namespace PosSrv
             if (kind == "refund") db.refund = null;
             if (kind == "recharge") db.recharge = null;
             if (kind == "store") db.store = null;
+            b.trade_date = TradeDate;
         }
 
         /// <summary>记一笔付款；会员卡付款从会员余额里扣（退货时退回）；付清即完成</summary>

@@ -15,8 +15,8 @@ namespace PosSrv
     /// <summary>缴款单的一行：某支付方式本班应缴（due）与实缴（amt、qty，未录入为空）</summary>
     public class PayInLine { public string pay_no, pay_name, amt = "", qty = ""; public decimal due; }
 
-    /// <summary>门店收支单的方向（select_mode "1" 为从钱箱付出）；盘点单的批次、状态（"1" 草稿，"2" 已提交）、单号、上传时间、打印次数</summary>
-    public partial class Bill { public string select_mode, batch_no, state, sheet_no, upload_time; public int print_count; }
+    /// <summary>订单的营业日期；门店收支单的方向（select_mode "1" 为从钱箱付出）；盘点单的批次、状态（"1" 草稿，"2" 已提交）、单号、上传时间、打印次数</summary>
+    public partial class Bill { public string trade_date, select_mode, batch_no, state, sheet_no, upload_time; public int print_count; }
 
     public partial class Db
     {
@@ -145,7 +145,7 @@ namespace PosSrv
                 case "Settlement":
                     var duty = op == "settle_duty";
                     var date = A("date") != "" ? A("date") : duty ? "" : TradeDate;
-                    var os = (duty ? ShiftOrders : db.orders).Where(o => date == "" || o.time.StartsWith(date)).ToList();
+                    var os = (duty ? ShiftOrders : db.orders).Where(o => date == "" || (o.trade_date ?? o.time).StartsWith(date)).ToList();
                     var ins = (duty ? ShiftPayIns : db.pay_ins).Where(o => date == "" || o.time.StartsWith(date)).ToList();
                     var day = date == "" ? TradeDate : date;
                     var mine = Duty(db.session?.account, db.session?.name, os, ins, op, day);
