@@ -45,7 +45,7 @@ namespace PosSrv
 
         /// <summary>单据按支付方式的实收：现金减去找零；退货与付出的门店收支为负</summary>
         static IEnumerable<Pay> Takings(Bill o) => o.pays
-            .Concat(o.change > 0 ? new[] { new Pay { pay_no = "05", pay_name = o.pays.First(p => p.pay_no == "05").pay_name, amt = -o.change } } : new Pay[0])
+            .Concat(o.change > 0 ? new[] { new Pay { pay_no = "05", pay_name = o.pays.FirstOrDefault(p => p.pay_no == "05")?.pay_name ?? "现金", amt = -o.change } } : new Pay[0])
             .Select(p => new Pay { pay_no = p.pay_no, pay_name = p.pay_name, amt = o.kind == "refund" || o.select_mode == "1" ? -p.amt : p.amt });
 
         /// <summary>按支付方式汇总的结算行：pay_amt、detail.sum_amt 为净额，detail.total_amt 为不含退货的总额</summary>
