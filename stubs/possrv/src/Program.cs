@@ -182,7 +182,7 @@ namespace PosSrv
             order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)),
             Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = "1", Page_current = "0",
             Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = b.item_return ? "2" : "0", cart_type = "0",
-            Trade_date = DateTime.Now.ToString("yyyy-MM-dd"), item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList(),
+            Trade_date = TradeDate, item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList(),
             Has_Preset_Item = db.tabs.Count > 0 ? "1" : "0", Itemlist = string.Join(";", b.lines.Select(l => l.code)), Hot_Menu_List = HotMenuPreview(db.hot_menu), vip = CartVip(b), dual_screen = Screen(b)
         };
 
@@ -250,6 +250,7 @@ namespace PosSrv
             if (kind == "refund") db.refund = null;
             if (kind == "recharge") db.recharge = null;
             if (kind == "store") db.store = null;
+            b.trade_date = TradeDate;
         }
 
         /// <summary>记一笔付款；会员卡付款从会员余额里扣（退货时退回）；付清即完成（会员卡付清的销售、充值待 op 99）</summary>

@@ -15,8 +15,8 @@ namespace PosSrv
     /// <summary>缴款单的一行：某支付方式本班应缴（due）与实缴（amt、qty，未录入为空）</summary>
     public class PayInLine { public string pay_no, pay_name, amt = "", qty = ""; public decimal due; }
 
-    /// <summary>门店收支单的方向（select_mode "1" 为从钱箱付出）；盘点单的批次、状态（"1" 草稿，"2" 已提交）、单号、上传时间、打印次数</summary>
-    public partial class Bill { public string select_mode, batch_no, state, sheet_no, upload_time; public int print_count; }
+    /// <summary>订单的营业日期；门店收支单的方向（select_mode "1" 为从钱箱付出）；盘点单的批次、状态（"1" 草稿，"2" 已提交）、单号、上传时间、打印次数</summary>
+    public partial class Bill { public string trade_date, select_mode, batch_no, state, sheet_no, upload_time; public int print_count; }
 
     public partial class Db
     {
@@ -45,7 +45,7 @@ namespace PosSrv
 
         /// <summary>单据按支付方式的实收：现金减去找零；退货与付出的门店收支为负</summary>
         static IEnumerable<Pay> Takings(Bill o) => o.pays
-            .Concat(o.change > 0 ? new[] { new Pay { pay_no = "05", pay_name = o.pays.First(p => p.pay_no == "05").pay_name, amt = -o.change } } : new Pay[0])
+            .Concat(o.change > 0 ? new[] { new Pay { pay_no = "05", pay_name = o.pays.FirstOrDefault(p => p.pay_no == "05")?.pay_name ?? "现金", amt = -o.change } } : new Pay[0])
             .Select(p => new Pay { pay_no = p.pay_no, pay_name = p.pay_name, amt = o.kind == "refund" || o.select_mode == "1" ? -p.amt : p.amt });
 
         /// <summary>按支付方式汇总的结算行：pay_amt、detail.sum_amt 为净额，detail.total_amt 为不含退货的总额</summary>
@@ -145,7 +145,7 @@ namespace PosSrv
                 case "Settlement":
                     var duty = op == "settle_duty";
                     var date = A("date") != "" ? A("date") : duty ? "" : TradeDate;
-                    var os = (duty ? ShiftOrders : db.orders).Where(o => date == "" || o.time.StartsWith(date)).ToList();
+                    var os = (duty ? ShiftOrders : db.orders).Where(o => date == "" || (o.trade_date ?? o.time).StartsWith(date)).ToList();
                     var ins = (duty ? ShiftPayIns : db.pay_ins).Where(o => date == "" || o.time.StartsWith(date)).ToList();
                     var day = date == "" ? TradeDate : date;
                     var mine = Duty(db.session?.account, db.session?.name, os, ins, op, day);
