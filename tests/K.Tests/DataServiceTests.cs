@@ -211,7 +211,7 @@ namespace K.Tests
             decimal Debt() => decimal.Parse(Service.QueryVipCredit(token, "V0001").Data.total_amount, System.Globalization.CultureInfo.InvariantCulture);
             var before = Debt();
 
-            Service.OrderInput(new InputModel { token = token, scene = "1", code = "6904567890123{#}2", way = "1" });
+            Service.OrderOperateItemAdd(new OperateItemAddModel { token = token, code = "6904567890123{#}2", way = "1" });
             Assert.Equal("1", Service.OrderPay(new PayModel { token = token, operate = "90", scene = "11", code = "V0001", amount = "13" }).Data.Finished);
             Assert.Equal(before + 13, Debt());
 

@@ -104,6 +104,15 @@ namespace PosSrv
                     return Ok(PresetPage(A("key") == "" ? db.hot : db.goods.Select(g => g.code), A("key"), page));
                 case "OrderBuyInput":
                     return Call("OrderInput", q);
+                case "OrderOperateItemAdd":
+                    // 按键入的数量加一行：code 为 商品{#}数量
+                    var typed = A("code").Split(new[] { "{#}" }, StringSplitOptions.None);
+                    var item = db.goods.FirstOrDefault(g => g.code == typed[0]);
+                    if (item == null) return Fail($"商品不存在：{typed[0]}");
+                    if (typed.Length < 2 || D(typed[1]) <= 0) return Fail("数量错误");
+                    cart.lines.Add(new Line { code = item.code, name = item.name, unit = item.unit, price = item.price, org_price = item.price, qty = D(typed[1]) });
+                    cart.row = cart.lines.Count - 1;
+                    return Ok();
                 case "OrderReWeight":
                     var parts = A("code").Split(new[] { "{#}" }, StringSplitOptions.None);
                     var line = cart.lines.LastOrDefault(l => l.code == parts[0]);
