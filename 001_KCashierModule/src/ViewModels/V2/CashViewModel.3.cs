@@ -400,7 +400,7 @@ namespace K.CashierModule.ViewModels.V2
             else
             {
                 //会员/现金支付
-                dialogService.Show(typeof(PaymentView).Name, br =>
+                dialogService.Show(typeof(PaymentView).Name, new DialogParameters($"vipno={vipNo}"), br =>
                 {
                     this.logger?.Info("CashierViewModel.Payment");
                     this.SetTextFocus();
