@@ -192,7 +192,7 @@ namespace PosSrv
                 case "QueryVip":
                     var code = A("code");
                     var vips = db.vips.Where(v => code != "" && (A("code_type") == "2" ? UserId(v) == code
-                        : v.vip_no == code || v.telephone == code || v.card_number == code || A("is_exact") != "1" && v.name.Contains(code))).ToList();
+                        : v.vip_no == code || v.telephone == code || v.card_number == code || A("is_exact") != "1" && (v.name ?? "").Contains(code))).ToList();
                     // 换卡查新卡号（9.1）：没人用的卡号是成功、零行
                     if (vips.Count == 0 && A("scene") != "9.1") return Fail("会员不存在");
                     return Ok(new QueryVipMDataModel { total_count = vips.Count, vip_quick_identify = "0", vips = vips.Select(VipRow).ToList() });
