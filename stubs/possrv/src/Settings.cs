@@ -25,6 +25,8 @@ namespace PosSrv
         public List<Tab> preset_draft;
         public JObject preset_setting_draft;
         public List<Tab> preset_classes = new List<Tab>();
+        /// <summary>各机上传的分享设置（分享码为 id，7 天有效）</summary>
+        public List<ShareSettingDataModel> shares = new List<ShareSettingDataModel>();
     }
 
     internal static partial class Program
@@ -291,6 +293,29 @@ namespace PosSrv
                     target.codes.Remove(A("code"));
                     if (A("operate") == "0") target.codes.Add(A("code"));
                     return Ok(new PreItemAddResultModel { changed = "1" });
+                #endregion
+
+                #region 分享设置：本机上传（100 读、200 传），按分享码列出与取用
+                case "ShareSetting":
+                    if (op == "200")
+                    {
+                        db.shares.RemoveAll(x => x.mac_no == C("pos_code"));
+                        db.shares.Add(new ShareSettingDataModel
+                        {
+                            id = (100000 + db.shares.Select(x => int.Parse(x.id) - 100000).DefaultIfEmpty(0).Max() + 1).ToString(), parent_company_no = C("company_no"), brh_no = C("branch_no"),
+                            mac_no = C("pos_code"), device_type = "Windows POS", upload_time = Now(), valid_days = "7", expire_time = DateTime.Now.AddDays(7).ToString("yyyy-MM-dd HH:mm:ss"),
+                            windows_setting = A("req_data"), front_common_setting = A("req_common_data"), desc = A("req_err_msg"), theme_type = db.setting.theme_type, lang = (string)Keep("SetPos", q, false)["show_data"]?["lang"]
+                        });
+                    }
+                    var mine = db.shares.FirstOrDefault(x => x.mac_no == C("pos_code"));
+                    if (mine != null) mine.qr_code = mine.id;
+                    if (mine != null) mine.is_expire = string.CompareOrdinal(mine.expire_time, Now()) < 0 ? "1" : "0";
+                    return Ok(mine ?? new ShareSettingDataModel());
+                case "ShareSettingList":
+                    return Ok(db.shares.Where(x => x.parent_company_no == C("company_no") && string.CompareOrdinal(x.expire_time, Now()) >= 0 && (A("code") == "" || x.id == A("code")))
+                        .Select(x => new ShareSettingListModel { id = x.id, upload_time = x.upload_time, setting = x }));
+                case "ShareSettingDetail":
+                    return db.shares.FirstOrDefault(x => x.id == A("code") && string.CompareOrdinal(x.expire_time, Now()) >= 0) is ShareSettingDataModel shared ? Ok(shared) : Fail("分享码不存在或已过期");
                 #endregion
 
                 #region 小票模板
