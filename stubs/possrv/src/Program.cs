@@ -181,7 +181,7 @@ namespace PosSrv
         {
             order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)),
             Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = "1", Page_current = "0",
-            Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = b.item_return ? "2" : "0", cart_type = "0",
+            Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = b.item_return ? "2" : "0", cart_type = b.pre_pack ? "1" : "0",
             Trade_date = TradeDate, item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList(),
             Has_Preset_Item = db.tabs.Count > 0 ? "1" : "0", Itemlist = string.Join(";", b.lines.Select(l => l.code)), Hot_Menu_List = HotMenuPreview(db.hot_menu), vip = CartVip(b), dual_screen = Screen(b)
         };
@@ -335,7 +335,7 @@ namespace PosSrv
                         p.SetValue(power, user.powers.Contains("*") || user.powers.Contains(p.Name, StringComparer.OrdinalIgnoreCase) ? "1" : "0");
                     return Ok(new LoginDataModel
                     {
-                        company_no = C("company_no"), version = "1.0", currency_symbol = "¥", log_save_days = "30", now = Now(), Is_Practice = "0", pos_vip_type = "1",
+                        company_no = C("company_no"), version = "1.0", currency_symbol = "¥", log_save_days = "30", now = Now(), Is_Practice = db.practice, pos_vip_type = "1",
                         User = new UserModel
                         {
                             Token = db.session.token, User_Code = user.account, User_Name = user.name, user_id = user.account, Company_Code = C("company_no"), Company_Name = C("company_name"),

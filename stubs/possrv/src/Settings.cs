@@ -27,7 +27,15 @@ namespace PosSrv
         public List<Tab> preset_classes = new List<Tab>();
         /// <summary>各机上传的分享设置（分享码为 id，7 天有效）</summary>
         public List<ShareSettingDataModel> shares = new List<ShareSettingDataModel>();
+        /// <summary>改过须重新登录的设置时，Restart 答的提示；练习模式</summary>
+        public string restart_message, practice = "0";
     }
+
+    /// <summary>授权卡号（有则可刷卡授权）</summary>
+    public partial class User { public string auth_card; }
+
+    /// <summary>预包装（价签打印）单</summary>
+    public partial class Bill { public bool pre_pack; }
 
     internal static partial class Program
     {
@@ -117,7 +125,9 @@ namespace PosSrv
             switch (name)
             {
                 case "SetPos":
+                    var before = Keep("SetPos", q, false, null, ShowDataDefaults());
                     var pos = Keep("SetPos", q, saving, op == "300" ? "show_data.xdd_pay_setting" : "show_data", ShowDataDefaults());
+                    if (op == "200" && new[] { "lang", "pos_code", "operation_mode" }.Any(k => (string)pos["show_data"][k] != (string)before["show_data"]?[k])) db.restart_message = "语言、机号或收银模式已修改，请重新登录";
                     if (op == "200") db.config = Into(db.config, pos["show_data"]);
                     pos["preset_item_count"] = db.tabs.Where(t => t.tab_no != "pos_ai").Sum(t => t.codes.Count).ToString();
                     pos["preset_item_exist"] = (string)pos["preset_item_count"] == "0" ? "0" : "1";
@@ -318,6 +328,55 @@ namespace PosSrv
                     return db.shares.FirstOrDefault(x => x.id == A("code") && string.CompareOrdinal(x.expire_time, Now()) >= 0) is ShareSettingDataModel shared ? Ok(shared) : Fail("分享码不存在或已过期");
                 #endregion
 
+                #region 授权、重新登录、机号、收银员密码、练习模式、四舍五入、预包装、AI 学习商品
+                case "Auth":
+                case "AuthCode":
+                    // 授权人须有该权限（auth_type 为权限名）；刷卡授权按授权卡号找人
+                    var grantor = name == "Auth" ? db.users.FirstOrDefault(u => u.account == A("user_no") && u.password == A("password")) : db.users.FirstOrDefault(u => !string.IsNullOrEmpty(u.auth_card) && u.auth_card == A("code"));
+                    if (grantor == null) return Fail(name == "Auth" ? "授权人账号或密码错误" : "授权卡无效");
+                    return grantor.powers.Any(p => p == "*" || p == A("auth_type")) ? Ok() : Fail($"{grantor.name}没有该权限");
+                case "Restart":
+                    var restart = db.restart_message;
+                    db.restart_message = null;
+                    return restart == null ? Ok(new RestartDataModel()) : new Response<object> { Code = CodeType.Fail, Message = restart, Data = new RestartDataModel { title = "重新登录", message = restart } };
+                case "SavePosCodeEx":
+                    if (A("code").Trim() == "") return Fail("请输入机号");
+                    db.company["pos_code"] = A("code").Trim();
+                    return Ok(new PosCodeDataModel { pos_code = C("pos_code"), is_proxy = db.config.is_proxy_show });
+                case "ChangeCashierPassword":
+                    if (CurrentUser == null) return Fail("请先登录", CodeType.Auth);
+                    if (CurrentUser.password != A("old_password")) return Fail("原密码错误");
+                    if (A("new_password") == "" || A("new_password") != A("repeat_password")) return Fail("两次输入的新密码不一致");
+                    CurrentUser.password = A("new_password");
+                    return Ok();
+                case "ChangePractice":
+                    db.practice = db.practice == "1" ? "0" : "1";
+                    return Ok(new PracticeResultModel { Is_Practice = db.practice });
+                case "ChangeRoundUp":
+                    db.setting.order = db.setting.order ?? new OrderInfoModel();
+                    db.setting.order.is_open_round_up = A("is_open_round_up");
+                    return Ok();
+                case "ChangePriceTag":
+                    // 预包装：100 进入（购物车为预包装单），200 退出，300 取价签数据，400 清空
+                    var packing = db.cart;
+                    if (op == "100" && packing.lines.Count > 0 && !packing.pre_pack) return Fail("请先结算或挂起当前单据");
+                    if (op == "100") packing.pre_pack = true;
+                    if (op == "200" || op == "400") db.cart = new Bill { pre_pack = op == "400" };
+                    if (op != "300") return Ok(new ChangePriceTagDataModel());
+                    if (packing.lines.Count == 0) return Fail("没有要打印价签的商品");
+                    return Ok(new ChangePriceTagDataModel
+                    {
+                        is_print_stick = (string)Keep("SetPriceTag", q, false)["is_print_stick"] ?? "0",
+                        print_stick_column_data = "条码\t品名\t单位\t单价\t数量\t金额",
+                        print_stick_txt_data = string.Join("\r\n", packing.lines.Select(l => string.Join("\t", l.code, l.name, l.unit, S(l.price), Q(l.qty), S(l.Amt))))
+                    });
+                case "SettingAIItem":
+                    return Ok(db.goods.Select(g => new AiItem { key = g.code, code = g.code, name = g.name, ai_code = g.code }).ToList());
+                case "UploadPreItem":
+                    // 预设商品已存在本服务，上传即确认有可上传的预设
+                    return db.tabs.Any(t => t.tab_no != "pos_ai" && t.codes.Count > 0) ? Ok() : Fail("没有可上传的预设商品");
+                #endregion
+
                 #region 小票模板
                 case "Printer":
                     if (op == "200")
@@ -348,6 +407,15 @@ namespace PosSrv
                     var origin = db.setting_defaults.TryGetValue("Printer", out var d) ? d["template"] as JObject : null;
                     if (origin != null) reset.Merge(new JObject(origin.Properties().Where(p => p.Name != "id" && p.Name != "name")), Replace);
                     return Ok(new PrinterSettingInfo { id = (string)reset["id"], name = (string)reset["name"] });
+                case "GetDelPrintList":
+                    return Ok(db.printers.Where(p => (string)p["id"] != db.printer_current).Select(p => new TemlateDataModel { no = (string)p["id"], id = (string)p["id"], name = (string)p["name"] }).ToList());
+                case "DelPrintTemlate":
+                    var ids = A("nos").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (op == "100") return db.printers.Any(p => (string)p["id"] != db.printer_current) ? Ok() : Fail("没有可删除的模板（正在使用的模板不能删除）");
+                    if (ids.Length == 0) return Fail("请选择要删除的模板");
+                    if (ids.Contains(db.printer_current)) return Fail("正在使用的模板不能删除");
+                    db.printers.RemoveAll(p => ids.Contains((string)p["id"]));
+                    return Ok();
                 case "BillTemplate":
                     // 样张：最近一张销售单，没有时用前两种商品
                     var sample = db.orders.LastOrDefault(o => o.kind == "sale") ?? new Bill
