@@ -336,9 +336,9 @@ namespace PosSrv
                 current_line_id = db.order_query_line ?? (page.Count > 0 ? (first + 1).ToString() : ""), is_sync = db.orders.Any(o => !o.synced) ? "1" : "0",
                 list = page.Select((o, i) => new QueryListModel
                 {
-                    line_id = (first + i + 1).ToString(), order_id = o.order_id, order_amt = S(o.kind == "refund" ? -o.Total : o.Total), oper_date = o.time, vip_no = o.vip_no, vip_show_info = FindVip(o.vip_no)?.telephone ?? "",
-                    order_type = o.kind == "sale" && o.lines.Any(l => l.exchange) ? "exchange" : o.kind, recharge_type = Account(o) == "2" ? o.kind : "",
-                    order_type_name = o.kind == "refund" ? "退货" : o.kind == "recharge" ? "充值" : o.lines.Any(l => l.exchange) ? "兑奖" : o.kind == "sale" ? "销售" : o.kind,
+                    line_id = (first + i + 1).ToString(), order_id = o.order_id, order_amt = S(o.kind == "refund" || o.select_mode == "1" ? -o.Total : o.Total), oper_date = o.time, vip_no = o.vip_no, vip_show_info = FindVip(o.vip_no)?.telephone ?? "",
+                    order_type = o.kind == "sale" && o.lines.Any(l => l.exchange) ? "exchange" : o.kind, recharge_type = Account(o) == "2" ? (o.repay ? "credit" : o.kind) : "",
+                    order_type_name = o.kind == "refund" ? "退货" : o.repay ? "挂账回款" : o.kind == "recharge" ? "充值" : o.kind == "store" ? (o.select_mode == "1" ? "门店付款" : "门店收款") : o.lines.Any(l => l.exchange) ? "兑奖" : o.kind == "sale" ? "销售" : o.kind,
                     trans_flag = o.synced ? "1" : "0", can_refund = CanRefund(o), can_vip_deduct = "0", is_light = o.kind == "refund" ? "1" : "0", print_invoice_msg = ""
                 }).ToList()
             };
