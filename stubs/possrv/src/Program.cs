@@ -229,7 +229,7 @@ namespace PosSrv
             paid_amt = S(o.pays.Sum(p => p.amt)), curr_change = S(o.change), vip_no = o.vip_no, scene = o.kind == "refund" ? "1" : "0",
             item = o.lines.Select((l, i) => new ReprintOrderItemModel { row = (i + 1).ToString(), code = l.code, name = l.name, unit = l.unit, price = S(l.price * l.discount), org_price = S(l.org_price), qty = Q(l.qty), amt = S(l.Amt) }).ToList(),
             list = o.pays.Select((p, i) => new ReprintOrderPayModel { row = (i + 1).ToString(), pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList(),
-            prints = Prints((o.kind == "refund" ? "退货小票" : "销售小票") + "（补打）", o)
+            prints = Prints((o.kind == "refund" ? "退货小票" : o.kind == "store" ? "门店单" : "销售小票") + "（补打）", o)
         };
         #endregion
 
