@@ -178,6 +178,14 @@ namespace PosSrv
             };
         }
 
+        /// <summary>会员礼券付款（选券后 is_batch_coupon_pay "1"）：记付款，选中的礼券核销</summary>
+        static Response<object> GiftCouponPay(Bill b, string kind, string payNo, decimal amount)
+        {
+            if (AddPay(b, kind, payNo, amount) is Response<object> failed) return failed;
+            db.gift_coupons.Where(c => c.selected).ToList().ForEach(c => c.used = true);
+            return Ok(PayData(b));
+        }
+
         /// <summary>会员：注册、修改、卡、密码、积分、礼券、充值方案、付费会员、欠款；不接的成员返回 null</summary>
         static Response<object> Members(string name, JObject q)
         {

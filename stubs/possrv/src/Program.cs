@@ -456,6 +456,7 @@ namespace PosSrv
                     if (op == "300") paying.pays.RemoveAt(Math.Min(Math.Max((int)D(A("code")) - 1, 0), paying.pays.Count - 1));
                     else if (op == "99" && paying.Owed <= 0) Finish(paying, kind);
                     else if (op == "90") return Credit(paying, kind, A("code"), D(A("amount"))) ?? Ok(PayData(paying));
+                    else if (A("is_batch_coupon_pay") == "1") return GiftCouponPay(paying, kind, op, D(A("amount")));
                     else if (PayWith(paying, kind, op, q) is Response<object> coded) return coded;
                     else if (op == "99" || op == "5" || db.pay_ways.Any(p => p.pay_no == op))
                         return AddPay(paying, kind, op == "99" || op == "5" ? "05" : op, D(A("amount"))) ?? Ok(PayData(paying));
