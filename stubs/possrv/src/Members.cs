@@ -201,8 +201,8 @@ namespace PosSrv
                     var code = A("code");
                     var vips = db.vips.Where(v => code != "" && (A("code_type") == "2" ? UserId(v) == code
                         : v.vip_no == code || v.telephone == code || v.card_number == code || A("is_exact") != "1" && v.name.Contains(code))).ToList();
-                    // 换卡查新卡号（9.1）：没人用的卡号是成功、零行
-                    if (vips.Count == 0 && A("scene") != "9.1") return Fail("会员不存在");
+                    // 换卡查新卡号（9.1）与开卡（5）：没找到是成功、零行（新卡号、新会员开卡）；其他场景答 Special（查询界面据此给出注册）
+                    if (vips.Count == 0 && A("scene") != "9.1" && A("scene") != "5") return Fail("会员不存在", CodeType.Special);
                     return Ok(new QueryVipMDataModel { total_count = vips.Count, vip_quick_identify = "0", vips = vips.Select(VipRow).ToList() });
                 case "QueryVipMDetail":
                     return FindVip(A("code")) is Vip detail ? Ok(VipDetail(detail)) : Fail("会员不存在");

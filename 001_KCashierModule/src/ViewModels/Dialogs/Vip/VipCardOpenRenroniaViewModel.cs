@@ -204,11 +204,11 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
             }
             model.sex = VipCardOpenModel.VIPGender;
 
-            // A non-empty VipClass overrides category_no with the number of SelectVIPType, so
-            // SelectVIPType must be set whenever VipClass holds text, or this line throws.
+            // A non-empty VipClass overrides category_no with the number of SelectVIPType, or of
+            // the listed category whose "no name" text VipClass holds when none was picked.
             if (!string.IsNullOrEmpty(VipCardOpenModel.AddVip.VipClass))
             {
-                model.category_no = VipCardOpenModel.SelectVIPType.no;
+                model.category_no = (VipCardOpenModel.SelectVIPType ?? VipCardOpenModel.VIPTypeList?.FirstOrDefault(c => c.name_ext == VipCardOpenModel.AddVip.VipClass))?.no;
             }
 
             model.card_number = VipCardOpenModel.AddVip.CardNo;
