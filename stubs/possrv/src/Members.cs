@@ -93,6 +93,22 @@ namespace PosSrv
             return r;
         }
 
+        /// <summary>充值单（充值、付费会员）付款应答里的会员：本单增加的余额、赠送、积分，现有余额、积分、礼券，付费会员到期与权益</summary>
+        static PayRechargeVipModel RechargePayVip(Bill b)
+        {
+            if (b.kind != "recharge" || !(FindVip(b.vip_no) is Vip v)) return null;
+            var add = b.paid_plan == null && !b.repay;
+            var plan = db.paid_plans.FirstOrDefault(p => p.plan_id == b.paid_plan);
+            return new PayRechargeVipModel
+            {
+                user_id = UserId(v), vip_no = v.vip_no, vip_name = v.name, telephone = v.telephone, card_number = v.card_number, category_no = v.category_no, category_name = v.category_name, preferential = "",
+                recharge_amount = S(add ? b.Total : 0), gift_amount = S(add ? b.gift : 0), integral = Q(add ? b.give_integral : 0), coupons_count = "0",
+                curr_balance = S(v.balance), curr_integral = Q(v.integral), curr_coupons_count = db.gift_coupons.Count(c => c.vip_no == v.vip_no && !c.used).ToString(),
+                plus_expired_time = v.plus_expire, plus_expired_time_desc = IsPlus(v) ? $"{v.plus_name} {v.plus_expire} 到期" : "未开通", plus_preferential = IsPlus(v) ? v.plus_name : "",
+                pay_benefits = plan?.benefits, pay_gifts = plan?.gifts
+            };
+        }
+
         /// <summary>把充值单设为一个充值方案</summary>
         static void UsePlan(Bill b, RechargePlanData p)
         {

@@ -193,6 +193,7 @@ namespace PosSrv
             Total_qty = Q(b.lines.Sum(l => l.qty)), sale_time = b.time, oper_no = b.oper_no, oper_name = b.oper_name, vip_no = b.vip_no,
             company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
             List = b.pays.Select((p, i) => new PayListModel { Row = (i + 1).ToString(), Pay_name = p.pay_name, Pay_amt = S(p.amt) }).ToList(),
+            vip = RechargePayVip(b),
             Item = b.lines.Select(CartRow).ToList(), prints = b.time != null ? Prints(b.kind == "recharge" ? "充值小票" : "销售小票", b) : null, dual_screen = Screen(b)
         };
 
