@@ -93,6 +93,22 @@ namespace PosSrv
             return r;
         }
 
+        /// <summary>充值单（充值、付费会员）付款应答里的会员：本单增加的余额、赠送、积分，现有余额、积分、礼券，付费会员到期与权益</summary>
+        static PayRechargeVipModel RechargePayVip(Bill b)
+        {
+            if (b.kind != "recharge" || !(FindVip(b.vip_no) is Vip v)) return null;
+            var add = b.paid_plan == null && !b.repay;
+            var plan = db.paid_plans.FirstOrDefault(p => p.plan_id == b.paid_plan);
+            return new PayRechargeVipModel
+            {
+                user_id = UserId(v), vip_no = v.vip_no, vip_name = v.name, telephone = v.telephone, card_number = v.card_number, category_no = v.category_no, category_name = v.category_name, preferential = "",
+                recharge_amount = S(add ? b.Total : 0), gift_amount = S(add ? b.gift : 0), integral = Q(add ? b.give_integral : 0), coupons_count = "0",
+                curr_balance = S(v.balance), curr_integral = Q(v.integral), curr_coupons_count = db.gift_coupons.Count(c => c.vip_no == v.vip_no && !c.used).ToString(),
+                plus_expired_time = v.plus_expire, plus_expired_time_desc = IsPlus(v) ? $"{v.plus_name} {v.plus_expire} 到期" : "未开通", plus_preferential = IsPlus(v) ? v.plus_name : "",
+                pay_benefits = plan?.benefits, pay_gifts = plan?.gifts
+            };
+        }
+
         /// <summary>把充值单设为一个充值方案</summary>
         static void UsePlan(Bill b, RechargePlanData p)
         {
@@ -178,6 +194,14 @@ namespace PosSrv
             };
         }
 
+        /// <summary>会员礼券付款（选券后 is_batch_coupon_pay "1"）：记付款，选中的礼券核销</summary>
+        static Response<object> GiftCouponPay(Bill b, string kind, string payNo, decimal amount)
+        {
+            if (AddPay(b, kind, payNo, amount) is Response<object> failed) return failed;
+            db.gift_coupons.Where(c => c.selected).ToList().ForEach(c => c.used = true);
+            return Ok(PayData(b));
+        }
+
         /// <summary>会员：注册、修改、卡、密码、积分、礼券、充值方案、付费会员、欠款；不接的成员返回 null</summary>
         static Response<object> Members(string name, JObject q)
         {
@@ -193,8 +217,8 @@ namespace PosSrv
                     var code = A("code");
                     var vips = db.vips.Where(v => code != "" && (A("code_type") == "2" ? UserId(v) == code
                         : v.vip_no == code || v.telephone == code || v.card_number == code || A("is_exact") != "1" && (v.name ?? "").Contains(code))).ToList();
-                    // 换卡查新卡号（9.1）：没人用的卡号是成功、零行
-                    if (vips.Count == 0 && A("scene") != "9.1") return Fail("会员不存在");
+                    // 换卡查新卡号（9.1）与开卡（5）：没找到是成功、零行（新卡号、新会员开卡）；其他场景答 Special（查询界面据此给出注册）
+                    if (vips.Count == 0 && A("scene") != "9.1" && A("scene") != "5") return Fail("会员不存在", CodeType.Special);
                     return Ok(new QueryVipMDataModel { total_count = vips.Count, vip_quick_identify = "0", vips = vips.Select(VipRow).ToList() });
                 case "QueryVipMDetail":
                     return FindVip(A("code")) is Vip detail ? Ok(VipDetail(detail)) : Fail("会员不存在");

@@ -193,6 +193,7 @@ namespace PosSrv
             Total_qty = Q(b.lines.Sum(l => l.qty)), sale_time = b.time, oper_no = b.oper_no, oper_name = b.oper_name, vip_no = b.vip_no,
             company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
             List = b.pays.Select((p, i) => new PayListModel { Row = (i + 1).ToString(), Pay_name = p.pay_name, Pay_amt = S(p.amt) }).ToList(),
+            vip = RechargePayVip(b),
             Item = b.lines.Select(CartRow).ToList(), prints = b.time != null ? Prints(b.kind == "recharge" ? "充值小票" : "销售小票", b) : null, dual_screen = Screen(b)
         };
 
@@ -456,6 +457,7 @@ namespace PosSrv
                     if (op == "300") paying.pays.RemoveAt(Math.Min(Math.Max((int)D(A("code")) - 1, 0), paying.pays.Count - 1));
                     else if (op == "99" && paying.Owed <= 0) Finish(paying, kind);
                     else if (op == "90") return Credit(paying, kind, A("code"), D(A("amount"))) ?? Ok(PayData(paying));
+                    else if (A("is_batch_coupon_pay") == "1") return GiftCouponPay(paying, kind, op, D(A("amount")));
                     else if (PayWith(paying, kind, op, q) is Response<object> coded) return coded;
                     else if (op == "99" || op == "5" || db.pay_ways.Any(p => p.pay_no == op))
                         return AddPay(paying, kind, op == "99" || op == "5" ? "05" : op, D(A("amount"))) ?? Ok(PayData(paying));
