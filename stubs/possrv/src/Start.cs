@@ -123,6 +123,7 @@ namespace PosSrv
                     return File.Exists(Arg(q, "filePath")) ? Ok() : Fail("文件不存在：" + Arg(q, "filePath"));
                 case "MessageSave":
                 case "Init":
+                case "Restart":
                     return Ok();
             }
             return null;
