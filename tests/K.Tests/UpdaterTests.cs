@@ -107,6 +107,33 @@ namespace K.Tests
             Assert.Equal("old main", ReadFile("K.WindowShell.exe"));
         }
 
+        /// <summary>
+        /// The cashier's side (K.Controls UpgradeTool): the updater is taken from beside the package reported by the
+        /// heartbeat into the program folder; without one there, the program's own K.Updater.exe is started.
+        /// </summary>
+        [Fact]
+        public void UpgradeTool_BringsTheUpdaterBesideThePackage_ElseNamesTheProgramsOwn()
+        {
+            WritePackage("upgrade/2.0.5.0.24092402.zip", "K.WindowShell.exe", "new main");
+            var package = Path.Combine(appDir, "upgrade/2.0.5.0.24092402.zip");
+            var tool = new K.Controls.Tools.UpgradeTool(package, "");
+            Assert.False(tool.CopyUpgradeFile());
+            Assert.Equal("K.Updater.exe", tool.FindNewestUpdateExe());
+
+            WriteFile("upgrade/Pkg.Updater.exe", "packaged updater");
+            var copied = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pkg.Updater.exe");
+            try
+            {
+                Assert.True(tool.CopyUpgradeFile());
+                Assert.Equal("packaged updater", File.ReadAllText(copied));
+                Assert.Equal("Pkg.Updater.exe", tool.FindNewestUpdateExe());
+            }
+            finally
+            {
+                File.Delete(copied);
+            }
+        }
+
         [Fact]
         public void WithoutArguments_DefaultsApplyUpgradeZipAndRestartTheShell()
         {
