@@ -100,11 +100,6 @@ namespace PosSrv
                     return Fail($"无法连接 {uri.Host}:{uri.Port}");
                 case "UserReInitAuth":
                     return db.users.Any(u => u.account == A("user_no") && u.password == A("password")) ? Ok() : Fail("账号或密码错误");
-                case "Auth":
-                    // 授权：授权人账号密码正确且有该权限（auth_type 为 GetUserPower 的 operate_type）
-                    var boss = db.users.FirstOrDefault(u => u.account == A("user_no") && u.password == A("password"));
-                    if (boss == null) return Fail("账号或密码错误");
-                    return boss.powers.Any(p => p == "*" || p == A("auth_type")) ? Ok() : Fail($"{boss.name} 没有该权限");
                 case "Upgrade":
                     // 主程序的升级包；没有时报告程序当前的版本
                     var package = A("is_main") == "1" ? UpgradePackage() : null;
@@ -123,7 +118,6 @@ namespace PosSrv
                     return File.Exists(Arg(q, "filePath")) ? Ok() : Fail("文件不存在：" + Arg(q, "filePath"));
                 case "MessageSave":
                 case "Init":
-                case "Restart":
                     return Ok();
             }
             return null;
