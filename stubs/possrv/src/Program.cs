@@ -374,6 +374,9 @@ namespace PosSrv
                 case "OrderInput":
                     if (A("scene") == "2" || A("scene") == "5" || A("scene") == "6")
                         return PayInput(A("code"));
+                    // 练习模式：单据不计入营业数据，每单第一次录入时提醒（可选不再提醒）
+                    if (db.practice == "1" && !cart.practice && !db.practice_quiet) return Fail("当前为练习模式，本单不计入营业数据", CodeType.PracticeFail);
+                    cart.practice = db.practice == "1";
                     var parts = A("code").Split(new[] { "{#}" }, StringSplitOptions.None);
                     var goods = db.goods.FirstOrDefault(g => g.code == parts[0].Trim());
                     if (goods == null) return Fail($"商品不存在：{parts[0]}");

@@ -29,13 +29,15 @@ namespace PosSrv
         public List<ShareSettingDataModel> shares = new List<ShareSettingDataModel>();
         /// <summary>改过须重新登录的设置时，Restart 答的提示；练习模式</summary>
         public string restart_message, practice = "0";
+        /// <summary>练习模式下录入商品时不再提醒</summary>
+        public bool practice_quiet;
     }
 
     /// <summary>授权卡号（有则可刷卡授权）</summary>
     public partial class User { public string auth_card; }
 
     /// <summary>预包装（价签打印）单</summary>
-    public partial class Bill { public bool pre_pack; }
+    public partial class Bill { public bool pre_pack, practice; }
 
     internal static partial class Program
     {
@@ -350,7 +352,9 @@ namespace PosSrv
                     CurrentUser.password = A("new_password");
                     return Ok();
                 case "ChangePractice":
+                    if (db.cart.lines.Count > 0) return Fail("请先结算或挂起当前单据");
                     db.practice = db.practice == "1" ? "0" : "1";
+                    db.practice_quiet = false;
                     return Ok(new PracticeResultModel { Is_Practice = db.practice });
                 case "ChangeRoundUp":
                     db.setting.order = db.setting.order ?? new OrderInfoModel();
@@ -370,6 +374,11 @@ namespace PosSrv
                         print_stick_column_data = "条码\t品名\t单位\t单价\t数量\t金额",
                         print_stick_txt_data = string.Join("\r\n", packing.lines.Select(l => string.Join("\t", l.code, l.name, l.unit, S(l.price), Q(l.qty), S(l.Amt))))
                     });
+                case "OrderInputPracticePrompt":
+                    // 练习模式的提醒已答：0 不再提醒；然后照常录入
+                    if (op == "0") db.practice_quiet = true;
+                    db.cart.practice = true;
+                    return Call("OrderInput", q);
                 case "SettingAIItem":
                     return Ok(db.goods.Select(g => new AiItem { key = g.code, code = g.code, name = g.name, ai_code = g.code }).ToList());
                 case "UploadPreItem":

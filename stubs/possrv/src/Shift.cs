@@ -39,7 +39,7 @@ namespace PosSrv
         static string TradeDate => string.IsNullOrEmpty(db.trade_date) ? DateTime.Now.ToString("yyyy-MM-dd") : db.trade_date;
         static JObject LastShift => db.shifts.LastOrDefault();
         /// <summary>本班（上次交班之后）的单据与缴款</summary>
-        static List<Bill> ShiftOrders => db.orders.Skip((int?)LastShift?["order_count"] ?? 0).ToList();
+        static List<Bill> ShiftOrders => db.orders.Skip((int?)LastShift?["order_count"] ?? 0).Where(o => !o.practice).ToList();
         static List<Bill> ShiftPayIns => db.pay_ins.Skip((int?)LastShift?["pay_in_count"] ?? 0).ToList();
         static Bill Counting => db.counts.FirstOrDefault(c => c.order_id == db.counting);
 
@@ -145,7 +145,7 @@ namespace PosSrv
                 case "Settlement":
                     var duty = op == "settle_duty";
                     var date = A("date") != "" ? A("date") : duty ? "" : TradeDate;
-                    var os = (duty ? ShiftOrders : db.orders).Where(o => date == "" || (o.trade_date ?? o.time).StartsWith(date)).ToList();
+                    var os = (duty ? ShiftOrders : db.orders).Where(o => !o.practice && (date == "" || (o.trade_date ?? o.time).StartsWith(date))).ToList();
                     var ins = (duty ? ShiftPayIns : db.pay_ins).Where(o => date == "" || o.time.StartsWith(date)).ToList();
                     var day = date == "" ? TradeDate : date;
                     var mine = Duty(db.session?.account, db.session?.name, os, ins, op, day);
