@@ -10,7 +10,7 @@ using System.Linq;
 namespace PosSrv
 {
     /// <summary>会员的其他资料：会员号换卡后不变的 user_id、卡号、付费会员到期日</summary>
-    public partial class Vip { public string user_id, card_number, id_card, birthday, sex, memo, plus_name, plus_expire; }
+    public partial class Vip { public string user_id, card_number, id_card, birthday, sex, memo, plus_name, plus_expire; public List<string> old_cards = new List<string>(); }
 
     /// <summary>充值单的方案（充值方案或付费会员方案）、赠送积分；挂账付款记给哪位会员、已还多少</summary>
     public partial class Bill { public string plan_id, paid_plan, credit_vip; public bool repay; public decimal give_integral, credit_paid; }
@@ -37,6 +37,8 @@ namespace PosSrv
         public decimal vip_credit_limit, integral_per_yuan = 100;
         /// <summary>上一张积分转余额小票（补打用）</summary>
         public List<PrintTemplateData> integral_slip;
+        /// <summary>刚验过支付密码的会员（会员快捷支付据此放行一次）</summary>
+        public string pwd_checked;
     }
 
     internal static partial class Program
@@ -67,6 +69,8 @@ namespace PosSrv
             line_id = (i + 1).ToString(), vip_no = v.vip_no, user_id = UserId(v), name = v.name, vip_name = v.name, telephone = v.telephone, category_no = v.category_no, category_name = v.category_name,
             balance = S(v.balance), account_balance = S(v.balance), integral = Q(v.integral), card_number = v.card_number, birthday = v.birthday, sex = v.sex, id_card = v.id_card, memo = v.memo,
             available_credit_limit = S(db.vip_credit_limit - Debt(v)), preferential = "", preferential_ext = "", is_iccard = "0", is_recharge = "0",
+            recharge_balance = S(v.balance), gift_amount = "0.00", e_balance = "0.00", refund_recharge_balance = S(v.balance), refund_e_balance = "0.00", refund_msg = "",
+            refund_vip = string.IsNullOrEmpty(v.card_number) ? "0" : "2",
             coupon_num = db.gift_coupons.Count(c => c.vip_no == v.vip_no && !c.used).ToString()
         };
 
@@ -218,7 +222,14 @@ namespace PosSrv
                     var vips = db.vips.Where(v => code != "" && (A("code_type") == "2" ? UserId(v) == code
                         : v.vip_no == code || v.telephone == code || v.card_number == code || A("is_exact") != "1" && (v.name ?? "").Contains(code))).ToList();
                     // 换卡查新卡号（9.1）与开卡（5）：没找到是成功、零行（新卡号、新会员开卡）；其他场景答 Special（查询界面据此给出注册）
-                    if (vips.Count == 0 && A("scene") != "9.1" && A("scene") != "5") return Fail("会员不存在", CodeType.Special);
+                    if (vips.Count == 0 && A("scene") != "9.1" && A("scene") != "5")
+                    {
+                        // 换卡前的旧卡：答出会员并要求验证新卡号（SwipeValidate）
+                        var holder = db.vips.Where(v => v.old_cards.Contains(code)).Select(VipRow).ToList();
+                        holder.ForEach(r => r.swipe_manual_validate_message = "该卡已换新卡，请刷新卡");
+                        if (holder.Count == 0) return Fail("会员不存在", CodeType.Special);
+                        return Ok(new QueryVipMDataModel { total_count = holder.Count, vip_quick_identify = "0", vips = holder });
+                    }
                     return Ok(new QueryVipMDataModel { total_count = vips.Count, vip_quick_identify = "0", vips = vips.Select(VipRow).ToList() });
                 case "QueryVipMDetail":
                     return FindVip(A("code")) is Vip detail ? Ok(VipDetail(detail)) : Fail("会员不存在");
@@ -281,6 +292,7 @@ namespace PosSrv
                     var newNo = A("new_vip_no").Trim();
                     if (newNo == "" || db.vips.Any(v => v.vip_no == newNo || v.telephone == newNo || v.card_number == newNo)) return Fail("新卡号已被使用");
                     vip.user_id = UserId(vip);
+                    vip.old_cards.AddRange(new[] { vip.vip_no, vip.card_number }.Where(c => !string.IsNullOrEmpty(c)).Distinct());
                     foreach (var b in db.hung.Concat(new[] { cart, db.recharge }).Where(b => b?.vip_no == vip.vip_no)) b.vip_no = newNo;
                     db.gift_coupons.Where(c => c.vip_no == vip.vip_no).ToList().ForEach(c => c.vip_no = newNo);
                     vip.vip_no = newNo;
@@ -294,6 +306,54 @@ namespace PosSrv
                     if (A("new_password") != A("repeat_password")) return Fail("两次输入的密码不一致", CodeType.NewPasswordNotEqual);
                     vip.password = A("new_password");
                     return Ok();
+                case "SwipeValidate":
+                    vip = FindVip(A("vip_no"));
+                    if (vip == null) return Fail("会员不存在");
+                    if (A("code") == "" || A("code") != (vip.card_number ?? vip.vip_no)) return Fail("卡号不正确，请刷会员的新卡");
+                    return Ok();
+                case "VipPayPassword":
+                    vip = FindVip(A("vip_no"));
+                    if (vip == null) return Fail("会员不存在");
+                    if (!string.IsNullOrEmpty(vip.password) && vip.password != A("code")) return Fail("支付密码错误", CodeType.PinError);
+                    db.pwd_checked = vip.vip_no;
+                    return Ok();
+                case "VipFastPay":
+                    // 会员快捷支付：购物车的会员用余额付清本单；有支付密码的会员须先验密码（VipPayPassword）
+                    vip = FindVip(cart.vip_no);
+                    if (cart.lines.Count == 0) return Fail("购物车为空");
+                    if (vip == null) return Fail("请先选择会员");
+                    var verified = A("is_verified_password") == "1" && db.pwd_checked == vip.vip_no;
+                    db.pwd_checked = null;
+                    if (!string.IsNullOrEmpty(vip.password) && !verified) return Fail("会员已设置支付密码，请输入密码", CodeType.会员有密);
+                    var vipWay = db.pay_ways.FirstOrDefault(p => p.is_vip == "1")?.pay_no;
+                    if (AddPay(cart, "sale", vipWay, cart.Owed) is Response<object> unpaid) return unpaid;
+                    Finish(cart, "sale");
+                    var fast = PayData(cart);
+                    fast.vip_fast_operate = "100";
+                    return Ok(fast);
+                #endregion
+
+                #region 退卡
+                case "RefundCardOrder":
+                    return Ok();
+                case "RefundCardVipData":
+                    vip = FindVip(A("vip_no"));
+                    if (vip == null) return Fail("会员不存在");
+                    var back = D(A("balance"));
+                    if (back < 0 || back > vip.balance) return Fail($"退款金额不能大于充值余额【{S(vip.balance)}】");
+                    if (D(A("e_change")) != 0) return Fail("会员没有可退的兑赠余额");
+                    // 退卡单：从余额里退给会员（付出现金），卡号注销
+                    var refund = new Bill { vip_no = vip.vip_no, select_mode = "1", lines = new List<Line> { new Line { code = "refund_card", name = "会员退卡", price = back, org_price = back } } };
+                    if (back > 0) refund.pays.Add(new Pay { pay_no = "05", pay_name = db.pay_ways.FirstOrDefault(p => p.pay_no == "05")?.pay_name ?? "现金", amt = back });
+                    vip.balance -= back;
+                    var closed = vip.card_number;
+                    vip.card_number = null;
+                    Finish(refund, "refund_card");
+                    return Ok(new RefundCardVipInfo
+                    {
+                        org_recharge_balance = S(vip.balance), org_e_change_balance = "0.00", org_gift_balance = "0.00", org_account_balance = S(vip.balance), org_integral = Q(vip.integral),
+                        prints = Prints("退卡小票", refund, new[] { "会员", vip.vip_no }, new[] { "退卡卡号", closed ?? "" }, new[] { "现有余额", S(vip.balance) })
+                    });
                 #endregion
 
                 #region 积分
@@ -383,6 +443,21 @@ namespace PosSrv
                 case "RechargeQuery":
                 case "RechargeReprint":
                     return db.orders.LastOrDefault(o => o.kind == "recharge") is Bill paid ? Ok(PayData(paid)) : Fail("没有充值记录");
+                case "GetPlanDetail":
+                    var shown = db.recharge_plans.FirstOrDefault(p => p.plan_id == A("plan_id"));
+                    if (shown == null) return Fail("方案不存在");
+                    return Ok(new PlanDataModel { plan_id = shown.plan_id, plan_name = shown.plan_name, amount = S(shown.amount), give_amount = S(shown.give_amount), give_integral = Q(shown.give_integral), give_grow = "0" });
+                case "GetDeductList":
+                    // 冲减：列出这张充值单的充值与赠送（不留待付的充值单）
+                    var charged = Order(A("order_id"));
+                    if (charged == null || charged.kind != "recharge" || charged.repay || charged.paid_plan != null) return Fail("充值单不存在");
+                    db.recharge = null;
+                    return Ok(new RechargeResponsModel
+                    {
+                        total_count = "1", item_titles = new List<string> { "方案", "充值", "赠送", "赠送积分" }, is_show_details = false, is_show_custom = "0", is_custom_tab = "0", is_deduction_enable = "0",
+                        items = new List<RechargeSchemeModel> { new RechargeSchemeModel { row = "1", plan_id = charged.plan_id ?? "", plan_name = charged.lines.FirstOrDefault()?.name, amount = S(charged.Total), give_amount = S(charged.gift), give_integral = Q(charged.give_integral), has_reward = charged.gift > 0 || charged.give_integral > 0, coupons_count = "0", real_pay_discount = "" } },
+                        vip = FindVip(charged.vip_no) is Vip owner ? RechargeInfo<RechargeVipInfoModel>(owner) : null, sum_amt = S(charged.Total)
+                    });
                 case "RechargeCancel":
                     db.recharge = null;
                     return Ok(new RechargeResultModel());
