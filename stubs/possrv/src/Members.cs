@@ -131,7 +131,7 @@ namespace PosSrv
 
         static RechargeResponsModel PlanList(Vip v) => new RechargeResponsModel
         {
-            total_count = db.recharge_plans.Count.ToString(), item_titles = new List<string> { "方案", "充值", "赠送", "赠送积分" }, is_show_details = false,
+            total_count = db.recharge_plans.Count.ToString(), item_titles = new List<string> { "方案", "充值", "赠送", "赠送积分" }, is_show_details = true,
             items = db.recharge_plans.Select((p, i) => new RechargeSchemeModel { row = (i + 1).ToString(), plan_id = p.plan_id, plan_name = p.plan_name, amount = S(p.amount), give_amount = S(p.give_amount), give_integral = Q(p.give_integral), has_reward = p.give_amount > 0 || p.give_integral > 0, coupons_count = "0", real_pay_discount = "" }).ToList(),
             is_show_custom = db.config.is_recharge_custom_amount == "1" ? "1" : "0", is_custom_tab = db.recharge_plans.Count == 0 ? "1" : "0", recharge_amount_than_zero = "1", gift_is_add_recharge_amount = "0",
             is_deduction_enable = "0", vip = v == null ? null : RechargeInfo<RechargeVipInfoModel>(v), sum_amt = S(db.recharge?.Total ?? 0)
@@ -454,7 +454,7 @@ namespace PosSrv
                     db.recharge = null;
                     return Ok(new RechargeResponsModel
                     {
-                        total_count = "1", item_titles = new List<string> { "方案", "充值", "赠送", "赠送积分" }, is_show_details = false, is_show_custom = "0", is_custom_tab = "0", is_deduction_enable = "0",
+                        total_count = "1", item_titles = new List<string> { "方案", "充值", "赠送", "赠送积分" }, is_show_details = true, is_show_custom = "0", is_custom_tab = "0", is_deduction_enable = "0",
                         items = new List<RechargeSchemeModel> { new RechargeSchemeModel { row = "1", plan_id = charged.plan_id ?? "", plan_name = charged.lines.FirstOrDefault()?.name, amount = S(charged.Total), give_amount = S(charged.gift), give_integral = Q(charged.give_integral), has_reward = charged.gift > 0 || charged.give_integral > 0, coupons_count = "0", real_pay_discount = "" } },
                         vip = FindVip(charged.vip_no) is Vip owner ? RechargeInfo<RechargeVipInfoModel>(owner) : null, sum_amt = S(charged.Total)
                     });
