@@ -589,8 +589,8 @@ namespace K.CashierModule.ViewModels
                 var model = new POSDevicePayFormModel();
                 model.token = GlobalClass.User.Token;
                 // The member barcode is sent as both the Alipay and the WeChat pay code.
-                model.qr_code = GlobalClass.VipInfo.data.barcode; //支付宝支付码
-                model.wx_auth_code = GlobalClass.VipInfo.data.barcode;   //微信支付码
+                model.qr_code = GlobalClass.VipInfo?.data?.barcode; //支付宝支付码
+                model.wx_auth_code = GlobalClass.VipInfo?.data?.barcode;   //微信支付码
                 model.amount = CashierModel.OriginalTotalPrice.ToString();
                 model.pay_type = CashierModel.SelectHandOppayment?.id;
                 model.pay_name = CashierModel.SelectHandOppayment?.name;
