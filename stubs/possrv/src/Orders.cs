@@ -239,7 +239,8 @@ namespace PosSrv
                 case "ReprintGiftCoupon":
                 case "ReprintRefundCardOrder":
                 case "ReprintCreditOrder":
-                    var o5 = Order(A(name == "ReprintGiftCoupon" ? "code" : "order_id"));
+                    // 退卡后的补打（reprint_type 1）不带单号：补打最近一张退卡单
+                    var o5 = name == "ReprintRefundCardOrder" && A("order_id") == "" && A("reprint_type") == "1" ? db.orders.LastOrDefault(o => o.kind == "refund_card") : Order(A(name == "ReprintGiftCoupon" ? "code" : "order_id"));
                     if (o5 == null) return Fail("单据不存在");
                     var title = name == "ReprintExChangeOrder" ? "兑奖小票" : name == "ReprintGiftCoupon" ? "赠券" : name == "ReprintRefundCardOrder" ? "退卡小票" : name == "ReprintCreditOrder" ? "还款小票" : "门店单";
                     return Ok(new { prints = Prints(title + "（补打）", o5) });
