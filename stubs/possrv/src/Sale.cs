@@ -12,8 +12,8 @@ namespace PosSrv
     /// <summary>称重商品（取秤上的重量为数量）</summary>
     public partial class Goods { public bool weighed; }
 
-    /// <summary>整单折让金额、整单折扣（百分数）；赠品：当前赠品组、选中行（从 1 起）、是否已确认</summary>
-    public partial class Bill { public decimal allowance, whole_discount = 100; public string give_group; public int give_row = 1; public bool give_done; }
+    /// <summary>整单折让金额、整单折扣（百分数）；赠品：当前赠品组、选中行（从 1 起）、是否已确认；开单备注</summary>
+    public partial class Bill { public decimal allowance, whole_discount = 100; public string give_group, memo; public int give_row = 1; public bool give_done; }
 
     /// <summary>赠品行所属的赠送规则（价格为 0）</summary>
     public partial class Line { public string give_group; }
@@ -125,6 +125,13 @@ namespace PosSrv
                     var asked = JArray.Parse(A("json") == "" ? "[]" : A("json"));
                     return Ok(asked.Select(a => db.goods.FirstOrDefault(g => g.code == (string)a["key"] || g.code == (string)a["code"])).Where(g => g != null)
                         .Select(g => new QueryItemListModel { key = g.code, Code = g.code, Name = g.name, Sale_Price = S(g.price), Unit = g.unit, discount_info = "", is_query = "1" }).ToList());
+                case "QuerySaleman":
+                    // 营业员：本店的收银员（code 为商品码，本替身不按商品分营业员）；OrderOperate 6 记到当前行
+                    return Ok(new SalemanDataModel { list = db.users.Select(u => new Saleman { no = u.account, name = u.name }).ToList() });
+                case "OrderRemark":
+                    // 开单备注：100 读出，200 保存到当前单据
+                    if (op == "200") cart.memo = A("remark");
+                    return Ok(new OrderQueryRechargeDetailModel { order_id = cart.order_id, memo = cart.memo });
                 case "WholeAllowance":
                     // 100 读出，200 设定折让金额
                     var before = cart.lines.Sum(l => l.Amt);
