@@ -196,9 +196,10 @@ namespace PosSrv
             Item = b.lines.Select(CartRow).ToList(), prints = b.time != null ? Prints(b.kind == "recharge" ? "充值小票" : "销售小票", b) : null, dual_screen = Screen(b)
         };
 
-        /// <summary>客显（副屏）：单据的商品、金额、付款（付清后加"找零"行）与会员</summary>
+        /// <summary>客显（副屏）：单据的商品、金额、付款（付清后加"找零"行）与会员；刚付清后的空购物车带 sleep，副屏先留着付款与找零几秒</summary>
         static DaulScreenModel Screen(Bill b) => new DaulScreenModel
         {
+            sleep = b.lines.Count == 0 && DateTime.TryParseExact(db.orders.LastOrDefault()?.time, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out var paid) && DateTime.Now - paid < TimeSpan.FromSeconds(3) ? "3" : null,
             goods = b.lines.Count == 0 ? null : new ScreenGoodsInfo
             {
                 list = b.lines.Select(l => new GoodsDetail { name = l.name, price = S(l.price * l.discount), qty = Q(l.qty), unit = l.unit, amt = S(l.Amt) }).ToList(),
