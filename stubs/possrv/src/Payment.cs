@@ -18,6 +18,8 @@ namespace PosSrv
         public List<Coupon> coupons = new List<Coupon>();
         /// <summary>外设设置（客显、视频叠加、支付宝 NFC），OtherDevice 存取</summary>
         public OtherDeviceDataModel other_device = new OtherDeviceDataModel();
+        /// <summary>OrderGiftPrePay 验过的券号：礼券付款不再带券号，按它核销</summary>
+        public string coupon_checked;
     }
 
     internal static partial class Program
@@ -55,7 +57,7 @@ namespace PosSrv
                 if (way == null) return Fail("无效的付款码");
                 return AddPay(b, kind, way, amount > 0 ? Math.Min(amount, b.Owed) : b.Owed) ?? Ok(PayData(b));
             }
-            var coupon = db.coupons.FirstOrDefault(c => c.coupon_no == code && c.pay_no == op);
+            var coupon = db.coupons.FirstOrDefault(c => c.coupon_no == (code == "" ? db.coupon_checked : code) && c.pay_no == op);
             if (coupon == null) return null;
             if (CouponFail(coupon) is string why) return Fail(why);
             if (AddPay(b, kind, op, Math.Min(CouponAmt(coupon), b.Owed)) is Response<object> failed) return failed;
@@ -81,6 +83,7 @@ namespace PosSrv
                     if (op.StartsWith("50")) return Ok(new GiftCheckModel { pay_no = op, pay_amt = S(bill.Owed), dibs_amt = S(bill.Owed) });
                     var coupon = db.coupons.FirstOrDefault(c => c.coupon_no == A("code").Trim() && c.pay_no == op);
                     if (CouponFail(coupon) is string why) return Fail(why);
+                    db.coupon_checked = coupon.coupon_no;
                     var goods = db.goods.FirstOrDefault(g => g.code == coupon.item_code);
                     return Ok(new GiftCheckModel
                     {
