@@ -18,6 +18,8 @@ namespace PosSrv
         public List<Coupon> coupons = new List<Coupon>();
         /// <summary>外设设置（客显、视频叠加、支付宝 NFC），OtherDevice 存取</summary>
         public OtherDeviceDataModel other_device = new OtherDeviceDataModel();
+        /// <summary>OrderGiftPrePay 验过的券号：礼券付款不再带券号，按它核销</summary>
+        public string coupon_checked;
     }
 
     internal static partial class Program
@@ -26,11 +28,12 @@ namespace PosSrv
         static string PayCodeWay(string code) =>
             Regex.IsMatch(code ?? "", @"^1[0-5]\d{14,22}$") ? "26" : Regex.IsMatch(code ?? "", @"^(2[5-9]|30)\d{14,22}$") ? "21" : null;
 
-        /// <summary>结算页的输入（OrderInput 场景 2、5、6）：付款码（操作 2，辅助 2.1 支付宝、2.2 微信）、会员号（2.10 会员码）或现金金额（5）</summary>
+        /// <summary>结算页的输入（OrderInput 场景 2、5、6）：付款码（操作 2，辅助 2.1 支付宝、2.2 微信）、会员号（2.10 会员码）或现金金额（5）；其他付款码不当现金</summary>
         static Response<object> PayInput(string code)
         {
             if (PayCodeWay(code) is string way) return Ok(new InputDataModel { Operate = "2", Assist = way == "21" ? "2.1" : "2.2" });
             if (FindVip(code) != null) return Ok(new InputDataModel { Operate = "2", Assist = "2.10" });
+            if (Regex.IsMatch(code ?? "", @"^\d{16,24}$")) return Fail("不支持的付款码");
             return D(code) > 0 ? Ok(new InputDataModel { Operate = "5" }) : Fail("无效的付款金额或付款码");
         }
 
@@ -55,7 +58,7 @@ namespace PosSrv
                 if (way == null) return Fail("无效的付款码");
                 return AddPay(b, kind, way, amount > 0 ? Math.Min(amount, b.Owed) : b.Owed) ?? Ok(PayData(b));
             }
-            var coupon = db.coupons.FirstOrDefault(c => c.coupon_no == code && c.pay_no == op);
+            var coupon = db.coupons.FirstOrDefault(c => c.coupon_no == (code == "" ? db.coupon_checked : code) && c.pay_no == op);
             if (coupon == null) return null;
             if (CouponFail(coupon) is string why) return Fail(why);
             if (AddPay(b, kind, op, Math.Min(CouponAmt(coupon), b.Owed)) is Response<object> failed) return failed;
@@ -81,6 +84,7 @@ namespace PosSrv
                     if (op.StartsWith("50")) return Ok(new GiftCheckModel { pay_no = op, pay_amt = S(bill.Owed), dibs_amt = S(bill.Owed) });
                     var coupon = db.coupons.FirstOrDefault(c => c.coupon_no == A("code").Trim() && c.pay_no == op);
                     if (CouponFail(coupon) is string why) return Fail(why);
+                    db.coupon_checked = coupon.coupon_no;
                     var goods = db.goods.FirstOrDefault(g => g.code == coupon.item_code);
                     return Ok(new GiftCheckModel
                     {
