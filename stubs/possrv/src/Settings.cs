@@ -327,6 +327,7 @@ namespace PosSrv
                     return Ok(db.shares.Where(x => x.parent_company_no == C("company_no") && string.CompareOrdinal(x.expire_time, Now()) >= 0 && (A("code") == "" || x.id == A("code")))
                         .Select(x => new ShareSettingListModel { id = x.id, upload_time = x.upload_time, setting = x }));
                 case "ShareSettingDetail":
+                case "ShareQrcodeScan":
                     return db.shares.FirstOrDefault(x => x.id == A("code") && string.CompareOrdinal(x.expire_time, Now()) >= 0) is ShareSettingDataModel shared ? Ok(shared) : Fail("分享码不存在或已过期");
                 #endregion
 
@@ -381,6 +382,11 @@ namespace PosSrv
                     return Call("OrderInput", q);
                 case "SettingAIItem":
                     return Ok(db.goods.Select(g => new AiItem { key = g.code, code = g.code, name = g.name, ai_code = g.code }).ToList());
+                case "ExternalPath":
+                    // 外部程序包（如 AI 服务）：数据目录 external/{Category}/{Type} 下最新的 zip，文件名末段为版本；没有时不带路径
+                    var folder = Path.Combine(dir, "external", A("Category"), A("Type"));
+                    var package = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.zip").OrderBy(f => f).LastOrDefault() : null;
+                    return Ok(new ExternalPathData { FilePath = package, FileVersion = package == null ? null : Path.GetFileNameWithoutExtension(package).Split('_').Last() });
                 case "UploadPreItem":
                     // 预设商品已存在本服务，上传即确认有可上传的预设
                     return db.tabs.Any(t => t.tab_no != "pos_ai" && t.codes.Count > 0) ? Ok() : Fail("没有可上传的预设商品");
