@@ -153,7 +153,7 @@ namespace PosSrv
                     try { w.WriteLine(line); } catch (Exception) { channels.Remove(w); }
         }
 
-        static HeartbeatDataModel Heartbeat() => new HeartbeatDataModel { Online_status = "1", Vip_Online_Status = "1", Notify_count = "0", Order_count = "0", Login_Rate = 100, Now = Now(), Upgrade_file_path = UpgradePackage() };
+        static HeartbeatDataModel Heartbeat() => new HeartbeatDataModel { Online_status = "1", Vip_Online_Status = "1", Notify_count = Unread, Notify_new = Unread, Order_count = "0", Login_Rate = 100, Now = Now(), Upgrade_file_path = UpgradePackage() };
 
         #region 工具
         static Response<object> Ok(object data = null, string message = "成功") => new Response<object> { Code = CodeType.Success, Message = message, Data = data };

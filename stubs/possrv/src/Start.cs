@@ -1,4 +1,4 @@
-// Stand-in for possrv.win32 (see Program.cs): start data, workbench functions, hot keys, about, heartbeat and upgrade, members that only report back.
+// Stand-in for possrv.win32 (see Program.cs): start data, workbench functions, hot keys, about, heartbeat and upgrade, messages, packing boxes, members that only report back.
 using K.Model.Requests;
 using K.Model.Responses;
 using Newtonsoft.Json;
@@ -11,8 +11,14 @@ using System.Net.Sockets;
 
 namespace PosSrv
 {
+    /// <summary>包装箱：称重商品连箱放秤，箱子按其售价作为一件商品记入购物车；weight 为箱重（克），codes 为可用此箱的商品</summary>
+    public class Box { public string box_no, name, unit, specs; public decimal weight, price; public List<string> codes = new List<string>(); }
+
     public partial class Db
     {
+        public List<Box> boxes = new List<Box>();
+        /// <summary>消息中心：status 0 未读，1 已读（消息页查出过即已读）</summary>
+        public List<MessageInfo> messages = new List<MessageInfo>();
         /// <summary>工作台：功能分组，下级功能的 No 为程序 WorkplaceMap 的值</summary>
         public List<HotKeyClsInfo> workplace = new List<HotKeyClsInfo>();
         /// <summary>快捷键模板与当前应用的模板号</summary>
@@ -25,6 +31,9 @@ namespace PosSrv
     {
         /// <summary>程序启动本服务时的运行参数（Product_Version 为程序的版本）</summary>
         static RunModel run;
+
+        /// <summary>未读消息数（心跳的 Notify_count）</summary>
+        static string Unread { get { lock (gate) return db.messages.Count(m => m.status == "0").ToString(); } }
 
         /// <summary>
         /// 数据目录 upgrade 下的升级包（zip，文件名为包内程序的版本号）；程序已运行在该版本时没有
@@ -100,6 +109,43 @@ namespace PosSrv
                     return Fail($"无法连接 {uri.Host}:{uri.Port}");
                 case "UserReInitAuth":
                     return db.users.Any(u => u.account == A("user_no") && u.password == A("password")) ? Ok() : Fail("账号或密码错误");
+                case "ErpUrl":
+                    // 本替身没有后台系统，没有可打开的地址
+                    return Fail("本地服务替身没有后台（ERP）系统，无法打开");
+                case "MessageSave":
+                    // 程序记下的消息（如秤打不开），未读
+                    db.messages.Add(new MessageInfo { id = (db.messages.Count + 1).ToString(), msg_type = A("msg_type"), msg_sub_type = A("msg_sub_type"), content = A("content"), time = Now(), status = "0" });
+                    return Ok();
+                case "MessageQuerry":
+                    // 新的在前，pageSize 不大于 0 时一页全给；查出的这一页即为已读（应答里是读前的状态）
+                    var newest = Enumerable.Reverse(db.messages).ToList();
+                    var size = D(A("pageSize")) > 0 ? (int)D(A("pageSize")) : Math.Max(newest.Count, 1);
+                    var shown = newest.Skip((Math.Max((int)D(A("pageIndex")), 1) - 1) * size).Take(size).ToList();
+                    var messages = JsonConvert.DeserializeObject<List<MessageInfo>>(JsonConvert.SerializeObject(shown));
+                    shown.ForEach(m => m.status = "1");
+                    return Ok(new MessageInfoModel { current_page = A("pageIndex"), total_page = Math.Max((newest.Count + size - 1) / size, 1).ToString(), list = messages });
+                #region 装箱模式
+                case "GetBoxList":
+                    // 可装此商品的包装箱
+                    return Ok(new GoodsBoxModel { box_list = db.boxes.Where(b => b.codes.Contains(A("code"))).Select(b => new BoxModel { box_no = b.box_no, name = b.name, weight = Q(b.weight), specs = b.specs }).ToList() });
+                case "AddBoxGoods":
+                    // 连箱称得的重量（千克）减去箱重（克）为商品的重量；商品与包装箱（按箱的售价）一起记入购物车。
+                    // box_no 为空（选箱页按了返回）：不装箱，只记商品
+                    var goods = db.goods.FirstOrDefault(g => g.code == A("code"));
+                    var box = db.boxes.FirstOrDefault(b => b.box_no == A("box_no") && b.codes.Contains(A("code")));
+                    if (goods == null) return Fail($"商品不存在：{A("code")}");
+                    if (box == null && A("box_no") != "") return Fail("请选择此商品可用的包装箱");
+                    var net = goods.weighed ? D(A("qty")) - (box?.weight ?? 0) / 1000 : 1;
+                    if (net <= 0) return Fail(box == null ? "请把商品放到秤上" : $"重量不足：须超过箱重 {Q(box.weight)} 克");
+                    var cart = db.cart;
+                    cart.lines.Add(new Line { code = goods.code, name = goods.name, unit = goods.unit, price = goods.price, org_price = goods.price, qty = net });
+                    cart.row = cart.lines.Count - 1;
+                    if (box == null) return Ok(new PackBoxModel { box_weight = "0" });
+                    var boxLine = cart.lines.FirstOrDefault(l => l.code == box.box_no && l.price == box.price && l.discount == 1);
+                    if (boxLine != null) boxLine.qty += 1;
+                    else cart.lines.Add(new Line { code = box.box_no, name = box.name, unit = box.unit, price = box.price, org_price = box.price });
+                    return Ok(new PackBoxModel { box_weight = Q(box.weight) });
+                #endregion
                 case "Upgrade":
                     // 主程序的升级包；没有时报告程序当前的版本
                     var package = A("is_main") == "1" ? UpgradePackage() : null;
@@ -116,7 +162,6 @@ namespace PosSrv
             {
                 case "Upload":
                     return File.Exists(Arg(q, "filePath")) ? Ok() : Fail("文件不存在：" + Arg(q, "filePath"));
-                case "MessageSave":
                 case "Init":
                     return Ok();
             }

@@ -21,7 +21,7 @@ namespace K.CashierModule.Models.Dialogs
             set { _totalPage = value; OnPropertyChanged("TotalPage"); }
         }
 
-        private ObservableCollection<MessageInfo> _messages;
+        private ObservableCollection<MessageInfo> _messages = new ObservableCollection<MessageInfo>();
 
         public ObservableCollection<MessageInfo> Messages
         {
@@ -29,7 +29,7 @@ namespace K.CashierModule.Models.Dialogs
             set { _messages = value; OnPropertyChanged("Messages"); }
         }
 
-        private int _pageSize;
+        private int _pageSize = 10;
 
         public int PageSize
         {
