@@ -1,4 +1,5 @@
-// Stand-in for possrv.win32 (see Program.cs): payment: pre-pay, vouchers, gift coupons, custom pay ways, pay codes, bank card, devices.
+// Stand-in for possrv.win32 (see Program.cs): payment: pre-pay, vouchers, gift coupons, custom pay ways, pay codes, bank card (the bank terminal answers unpaid),
+// member fast pay, devices.
 using K.Model.Requests;
 using K.Model.Responses;
 using Newtonsoft.Json;
@@ -20,6 +21,8 @@ namespace PosSrv
         public OtherDeviceDataModel other_device = new OtherDeviceDataModel();
         /// <summary>OrderGiftPrePay 验过的券号：礼券付款不再带券号，按它核销</summary>
         public string coupon_checked;
+        /// <summary>会员快捷支付：是否开启（"1"）与收银界面上的快捷键（登录时下发）</summary>
+        public string pos_pay_vip_fast = "0", pos_pay_vip_fast_key;
     }
 
     internal static partial class Program
@@ -52,6 +55,8 @@ namespace PosSrv
         {
             var code = Arg(q, "code").Trim();
             var amount = D(Arg(q, "amount"));
+            // 操作 0：V2 收银界面的会员快捷支付（同 VipFastPay，带 is_verified_password）
+            if (op == "0" && kind == "sale") return Call("VipFastPay", q);
             if (op == "2")
             {
                 var way = PayCodeWay(code);
@@ -98,6 +103,13 @@ namespace PosSrv
                     return Ok(new Dictionary<string, string> { ["member_code_pay"] = vip != null ? "0" : "1", ["vip_no"] = vip?.vip_no ?? "" });
                 case "OrderCustomPay":
                     return A("code") == "" ? Fail("请输入卡券号") : Ok(new CustomPayDataModel { is_need_pwd = "0" });
+                case "OrderGetPay":
+                    // 当前待支付单据的付款情况（同 OrderPay 100）
+                    var paying = A("scene") == "1" ? db.recharge : A("scene") == "2" ? db.store ?? db.recharge : db.cart;
+                    return paying == null || paying.lines.Count == 0 ? Fail("没有待支付的单据") : Ok(PayData(paying));
+                case "UnionpayInput":
+                    // 银行卡或付款码交给银行终端：本机没有银行终端（替身），一律答未支付
+                    return A("code").Trim() == "" ? Fail("请刷卡或扫描付款码") : Fail("银行终端未应答，本笔未支付");
                 case "GetUnionPayCashInfo":
                     return Ok(db.cart.lines.Select(CartRow).ToList());
                 case "OtherDevice":

@@ -177,12 +177,15 @@ namespace PosSrv
             customer_display_price = S(l.price * l.discount), customer_display_org_price = S(l.org_price), customer_display_unit = l.unit
         };
 
-        static CartDataModel CartData(Bill b) => new CartDataModel
+        /// <summary>购物车：size 为每页行数（0 为不分页），给出当前行所在的一页，Row_current 为该页里的位置</summary>
+        static CartDataModel CartData(Bill b, int size = 0) => CartData(b, size > 0 ? size : Math.Max(b.lines.Count, 1), Math.Min(b.row, Math.Max(b.lines.Count - 1, 0)));
+
+        static CartDataModel CartData(Bill b, int size, int row) => new CartDataModel
         {
             order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)),
-            Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = "1", Page_current = "0",
-            Row_current = b.lines.Count > 0 ? b.row.ToString() : "", Hang_Count = db.hung.Count.ToString(), sale_way = b.item_return ? "2" : "0", cart_type = b.pre_pack ? "1" : "0",
-            Trade_date = TradeDate, item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).ToList(),
+            Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), Page_count = Math.Max((b.lines.Count + size - 1) / size, 1).ToString(), Page_current = (row / size).ToString(),
+            Row_current = b.lines.Count > 0 ? (row % size).ToString() : "", item_stock_message = b == db.cart ? StockMessage(b) : null, Hang_Count = db.hung.Count.ToString(), sale_way = b.item_return ? "2" : "0", cart_type = b.pre_pack ? "1" : "0",
+            Trade_date = TradeDate, item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).Skip(row / size * size).Take(size).ToList(),
             Has_Preset_Item = db.tabs.Count > 0 ? "1" : "0", Itemlist = string.Join(";", b.lines.Select(l => l.code)), Hot_Menu_List = HotMenuPreview(db.hot_menu), vip = CartVip(b), dual_screen = Screen(b)
         };
 
@@ -193,7 +196,7 @@ namespace PosSrv
             Total_qty = Q(b.lines.Sum(l => l.qty)), sale_time = b.time, oper_no = b.oper_no, oper_name = b.oper_name, vip_no = b.vip_no,
             company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
             List = b.pays.Select((p, i) => new PayListModel { Row = (i + 1).ToString(), Pay_name = p.pay_name, Pay_amt = S(p.amt) }).ToList(),
-            vip = RechargePayVip(b),
+            vip = RechargePayVip(b), order_discounts = b == db.cart && b.lines.Count > 0 ? OrderDiscounts(b) : null,
             Item = b.lines.Select(CartRow).ToList(), prints = b.time != null ? Prints(b.kind == "recharge" ? "充值小票" : "销售小票", b) : null, dual_screen = Screen(b)
         };
 
@@ -247,6 +250,7 @@ namespace PosSrv
             b.order_id = $"{DateTime.Now:yyyyMMdd}{C("pos_code")}{db.orders.Count + 1:00000}";
             db.orders.Add(b);
             if (kind == "refund") Refunded(b);
+            if (kind == "sale") PointsSpent(b);
             if (kind == "recharge") Recharged(b);
             if (kind == "sale") db.cart = new Bill();
             if (kind == "refund") db.refund = null;
@@ -338,6 +342,7 @@ namespace PosSrv
                     return Ok(new LoginDataModel
                     {
                         company_no = C("company_no"), version = "1.0", currency_symbol = "¥", log_save_days = "30", now = Now(), Is_Practice = db.practice, pos_vip_type = "1",
+                        pos_pay_vip_fast = db.pos_pay_vip_fast, pos_pay_vip_fast_key = db.pos_pay_vip_fast_key,
                         User = new UserModel
                         {
                             Token = db.session.token, User_Code = user.account, User_Name = user.name, user_id = user.account, Company_Code = C("company_no"), Company_Name = C("company_name"),
@@ -397,7 +402,7 @@ namespace PosSrv
                         list = list.Select((g, i) => new QueryItemListModel { Row = (i + 1).ToString(), Code = g.code, Item_No = g.code, key = g.code, Name = g.name, Unit = g.unit, Sale_Price = S(g.price), Org_Price = S(g.price) }).ToList()
                     });
                 case "OrderCart":
-                    return Ok(CartData(cart));
+                    return Ok(CartData(cart, PageRows));
                 case "OrderRow":
                     if (cart.lines.Count == 0) return Fail("购物车为空");
                     if (op == "P") cart.row = Math.Max(cart.row - 1, 0);
@@ -417,6 +422,7 @@ namespace PosSrv
                         case "4": if (value <= 0 || value > 1) return Fail("折扣错误"); line.discount = value; break;
                         case "5": line.price = 0; break;
                         case "6": line.sales_no = A("code"); break;
+                        case "8": if (PointsExchange(cart, line, value) is Response<object> refused) return refused; break;
                     }
                     return Ok();
                 case "OrderDetete":
@@ -510,6 +516,10 @@ namespace PosSrv
                 case "PayVipEnter":
                     var target = A("scene") == "1" ? db.recharge : cart;
                     if (target == null || target.lines.Count == 0) return Fail("没有待支付的单据");
+                    // 有支付密码的会员：先答 100 让前台验密（VipPayPassword），再带 is_verified_password "1" 重发
+                    var holder = FindVip(A("vip_no"));
+                    if (!string.IsNullOrEmpty(holder?.password) && !(A("is_verified_password") == "1" && db.pwd_checked == holder.vip_no)) return Fail("请输入会员支付密码", CodeType.Auth);
+                    db.pwd_checked = null;
                     target.vip_no = A("vip_no");
                     var amount = (JObject.Parse(A("param") == "" ? "{}" : A("param"))["pays"] as JArray)?.Sum(p => D((string)p["pay_amt"])) ?? 0;
                     return AddPay(target, A("scene") == "1" ? "recharge" : "sale", "40", amount) ?? Ok(PayData(target));

@@ -1,4 +1,5 @@
-// Stand-in for possrv.win32 (see Program.cs): the sale screen: goods tabs, preset and hot goods, cart rows, whole-order discount, weighing, AI, gives.
+// Stand-in for possrv.win32 (see Program.cs): the sale screen: goods tabs, preset and hot goods, cart rows and pages, whole-order discount, allowance and bargain,
+// discount details, points exchange, goods details and stock, weighing, AI, gives.
 using K.Model.Requests;
 using K.Model.Responses;
 using Newtonsoft.Json;
@@ -15,8 +16,14 @@ namespace PosSrv
     /// <summary>整单折让金额、整单折扣（百分数）；赠品：当前赠品组、选中行（从 1 起）、是否已确认；开单备注</summary>
     public partial class Bill { public decimal allowance, whole_discount = 100; public string give_group, memo; public int give_row = 1; public bool give_done; }
 
-    /// <summary>赠品行所属的赠送规则（价格为 0）</summary>
-    public partial class Line { public string give_group; }
+    /// <summary>折让金额是否由整单议价定出；已提示过库存不足（OrderResetItemStockMessage）的商品</summary>
+    public partial class Bill { public bool bargain; public List<string> stock_told = new List<string>(); }
+
+    /// <summary>赠品行所属的赠送规则（价格为 0）；积分兑换行（结单时扣会员积分）</summary>
+    public partial class Line { public string give_group; public bool points; }
+
+    /// <summary>积分兑换商品：每件所需积分 integral 与加价 amt，每单限兑 limit 件，可兑库存 stock，截止日期</summary>
+    public class PointsGoods { public string code, end_date; public decimal integral, amt, limit, stock; }
 
     /// <summary>赠送规则：单据（赠品以外）满 min_amt，可从 codes 里挑 count 件赠品</summary>
     public class GiveRule { public string group_id, group_name; public decimal min_amt; public int count; public List<string> codes = new List<string>(); }
@@ -30,6 +37,7 @@ namespace PosSrv
         public List<string> hot = new List<string>();
         public SettingWeightModel ai_weigh = new SettingWeightModel();
         public List<GiveRule> gives = new List<GiveRule>();
+        public List<PointsGoods> points_goods = new List<PointsGoods>();
     }
 
     internal static partial class Program
@@ -76,6 +84,82 @@ namespace PosSrv
             if (now == 0) b.lines.Remove(line);
             b.give_row = row;
             return Ok(new ExchangeGiftItemDataModel());
+        }
+
+        /// <summary>购物车每页的行数（设置的 Item_rows）</summary>
+        static int PageRows => int.TryParse(db.config.Item_rows, out var n) && n > 0 ? n : 0;
+
+        /// <summary>商品库存：最近一次提交的盘点单所盘的数量，减去其后卖出、加上其后退回的数量；没有盘点过的商品不记库存（null）</summary>
+        static decimal? StockOf(string code)
+        {
+            var count = db.counts.Where(c => c.state == "2" && c.lines.Any(l => l.code == code)).OrderBy(c => c.upload_time).LastOrDefault();
+            if (count == null) return null;
+            var since = db.orders.Where(o => (o.kind == "sale" || o.kind == "refund") && string.CompareOrdinal(o.time, count.upload_time) >= 0);
+            return count.lines.Where(l => l.code == code).Sum(l => l.qty) - since.Sum(o => o.lines.Where(l => l.code == code).Sum(l => o.kind == "refund" ? -l.qty : l.qty));
+        }
+
+        /// <summary>购物车里超出库存、尚未提示过的商品；没有时为 null</summary>
+        static string StockMessage(Bill b)
+        {
+            var shortOf = b.lines.GroupBy(l => l.code).Where(g => !b.stock_told.Contains(g.Key) && StockOf(g.Key) < g.Sum(l => l.qty))
+                .Select(g => $"{g.First().name}（库存 {Q(StockOf(g.Key).Value)}{g.First().unit}）").ToList();
+            return shortOf.Count > 0 ? string.Join("、", shortOf) + " 库存不足" : null;
+        }
+
+        /// <summary>结算页的整单优惠栏：整单折让、整单折扣、整单议价及其现有金额（discount_no 为 OrderDiscount 的参数）</summary>
+        static List<OrderDiscountInfo> OrderDiscounts(Bill b)
+        {
+            var off = b.whole_discount < 100 ? b.lines.Sum(l => l.price * l.qty) - b.lines.Sum(l => l.Amt) : 0;
+            return new[] { ("OrderAllowance", "整单折让", b.bargain ? 0 : b.allowance, "F9"), ("OrderDiscount", "整单折扣", off, "F11"), ("OrderBargain", "整单议价", b.bargain ? b.allowance : 0, "F12") }
+                .Select((d, i) => new OrderDiscountInfo { discount_no = d.Item1, discount_name = d.Item2, short_discount_name = d.Item2, show_discount_name = d.Item3 > 0 ? $"{d.Item2} -{S(d.Item3)}" : d.Item2, discount_amt = S(d.Item3), quick_key = d.Item4, sort = (i + 1).ToString() }).ToList();
+        }
+
+        /// <summary>优惠明细：商品优惠（原价与成交价之差，含整单折扣）、赠品、整单折让或议价</summary>
+        static OrderDiscountDetailModel DiscountDetail(Bill b)
+        {
+            var sums = new List<DiscountSum>();
+            void Sum(string name, IEnumerable<DiscountDetail> details)
+            {
+                var list = details.Where(d => D(d.detail_amount) != 0).ToList();
+                if (list.Count > 0) sums.Add(new DiscountSum { sum_name = name, sum_amount = S(list.Sum(d => D(d.detail_amount))), discount_detail = list });
+            }
+            Sum("商品优惠", b.lines.Where(l => l.give_group == null).Select(l => new DiscountDetail { detail_name = l.name, detail_amount = S(l.org_price * l.qty - l.Amt) }));
+            Sum("赠品", b.lines.Where(l => l.give_group != null).Select(l => new DiscountDetail { detail_name = l.name, detail_amount = S(l.org_price * l.qty) }));
+            Sum(b.bargain ? "整单议价" : "整单折让", new[] { new DiscountDetail { detail_name = b.bargain ? "整单议价" : "整单折让", detail_amount = S(b.allowance) } });
+            return new OrderDiscountDetailModel { discount_sum = sums };
+        }
+
+        /// <summary>积分兑换规则（未过期的）</summary>
+        static PointsGoods PointsRule(string code) => db.points_goods.FirstOrDefault(r => r.code == code && string.CompareOrdinal(r.end_date ?? "9999", DateTime.Now.ToString("yyyy-MM-dd")) >= 0);
+
+        /// <summary>会员还可用于兑换的积分（减去单据里其他兑换行占用的）</summary>
+        static decimal PointsLeft(Bill b, Vip vip, Line except) => vip.integral - b.lines.Where(l => l.points && l != except).Sum(l => l.qty * (PointsRule(l.code)?.integral ?? 0));
+
+        /// <summary>把当前行按 qty 件换成积分兑换（OrderOperate 8）；成功时为 null</summary>
+        static Response<object> PointsExchange(Bill b, Line line, decimal qty)
+        {
+            var vip = FindVip(b.vip_no);
+            var rule = PointsRule(line.code);
+            if (vip == null) return Fail("请先录入会员");
+            if (rule == null) return Fail("该商品不参与积分兑换");
+            if (qty <= 0 || qty > rule.limit || qty > rule.stock) return Fail($"兑换数量须在 1 到 {Q(Math.Min(rule.limit, rule.stock))} 之间");
+            if (qty * rule.integral > PointsLeft(b, vip, line)) return Fail("会员积分不足");
+            line.qty = qty;
+            line.price = rule.amt;
+            line.discount = 1;
+            line.points = true;
+            return null;
+        }
+
+        /// <summary>销售结单：兑换行扣会员积分与兑换库存</summary>
+        static void PointsSpent(Bill b)
+        {
+            foreach (var l in b.lines.Where(l => l.points))
+            {
+                var rule = PointsRule(l.code) ?? db.points_goods.First(r => r.code == l.code);
+                if (FindVip(b.vip_no) is Vip vip) vip.integral -= l.qty * rule.integral;
+                rule.stock -= l.qty;
+            }
         }
 
         /// <summary>销售：商品分类、预设与热销商品、购物车行、整单折扣、称重、AI、赠品；不接的成员返回 null</summary>
@@ -141,6 +225,7 @@ namespace PosSrv
                         if (cart.lines.Count == 0) return Fail("购物车为空");
                         if (allowance < 0 || allowance >= before) return Fail("折让金额须小于应付金额");
                         cart.allowance = allowance;
+                        cart.bargain = false;
                     }
                     return Ok(new WholeAllowanceDataModel { allowance_info = new WholeAllowanceInfo { sum_amt = S(before), sum_paid_amt = S(cart.Total), sum_allowance_amt = S(cart.allowance) } });
                 case "WholeDiscount":
@@ -196,6 +281,88 @@ namespace PosSrv
                 case "ManualGiveConfirm":
                     cart.give_done = true;
                     return Ok(new ExchangeGiveConfirmDataModel { has_exchange = "0", has_gift = "0", is_quick_pay = "0", member_code_pay = "0" });
+                case "WholeBargain":
+                    // 100 读出，200 议定整单成交价（记为折让）
+                    var sum = cart.lines.Sum(l => l.Amt);
+                    if (op == "200")
+                    {
+                        var price = D(A("bargain"));
+                        if (cart.lines.Count == 0) return Fail("购物车为空");
+                        if (price <= 0 || price > sum) return Fail("议价金额须大于 0 且不超过应付金额");
+                        cart.allowance = sum - price;
+                        cart.bargain = true;
+                    }
+                    return Ok(new WholeBargainDataModel { bargain_info = new WholeBargainInfo { sum_amt = S(sum), sum_paid_amt = S(cart.Total), sum_bargain_amt = S(cart.bargain ? cart.allowance : 0) } });
+                case "OrderDiscount":
+                    // 只带 token：优惠明细；带 discount_no：结算页整单优惠栏，100 去设定（由前台打开对应功能），200 取消
+                    if (q["discount_no"] == null) return Ok(DiscountDetail(cart));
+                    if (cart.lines.Count == 0) return Fail("购物车为空");
+                    var no = A("discount_no");
+                    if (!OrderDiscounts(cart).Any(d => d.discount_no == no) || op != "100" && op != "200") return Fail($"不支持的整单优惠 {no}");
+                    if (op == "200" && no == "OrderDiscount")
+                    {
+                        cart.lines.Where(l => l.discount == cart.whole_discount / 100).ToList().ForEach(l => l.discount = 1);
+                        cart.whole_discount = 100;
+                    }
+                    else if (op == "200" && cart.bargain == (no == "OrderBargain")) cart.allowance = 0;
+                    return Ok();
+                case "OrderPage":
+                    // 购物车翻页：P 上一页、N 下一页，当前行移到该页第一行
+                    var size = PageRows;
+                    if (cart.lines.Count == 0 || size == 0) return Fail("购物车为空");
+                    var at = Math.Min(cart.row, cart.lines.Count - 1) / size;
+                    if (op == "P") at = Math.Max(at - 1, 0);
+                    else if (op == "N") at = Math.Min(at + 1, (cart.lines.Count - 1) / size);
+                    else return Fail("翻页参数错误");
+                    cart.row = at * size;
+                    return Ok();
+                case "GetExchangeInfo":
+                    // 当前行的积分兑换条件
+                    var current = cart.lines.Count > 0 ? cart.lines[Math.Min(cart.row, cart.lines.Count - 1)] : null;
+                    if (current == null) return Fail("购物车为空");
+                    var member = FindVip(cart.vip_no);
+                    var points = PointsRule(current.code);
+                    if (member == null) return Fail("请先录入会员");
+                    if (points == null) return Fail("该商品不参与积分兑换");
+                    return Ok(new ExchangeInfoModel
+                    {
+                        can_exchange_integral = Q(PointsLeft(cart, member, current)), exchange_need_integral = Q(points.integral), exchange_limit = Q(points.limit),
+                        exchange_stock = Q(points.stock), exchange_enddate = points.end_date, exchange_need_amt = points.amt > 0 ? S(points.amt) : ""
+                    });
+                case "QueryItemOther":
+                case "ItemPlu":
+                case "Stock":
+                    var code = A("code").Split(new[] { "{#}" }, StringSplitOptions.None)[0].Trim();
+                    var goods = db.goods.FirstOrDefault(g => g.code == code);
+                    if (goods == null) return Fail($"商品不存在：{code}");
+                    var tab = db.tabs.FirstOrDefault(t => t.tab_no != "pos_ai" && t.codes.Contains(goods.code));
+                    var stock = StockOf(goods.code);
+                    if (name == "Stock")
+                        return Ok(new StockDataModel { stock_qty = stock.HasValue ? Q(stock.Value) : "", item_unit = goods.unit, stock_info = stock.HasValue ? Q(stock.Value) + goods.unit : "未盘点，无库存记录" });
+                    if (name == "ItemPlu")
+                        return Ok(new QueryItemPluResultModel { Code = goods.code, Name = goods.name, Sale_Price = S(goods.price), Qty = goods.weighed ? "0" : "1", Amt = goods.weighed ? "0.00" : S(goods.price) });
+                    return Ok(new ItemOtherDataModel
+                    {
+                        item_id = goods.code, item_no = goods.code, code = goods.code, name = goods.name, short_name = goods.name, unit = goods.unit, sale_price = S(goods.price), org_price = S(goods.price),
+                        item_clsno = tab?.tab_no, item_clsname = tab?.tab_name, fresh_type = goods.weighed ? "1" : "0", status = "1", can_input_saleman = "1",
+                        sale_no = cart.lines.FirstOrDefault(l => l.code == goods.code)?.sales_no
+                    });
+                case "LableClass":
+                    // 标签分类：预设商品分类（AI 识别分类除外）与其商品
+                    return Ok(new LableClassDataModel
+                    {
+                        list = db.tabs.Where(t => t.tab_no != "pos_ai").Select(t => new LableClassListModel
+                        {
+                            cls_name = t.tab_name,
+                            Item = t.codes.Select(c => db.goods.FirstOrDefault(g => g.code == c)).Where(g => g != null)
+                                .Select((g, i) => new LableItemListModel { Cls_no = t.tab_no, Row = (i + 1).ToString(), Code = g.code, Short_Code = g.code, Name = g.name, Unit = g.unit, Fresh_type = g.weighed ? "1" : "0", Sale_Price = S(g.price), Org_Price = S(g.price) }).ToList()
+                        }).ToList()
+                    });
+                case "OrderResetItemStockMessage":
+                    // 库存不足已提示：这些商品不再提示
+                    var told = StockMessage(cart);
+                    cart.stock_told.AddRange(cart.lines.Select(l => l.code).Where(c => StockOf(c) < cart.lines.Where(l => l.code == c).Sum(l => l.qty)).Distinct());
+                    return Ok(new Dictionary<string, string> { ["title"] = "库存不足", ["message"] = told ?? "", ["ok"] = "我知道了" });
                 case "SettingAIWeigh":
                     // 读出 AI 设置（保存由设置页的成员负责）
                     return op == "100" ? Ok(db.ai_weigh) : null;

@@ -336,7 +336,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                                 DiscountName = item.discount_name,
                                 ShowDiscountName = item.show_discount_name,
                                 DiscountNo = item.discount_no,
-                                QuickKey = item.quick_key
+                                QuickKey = item.quick_key,
+                                // An applied discount (a nonzero amount) is cancelled when chosen again.
+                                IsCheck = decimal.TryParse(item.discount_amt, out var applied) && applied != 0
                             });
                         }
 
@@ -2502,7 +2504,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                             DiscountName = item.discount_name,
                             ShowDiscountName = item.show_discount_name,
                             DiscountNo = item.discount_no,
-                            QuickKey = item.quick_key
+                            QuickKey = item.quick_key,
+                            // An applied discount (a nonzero amount) is cancelled when chosen again.
+                            IsCheck = decimal.TryParse(item.discount_amt, out var applied) && applied != 0
                         });
                     }
 

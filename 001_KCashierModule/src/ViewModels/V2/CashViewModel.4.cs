@@ -495,7 +495,8 @@ namespace K.CashierModule.ViewModels.V2
             model.token = GlobalClass.User.Token;
             // Selecting a row sends its 1-based row number (the Row the cart lines carry) through
             // the same OrderRow call that scrolling uses.
-            model.operate = (DataModel.CurrentGoodsIndex + 1).ToString();
+            // The cart comes a page at a time, so the index on the page is not the row number.
+            model.operate = DataModel.CurrentGoods?.Row.ToString() ?? (DataModel.CurrentGoodsIndex + 1).ToString();
             var respond = dataService.OrderRow(model);
             if (respond.Code == CodeType.Success)
             {
