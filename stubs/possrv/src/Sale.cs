@@ -106,11 +106,11 @@ namespace PosSrv
             return shortOf.Count > 0 ? string.Join("、", shortOf) + " 库存不足" : null;
         }
 
-        /// <summary>结算页的整单优惠栏：整单折让、整单折扣、整单议价及其现有金额（discount_no 为 OrderDiscount 的参数）</summary>
+        /// <summary>结算页的整单优惠栏：整单折让、整单折扣、整单议价及其现有金额（discount_no 为 OrderDiscount 的参数；快捷键避开付款方式的 F1–F8 与结算页的 F11）</summary>
         static List<OrderDiscountInfo> OrderDiscounts(Bill b)
         {
             var off = b.whole_discount < 100 ? b.lines.Sum(l => l.price * l.qty) - b.lines.Sum(l => l.Amt) : 0;
-            return new[] { ("OrderAllowance", "整单折让", b.bargain ? 0 : b.allowance, "F9"), ("OrderDiscount", "整单折扣", off, "F11"), ("OrderBargain", "整单议价", b.bargain ? b.allowance : 0, "F12") }
+            return new[] { ("OrderAllowance", "整单折让", b.bargain ? 0 : b.allowance, "F9"), ("OrderDiscount", "整单折扣", off, "F12"), ("OrderBargain", "整单议价", b.bargain ? b.allowance : 0, "") }
                 .Select((d, i) => new OrderDiscountInfo { discount_no = d.Item1, discount_name = d.Item2, short_discount_name = d.Item2, show_discount_name = d.Item3 > 0 ? $"{d.Item2} -{S(d.Item3)}" : d.Item2, discount_amt = S(d.Item3), quick_key = d.Item4, sort = (i + 1).ToString() }).ToList();
         }
 
