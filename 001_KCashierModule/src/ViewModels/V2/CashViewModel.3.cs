@@ -329,7 +329,13 @@ namespace K.CashierModule.ViewModels.V2
                                 dialogService.ShowDialog(typeof(PayWaitDialog).Name,//关闭支付方式选择界面
                                     new DialogParameters("input=1&amt=" + DataModel.Total.ToString() + "&codetype=&inputview=PaymentView&scene=0" +
                                    "&changeremark=&operation=0&isQuickPay=true&isVipQuickPay=true&payno=0&isVerifiedPwd=" + isVerifiedPsw),
-                                    new Action<IDialogResult>(br => { }));
+                                    // The wait dialog hands back the server's reply (with '&' sent as "~#"); the
+                                    // fast-pay result handler finishes the sale or asks for the password.
+                                    new Action<IDialogResult>(br =>
+                                    {
+                                        var reply = br?.Parameters?.GetValue<string>("result")?.Replace("~#", "&");
+                                        if (reply?.StartsWith("{") == true) OnVipFastPayResult(JsonConvert.DeserializeObject<Response<PayDataModel>>(reply));
+                                    }));
                             }
                             catch (Exception e)
                             {
