@@ -187,6 +187,9 @@ namespace PosSrv
                 case "GetHotList":
                     return Ok(PresetPage(A("key") == "" ? db.hot : db.goods.Select(g => g.code), A("key"), page));
                 case "OrderBuyInput":
+                    // 点选有包装箱可选的称重商品：让前台选箱（0.10），由 AddBoxGoods 记入商品（去箱重）与箱子
+                    var boxed = A("code").Split(new[] { "{#}" }, StringSplitOptions.None)[0];
+                    if (db.goods.Any(g => g.code == boxed && g.weighed) && db.boxes.Any(b => b.codes.Contains(boxed))) return Ok(new InputDataModel { Operate = "0", Assist = "0.10", key = boxed });
                     return Call("OrderInput", q);
                 case "OrderOperateItemAdd":
                     // 按键入的数量加一行：code 为 商品{#}数量
@@ -203,6 +206,8 @@ namespace PosSrv
                     if (line == null) return Fail("请选择要重新称重的商品");
                     if (db.goods.FirstOrDefault(g => g.code == line.code)?.weighed != true) return Fail("非称重商品不能重新称重");
                     if (parts.Length < 2 || D(parts[1]) <= 0) return Ok(new InputDataModel { Operate = "0", Assist = "0.7", key = line.code });
+                    // 有包装箱可选：这一行交给选箱后的 AddBoxGoods 重新记入
+                    if (db.boxes.Any(b => b.codes.Contains(line.code)) && cart.lines.Remove(line)) return Ok(new InputDataModel { Operate = "0", Assist = "0.10", key = line.code });
                     line.qty = D(parts[1]);
                     return Ok(new InputDataModel { Operate = "0", message = line.name });
                 case "QueryItemPromote":
