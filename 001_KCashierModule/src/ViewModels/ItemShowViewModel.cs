@@ -395,7 +395,7 @@ namespace K.CashierModule.ViewModels
                 dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title=" + result?.Data?.title + "&message=" + result?.Data?.message + "&text=" + result?.Data?.ok + "&EnterKeyText=Esc"), null);
             }
 
-            else if (result.Code == CodeType.OrderInputExercisePrompt)
+            else if (result.Code == CodeType.PracticeFail)
             {
                 var drResult = ButtonResult.Yes;//保持提醒
                 // The dialog is modal, so drResult holds the choice when it is read below. No
