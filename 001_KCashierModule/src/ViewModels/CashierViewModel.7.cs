@@ -608,6 +608,8 @@ namespace K.CashierModule.ViewModels
             {
 
                 CashierModel.ShowPayLoadingVis = Visibility.Collapsed;
+                // 快捷支付已应答：结算键可再用（同 V2 的 OnVipFastPayCompleted）
+                CashierModel.isVipFastPay = false;
                 var result = t.Result;
                 if (result.Code == K.Model.Responses.CodeType.Success)
                 {
