@@ -76,7 +76,7 @@ namespace PosSrv
         {
             string A(string key) => Arg(q, key);
             var op = A("operate");
-            var bill = A("scene") == "1" ? db.recharge : db.cart;
+            var bill = Paying(A("scene"));
             switch (name)
             {
                 case "OrderPrePay":
@@ -105,7 +105,7 @@ namespace PosSrv
                     return A("code") == "" ? Fail("请输入卡券号") : Ok(new CustomPayDataModel { is_need_pwd = "0" });
                 case "OrderGetPay":
                     // 当前待支付单据的付款情况（同 OrderPay 100）
-                    var paying = A("scene") == "1" ? db.recharge : A("scene") == "2" ? db.store ?? db.recharge : db.cart;
+                    var paying = Paying(A("scene"));
                     return paying == null || paying.lines.Count == 0 ? Fail("没有待支付的单据") : Ok(PayData(paying));
                 case "UnionpayInput":
                     // 银行卡或付款码交给银行终端：本机没有银行终端（替身），一律答未支付

@@ -280,6 +280,12 @@ namespace PosSrv
             return null;
         }
 
+        /// <summary>按 scene 取待付的单据：1 充值（含付费会员），2 门店收支单或会员还款单（记在 recharge），其他为销售购物车</summary>
+        static Bill Paying(string scene) => scene == "1" ? db.recharge : scene == "2" ? db.store ?? db.recharge : db.cart;
+
+        /// <summary>待付单据的类别（Finish 按它做后续）</summary>
+        static string KindOf(Bill b) => b != null && b == db.store ? "store" : b != null && b == db.recharge ? "recharge" : "sale";
+
         /// <summary>本替身所代表的内核服务版本：与本版程序（K.Core 的 VersionManager）相配</summary>
         const string ServeVersion = "2.0.5.0.24092401";
 
@@ -456,14 +462,13 @@ namespace PosSrv
                 #region 支付
                 case "PayInfo":
                 case "PayPreInfo":
-                    // scene 2：门店收支单，或会员还款单（记在 recharge）
-                    var bill = A("scene") == "1" ? db.recharge : A("scene") == "2" ? db.store ?? db.recharge : cart;
+                    var bill = Paying(A("scene"));
                     if (bill == null || bill.Total <= 0 && bill.lines.Count == 0) return Fail("没有待支付的单据");
                     return Ok(name == "PayInfo" ? (object)new OrderPayInfoModel { is_quick_pay = "0", has_gift = bill == cart && HasGift(bill) ? "1" : "0" }
                         : new PayPreInfoModel { result = "1", total_qty = Q(bill.lines.Sum(l => l.qty)), payable_amount = S(bill.Owed), discount_amount = "0.00", exchange_amount = "0.00" });
                 case "OrderPay":
-                    var kind = A("scene") == "1" || A("scene") == "2" && db.store == null ? "recharge" : A("scene") == "2" ? "store" : "sale";
-                    var paying = kind == "recharge" ? db.recharge : kind == "store" ? db.store : cart;
+                    var paying = Paying(A("scene"));
+                    var kind = KindOf(paying);
                     if (paying == null || paying.lines.Count == 0) return Fail("没有待支付的单据");
                     if (op == "300") paying.pays.RemoveAt(Math.Min(Math.Max((int)D(A("code")) - 1, 0), paying.pays.Count - 1));
                     else if (op == "99" && paying.Owed <= 0) Finish(paying, kind);
@@ -508,14 +513,14 @@ namespace PosSrv
                 case "PayVip":
                     var payer = FindVip(A("vip_no"));
                     if (payer == null) return Fail("会员不存在");
-                    var due = A("scene") == "1" ? db.recharge?.Owed ?? 0 : cart.Owed;
+                    var due = Paying(A("scene"))?.Owed ?? 0;
                     return Ok(new PayVipResultModel
                     {
                         vip = VipDetail(payer), total_amt = S(due), sum_amt = S(Math.Min(payer.balance, due)),
                         pays = new List<PayResultDetailModel> { new PayResultDetailModel { row = "1", pay_no = "40", pay_name = "会员卡", pay_amt = S(Math.Min(payer.balance, due)), pay_balance = S(payer.balance) } }
                     });
                 case "PayVipEnter":
-                    var target = A("scene") == "1" ? db.recharge : cart;
+                    var target = Paying(A("scene"));
                     if (target == null || target.lines.Count == 0) return Fail("没有待支付的单据");
                     // 有支付密码的会员：先答 100 让前台验密（VipPayPassword），再带 is_verified_password "1" 重发
                     var holder = FindVip(A("vip_no"));
@@ -523,7 +528,7 @@ namespace PosSrv
                     db.pwd_checked = null;
                     target.vip_no = A("vip_no");
                     var amount = (JObject.Parse(A("param") == "" ? "{}" : A("param"))["pays"] as JArray)?.Sum(p => D((string)p["pay_amt"])) ?? 0;
-                    return AddPay(target, A("scene") == "1" ? "recharge" : "sale", "40", amount) ?? Ok(PayData(target));
+                    return AddPay(target, KindOf(target), "40", amount) ?? Ok(PayData(target));
                 #endregion
             }
             // 其他成员：按区域的文件（Start、Sale、Payment、Members、Orders、TakeOut、Shift、Settings，最后是只回报的成员）依次问，都不接的答失败
