@@ -195,10 +195,29 @@ namespace K.CashierModule.ViewModels.Dialogs
         /// <summary>
         /// LoadView must be called before any method that uses CurrentView.
         /// </summary>
-        private PaymentView CurrentView;
-        public void LoadView(PaymentView obj)
+        private PayViewParts CurrentView;
+        public void LoadView(UserControl obj)
         {
-            CurrentView = obj;
+            CurrentView = new PayViewParts(obj);
+        }
+
+        /// <summary>
+        /// 收款界面上本类用到的控件：结算收款（PaymentView）与储值收款（RechargePaymentView）里同名
+        /// </summary>
+        private class PayViewParts
+        {
+            public readonly ListBox paywaylist;
+            public readonly CommonPagination comPagination;
+            public readonly TextBoxEx txt;
+            public readonly System.Windows.Threading.Dispatcher Dispatcher;
+
+            public PayViewParts(UserControl view)
+            {
+                paywaylist = (ListBox)view.FindName("paywaylist");
+                comPagination = (CommonPagination)view.FindName("comPagination");
+                txt = (TextBoxEx)view.FindName("txt");
+                Dispatcher = view.Dispatcher;
+            }
         }
 
         private void RefreshPayWayUI()

@@ -1,5 +1,7 @@
+using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
+using K.CashierModule.Views.Dialogs;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {
@@ -16,6 +18,16 @@ namespace K.CashierModule.ViewModels.Dialogs
         public RechargePaymentViewModel(IContainerExtension containerExtension) : base(containerExtension)
         {
         }
+
+        /// <summary>
+        /// 界面加载：与结算收款界面加载时相同，取界面、会员支付与付款数据
+        /// </summary>
+        public DelegateCommand<RechargePaymentView> LoadViewCmd => new DelegateCommand<RechargePaymentView>(view =>
+        {
+            LoadView(view);
+            SubVipPay();
+            LoadData(true, true);
+        });
 
         public new void OnDialogOpened(IDialogParameters parameters)
         {
