@@ -837,7 +837,7 @@ namespace K.CashierModule.ViewModels
             var displayView = "GiftCouponView";
             dialogService.ShowDialog(target, new DialogParameters($"target={displayView}&title={thisname}&chageButtonText=兑换"), (result =>
             {
-                if (result.Result == ButtonResult.OK)
+                if (result.Result == ButtonResult.Yes)
                 {
                     SetTopTips(IconTypes.success, "礼品券核销成功");
                     RefreshCart(null);

@@ -104,7 +104,8 @@ namespace K.CashierModule.ViewModels.CommonDialog.Workbench
                         }));
                     }
                     // action is the frame's CloseFunc; calling it closes the dialog once the
-                    // redemption succeeds.
+                    // redemption succeeds, with Yes as the callers test.
+                    DialogResult = new DialogResult(ButtonResult.Yes);
                     action?.Invoke();
                 }
                 else
