@@ -1,7 +1,9 @@
 using J.Core.Commands;
+using J.Core.Events;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Views.Dialogs;
+using K.Core.Events;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {
@@ -26,8 +28,18 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             LoadView(view);
             SubVipPay();
+            // 储值场景的付款框（银行卡、自定义、多币种等）发的是储值的付款完成事件：同结算收款的付款完成一样处理
+            rechargeInput = eventAggregator.GetEvent<RechargePayInputFinishEvent>().Subscribe(o => eventAggregator.GetEvent<PayInputFinishEvent>().Publish(o));
             LoadData(true, true);
         });
+
+        private SubscriptionToken rechargeInput;
+
+        public new void OnDialogClosed()
+        {
+            eventAggregator.GetEvent<RechargePayInputFinishEvent>().Unsubscribe(rechargeInput);
+            base.OnDialogClosed();
+        }
 
         public new void OnDialogOpened(IDialogParameters parameters)
         {
