@@ -815,7 +815,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 // Starts as granted, so users whose operate value is not "0" skip the
                 // authorization prompt. It becomes false only when the modal authorize dialog
-                // closes with something other than OK.
+                // closes with something other than Yes.
                 var grantResult = true;
                 if (task.Data?.operate == "0")
                 {
