@@ -53,7 +53,7 @@ namespace PosSrv
             if (saving)
             {
                 JToken data = Arg(q, "req_data") != "" ? JToken.Parse(Arg(q, "req_data"))
-                    : new JObject(q.Properties().Where(p => p.Name != "token" && p.Name != "operate" && p.Value.Type != JTokenType.Null));
+                    : Fields(q);
                 foreach (var part in (path ?? "").Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries).Reverse()) data = new JObject(new JProperty(part, data));
                 kept.Merge(data, Replace);
             }
@@ -62,6 +62,9 @@ namespace PosSrv
             all.Merge(kept.DeepClone(), Replace);
             return all;
         }
+
+        /// <summary>请求里除 token、operate 外有值的字段</summary>
+        static JObject Fields(JObject q) => new JObject(q.Properties().Where(p => p.Name != "token" && p.Name != "operate" && p.Value.Type != JTokenType.Null));
 
         /// <summary>把存下的设置写回登录时下发的 config / setting（同名字段）</summary>
         static T Into<T>(T target, JToken data)
@@ -167,7 +170,7 @@ namespace PosSrv
                     return Ok(custom);
                 case "SettingAIWeigh":
                     // 读由销售区答（db.ai_weigh）；保存的字段并入它
-                    db.ai_weigh = Into(db.ai_weigh, new JObject(q.Properties().Where(p => p.Name != "token" && p.Name != "operate" && p.Value.Type != JTokenType.Null)));
+                    db.ai_weigh = Into(db.ai_weigh, Fields(q));
                     return Ok(db.ai_weigh);
                 case "PrinterSetting":
                 case "SetPriceTag":
@@ -397,7 +400,7 @@ namespace PosSrv
                     if (op == "200")
                     {
                         if (string.IsNullOrWhiteSpace(A("name"))) return Fail("模板名称不能为空");
-                        var template = new JObject(q.Properties().Where(p => p.Name != "token" && p.Name != "operate" && p.Value.Type != JTokenType.Null));
+                        var template = Fields(q);
                         var same = db.printers.FirstOrDefault(p => (string)p["id"] == A("id"));
                         if (same != null) same.Merge(template, Replace);
                         else
