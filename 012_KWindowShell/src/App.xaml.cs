@@ -4,6 +4,7 @@ using J.Wpf;
 using J.Wpf.Ioc;
 using K.CashierModule.ViewModels.Dialogs;
 using K.CashierModule.Views.Dialogs;
+using K.Core.Definition;
 using K.Service;
 using K.Service.PrintService;
 using K.WindowShell.ViewModels.Dialogs;
@@ -22,6 +23,8 @@ namespace K.WindowShell
     {
         protected override Window CreateShell()
         {
+            // 快捷键表：各视图模型构造时读取，记录器登记后、主窗口前用容器创建
+            QuickKeyManager.Instance = new QuickKeyManager(Container.Resolve<IContainerExtension>());
             return Container.Resolve<ShellView>();
         }
 
