@@ -129,7 +129,7 @@ namespace K.CashierModule.Models
             set { _isShowWeight = value; OnPropertyChanged("IsShowWeight"); }
         }
 
-        private ObservableCollection<SaleItem> _saleItemList;
+        private ObservableCollection<SaleItem> _saleItemList = new ObservableCollection<SaleItem>();
 
         public ObservableCollection<SaleItem> SaleItemList
         {

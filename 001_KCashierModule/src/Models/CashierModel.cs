@@ -10,7 +10,7 @@ namespace K.CashierModule.Models
 {
     public class CashierModel : BaseModel
     {
-        private ObservableCollection<SaleItem> _saleItemList;
+        private ObservableCollection<SaleItem> _saleItemList = new ObservableCollection<SaleItem>();
 
         public ObservableCollection<SaleItem> SaleItemList
         {
@@ -186,7 +186,7 @@ namespace K.CashierModule.Models
             set { _getFocusedAction = value; OnPropertyChanged("GetFocusedAction"); }
         }
 
-        private ObservableCollection<KeyValue> _topSetting;
+        private ObservableCollection<KeyValue> _topSetting = new ObservableCollection<KeyValue>();
 
         public ObservableCollection<KeyValue> TopSetting
         {
@@ -194,7 +194,7 @@ namespace K.CashierModule.Models
             set { _topSetting = value; OnPropertyChanged("TopSetting"); }
         }
 
-        private ObservableCollection<KeyValue> _bottomSetting;
+        private ObservableCollection<KeyValue> _bottomSetting = new ObservableCollection<KeyValue>();
 
         public ObservableCollection<KeyValue> BottomSetting
         {
@@ -554,7 +554,7 @@ namespace K.CashierModule.Models
             set { _currentGoodsIndex = value; OnPropertyChanged("CurrentGoodsIndex"); }
         }
 
-        private ObservableCollection<QuickMenuPreviewModel> _hotMenuList;
+        private ObservableCollection<QuickMenuPreviewModel> _hotMenuList = new ObservableCollection<QuickMenuPreviewModel>();
 
         public ObservableCollection<QuickMenuPreviewModel> HotMenuList
         {
@@ -562,7 +562,7 @@ namespace K.CashierModule.Models
             set { _hotMenuList = value; OnPropertyChanged("HotMenuList"); }
         }
 
-        private ObservableCollection<QuickMenuInfoModel> _moreQuickOperates;
+        private ObservableCollection<QuickMenuInfoModel> _moreQuickOperates = new ObservableCollection<QuickMenuInfoModel>();
 
         public ObservableCollection<QuickMenuInfoModel> MoreQuickOperates
         {
@@ -858,7 +858,7 @@ namespace K.CashierModule.Models
             set { _isSmallResolution = value; OnPropertyChanged("IsSmallResolution"); }
         }
 
-        private ObservableCollection<TabDataModel> _tabList;
+        private ObservableCollection<TabDataModel> _tabList = new ObservableCollection<TabDataModel>();
 
         public ObservableCollection<TabDataModel> TabList
         {
@@ -906,7 +906,7 @@ namespace K.CashierModule.Models
             set { _currentTabIndex = value; OnPropertyChanged("CurrentTabIndex"); }
         }
 
-        private ObservableCollection<Item> _preGoodsList;
+        private ObservableCollection<Item> _preGoodsList = new ObservableCollection<Item>();
 
         public ObservableCollection<Item> PreGoodsList
         {
@@ -1002,7 +1002,7 @@ namespace K.CashierModule.Models
             set { _tabItemCount = value; OnPropertyChanged("TabItemCount"); }
         }
 
-        private ObservableCollection<TabDataModel> _allEndTabList;
+        private ObservableCollection<TabDataModel> _allEndTabList = new ObservableCollection<TabDataModel>();
 
         public ObservableCollection<TabDataModel> AllEndTabList
         {
@@ -1250,7 +1250,7 @@ namespace K.CashierModule.Models
             set { _isShowAIItems = value; OnPropertyChanged("IsShowAIItems"); }
         }
 
-        private ObservableCollection<Item> _preGoodsAIList;
+        private ObservableCollection<Item> _preGoodsAIList = new ObservableCollection<Item>();
 
         public ObservableCollection<Item> PreGoodsAIList
         {
@@ -1602,7 +1602,7 @@ namespace K.CashierModule.Models
             set { _preMoreBtnFooter = value; OnPropertyChanged("PreMoreBtnFooter"); }
         }
 
-        private List<ClickMore> _settingSateItems;
+        private List<ClickMore> _settingSateItems = new List<ClickMore>();
 
         public List<ClickMore> SettingSateItems
         {

@@ -78,7 +78,7 @@ namespace K.CashierModule.Models
             set { _allListItemHeight_End = value; OnPropertyChanged("AllListItemHeight_End"); }
         }
 
-        private ObservableCollection<Item> _listItem;
+        private ObservableCollection<Item> _listItem = new ObservableCollection<Item>();
 
         public ObservableCollection<Item> ListItem
         {

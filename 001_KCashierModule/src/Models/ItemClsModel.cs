@@ -13,7 +13,7 @@ namespace K.CashierModule.Models
             set { _endTabList_Pagination = value; OnPropertyChanged("EndTabList_Pagination"); }
         }
 
-        private ObservableCollection<ItemCls> _endTabList;
+        private ObservableCollection<ItemCls> _endTabList = new ObservableCollection<ItemCls>();
 
         public ObservableCollection<ItemCls> EndTabList
         {

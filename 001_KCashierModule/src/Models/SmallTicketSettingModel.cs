@@ -13,7 +13,7 @@ namespace K.CashierModule.Models
             set { _isSmallResolution = value; OnPropertyChanged("IsSmallResolution"); }
         }
 
-        private ObservableCollection<DropInfo> _printNullList;
+        private ObservableCollection<DropInfo> _printNullList = new ObservableCollection<DropInfo>();
 
         public ObservableCollection<DropInfo> PrintNullList
         {
@@ -21,7 +21,7 @@ namespace K.CashierModule.Models
             set { _printNullList = value; OnPropertyChanged("PrintNullList"); }
         }
 
-        private ObservableCollection<PrintOper> _printCountList;
+        private ObservableCollection<PrintOper> _printCountList = new ObservableCollection<PrintOper>();
 
         public ObservableCollection<PrintOper> PrintCountList
         {
@@ -29,7 +29,7 @@ namespace K.CashierModule.Models
             set { _printCountList = value; OnPropertyChanged("PrintCountList"); }
         }
 
-        private ObservableCollection<DropInfo> _printWidth;
+        private ObservableCollection<DropInfo> _printWidth = new ObservableCollection<DropInfo>();
 
         public ObservableCollection<DropInfo> PrintWidth
         {
@@ -37,7 +37,7 @@ namespace K.CashierModule.Models
             set { _printWidth = value; OnPropertyChanged("PrintWidth"); }
         }
 
-        private ObservableCollection<PrintOper> _orderImage;
+        private ObservableCollection<PrintOper> _orderImage = new ObservableCollection<PrintOper>();
 
         public ObservableCollection<PrintOper> OrderImage
         {
@@ -53,7 +53,7 @@ namespace K.CashierModule.Models
             set { _fontSize32_28 = value; OnPropertyChanged("FontSize32_28"); }
         }
 
-        private ObservableCollection<string> _ticketTemplates;
+        private ObservableCollection<string> _ticketTemplates = new ObservableCollection<string>();
 
         public ObservableCollection<string> TicketTemplates
         {
@@ -277,7 +277,7 @@ namespace K.CashierModule.Models
             set { _printZero = value; OnPropertyChanged("PrintZero"); }
         }
 
-        private ObservableCollection<KeyValue> _printZeros;
+        private ObservableCollection<KeyValue> _printZeros = new ObservableCollection<KeyValue>();
 
         public ObservableCollection<KeyValue> PrintZeros
         {
@@ -301,7 +301,7 @@ namespace K.CashierModule.Models
             set { _printbBranchName = value; OnPropertyChanged("PrintbBranchName"); }
         }
 
-        private ObservableCollection<KeyValue> _printbBranchNames;
+        private ObservableCollection<KeyValue> _printbBranchNames = new ObservableCollection<KeyValue>();
 
         public ObservableCollection<KeyValue> PrintbBranchNames
         {
@@ -341,7 +341,7 @@ namespace K.CashierModule.Models
             set { _iscustomticketheaderfooter = value; OnPropertyChanged("Iscustomticketheaderfooter"); }
         }
 
-        private ObservableCollection<Customize> _headerFooterInfo;
+        private ObservableCollection<Customize> _headerFooterInfo = new ObservableCollection<Customize>();
 
         public ObservableCollection<Customize> HeaderFooterInfo
         {

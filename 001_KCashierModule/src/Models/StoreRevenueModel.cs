@@ -6,7 +6,7 @@ namespace K.CashierModule.Models
 {
     public class StoreRevenueModel : BaseModel
     {
-        private List<StoreProjectList> _storeProject_List;
+        private List<StoreProjectList> _storeProject_List = new List<StoreProjectList>();
 
         public List<StoreProjectList> StoreProject_List
         {

@@ -29,7 +29,7 @@ namespace K.CashierModule.Models
             set { _isPrintCash = value; OnPropertyChanged("IsPrintCash"); }
         }
 
-        private ObservableCollection<string> _intervalList;
+        private ObservableCollection<string> _intervalList = new ObservableCollection<string>();
 
         public ObservableCollection<string> IntervalList
         {
@@ -37,7 +37,7 @@ namespace K.CashierModule.Models
             set { _intervalList = value; OnPropertyChanged("IntervalList"); }
         }
 
-        private ObservableCollection<string> _commandList;
+        private ObservableCollection<string> _commandList = new ObservableCollection<string>();
 
         public ObservableCollection<string> CommandList
         {

@@ -7,7 +7,7 @@ namespace K.CashierModule.Models.Dialogs
 {
     public class PresetItemDialogModel : BaseModel
     {
-        private ObservableCollection<ComBoBoxEntity> _queryTypeList;
+        private ObservableCollection<ComBoBoxEntity> _queryTypeList = new ObservableCollection<ComBoBoxEntity>();
 
         public ObservableCollection<ComBoBoxEntity> QueryTypeList
         {
@@ -55,7 +55,7 @@ namespace K.CashierModule.Models.Dialogs
             set { _inClsNo = value; OnPropertyChanged("InClsNo"); }
         }
 
-        private ObservableCollection<QueryItem> _items;
+        private ObservableCollection<QueryItem> _items = new ObservableCollection<QueryItem>();
 
         public ObservableCollection<QueryItem> Items
         {
@@ -63,7 +63,7 @@ namespace K.CashierModule.Models.Dialogs
             set { _items = value; OnPropertyChanged("Items"); }
         }
 
-        private List<QueryItemClsModel> _clsItems;
+        private List<QueryItemClsModel> _clsItems = new List<QueryItemClsModel>();
 
         public List<QueryItemClsModel> ClsItems
         {

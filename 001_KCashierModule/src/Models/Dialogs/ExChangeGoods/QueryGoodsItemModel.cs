@@ -30,7 +30,7 @@ namespace K.CashierModule.Models.Dialogs.ExChangeGoods
             set { _goodsListOrientation = value; OnPropertyChanged("GoodsListOrientation"); }
         }
 
-        private ObservableCollection<CashGoodsItemInfo> _items;
+        private ObservableCollection<CashGoodsItemInfo> _items = new ObservableCollection<CashGoodsItemInfo>();
 
         public ObservableCollection<CashGoodsItemInfo> Items
         {
@@ -86,7 +86,7 @@ namespace K.CashierModule.Models.Dialogs.ExChangeGoods
             set { _txt = value; OnPropertyChanged("Txt"); }
         }
 
-        private ObservableCollection<CashGoodsItemInfo> _listItems;
+        private ObservableCollection<CashGoodsItemInfo> _listItems = new ObservableCollection<CashGoodsItemInfo>();
 
         public ObservableCollection<CashGoodsItemInfo> ListItems
         {
