@@ -30,7 +30,7 @@ namespace K.CashierModule.Models
             set { _isMastInputSaleman = value; OnPropertyChanged("IsMastInputSaleman"); }
         }
 
-        private ObservableCollection<SaleItem> _saleItemList;
+        private ObservableCollection<SaleItem> _saleItemList = new ObservableCollection<SaleItem>();
 
         public ObservableCollection<SaleItem> SaleItemList
         {
@@ -222,7 +222,7 @@ namespace K.CashierModule.Models
             set { _visbile = value; OnPropertyChanged("Visbile"); }
         }
 
-        private ObservableCollection<ShortKeyInfo> _shortKeyList;
+        private ObservableCollection<ShortKeyInfo> _shortKeyList = new ObservableCollection<ShortKeyInfo>();
 
         public ObservableCollection<ShortKeyInfo> ShortKeyList
         {
@@ -254,7 +254,7 @@ namespace K.CashierModule.Models
             set { _nameAndCodeActWidth = value; OnPropertyChanged("NameAndCodeActWidth"); }
         }
 
-        private string _saleListFontFamilyString;
+        private string _saleListFontFamilyString = System.Windows.SystemFonts.MessageFontFamily.Source;
 
         public string SaleListFontFamilyString
         {
