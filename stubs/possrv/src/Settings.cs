@@ -179,6 +179,8 @@ namespace PosSrv
                     if (saving) Keep("StoreHouses", q, true);
                     return Ok(Keep("StoreHouses", q, false)["houses"]);
                 case "XddInfo":
+                    // 享钱支付随机器设置的 is_xdd_pay_open 开关：未开启时答失败
+                    if ((string)Keep("SetPos", q, false, null, ShowDataDefaults())["show_data"]?["is_xdd_pay_open"] != "1") return Fail("享钱支付未开启");
                     return Ok(new XddDataModel { merchant_id = C("company_no"), erp_merchant_desc = C("company_name"), erp_shop_id = C("branch_no"), erp_shop_desc = C("branch_name"), pos_id = C("pos_code"), oper_no = db.session?.account, oper_name = db.session?.name });
 
                 #region 快捷菜单：在草稿上勾选、排序、添加功能，400 保存（1）或放弃（0）

@@ -778,7 +778,7 @@ namespace K.CashierModule.ViewModels.V2
                 // The failure dialog is shown on the UI thread. Confirming it with OK kills the
                 // process.
                 if (status == false)
-                    CurrentView.Dispatcher.BeginInvoke(new Action(() =>
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.tip_xdd_verify}&EnterKeyText=Esc&message={errmsg}&text={Lang.bt_understand}"), dr =>
                         {
