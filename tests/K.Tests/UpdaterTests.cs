@@ -97,6 +97,22 @@ namespace K.Tests
         }
 
         [Fact]
+        public void Apply_SkipsTheAssembliesTheUpdaterHasLoaded()
+        {
+            // A package made from the program folder holds the zip library the running updater loaded from there.
+            var zipLib = Path.Combine(appDir, "ICSharpCode.SharpZipLib.dll");
+            File.Copy(typeof(ZipFile).Assembly.Location, zipLib);
+            System.Reflection.Assembly.LoadFile(zipLib);
+            var loadedBytes = File.ReadAllBytes(zipLib);
+            WritePackage("p.zip", "ICSharpCode.SharpZipLib.dll", "packaged", "K.WindowShell.exe", "new main");
+            var helper = new UpgradeHelper(new UpgradeParam("p.zip", "1", "K.WindowShell.exe"), appDir);
+
+            Assert.Equal(1, helper.Apply());
+            Assert.Equal(loadedBytes, File.ReadAllBytes(zipLib));
+            Assert.Equal("new main", ReadFile("K.WindowShell.exe"));
+        }
+
+        [Fact]
         public void Apply_MissingPackage_ThrowsAndChangesNothing()
         {
             WriteFile("K.WindowShell.exe", "old main");

@@ -3,6 +3,7 @@ using K.Updater.Models;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace K.Updater.Helper
@@ -34,7 +35,7 @@ namespace K.Updater.Helper
         public string AppDir { get; }
 
         /// <summary>
-        /// 升级程序自身，运行中不能覆盖，解压时跳过
+        /// 升级程序自身，运行中不能覆盖，解压时跳过（它已加载的程序集同样跳过）
         /// </summary>
         public string SelfPath { get; set; }
 
@@ -78,15 +79,17 @@ namespace K.Updater.Helper
             {
                 var total = (int)zip.Count;
                 var index = 0;
+                // 升级程序已加载的程序集（如解压库）运行中同样不能覆盖
+                var loaded = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).Select(a => a.Location).ToList();
                 foreach (ZipEntry entry in zip)
                 {
                     index++;
                     if (entry.IsFile)
                     {
                         var target = Path.GetFullPath(Path.Combine(AppDir, entry.Name));
-                        if (string.Equals(target, SelfPath, StringComparison.OrdinalIgnoreCase))
+                        if (string.Equals(target, SelfPath, StringComparison.OrdinalIgnoreCase) || loaded.Contains(target, StringComparer.OrdinalIgnoreCase))
                         {
-                            Share.WriteLog("UpgradeHelper", "跳过升级程序自身: " + entry.Name);
+                            Share.WriteLog("UpgradeHelper", "跳过升级程序自身或其已加载的程序集: " + entry.Name);
                         }
                         else
                         {
