@@ -47,6 +47,21 @@ namespace PosSrv
         /// <summary>券抵的金额</summary>
         static decimal CouponAmt(Coupon c) => c.item_code != null && c.coupon_mold != "1" ? db.goods.FirstOrDefault(g => g.code == c.item_code)?.price ?? 0 : c.amount;
 
+        /// <summary>付清时播报的支付方式（VoiceEnum 的名称）：只用了现金、支付宝、微信或银行卡时播它的提示，其他为支付成功</summary>
+        static string VoicePayName(Bill b)
+        {
+            var nos = b.pays.Select(p => p.pay_no).Distinct().ToList();
+            var names = new Dictionary<string, string> { ["05"] = "CashPayment", ["21"] = "AlipayPayment", ["26"] = "WeixinPayment", ["50"] = "ChinaUnionPayment", ["50.1"] = "ChinaUnionPayment" };
+            return nos.Count == 1 && names.TryGetValue(nos[0], out var name) ? name : "PaymentSuccess";
+        }
+
+        /// <summary>会员支付列出的会员券（CouponsView 读 vip.coupons）：未用的礼券，按冲减券（type 1、image_type 2）显示</summary>
+        static List<CouponModel> VipCoupons(string vipNo) => db.gift_coupons.Where(c => c.vip_no == vipNo && !c.used).Select(c => new CouponModel
+        {
+            id = c.code, title = c.type_name, type_name = c.type_name, type = "1", image_type = "2", amount = S(c.amt), valid_time_desc = c.usable_end_time,
+            target_amount = "0.00", target_amount_desc = "无门槛", is_valid = "1"
+        }).ToList();
+
         /// <summary>
         /// OrderPay 中按付款码或券号记账的操作：操作 2（付款码，按码记在 21/26 下，金额缺省为尚欠）、券号付款（记在券的付款方式下并核销）；
         /// 其他操作返回 null，由通用的付款处理

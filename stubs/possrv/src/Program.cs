@@ -198,7 +198,8 @@ namespace PosSrv
             company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
             List = b.pays.Select((p, i) => new PayListModel { Row = (i + 1).ToString(), Pay_name = p.pay_name, Pay_amt = S(p.amt) }).ToList(),
             vip = RechargePayVip(b), order_discounts = b == db.cart && b.lines.Count > 0 ? OrderDiscounts(b) : null,
-            Item = b.lines.Select(CartRow).ToList(), prints = b.time != null ? Prints(b.kind == "recharge" ? "充值小票" : "销售小票", b) : null, dual_screen = Screen(b)
+            Item = b.lines.Select(CartRow).ToList(), prints = b.time != null ? Prints(b.kind == "recharge" ? "充值小票" : "销售小票", b) : null, dual_screen = Screen(b),
+            voice_pay_name = b.time != null ? VoicePayName(b) : null, voice_pay_amt = b.time != null ? S(b.Total) : null
         };
 
         /// <summary>客显（副屏）：单据的商品、金额、付款（付清后加"找零"行）与会员；刚付清后的空购物车带 sleep，副屏先留着付款与找零几秒</summary>
@@ -282,6 +283,9 @@ namespace PosSrv
 
         /// <summary>按 scene 取待付的单据：1 充值（含付费会员），2 门店收支单或会员还款单（记在 recharge），其他为销售购物车</summary>
         static Bill Paying(string scene) => scene == "1" ? db.recharge : scene == "2" ? db.store ?? db.recharge : db.cart;
+
+        /// <summary>会员支付（PayVip、PayVipEnter）按 scene 取待付的单据：2 同 Paying，其他（结算页打开时为 1）为销售购物车</summary>
+        static Bill VipPaying(string scene) => Paying(scene == "2" ? "2" : "0");
 
         /// <summary>待付单据的类别（Finish 按它做后续）</summary>
         static string KindOf(Bill b) => b != null && b == db.store ? "store" : b != null && b == db.recharge ? "recharge" : "sale";
@@ -513,14 +517,16 @@ namespace PosSrv
                 case "PayVip":
                     var payer = FindVip(A("vip_no"));
                     if (payer == null) return Fail("会员不存在");
-                    var due = Paying(A("scene"))?.Owed ?? 0;
+                    var due = VipPaying(A("scene"))?.Owed ?? 0;
+                    var offered = VipDetail(payer);
+                    offered.coupons = VipCoupons(payer.vip_no);
                     return Ok(new PayVipResultModel
                     {
-                        vip = VipDetail(payer), total_amt = S(due), sum_amt = S(Math.Min(payer.balance, due)),
+                        vip = offered, coupons = offered.coupons, total_amt = S(due), sum_amt = S(Math.Min(payer.balance, due)),
                         pays = new List<PayResultDetailModel> { new PayResultDetailModel { row = "1", pay_no = "40", pay_name = "会员卡", pay_amt = S(Math.Min(payer.balance, due)), pay_balance = S(payer.balance) } }
                     });
                 case "PayVipEnter":
-                    var target = Paying(A("scene"));
+                    var target = VipPaying(A("scene"));
                     if (target == null || target.lines.Count == 0) return Fail("没有待支付的单据");
                     // 有支付密码的会员：先答 100 让前台验密（VipPayPassword），再带 is_verified_password "1" 重发
                     var holder = FindVip(A("vip_no"));
