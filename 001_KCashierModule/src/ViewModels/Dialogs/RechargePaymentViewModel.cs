@@ -38,6 +38,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         public new void OnDialogClosed()
         {
             eventAggregator.GetEvent<RechargePayInputFinishEvent>().Unsubscribe(rechargeInput);
+            UnSubscribeEvent();
             base.OnDialogClosed();
         }
 
