@@ -221,7 +221,11 @@ namespace PosSrv
                     var code = A("code");
                     var vips = db.vips.Where(v => code != "" && (A("code_type") == "2" ? UserId(v) == code
                         : v.vip_no == code || v.telephone == code || v.card_number == code || A("is_exact") != "1" && (v.name ?? "").Contains(code))).ToList();
-                    // 换卡查新卡号（9.1）与开卡（5）：没找到是成功、零行（新卡号、新会员开卡）；其他场景答 Special（查询界面据此给出注册）
+                    // 开卡读卡号（场景 5、code_type 0）：答所输的卡号（未制卡），已被会员用的卡号不能再开
+                    if (A("scene") == "5" && A("code_type") == "0")
+                        return db.vips.Any(v => v.card_number == code || v.vip_no == code) ? Fail("该卡号已被使用")
+                            : Ok(new QueryVipMDataModel { total_count = 1, vip_quick_identify = "0", vips = new List<QueryVipMListModel> { new QueryVipMListModel { line_id = "1", card_number = code, if_made_card = "0" } } });
+                    // 换卡查新卡号（9.1）与开卡时按手机号查会员（5）：没找到是成功、零行（新卡号、新会员开卡）；其他场景答 Special（查询界面据此给出注册）
                     if (vips.Count == 0 && A("scene") != "9.1" && A("scene") != "5")
                     {
                         // 换卡前的旧卡：答出会员并要求验证新卡号（SwipeValidate）
