@@ -142,7 +142,7 @@ namespace K.CashierModule.Models.Dialogs.ChangeICCard
             set { _isShowWriteCardWait = value; OnPropertyChanged("IsShowWriteCardWait"); }
         }
 
-        private bool _isShowChangeBtn;
+        private bool _isShowChangeBtn = true;
 
         public bool IsShowChangeBtn
         {
