@@ -198,7 +198,7 @@ namespace PosSrv
             company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
             List = b.pays.Select((p, i) => new PayListModel { Row = (i + 1).ToString(), Pay_name = p.pay_name, Pay_amt = S(p.amt) }).ToList(),
             vip = RechargePayVip(b), order_discounts = b == db.cart && b.lines.Count > 0 ? OrderDiscounts(b) : null,
-            Item = b.lines.Select(CartRow).ToList(), prints = b.time != null ? Prints(b.kind == "recharge" ? "充值小票" : "销售小票", b) : null, dual_screen = Screen(b)
+            Item = b.lines.Select(CartRow).ToList(), prints = b.time != null ? Prints(b.kind == "recharge" ? "充值小票" : b.kind == "store" ? "门店单" : "销售小票", b) : null, dual_screen = Screen(b)
         };
 
         /// <summary>客显（副屏）：单据的商品、金额、付款（付清后加"找零"行）与会员；刚付清后的空购物车带 sleep，副屏先留着付款与找零几秒</summary>
@@ -343,6 +343,9 @@ namespace PosSrv
                     var user = db.users.FirstOrDefault(u => u.account == A("Account"));
                     if (user == null || user.password != A("Password")) return Fail("账号或密码错误");
                     db.session = new Session { token = Guid.NewGuid().ToString("N"), account = user.account, name = user.name, time = Now() };
+                    // 本机的收银模式与主题（初始化所选、设置页所存，登录时带来）记下，在 setting 里下发
+                    if (A("operation_mode") != "") db.setting.operation_mode = A("operation_mode");
+                    if (A("theme_type") != "") db.setting.theme_type = A("theme_type");
                     var power = new PowerModel();
                     foreach (var p in typeof(PowerModel).GetProperties())
                         p.SetValue(power, user.powers.Contains("*") || user.powers.Contains(p.Name, StringComparer.OrdinalIgnoreCase) ? "1" : "0");

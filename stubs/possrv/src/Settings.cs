@@ -74,13 +74,17 @@ namespace PosSrv
             return o.ToObject<T>();
         }
 
-        /// <summary>设置页的 show_data 默认值：config 中同名的字段，加机号与语言</summary>
+        /// <summary>设置页的 show_data 默认值：config 中同名的字段，加机号、语言、页上的开关与收银模式</summary>
         static JObject ShowDataDefaults()
         {
             var cfg = JObject.FromObject(db.config);
             var show = new JObject(typeof(ShowData).GetProperties().Where(p => cfg[p.Name] != null && cfg[p.Name].Type != JTokenType.Null).Select(p => new JProperty(p.Name, cfg[p.Name])));
             show["pos_code"] = C("pos_code");
             if (show["lang"] == null) show["lang"] = "zh";
+            // 设置页写回的开关未存过时为 "0"，收银模式取登录下发的 setting（设置页的 HasChanged 按同样的值比较）
+            foreach (var k in new[] { "is_proxy", "is_show_preset_item", "is_xdd_pay_open", "is_cashier_animation", "is_merge_same_rows", "is_plu_code_valid", "is_voice_broadcast", "is_show_sale_man_name", "is_show_sale_man_name_switch" })
+                if (show[k] == null) show[k] = "0";
+            if (show["operation_mode"] == null) show["operation_mode"] = db.setting.operation_mode;
             return new JObject(new JProperty("show_data", show));
         }
 
@@ -134,6 +138,7 @@ namespace PosSrv
                     var pos = Keep("SetPos", q, saving, op == "300" ? "show_data.xdd_pay_setting" : "show_data", ShowDataDefaults());
                     if (op == "200" && new[] { "lang", "pos_code", "operation_mode" }.Any(k => (string)pos["show_data"][k] != (string)before["show_data"]?[k])) db.restart_message = "语言、机号或收银模式已修改，请重新登录";
                     if (op == "200") db.config = Into(db.config, pos["show_data"]);
+                    if (op == "200") db.setting = Into(db.setting, pos["show_data"]);
                     pos["preset_item_count"] = db.tabs.Where(t => t.tab_no != "pos_ai").Sum(t => t.codes.Count).ToString();
                     pos["preset_item_exist"] = (string)pos["preset_item_count"] == "0" ? "0" : "1";
                     return Ok(pos);

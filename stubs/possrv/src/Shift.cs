@@ -20,7 +20,7 @@ namespace PosSrv
 
     public partial class Db
     {
-        /// <summary>营业日期（yyyy-MM-dd）；空为当天。ChangeTradeDate 设，登录后的 AfterLoginValid 读</summary>
+        /// <summary>营业日期（yyyy-MM-dd）；空为当天。ChangeTradeDate 设，打印日结清空，登录后的 AfterLoginValid 读</summary>
         public string trade_date;
         /// <summary>缴款：正在录入的缴款单、已确认的缴款</summary>
         public List<PayInLine> pay_in;
@@ -157,6 +157,8 @@ namespace PosSrv
                         prints = Prints(duty ? "班结单" : "日结单", null, (duty ? new List<SettlementDutyModel> { mine } : daily).SelectMany(DutyRows).ToArray())
                     };
                     if (A("is_print") == "1" && duty) CloseShift();
+                    // 打印营业日的日结即关账：营业日期清空，下次登录（AfterLoginValid）取当天，不再提示 9005
+                    if (A("is_print") == "1" && !duty && day == TradeDate) db.trade_date = null;
                     return Ok(settled);
                 case "ChangeTradeDate":
                     if (!DateTime.TryParse(A("trade_date"), out var trade)) return Fail("营业日期格式错误");
