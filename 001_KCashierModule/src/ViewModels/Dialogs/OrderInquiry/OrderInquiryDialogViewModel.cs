@@ -72,7 +72,7 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
             OrderInquiryDialogModel = new OrderInquiryDialogModel();
             OrderInquiryDialogModel.RetailTitle.Check = true;
             CloseCmd = new DelegateCommand(Close);
-            ShowQueryCommand = new DelegateCommand(RefreshOrder);
+            ShowQueryCommand = new DelegateCommand(ShowQuery);
             ScaneQueryQueryCommand = new DelegateCommand(RefreshOrder);
             RefreshOrderCommand = new DelegateCommand(RefreshOrder);
             RowCommand = new DelegateCommand<string>(Row);
@@ -126,6 +126,21 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
                     row++;
                 }
             }
+        }
+
+        /// <summary>
+        /// 输入查询：在查询框（QueryDialog）里录入订单号或手机号后四位，确定后按它查询（清空则查全部）
+        /// </summary>
+        public void ShowQuery()
+        {
+            dialogService.ShowDialog(nameof(K.Controls.Controls.QueryDialog), new DialogParameters($"txt={OrderInquiryDialogModel.Keyword}"), dr =>
+            {
+                if (dr?.Result == ButtonResult.Yes)
+                {
+                    OrderInquiryDialogModel.Keyword = dr.Parameters.GetValue<string>("value") ?? "";
+                    RefreshOrder();
+                }
+            });
         }
 
         /// <summary>
