@@ -277,9 +277,10 @@ namespace K.CashierModule.Models
             set { _printZero = value; OnPropertyChanged("PrintZero"); }
         }
 
-        private ObservableCollection<KeyValue> _printZeros = new ObservableCollection<KeyValue>();
+        /// <summary>开启时的选项（下拉框项为 ComBoBoxEntity，开启时提交其 Key，"0" 为关闭）</summary>
+        private ObservableCollection<ComBoBoxEntity> _printZeros = new ObservableCollection<ComBoBoxEntity> { new ComBoBoxEntity { Key = "1", Value = "1" } };
 
-        public ObservableCollection<KeyValue> PrintZeros
+        public ObservableCollection<ComBoBoxEntity> PrintZeros
         {
             get { return _printZeros; }
             set { _printZeros = value; OnPropertyChanged("PrintZeros"); }
@@ -301,9 +302,10 @@ namespace K.CashierModule.Models
             set { _printbBranchName = value; OnPropertyChanged("PrintbBranchName"); }
         }
 
-        private ObservableCollection<KeyValue> _printbBranchNames = new ObservableCollection<KeyValue>();
+        /// <summary>开启时的选项（下拉框项为 ComBoBoxEntity，开启时提交其 Key，"0" 为关闭）</summary>
+        private ObservableCollection<ComBoBoxEntity> _printbBranchNames = new ObservableCollection<ComBoBoxEntity> { new ComBoBoxEntity { Key = "1", Value = "1" } };
 
-        public ObservableCollection<KeyValue> PrintbBranchNames
+        public ObservableCollection<ComBoBoxEntity> PrintbBranchNames
         {
             get { return _printbBranchNames; }
             set { _printbBranchNames = value; OnPropertyChanged("PrintbBranchNames"); }
