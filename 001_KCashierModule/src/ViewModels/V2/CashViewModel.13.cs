@@ -281,7 +281,7 @@ namespace K.CashierModule.ViewModels.V2
         /// Rebuilds the sale lines, the hot menus and the second screen from a cart response. When
         /// no response is given, it fetches one synchronously.
         /// </summary>
-        public void RefreshCart(Response<CartDataModel> result = null)
+        public void RefreshCartLines(Response<CartDataModel> result = null)
         {
             CurrentView.Dispatcher.Invoke(new Action(() =>
             {

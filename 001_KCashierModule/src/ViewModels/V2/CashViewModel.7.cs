@@ -37,7 +37,7 @@ namespace K.CashierModule.ViewModels.V2
     {
         #region 方法
 
-        private void RefreshCart(object obj)
+        private void RefreshCart(object obj = null)
         {
             bool c = false;
             if (obj is string ss && ss == "PayFinished")
