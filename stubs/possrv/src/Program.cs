@@ -19,8 +19,8 @@ using System.Threading;
 
 namespace PosSrv
 {
-    /// <summary>商品</summary>
-    public partial class Goods { public string code, name, unit; public decimal price; }
+    /// <summary>商品；control_price、control_discount、control_qty 为购物车行的改价、折扣、改数量控制（"0" 不许改；数量 "1" 只许整数，其他值可带小数）</summary>
+    public partial class Goods { public string code, name, unit, control_price = "1", control_discount = "1", control_qty = "1"; public decimal price; }
 
     /// <summary>收银员</summary>
     public partial class User { public string account, password, name; public List<string> powers = new List<string>(); }
@@ -169,12 +169,15 @@ namespace PosSrv
         #endregion
 
         #region 模型转换
-        static OrderCartListModel CartRow(Line l, int i) => new OrderCartListModel
+        static OrderCartListModel CartRow(Line l, int i) => CartRow(l, i, db.goods.FirstOrDefault(g => g.code == l.code) ?? new Goods());
+
+        static OrderCartListModel CartRow(Line l, int i, Goods g) => new OrderCartListModel
         {
             Row = (i + 1).ToString(), line_id = (i + 1).ToString(), Code = l.code, key = l.code, Name = l.name, Unit = l.unit, Qty = Q(l.qty),
             Price = S(l.price * l.discount), Org_price = S(l.org_price), Amt = S(l.Amt), Org_Amt = S(l.org_price * l.qty),
             Promote_amt = S(l.org_price * l.qty - l.Amt), Sales_no = l.sales_no, animation_price = S(l.price),
-            customer_display_price = S(l.price * l.discount), customer_display_org_price = S(l.org_price), customer_display_unit = l.unit
+            customer_display_price = S(l.price * l.discount), customer_display_org_price = S(l.org_price), customer_display_unit = l.unit,
+            Control_price = g.control_price, Control_discount = g.control_discount, Control_qty = g.control_qty
         };
 
         /// <summary>购物车：size 为每页行数（0 为不分页），给出当前行所在的一页，Row_current 为该页里的位置</summary>
