@@ -61,7 +61,7 @@ namespace K.CashierModule.Views.V2
             {
                 this.vm = thisvm;
             }
-            this.Focus();
+            this.txtQuery.Focus();
             InitDic();
             loadAction();
             // These handlers are added on every Loaded event. A control that is loaded again gets
