@@ -375,8 +375,9 @@ public class ScaleViewModel : BaseViewModel
             OldParity = ScaleModel.Parity;
             OldStopBits = ScaleModel.StopBits;
 
-            // Closes the current scale connection so the next use opens it with the new settings.
+            // Closes the current scale connection; the sale screens open it again with the new settings.
             weighService.Close();
+            eventAggregator.GetEvent<CommonEvent>().Publish($"{EventsType.UpdateWeightSetting}");
             eventAggregator.GetEvent<CommonEvent>().Publish($"{EventsType.RefreshPrintListEvent}");
             _isSuccess = false;
         }
@@ -695,6 +696,7 @@ public class ScaleViewModel : BaseViewModel
         }
         isAIJump = false;
         weighService.Close();
+        eventAggregator.GetEvent<CommonEvent>().Publish($"{EventsType.UpdateWeightSetting}");
         eventAggregator.GetEvent<CommonEvent>().Publish($"{EventsType.RefreshPrintListEvent}");
         _isSuccess = false;
     }

@@ -636,7 +636,7 @@ namespace K.CashierModule.ViewModels.V2
                                     WeightStabilization_SelectItem(_noPriceParamsModel);
                                     break;
                                 case "Enter":
-                                    eventAggregator.GetEvent<ScanCodeEvent>().Publish(GlobalClass.PageObject_Weight);
+                                    InputMethod(GlobalClass.PageObject_Weight?.ToString());
                                     break;
                                 case "ItemBuy":
                                     eventAggregator.GetEvent<ItemBuyCloseLoadingEvent>().Publish(GlobalClass.PageObject_Weight);
