@@ -1,7 +1,13 @@
+using K.CashierModule.Helpers;
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
+using K.Core.Definition;
+using K.Core.Events;
+using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace K.CashierModule.Views.Dialogs
 {
@@ -23,6 +29,35 @@ namespace K.CashierModule.Views.Dialogs
                 Focusable = true;
                 Focus();
                 vm.LoadCmd.Execute(this);
+                loadAction(vm);
+            }
+        }
+
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            if (QuickKeyManager.Instance.Exec(GetType(), Convert.ToInt32(e.Key)))
+            {
+                e.Handled = true;
+            }
+            base.OnPreviewKeyDown(e);
+        }
+
+        /// <summary>
+        /// Esc closes the dialog, F1-F6 scroll to the groups in the server's order, and each
+        /// function's hotkey runs the action its button runs.
+        /// </summary>
+        private void loadAction(MoreDialogViewModel vm)
+        {
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.MoreDialog_Close, delegate { vm.CloseCommand.Execute(CloseEventType.MoreView.ToString()); });
+            var groups = new[] { QuickKeyDefined.MoreDialog_Function, QuickKeyDefined.MoreDialog_Special, QuickKeyDefined.MoreDialog_System, QuickKeyDefined.MoreDialog_Documents, QuickKeyDefined.MoreDialog_VipManger, QuickKeyDefined.MoreDialog_CardChange };
+            for (int i = 0; i < groups.Length; i++)
+            {
+                var index = i;
+                QuickKeyManager.Instance.AddKeyOperate(groups[i], delegate { vm.SelectWorkRadioCmd.Execute(vm.DataModel.WorkList?.ElementAtOrDefault(index)); });
+            }
+            foreach (var key in QuickKeyManager.Instance.WorkplaceMap.Keys.Where(k => k.StartsWith(nameof(MoreDialog))))
+            {
+                QuickKeyManager.Instance.AddKeyOperate(key, delegate { WorkbenchHelper.GetFuncPro(key)?.ExeAction?.Invoke(); });
             }
         }
     }
