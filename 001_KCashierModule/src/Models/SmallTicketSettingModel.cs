@@ -399,7 +399,8 @@ namespace K.CashierModule.Models
             set { _isPrintBranchName = value; OnPropertyChanged("IsPrintBranchName"); }
         }
 
-        private string _normalTextForColor;
+        /// <summary>预览文字与空行提示的颜色：主题的小票设置文字色（预览分隔线同色）</summary>
+        private string _normalTextForColor = System.Windows.Application.Current?.Resources["TicketSettingContentDescForBrush"]?.ToString();
 
         public string NormalTextForColor
         {
@@ -407,7 +408,7 @@ namespace K.CashierModule.Models
             set { _normalTextForColor = value; OnPropertyChanged("NormalTextForColor"); }
         }
 
-        private string _nullRowTextForColor;
+        private string _nullRowTextForColor = System.Windows.Application.Current?.Resources["TicketSettingContentDescForBrush"]?.ToString();
 
         public string NullRowTextForColor
         {

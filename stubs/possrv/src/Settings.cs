@@ -448,7 +448,10 @@ namespace PosSrv
                         order_id = "00000000", time = Now(), oper_name = db.session?.name,
                         lines = db.goods.Take(2).Select(g => new Line { code = g.code, name = g.name, unit = g.unit, price = g.price, org_price = g.price }).ToList()
                     };
-                    return Ok(new PayDataModel { prints = new List<object> { Prints("销售小票", sample) } });
+                    var slip = Prints("销售小票", sample);
+                    // 设置页的预览（is_preview 1）显示文字格的 preview_text_value
+                    if (A("is_preview") == "1") slip.SelectMany(r => r.print_infos).Where(c => c.type == "text").ToList().ForEach(c => c.preview_text_value = c.text_value);
+                    return Ok(new PayDataModel { prints = new List<object> { slip } });
                 case "UploadImgFile":
                     var uploads = Directory.CreateDirectory(Path.Combine(dir, "uploads")).FullName;
                     var path = Path.Combine(uploads, Path.GetFileName(A("name")));
