@@ -399,20 +399,22 @@ namespace K.CashierModule.Models
             set { _isPrintBranchName = value; OnPropertyChanged("IsPrintBranchName"); }
         }
 
-        /// <summary>预览文字与空行提示的颜色：主题的小票设置文字色（预览分隔线同色）</summary>
-        private string _normalTextForColor = System.Windows.Application.Current?.Resources["TicketSettingContentDescForBrush"]?.ToString();
+        /// <summary>预览文字与空行提示未设颜色时用主题的小票设置文字色（预览分隔线同色）</summary>
+        private static string ThemeTextForColor => System.Windows.Application.Current?.Resources["TicketSettingContentDescForBrush"]?.ToString();
+
+        private string _normalTextForColor;
 
         public string NormalTextForColor
         {
-            get { return _normalTextForColor; }
+            get { return _normalTextForColor ?? ThemeTextForColor; }
             set { _normalTextForColor = value; OnPropertyChanged("NormalTextForColor"); }
         }
 
-        private string _nullRowTextForColor = System.Windows.Application.Current?.Resources["TicketSettingContentDescForBrush"]?.ToString();
+        private string _nullRowTextForColor;
 
         public string NullRowTextForColor
         {
-            get { return _nullRowTextForColor; }
+            get { return _nullRowTextForColor ?? ThemeTextForColor; }
             set { _nullRowTextForColor = value; OnPropertyChanged("NullRowTextForColor"); }
         }
 
