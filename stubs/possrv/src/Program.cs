@@ -153,6 +153,12 @@ namespace PosSrv
                     try { w.WriteLine(line); } catch (Exception) { channels.Remove(w); }
         }
 
+        /// <summary>视频叠加器（外设设置存了设备编号时）：推送 0006 的一行销售文字，status "1" 先清屏（每单第一件商品）</summary>
+        static void Overlay(string message, bool clear)
+        {
+            if (!string.IsNullOrEmpty(db.other_device?.video_device?.video_device_no)) Push("0006", new VideoSupModel { message = message, status = clear ? "1" : "0" });
+        }
+
         static HeartbeatDataModel Heartbeat() => new HeartbeatDataModel { Online_status = "1", Vip_Online_Status = "1", Notify_count = Unread, Notify_new = Unread, Order_count = "0", Login_Rate = 100, Now = Now(), Upgrade_file_path = UpgradePackage() };
 
         #region 工具
@@ -256,6 +262,7 @@ namespace PosSrv
             db.orders.Add(b);
             if (kind == "refund") Refunded(b);
             if (kind == "sale") PointsSpent(b);
+            if (kind == "sale") Overlay($"合计 {S(b.Total)} 实收 {S(b.pays.Sum(p => p.amt))} 找零 {S(b.change)}", false);
             if (kind == "recharge") Recharged(b);
             if (kind == "sale") db.cart = new Bill();
             if (kind == "refund") db.refund = null;
@@ -410,6 +417,7 @@ namespace PosSrv
                     if (same != null) same.qty += qty;
                     else cart.lines.Add(same = new Line { code = goods.code, name = goods.name, unit = goods.unit, price = goods.price, org_price = goods.price, qty = qty });
                     cart.row = cart.lines.IndexOf(same);
+                    Overlay($"{same.name} {S(same.qty)} x {S(same.price)}", cart.lines.Count == 1 && same.qty == qty);
                     return Ok(new InputDataModel { Operate = "0", message = same.name, Item = CartRow(same, cart.row) });
                 case "QueryItem":
                 case "InventoryItem":
