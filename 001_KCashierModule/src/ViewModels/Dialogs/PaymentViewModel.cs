@@ -2899,7 +2899,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         /// This submits the result of a payment-method dialog according to its pay number and
         /// handles the outcome.
         /// </summary>
-        void PayAfter(IDialogResult dr, PayWay pw, Action<IDialogResult> paySuccessCallback = null, Action<object> payFailCallback = null)
+        protected void PayAfter(IDialogResult dr, PayWay pw, Action<IDialogResult> paySuccessCallback = null, Action<object> payFailCallback = null)
         {
             // A None result means the payment dialog was closed without an outcome, so nothing is
             // submitted.
