@@ -635,12 +635,9 @@ namespace K.CashierModule.ViewModels
 
             if (CheckFunctionGrant("批次盘点", "batch_inventory"))
             {
-                // 盘点单的商品列表与改行按盘点业务走，关闭后回到销售
-                GlobalClass.CurPageBusiness = BusinessType.Inventory;
                 dialogService.ShowDialog(nameof(BatchInventoryBrowseView), new DialogParameters($""),
                     dr =>
                     {
-                        GlobalClass.CurPageBusiness = BusinessType.None;
                         eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                     });
             }

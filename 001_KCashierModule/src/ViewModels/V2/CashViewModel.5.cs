@@ -602,11 +602,8 @@ namespace K.CashierModule.ViewModels.V2
 
             if (CheckFunctionGrant(Lang.label_batch_inventory, "batch_inventory"))
             {
-                // 盘点单的商品列表与改行按盘点业务走，关闭后回到销售
-                GlobalClass.CurPageBusiness = BusinessType.Inventory;
                 dialogService.ShowDialog(typeof(Views.Dialogs.BatchInventoryBrowseView).Name, new DialogParameters($""), dr =>
                 {
-                    GlobalClass.CurPageBusiness = BusinessType.None;
                     this.eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
                 });
             }
