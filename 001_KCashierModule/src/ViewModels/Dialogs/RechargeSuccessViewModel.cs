@@ -52,7 +52,15 @@ namespace K.CashierModule.ViewModels.Dialogs
                 return "会员充值";
             }
         }
-        public RechargeSuccessModel DataModel { get; set; }
+        private RechargeSuccessModel _dataModel;
+        /// <summary>
+        /// 充值结果（打开时按应答换新，通知界面）
+        /// </summary>
+        public RechargeSuccessModel DataModel
+        {
+            get { return _dataModel; }
+            set { _dataModel = value; OnPropertyChanged(nameof(DataModel)); }
+        }
 
         public event Action<IDialogResult> RequestClose;
 
