@@ -34,7 +34,15 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
 		PayDataModel _PayDataMode;
 		public event Action<IDialogResult> RequestClose;
 		
-		public PaidVipSuccessModel DataModel { get; set; }
+		private PaidVipSuccessModel _dataModel;
+		/// <summary>
+		/// 开通结果（打开时按应答换新，通知界面）
+		/// </summary>
+		public PaidVipSuccessModel DataModel
+		{
+			get { return _dataModel; }
+			set { _dataModel = value; OnPropertyChanged(nameof(DataModel)); }
+		}
 		public DelegateCommand PrintBillCommand { get; set; }
 		public DelegateCommand ContinueCommand { get; set; }
 		public DelegateCommand<FunctionEventArgs<bool>> TimerEndCmd { get; set; }
@@ -96,8 +104,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
 		}
 		
 		/// <summary>
-		/// Replaces DataModel with a new instance each time; bindings see the new instance only if
-		/// the base class reports the change.
+		/// Replaces DataModel with a new instance each time; its setter tells the view.
 		/// </summary>
 		private void GetData(string value)
 		{
