@@ -73,6 +73,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 jsonStr = jsonStr.Replace("~#", "&");
                 // Invalid JSON throws here; JSON null sets CouponsData to null.
                 CouponsData = JsonConvert.DeserializeObject<CouponsModel>(jsonStr);
+                OnPropertyChanged(nameof(CouponsData));
             }
         }
         /// <summary>
