@@ -741,7 +741,7 @@ namespace K.CashierModule.ViewModels
             {
                 bool grantResult = true;
                 // Operate "0" means the user lacks the pay-in permission, so a supervisor
-                // authorisation dialog must return OK first. This relies on ShowDialog being
+                // authorisation dialog must return Yes first. This relies on ShowDialog being
                 // modal, so grantResult is set before it is tested.
                 if (res?.Data?.operate == "0")
                 {

@@ -185,7 +185,7 @@ namespace K.CashierModule.ViewModels.V2 {
         }
         /// <summary>
         /// Returns true straight away unless the power lookup reports operate "0". In that case the
-        /// result is true only if AuthorizeDialog's callback reports OK before this method returns.
+        /// result is true only if AuthorizeDialog's callback reports Yes before this method returns.
         /// A failed lookup gives null data, which counts as granted here; GetUserPowerAuthority has
         /// already shown the failure notice.
         /// </summary>
