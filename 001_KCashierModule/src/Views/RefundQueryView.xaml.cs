@@ -38,8 +38,6 @@ namespace K.CashierModule.Views
                 Focusable = true;
                 Focus();
                 vm.LoadCmd.Execute(this);
-                // 从订单查询带单号打开（orderid 记为上次查询的小票号）：直接查出该单
-                if (!string.IsNullOrEmpty(vm.LastTimeStr)) vm.QueryCommand.Execute();
             }
         }
     }
