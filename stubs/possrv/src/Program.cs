@@ -196,8 +196,14 @@ namespace PosSrv
             is_show_total_promote_amt = b.lines.Sum(l => l.org_price * l.qty) > b.Total ? "1" : "0", Page_count = Math.Max((b.lines.Count + size - 1) / size, 1).ToString(), Page_current = (row / size).ToString(),
             Row_current = b.lines.Count > 0 ? (row % size).ToString() : "", item_stock_message = b == db.cart ? StockMessage(b) : null, Hang_Count = db.hung.Count.ToString(), sale_way = b.item_return ? "2" : "0", cart_type = b.pre_pack ? "1" : "0",
             Trade_date = TradeDate, item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).Skip(row / size * size).Take(size).ToList(),
-            Has_Preset_Item = db.tabs.Count > 0 ? "1" : "0", Itemlist = string.Join(";", b.lines.Select(l => l.code)), Hot_Menu_List = HotMenuPreview(db.hot_menu), vip = CartVip(b), dual_screen = Screen(b)
+            Has_Preset_Item = db.tabs.Count > 0 ? "1" : "0", Itemlist = string.Join(";", b.lines.Select(l => l.code)), Hot_Menu_List = HotMenuPreview(db.hot_menu), vip = CartVip(b), dual_screen = Screen(b),
+            Previous_info = b == db.cart && b.lines.Count == 0 ? LastOrderInfo() : null
         };
+
+        /// <summary>上单信息（空购物车时显示）：最近一张销售或退货单的应收、实收与找零；sale_way 1 为付款、2 为退款</summary>
+        static PreviousInfo LastOrderInfo() => db.orders.LastOrDefault(o => o.kind == "sale" || o.kind == "refund") is Bill o
+            ? new PreviousInfo { sum_amt = S(o.Total), total_amt = S(o.pays.Sum(p => p.amt)), dibs_amt = S(o.change), total_qty = Q(o.lines.Sum(l => l.qty)), sale_way = o.kind == "refund" ? "2" : "1" }
+            : null;
 
         static PayDataModel PayData(Bill b) => new PayDataModel
         {
