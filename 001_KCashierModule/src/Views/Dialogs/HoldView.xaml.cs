@@ -1,7 +1,10 @@
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
+using K.Core.Definition;
+using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace K.CashierModule.Views.Dialogs
 {
@@ -23,7 +26,28 @@ namespace K.CashierModule.Views.Dialogs
                 Focusable = true;
                 Focus();
                 vm.LoadCmd.Execute(this);
+                loadAction(vm);
             }
+        }
+
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            if (QuickKeyManager.Instance.Exec(GetType(), Convert.ToInt32(e.Key)))
+            {
+                e.Handled = true;
+            }
+            base.OnPreviewKeyDown(e);
+        }
+
+        /// <summary>
+        /// Esc closes the dialog, Up and Down move through the held orders, Enter takes the chosen one back.
+        /// </summary>
+        private void loadAction(HoldViewModel vm)
+        {
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_Close, delegate { vm.Close(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_Up, delegate { vm.hotOperate = "up"; vm.UpDownItemCmd.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_Down, delegate { vm.hotOperate = "down"; vm.UpDownItemCmd.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_Restore, delegate { vm.RestoreCommand.Execute(); });
         }
     }
 }
