@@ -1,7 +1,10 @@
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
+using K.Core.Definition;
+using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace K.CashierModule.Views.Dialogs
 {
@@ -23,7 +26,36 @@ namespace K.CashierModule.Views.Dialogs
                 Focusable = true;
                 Focus();
                 vm.LoadCmd.Execute(this);
+                loadAction(vm);
             }
+        }
+
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            if (QuickKeyManager.Instance.Exec(GetType(), Convert.ToInt32(e.Key)))
+            {
+                e.Handled = true;
+            }
+            base.OnPreviewKeyDown(e);
+        }
+
+        /// <summary>
+        /// Esc closes, Up and Down move through the goods found, F5 shows the stock; Enter queries a new
+        /// text and buys the chosen goods once the text has been queried (LastTimeStr).
+        /// </summary>
+        private void loadAction(QueryItemViewModel vm)
+        {
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Close, delegate { vm.CloseCmd.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Up, delegate { vm.hotOperate = "up"; vm.UpDownGoodsItemCmd.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Down, delegate { vm.hotOperate = "down"; vm.UpDownGoodsItemCmd.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Stock, delegate { vm.ViewStockCmd.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Ok, delegate
+            {
+                if (vm.DataModel.BarCode == vm.LastTimeStr && vm.DataModel.CurrentItem != null)
+                    vm.ItemBuyCmd.Execute();
+                else
+                    vm.QueryItemCmd.Execute();
+            });
         }
     }
 }
