@@ -540,10 +540,14 @@ namespace PosSrv
                     var due = VipPaying(A("scene"))?.Owed ?? 0;
                     var offered = VipDetail(payer);
                     offered.coupons = VipCoupons(payer.vip_no);
+                    // 400：改会员卡这一行的金额，不超过可用金额（余额与待付的较小者）
+                    var usable = Math.Min(payer.balance, due);
+                    var edited = op == "400" ? D(A("amount")) : usable;
+                    if (edited > usable) return Fail("修改金额不能大于可用金额");
                     return Ok(new PayVipResultModel
                     {
-                        vip = offered, coupons = offered.coupons, total_amt = S(due), sum_amt = S(Math.Min(payer.balance, due)),
-                        pays = new List<PayResultDetailModel> { new PayResultDetailModel { row = "1", pay_no = "40", pay_name = "会员卡", pay_amt = S(Math.Min(payer.balance, due)), pay_balance = S(payer.balance) } }
+                        vip = offered, coupons = offered.coupons, total_amt = S(due), sum_amt = S(edited),
+                        pays = new List<PayResultDetailModel> { new PayResultDetailModel { row = "1", pay_no = "40", pay_name = "会员卡", pay_amt = S(edited), pay_balance = S(payer.balance) } }
                     });
                 case "PayVipEnter":
                     var target = VipPaying(A("scene"));

@@ -37,6 +37,7 @@ namespace K.CashierModule.Views.Dialogs
             {
                 Focusable = true;
                 Focus();
+                vm.LoadData(this);
             }
         }
     }
