@@ -383,7 +383,7 @@ namespace PosSrv
                 case "ValidPassword":
                     return CurrentUser?.password == A("password") ? Ok() : Fail("密码错误");
                 case "Register":
-                    foreach (var k in new[] { "Company_Code:company_no", "Branch_Code:branch_no", "Pos_Code:pos_code" }.Select(s => s.Split(':')))
+                    foreach (var k in new[] { "Company_Code:company_no", "Branch_Code:branch_no", "Pos_Code:pos_code", "Server_Type:server_type", "Server_Name:server_name" }.Select(s => s.Split(':')))
                         if (A(k[0]) != "") db.company[k[1]] = A(k[0]);
                     db.company["registered"] = "1";
                     return Ok(new RegisterDataModel { Pos_Code = C("pos_code"), erp_no = C("erp_no"), erp_name = C("erp_name") });

@@ -325,8 +325,8 @@ namespace PosSrv
                         db.shares.Add(new ShareSettingDataModel
                         {
                             id = (100000 + db.shares.Select(x => int.Parse(x.id) - 100000).DefaultIfEmpty(0).Max() + 1).ToString(), parent_company_no = C("company_no"), brh_no = C("branch_no"),
-                            mac_no = C("pos_code"), device_type = "Windows POS", upload_time = Now(), valid_days = "7", expire_time = DateTime.Now.AddDays(7).ToString("yyyy-MM-dd HH:mm:ss"),
-                            windows_setting = A("req_data"), front_common_setting = A("req_common_data"), desc = A("req_err_msg"), theme_type = db.setting.theme_type, lang = (string)Keep("SetPos", q, false)["show_data"]?["lang"]
+                            mac_no = C("pos_code"), server_type = C("server_type"), server_name = C("server_name"), operation_mode = (string)Keep("SetPos", q, false, null, ShowDataDefaults())["show_data"]?["operation_mode"], device_type = "Windows POS", upload_time = Now(), valid_days = "7", expire_time = DateTime.Now.AddDays(7).ToString("yyyy-MM-dd HH:mm:ss"),
+                            windows_setting = A("req_data"), front_common_setting = A("req_common_data"), desc = A("req_err_msg"), theme_type = db.setting.theme_type, lang = (string)Keep("SetPos", q, false, null, ShowDataDefaults())["show_data"]?["lang"]
                         });
                     }
                     var mine = db.shares.FirstOrDefault(x => x.mac_no == C("pos_code"));
