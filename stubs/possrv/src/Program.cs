@@ -370,7 +370,7 @@ namespace PosSrv
                         User = new UserModel
                         {
                             Token = db.session.token, User_Code = user.account, User_Name = user.name, user_id = user.account, Company_Code = C("company_no"), Company_Name = C("company_name"),
-                            Branch_Code = C("branch_no"), Branch_Name = C("branch_name"), Pos_Id = C("pos_code"), store_house_no = "0001", erp_no = C("erp_no"), erp_name = C("erp_name")
+                            Branch_Code = C("branch_no"), Branch_Name = C("branch_name"), Pos_Id = C("pos_code"), store_house_no = House().store_house_no, store_house_name = House().store_house_name, erp_no = C("erp_no"), erp_name = C("erp_name")
                         },
                         Power = power, Config = db.config, Setting = db.setting, Funcs = new FuncsModel()
                     });
@@ -396,7 +396,7 @@ namespace PosSrv
                     {
                         company_no = C("company_no"), company_name = C("company_name"), branch_no = C("branch_no"), branch_name = C("branch_name"), mac_no = C("pos_code"),
                         oper_no = db.session?.account, oper_name = db.session?.name, erp_no = C("erp_no"), erp_name = C("erp_name"), version = "1.0", serve_version = ServeVersion,
-                        server_addr = "127.0.0.1", server_online = "1", store_house_no = "0001", store_house_name = "主仓", front_version = run.Product_Version
+                        server_addr = "127.0.0.1", server_online = "1", store_house_no = House().store_house_no, store_house_name = House().store_house_name, front_version = run.Product_Version
                     });
                 #endregion
 

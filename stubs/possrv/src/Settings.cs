@@ -74,6 +74,14 @@ namespace PosSrv
             return o.ToObject<T>();
         }
 
+        /// <summary>本机的仓库：设置页存下的（StoreHouses 200 的 code），否则第一个</summary>
+        static HouseDataModel House()
+        {
+            var kept = Keep("StoreHouses", new JObject(), false);
+            var houses = kept["houses"].ToObject<List<HouseDataModel>>();
+            return houses.FirstOrDefault(h => h.store_house_no == (string)kept["code"]) ?? houses[0];
+        }
+
         /// <summary>设置页的 show_data 默认值：config 中同名的字段，加机号、语言、页上的开关与收银模式</summary>
         static JObject ShowDataDefaults()
         {
