@@ -211,7 +211,7 @@ namespace PosSrv
             voice_pay_name = b.time != null ? VoicePayName(b) : null, voice_pay_amt = b.time != null ? S(b.Total) : null
         };
 
-        /// <summary>客显（副屏）：单据的商品、金额、付款（付清后加"找零"行）与会员；刚付清后的空购物车带 sleep，副屏先留着付款与找零几秒</summary>
+        /// <summary>客显（副屏）：单据的商品、金额、付款（付清后加"找零"行）、会员与客显设置的图片；刚付清后的空购物车带 sleep，副屏先留着付款与找零几秒</summary>
         static DaulScreenModel Screen(Bill b) => new DaulScreenModel
         {
             sleep = b.lines.Count == 0 && DateTime.TryParseExact(db.orders.LastOrDefault()?.time, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out var paid) && DateTime.Now - paid < TimeSpan.FromSeconds(3) ? "3" : null,
@@ -223,7 +223,10 @@ namespace PosSrv
             amount = new ScreenAmountInfo { amt = S(b.Total), prom_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), wait_amt = S(Math.Max(b.Owed, 0)) },
             pay = b.pays.Select(p => new ScreenPayInfo { pay_type = p.pay_name, amt = S(p.amt) })
                 .Concat(b.time != null ? new[] { new ScreenPayInfo { pay_type = "找零", amt = S(b.change) } } : new ScreenPayInfo[0]).ToList(),
-            vip = FindVip(b.vip_no) is Vip v ? new ScreenVIPInfo { code = string.IsNullOrEmpty(v.telephone) ? v.vip_no : v.telephone, integral = Q(v.integral), balance = S(v.balance) } : null
+            vip = FindVip(b.vip_no) is Vip v ? new ScreenVIPInfo { code = string.IsNullOrEmpty(v.telephone) ? v.vip_no : v.telephone, integral = Q(v.integral), balance = S(v.balance) } : null,
+            // 客显设置（SetDoubleScreenInfo）里的轮播图与小程序码
+            images_local = db.config.dual_screen_setting?.is_loop_play == "1" ? db.config.dual_screen_setting.images : null,
+            mini_pro = db.config.dual_screen_setting?.is_show_mini_pro == "1" ? new ScreenMiniproInfo { image_local = db.config.dual_screen_setting.mini_pro_image } : null
         };
 
         static QueryVipMDetailModel VipDetail(Vip v) => VipMore(new QueryVipMDetailModel
