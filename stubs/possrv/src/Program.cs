@@ -363,8 +363,8 @@ namespace PosSrv
                     // 本机的收银模式与主题（初始化所选、设置页所存，登录时带来）记下，在 setting 里下发
                     if (A("operation_mode") != "") db.setting.operation_mode = A("operation_mode");
                     if (A("theme_type") != "") db.setting.theme_type = A("theme_type");
-                    // 初始化时扫了分享码：收银模式取分享的设置（前台此时不带模式）
-                    if (db.shares.FirstOrDefault(x => x.id == A("share_setting_id"))?.operation_mode is string shared && shared != "") db.setting.operation_mode = shared;
+                    // 初始化时扫了分享码：前台此时不带模式，本机设置页未存过模式时取分享的设置
+                    if (db.shares.FirstOrDefault(x => x.id == A("share_setting_id"))?.operation_mode is string shared && shared != "" && Keep("SetPos", new JObject(), false)["show_data"]?["operation_mode"] == null) db.setting.operation_mode = shared;
                     var power = new PowerModel();
                     foreach (var p in typeof(PowerModel).GetProperties())
                         p.SetValue(power, user.powers.Contains("*") || user.powers.Contains(p.Name, StringComparer.OrdinalIgnoreCase) ? "1" : "0");
