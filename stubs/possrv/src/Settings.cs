@@ -154,8 +154,11 @@ namespace PosSrv
                     Keep("SetPos", new JObject(new JProperty("lang", A("lang"))), true, "show_data");
                     return Ok();
                 case "SetTheme":
+                    var oldUi = db.setting.theme_type == "0" || db.setting.theme_type == "1";
                     var theme = Keep("SetTheme", q, saving, null, new JObject(new JProperty("theme_type", db.setting.theme_type)));
                     db.setting.theme_type = (string)theme["theme_type"];
+                    // 主题 0、1 为旧收银界面，其余为新界面：换了界面要重新登录（关闭设置时 Restart 提示）
+                    if (saving && oldUi != (db.setting.theme_type == "0" || db.setting.theme_type == "1")) db.restart_message = "收银界面已切换，请重新登录";
                     return Ok(theme);
                 case "SettingWeight":
                     var weigh = Keep("SettingWeight", q, saving, null, db.setting.Weigh == null ? null : JObject.FromObject(db.setting.Weigh));
