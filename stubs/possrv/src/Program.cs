@@ -217,7 +217,7 @@ namespace PosSrv
             voice_pay_name = b.time != null ? VoicePayName(b) : null, voice_pay_amt = b.time != null ? S(b.Total) : null
         };
 
-        /// <summary>客显（副屏）：单据的商品、金额、付款（付清后加"找零"行）与会员；刚付清后的空购物车带 sleep，副屏先留着付款与找零几秒</summary>
+        /// <summary>客显（副屏）：单据的商品、金额、付款（付清后加"找零"行）、会员与客显设置的图片；刚付清后的空购物车带 sleep，副屏先留着付款与找零几秒</summary>
         static DaulScreenModel Screen(Bill b) => new DaulScreenModel
         {
             sleep = b.lines.Count == 0 && DateTime.TryParseExact(db.orders.LastOrDefault()?.time, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out var paid) && DateTime.Now - paid < TimeSpan.FromSeconds(3) ? "3" : null,
@@ -229,7 +229,10 @@ namespace PosSrv
             amount = new ScreenAmountInfo { amt = S(b.Total), prom_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total), wait_amt = S(Math.Max(b.Owed, 0)) },
             pay = b.pays.Select(p => new ScreenPayInfo { pay_type = p.pay_name, amt = S(p.amt) })
                 .Concat(b.time != null ? new[] { new ScreenPayInfo { pay_type = "找零", amt = S(b.change) } } : new ScreenPayInfo[0]).ToList(),
-            vip = FindVip(b.vip_no) is Vip v ? new ScreenVIPInfo { code = string.IsNullOrEmpty(v.telephone) ? v.vip_no : v.telephone, integral = Q(v.integral), balance = S(v.balance) } : null
+            vip = FindVip(b.vip_no) is Vip v ? new ScreenVIPInfo { code = string.IsNullOrEmpty(v.telephone) ? v.vip_no : v.telephone, integral = Q(v.integral), balance = S(v.balance) } : null,
+            // 客显设置（SetDoubleScreenInfo）里的轮播图与小程序码
+            images_local = db.config.dual_screen_setting?.is_loop_play == "1" ? db.config.dual_screen_setting.images : null,
+            mini_pro = db.config.dual_screen_setting?.is_show_mini_pro == "1" ? new ScreenMiniproInfo { image_local = db.config.dual_screen_setting.mini_pro_image } : null
         };
 
         static QueryVipMDetailModel VipDetail(Vip v) => VipMore(new QueryVipMDetailModel
@@ -366,6 +369,8 @@ namespace PosSrv
                     // 本机的收银模式与主题（初始化所选、设置页所存，登录时带来）记下，在 setting 里下发
                     if (A("operation_mode") != "") db.setting.operation_mode = A("operation_mode");
                     if (A("theme_type") != "") db.setting.theme_type = A("theme_type");
+                    // 初始化时扫了分享码：前台此时不带模式，本机设置页未存过模式时取分享的设置
+                    if (db.shares.FirstOrDefault(x => x.id == A("share_setting_id"))?.operation_mode is string shared && shared != "" && Keep("SetPos", new JObject(), false)["show_data"]?["operation_mode"] == null) db.setting.operation_mode = shared;
                     var power = new PowerModel();
                     foreach (var p in typeof(PowerModel).GetProperties())
                         p.SetValue(power, user.powers.Contains("*") || user.powers.Contains(p.Name, StringComparer.OrdinalIgnoreCase) ? "1" : "0");
@@ -376,7 +381,7 @@ namespace PosSrv
                         User = new UserModel
                         {
                             Token = db.session.token, User_Code = user.account, User_Name = user.name, user_id = user.account, Company_Code = C("company_no"), Company_Name = C("company_name"),
-                            Branch_Code = C("branch_no"), Branch_Name = C("branch_name"), Pos_Id = C("pos_code"), store_house_no = "0001", erp_no = C("erp_no"), erp_name = C("erp_name")
+                            Branch_Code = C("branch_no"), Branch_Name = C("branch_name"), Pos_Id = C("pos_code"), store_house_no = House().store_house_no, store_house_name = House().store_house_name, erp_no = C("erp_no"), erp_name = C("erp_name")
                         },
                         Power = power, Config = db.config, Setting = db.setting, Funcs = new FuncsModel()
                     });
@@ -389,7 +394,7 @@ namespace PosSrv
                 case "ValidPassword":
                     return CurrentUser?.password == A("password") ? Ok() : Fail("密码错误");
                 case "Register":
-                    foreach (var k in new[] { "Company_Code:company_no", "Branch_Code:branch_no", "Pos_Code:pos_code" }.Select(s => s.Split(':')))
+                    foreach (var k in new[] { "Company_Code:company_no", "Branch_Code:branch_no", "Pos_Code:pos_code", "Server_Type:server_type", "Server_Name:server_name" }.Select(s => s.Split(':')))
                         if (A(k[0]) != "") db.company[k[1]] = A(k[0]);
                     db.company["registered"] = "1";
                     return Ok(new RegisterDataModel { Pos_Code = C("pos_code"), erp_no = C("erp_no"), erp_name = C("erp_name") });
@@ -402,7 +407,7 @@ namespace PosSrv
                     {
                         company_no = C("company_no"), company_name = C("company_name"), branch_no = C("branch_no"), branch_name = C("branch_name"), mac_no = C("pos_code"),
                         oper_no = db.session?.account, oper_name = db.session?.name, erp_no = C("erp_no"), erp_name = C("erp_name"), version = "1.0", serve_version = ServeVersion,
-                        server_addr = "127.0.0.1", server_online = "1", store_house_no = "0001", store_house_name = "主仓", front_version = run.Product_Version
+                        server_addr = "127.0.0.1", server_online = "1", store_house_no = House().store_house_no, store_house_name = House().store_house_name, front_version = run.Product_Version
                     });
                 #endregion
 

@@ -74,6 +74,14 @@ namespace PosSrv
             return o.ToObject<T>();
         }
 
+        /// <summary>本机的仓库：设置页存下的（StoreHouses 200 的 code），否则第一个</summary>
+        static HouseDataModel House()
+        {
+            var kept = Keep("StoreHouses", new JObject(), false);
+            var houses = kept["houses"].ToObject<List<HouseDataModel>>();
+            return houses.FirstOrDefault(h => h.store_house_no == (string)kept["code"]) ?? houses[0];
+        }
+
         /// <summary>设置页的 show_data 默认值：config 中同名的字段，加机号、语言、页上的开关与收银模式</summary>
         static JObject ShowDataDefaults()
         {
@@ -146,8 +154,11 @@ namespace PosSrv
                     Keep("SetPos", new JObject(new JProperty("lang", A("lang"))), true, "show_data");
                     return Ok();
                 case "SetTheme":
+                    var oldUi = db.setting.theme_type == "0" || db.setting.theme_type == "1";
                     var theme = Keep("SetTheme", q, saving, null, new JObject(new JProperty("theme_type", db.setting.theme_type)));
                     db.setting.theme_type = (string)theme["theme_type"];
+                    // 主题 0、1 为旧收银界面，其余为新界面：换了界面要重新登录（关闭设置时 Restart 提示）
+                    if (saving && oldUi != (db.setting.theme_type == "0" || db.setting.theme_type == "1")) db.restart_message = "收银界面已切换，请重新登录";
                     return Ok(theme);
                 case "SettingWeight":
                     var weigh = Keep("SettingWeight", q, saving, null, db.setting.Weigh == null ? null : JObject.FromObject(db.setting.Weigh));
@@ -325,8 +336,8 @@ namespace PosSrv
                         db.shares.Add(new ShareSettingDataModel
                         {
                             id = (100000 + db.shares.Select(x => int.Parse(x.id) - 100000).DefaultIfEmpty(0).Max() + 1).ToString(), parent_company_no = C("company_no"), brh_no = C("branch_no"),
-                            mac_no = C("pos_code"), device_type = "Windows POS", upload_time = Now(), valid_days = "7", expire_time = DateTime.Now.AddDays(7).ToString("yyyy-MM-dd HH:mm:ss"),
-                            windows_setting = A("req_data"), front_common_setting = A("req_common_data"), desc = A("req_err_msg"), theme_type = db.setting.theme_type, lang = (string)Keep("SetPos", q, false)["show_data"]?["lang"]
+                            mac_no = C("pos_code"), server_type = C("server_type"), server_name = C("server_name"), operation_mode = (string)Keep("SetPos", q, false, null, ShowDataDefaults())["show_data"]?["operation_mode"], device_type = "Windows POS", upload_time = Now(), valid_days = "7", expire_time = DateTime.Now.AddDays(7).ToString("yyyy-MM-dd HH:mm:ss"),
+                            windows_setting = A("req_data"), front_common_setting = A("req_common_data"), desc = A("req_err_msg"), theme_type = db.setting.theme_type, lang = (string)Keep("SetPos", q, false, null, ShowDataDefaults())["show_data"]?["lang"]
                         });
                     }
                     var mine = db.shares.FirstOrDefault(x => x.mac_no == C("pos_code"));
