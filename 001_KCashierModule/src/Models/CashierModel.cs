@@ -90,6 +90,17 @@ namespace K.CashierModule.Models
             set { _takeoutBall_Y = value; OnPropertyChanged("TakeoutBall_Y"); }
         }
 
+        private string _printStr = "自动打印";
+
+        /// <summary>
+        /// 外卖球打印开关的文字（与任务栏的外卖球相同）
+        /// </summary>
+        public string PrintStr
+        {
+            get { return _printStr; }
+            set { _printStr = value; OnPropertyChanged("PrintStr"); }
+        }
+
         private bool _isPrint;
 
         public bool IsPrint
