@@ -369,9 +369,11 @@ namespace PosSrv
                     return Ok(new PosCodeDataModel { pos_code = C("pos_code"), is_proxy = db.config.is_proxy_show });
                 case "ChangeCashierPassword":
                     if (CurrentUser == null) return Fail("请先登录", CodeType.Auth);
-                    if (CurrentUser.password != A("old_password")) return Fail("原密码错误");
-                    if (A("new_password") == "" || A("new_password") != A("repeat_password")) return Fail("两次输入的新密码不一致");
-                    CurrentUser.password = A("new_password");
+                    // 收银员改密码：old_pwd / new_pwd / repeat_pwd（会员改密码为 old_password 等）
+                    if (CurrentUser.password != A("old_pwd")) return Fail("原密码错误", CodeType.OldPassswordIncorrect);
+                    if (A("new_pwd") == "") return Fail("请输入新密码", CodeType.NewPasswordLength);
+                    if (A("new_pwd") != A("repeat_pwd")) return Fail("两次输入的新密码不一致", CodeType.NewPasswordNotEqual);
+                    CurrentUser.password = A("new_pwd");
                     return Ok();
                 case "ChangePractice":
                     if (db.cart.lines.Count > 0) return Fail("请先结算或挂起当前单据");
