@@ -25,6 +25,10 @@ namespace K.CashierModule.ViewModels.Dialogs
         public AboutDialogViewModel(IContainerExtension containerExtension) : base(containerExtension)
         {
             dataService = containerExtension.Resolve<IDataService>();
+            AboutDialogModel = new AboutDialogModel();
+            VersionMsg = string.Format(K.Controls.Properties.Lang.tip_version_info3, DateTime.Now.Date.Year);
+            UploadCommand = new DelegateCommand(UploadLog);
+            LoadData();
         }
         #region ---属性
         /// <summary>
