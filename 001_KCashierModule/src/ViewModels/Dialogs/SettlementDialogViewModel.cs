@@ -291,16 +291,17 @@ namespace K.CashierModule.ViewModels.Dialogs
         }
 
         /// <summary>
-        /// 自定义日期：选日期弹窗
+        /// 自定义日期：选日期弹窗（结算模式，不改营业日期）
         /// </summary>
         private void CustomDate()
         {
             EventGiftShow?.Invoke(true);
-            dialogService.ShowDialog("DutyDateChangeView", new DialogParameters("date=" + (string.IsNullOrEmpty(EditeDate) ? DateTime.Now.ToString("yyyy-MM-dd") : EditeDate)), dr =>
+            var from = string.IsNullOrEmpty(EditeDate) ? DateTime.Now.ToString("yyyy/MM/dd") : EditeDate.Replace('-', '/');
+            dialogService.ShowDialog("DateSelectView", new DialogParameters($"typeStr=Settlement&title={Lang.label_select_date}&date={from}"), dr =>
             {
-                if (dr?.Result == ButtonResult.Yes && dr.Parameters != null && dr.Parameters.TryGetValue("date", out string date) && !string.IsNullOrEmpty(date))
+                if (dr?.Result == ButtonResult.Yes && DateTime.TryParse(dr.Parameters?.GetValue<string>("result"), out var date))
                 {
-                    EditeDate = date;
+                    EditeDate = date.ToString("yyyy-MM-dd");
                 }
             });
             EventGiftShow?.Invoke(false);

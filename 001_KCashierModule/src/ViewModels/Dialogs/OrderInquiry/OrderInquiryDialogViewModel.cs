@@ -255,7 +255,7 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
         {
             if (oper == null) return;
             string viewName;
-            switch (CurrentAccount)
+            switch (AccountOf(oper))
             {
                 case RechargeAccount:
                     viewName = oper.Name == "refund_card" ? nameof(OrderRefundCardDetailsView) : oper.Name == "credit" ? nameof(OrderDebtRepaymentDetailsView) : nameof(OrderRechargeDetailsView);
@@ -277,14 +277,25 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
         }
 
         /// <summary>
+        /// 行所属的账目：未上传页按行的类别（充值类带 recharge_type，门店单为 store）
+        /// </summary>
+        private string AccountOf(OrderInquiryOper oper) => CurrentAccount != SyncAccount ? CurrentAccount : !string.IsNullOrEmpty(oper.Name) ? RechargeAccount : oper.Type == "store" ? StoreAccount : RetailAccount;
+
+        /// <summary>
         /// 补打
         /// </summary>
         public void Reprint(OrderInquiryOper oper)
         {
             if (oper == null) return;
             var token = GlobalClass.User.Token;
-            switch (CurrentAccount)
+            switch (AccountOf(oper))
             {
+                case RechargeAccount when oper.Name == "refund_card" || oper.Name == "credit":
+                    var card = new ReprintRefundCardOrderModel { token = token, order_id = oper.OrderId, reprint_type = "0" };
+                    var cardRes = oper.Name == "credit" ? dataService.ReprintCreditOrder(card) : dataService.ReprintRefundCardOrder(card);
+                    if (cardRes != null && cardRes.Code == CodeType.Success) printService.ReprintRefundCardOrder(cardRes.Data);
+                    else ShowTips(cardRes?.Message);
+                    break;
                 case RechargeAccount:
                     var recharge = dataService.GetRechargeReprint(token, oper.OrderId);
                     if (recharge != null && recharge.Code == CodeType.Success) printService.PrintRepeatRecharge(recharge.Data);
