@@ -14,8 +14,8 @@ namespace PosSrv
     /// <summary>单据行：原单行记已退数量；退货行记原单行号（从1起）与退货原因；兑奖换入的行做标记</summary>
     public partial class Line { public decimal returned; public int of_line; public string reason; public bool exchange; }
 
-    /// <summary>单据：是否已上传；购物车是否在按商品退货状态</summary>
-    public partial class Bill { public bool synced, item_return; }
+    /// <summary>单据：是否已上传；购物车是否在按商品退货状态；退货单是否已到退款页</summary>
+    public partial class Bill { public bool synced, item_return, paying; }
 
     /// <summary>一次上传（GetSyncList 的行），status：2 上传中，1 完成，0 失败</summary>
     public class Sync : UploadInfoModel { public string status; }

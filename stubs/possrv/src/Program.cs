@@ -295,19 +295,19 @@ namespace PosSrv
                 vip.balance += kind == "refund" ? amount : -amount;
             }
             b.pays.Add(new Pay { pay_no = way.pay_no, pay_name = way.pay_name, amt = amount });
-            // 会员卡付清后由随后的 op 99 结单（退款除外）
-            if (b.Owed <= 0 && (way.is_vip != "1" || kind == "refund")) Finish(b, kind);
+            // 会员卡付清后由随后的 op 99（退款为 RefundPay op 300）结单
+            if (b.Owed <= 0 && way.is_vip != "1") Finish(b, kind);
             return null;
         }
 
         /// <summary>按 scene 取待付的单据：1 充值（含付费会员），2 门店收支单或会员还款单（记在 recharge），其他为销售购物车</summary>
         static Bill Paying(string scene) => scene == "1" ? db.recharge : scene == "2" ? db.store ?? db.recharge : db.cart;
 
-        /// <summary>会员支付（PayVip、PayVipEnter）按 scene 取待付的单据：2 同 Paying，其他（结算页打开时为 1）为销售购物车</summary>
-        static Bill VipPaying(string scene) => Paying(scene == "2" ? "2" : "0");
+        /// <summary>会员支付（PayVip、PayVipEnter）按 scene 取待付的单据：2 同 Paying；其他（结算页打开时为 1）为退款页正在退的单据，否则为销售购物车</summary>
+        static Bill VipPaying(string scene) => scene != "2" && db.refund?.paying == true ? db.refund : Paying(scene == "2" ? "2" : "0");
 
         /// <summary>待付单据的类别（Finish 按它做后续）</summary>
-        static string KindOf(Bill b) => b != null && b == db.store ? "store" : b != null && b == db.recharge ? "recharge" : "sale";
+        static string KindOf(Bill b) => b != null && b == db.store ? "store" : b != null && b == db.recharge ? "recharge" : b != null && (b == db.refund || b.item_return) ? "refund" : "sale";
 
         /// <summary>本替身所代表的内核服务版本：与本版程序（K.Core 的 VersionManager）相配</summary>
         const string ServeVersion = "2.0.5.0.24092401";
@@ -523,7 +523,11 @@ namespace PosSrv
                 case "RefundPay":
                     var back = db.refund;
                     if (back == null) return Fail("没有待退款的单据");
-                    if (op == "200") db.refund = null;
+                    // 200：离开退款页，退货单（按行退货时仍在编辑）留着，已记的退款撤回
+                    back.paying = op != "200";
+                    if (op == "200" && FindVip(back.vip_no) is Vip refunded) refunded.balance -= back.pays.Where(p => p.pay_no == "40").Sum(p => p.amt);
+                    if (op == "200") back.pays.Clear();
+                    else if (op == "300" && back.Owed <= 0 && back.pays.Count > 0) Finish(back, "refund");
                     else if (op == "500") back.pays.RemoveAt(Math.Min(Math.Max((int)D(A("code")) - 1, 0), back.pays.Count - 1));
                     else if (op == "300" && AddPay(back, "refund", A("code"), D(A("amount"))) is Response<object> failed) return failed;
                     // 600：选了退款方式，按尚欠金额退
@@ -546,7 +550,7 @@ namespace PosSrv
                     var offered = VipDetail(payer);
                     offered.coupons = VipCoupons(payer.vip_no);
                     // 400：改会员卡这一行的金额，不超过可用金额（余额与待付的较小者）
-                    var usable = Math.Min(payer.balance, due);
+                    var usable = VipPaying(A("scene")) == db.refund ? due : Math.Min(payer.balance, due);
                     var edited = op == "400" ? D(A("amount")) : usable;
                     if (edited > usable) return Fail("修改金额不能大于可用金额");
                     return Ok(new PayVipResultModel
