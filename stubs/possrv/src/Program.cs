@@ -517,7 +517,7 @@ namespace PosSrv
                 case "Reprint":
                     if (op == "200")
                         return Order(A("code")) is Bill one ? Ok(new ReprintDataModel { order = ReprintOrder(one) }) : Fail("单据不存在");
-                    var found = db.orders.Where(o => o.kind != "recharge" && (op == "300" ? o.time.StartsWith(DateTime.Now.ToString("yyyy-MM-dd")) : o.order_id.Contains(A("code")) || FindVip(A("code"))?.vip_no == o.vip_no && o.vip_no != null)).ToList();
+                    var found = db.orders.Where(o => Account(o) != "2" && (op == "300" ? o.time.StartsWith(DateTime.Now.ToString("yyyy-MM-dd")) : o.order_id.Contains(A("code")) || FindVip(A("code"))?.vip_no == o.vip_no && o.vip_no != null)).ToList();
                     if (op == "100" && found.Count == 0) return Fail("单据不存在");
                     return Ok(new ReprintDataModel { reprint_max_days = "7", orders = found.Select((o, i) => new ReprintOrdersModel { line_id = (i + 1).ToString(), order_id = o.order_id, sale_time = o.time, sum_amt = S(o.kind == "refund" ? -o.Total : o.Total), vip_phone = FindVip(o.vip_no)?.telephone }).ToList() });
                 case "RefundPay":
