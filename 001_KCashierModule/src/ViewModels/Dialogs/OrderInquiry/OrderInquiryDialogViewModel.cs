@@ -306,6 +306,11 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
                     if (store != null && store.Code == CodeType.Success) printService.PrintRefundCardOrder(store.Data?.prints);
                     else ShowTips(store?.Message);
                     break;
+                case RetailAccount when oper.Type == "exchange":
+                    var exchange = dataService.ReprintExChangeOrder(new ReprintExChangeOrderModel { token = token, order_id = oper.OrderId });
+                    if (exchange != null && exchange.Code == CodeType.Success) printService.PrintRefundCardOrder(exchange.Data?.prints);
+                    else ShowTips(exchange?.Message);
+                    break;
                 default:
                     var retail = dataService.Reprint(new ReprintModel { token = token, code = oper.OrderId, operate = "200", status = "1" });
                     if (retail != null && retail.Code == CodeType.Success) printService.Reprint(retail.Data?.order);
