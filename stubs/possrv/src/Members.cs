@@ -452,10 +452,12 @@ namespace PosSrv
                     if (shown == null) return Fail("方案不存在");
                     return Ok(new PlanDataModel { plan_id = shown.plan_id, plan_name = shown.plan_name, amount = S(shown.amount), give_amount = S(shown.give_amount), give_integral = Q(shown.give_integral), give_grow = "0" });
                 case "GetDeductList":
-                    // 冲减：列出这张充值单的充值与赠送（不留待付的充值单）
+                    // 冲减：列出这张充值单的充值与赠送（不留待付的充值单），开一张按充值额退款的单（RefundPay 退完即收回余额）
                     var charged = Order(A("order_id"));
-                    if (charged == null || charged.kind != "recharge" || charged.repay || charged.paid_plan != null) return Fail("充值单不存在");
+                    if (charged == null || charged.kind != "recharge" || charged.repay || charged.paid_plan != null || charged.return_status == "2") return Fail("充值单不存在");
+                    if (FindVip(charged.vip_no) is Vip spent && spent.balance < charged.Total + charged.gift) return Fail("会员余额不足，不能冲减");
                     db.recharge = null;
+                    db.refund = new Bill { kind = "refund", refund_of = charged.order_id, vip_no = charged.vip_no, lines = { new Line { code = "recharge", name = "储值冲减", price = charged.Total, org_price = charged.Total } } };
                     return Ok(new RechargeResponsModel
                     {
                         total_count = "1", item_titles = new List<string> { "方案", "充值", "赠送", "赠送积分" }, is_show_details = true, is_show_custom = "0", is_custom_tab = "0", is_deduction_enable = "0",

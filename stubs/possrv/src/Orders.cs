@@ -315,6 +315,8 @@ namespace PosSrv
             if (b == db.cart) db.cart = new Bill();
             var sale = Order(b.refund_of);
             if (sale == null) return;
+            // 储值冲减：收回这张充值单的充值、赠送与赠送积分
+            if (sale.kind == "recharge") { var v = FindVip(sale.vip_no); v.balance -= sale.Total + sale.gift; v.integral -= sale.give_integral; sale.return_status = "2"; return; }
             foreach (var l in b.lines.Where(l => l.of_line > 0)) sale.lines[l.of_line - 1].returned += l.qty;
             sale.return_status = sale.lines.All(l => l.returned >= l.qty) ? "2" : "1";
         }
@@ -340,7 +342,7 @@ namespace PosSrv
                     line_id = (first + i + 1).ToString(), order_id = o.order_id, order_amt = S(o.kind == "refund" || o.select_mode == "1" ? -o.Total : o.Total), oper_date = o.time, vip_no = o.vip_no, vip_show_info = FindVip(o.vip_no)?.telephone ?? "",
                     order_type = o.kind == "sale" && o.lines.Any(l => l.exchange) ? "exchange" : o.kind, recharge_type = Account(o) == "2" ? (o.repay ? "credit" : o.kind) : "",
                     order_type_name = o.kind == "refund" ? "退货" : o.repay ? "挂账回款" : o.kind == "recharge" ? "充值" : o.kind == "store" ? (o.select_mode == "1" ? "门店付款" : "门店收款") : o.lines.Any(l => l.exchange) ? "兑奖" : o.kind == "sale" ? "销售" : o.kind,
-                    trans_flag = o.synced ? "1" : "0", can_refund = CanRefund(o), can_vip_deduct = "0", is_light = o.kind == "refund" ? "1" : "0", print_invoice_msg = ""
+                    trans_flag = o.synced ? "1" : "0", can_refund = CanRefund(o), can_vip_deduct = o.kind == "recharge" && !o.repay && o.paid_plan == null && o.return_status != "2" ? "1" : "0", is_light = o.kind == "refund" ? "1" : "0", print_invoice_msg = ""
                 }).ToList()
             };
         }
