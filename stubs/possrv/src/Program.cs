@@ -534,7 +534,8 @@ namespace PosSrv
                         dibs_amt = S(Math.Max(back.Owed, 0)), curr_amt = S(Math.Max(back.Owed, 0)), change_amt = S(back.change), total_qty = Q(back.lines.Sum(l => l.qty)), sale_time = back.time,
                         oper_no = back.oper_no, oper_name = back.oper_name, company_name = C("company_name"), brh_no = C("branch_no"), brh_name = C("branch_name"), mac_no = C("pos_code"), pay_ways = db.pay_ways,
                         list = back.pays.Select((p, i) => new RefundPayBillPayModel { row = (i + 1).ToString(), pay_name = p.pay_name, pay_amt = S(p.amt) }).ToList(),
-                        pay_way_info = way, prints = back.time != null ? Prints("退货小票", back) : null, open_cash_box = back.time != null && back.pays.Any(p => p.pay_no == "05") ? "1" : "0"
+                        pay_way_info = way, vip = Order(back.refund_of) is Bill charged ? RechargePayVip(charged) : null,
+                        prints = back.time != null ? Prints(back.lines.Any(l => l.code == "recharge") ? "储值冲减小票" : "退货小票", back) : null, open_cash_box = back.time != null && back.pays.Any(p => p.pay_no == "05") ? "1" : "0"
                     });
                 #endregion
 
