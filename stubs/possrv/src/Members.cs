@@ -236,7 +236,11 @@ namespace PosSrv
                     }
                     return Ok(new QueryVipMDataModel { total_count = vips.Count, vip_quick_identify = "0", vips = vips.Select(VipRow).ToList() });
                 case "QueryVipMDetail":
-                    return FindVip(A("code")) is Vip detail ? Ok(VipDetail(detail)) : Fail("会员不存在");
+                    // 会员详情带会员未用的券（查询界面的券列表）
+                    if (!(FindVip(A("code")) is Vip detail)) return Fail("会员不存在");
+                    var shownVip = VipDetail(detail);
+                    shownVip.coupons = VipCoupons(detail.vip_no);
+                    return Ok(shownVip);
                 case "QueryVipMConfirm":
                     if (!(FindVip(A("code")) is Vip chosen)) return Fail("会员不存在");
                     cart.vip_no = chosen.vip_no;
