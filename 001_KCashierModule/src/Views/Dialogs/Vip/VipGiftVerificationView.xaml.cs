@@ -1,6 +1,7 @@
 using K.CashierModule.Models.Dialogs.Vip;
 using K.CashierModule.ViewModels.Dialogs.Vip;
 using K.Controls.Controls;
+using K.Core.Definition;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -23,13 +24,15 @@ namespace K.CashierModule.Views.Dialogs.Vip
             if (this.DataContext is VipGiftVerificationViewModel vm)
             {
                 vm.LoadView(this);
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.VipGiftVerificationView_Enter, () => vm.SelectCommand.Execute());
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.VipGiftVerificationView_Verification, () => vm.PayCommand.Execute(null));
                 Focusable = true;
                 Focus();
             }
         }
 
         /// <summary>
-        /// 上下键移动光标，回车选中/取消当前券
+        /// 上下键移动光标，其他键按快捷键（回车选中/取消当前券，F1 核销）
         /// </summary>
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
@@ -40,9 +43,10 @@ namespace K.CashierModule.Views.Dialogs.Vip
                     vm.hotOperate = e.Key == Key.Up ? "up" : "down";
                     vm.UpDownAction();
                 }
-                else if (e.Key == Key.Return)
+                else
                 {
-                    vm.SelectCommand.Execute();
+                    // 回车选中/取消当前券，F1 核销（QuickKeyManager）
+                    QuickKeyManager.Instance.Exec(GetType(), System.Convert.ToInt32(e.Key));
                 }
             }
             base.OnPreviewKeyDown(e);
