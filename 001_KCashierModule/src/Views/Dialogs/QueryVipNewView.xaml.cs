@@ -1,7 +1,10 @@
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
+using K.Core.Definition;
+using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace K.CashierModule.Views.Dialogs
 {
@@ -22,9 +25,23 @@ namespace K.CashierModule.Views.Dialogs
             {
                 txt.Focus();
                 txt.SelectAll();
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryVipNewView_Close, () => vm.CloseCommand.Execute());
                 // isquery：带入的 code 打开即查
                 if (vm.QueryVipModel.IsQuery) vm.QueryVip();
             }
+        }
+
+        /// <summary>
+        /// 快捷键按 QuickKeyManager（Esc 关闭）；回车由查询框查询
+        /// </summary>
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            var key = e.Key == Key.System ? e.SystemKey : e.Key;
+            if (key != Key.Return && QuickKeyManager.Instance.Exec(GetType(), Convert.ToInt32(key)))
+            {
+                e.Handled = true;
+            }
+            base.OnPreviewKeyDown(e);
         }
     }
 }
