@@ -355,9 +355,10 @@ namespace PosSrv
                 #region 授权、重新登录、机号、收银员密码、练习模式、四舍五入、预包装、AI 学习商品
                 case "Auth":
                 case "AuthCode":
-                    // 授权人须有该权限（auth_type 为权限名）；刷卡授权按授权卡号找人
-                    var grantor = name == "Auth" ? db.users.FirstOrDefault(u => u.account == A("user_no") && u.password == A("password")) : db.users.FirstOrDefault(u => !string.IsNullOrEmpty(u.auth_card) && u.auth_card == A("code"));
-                    if (grantor == null) return Fail(name == "Auth" ? "授权人账号或密码错误" : "授权卡无效");
+                case "UserReInitAuth":
+                    // 授权人须有该权限（auth_type 为权限名）；刷卡授权按授权卡号找人；重新初始化（登录前）同账号密码授权
+                    var grantor = name != "AuthCode" ? db.users.FirstOrDefault(u => u.account == A("user_no") && u.password == A("password")) : db.users.FirstOrDefault(u => !string.IsNullOrEmpty(u.auth_card) && u.auth_card == A("code"));
+                    if (grantor == null) return Fail(name != "AuthCode" ? "授权人账号或密码错误" : "授权卡无效");
                     return grantor.powers.Any(p => p == "*" || p == A("auth_type")) ? Ok() : Fail($"{grantor.name}没有该权限");
                 case "Restart":
                     var restart = db.restart_message;

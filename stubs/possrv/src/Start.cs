@@ -107,11 +107,6 @@ namespace PosSrv
                         }
                         catch (Exception) { }
                     return Fail($"无法连接 {uri.Host}:{uri.Port}");
-                case "UserReInitAuth":
-                    // 重新初始化须由有该权限（auth_type）的人授权
-                    var reinit = db.users.FirstOrDefault(u => u.account == A("user_no") && u.password == A("password"));
-                    if (reinit == null) return Fail("账号或密码错误");
-                    return reinit.powers.Any(p => p == "*" || p == A("auth_type")) ? Ok() : Fail($"{reinit.name}没有该权限");
                 case "ErpUrl":
                     // 本替身没有后台系统，没有可打开的地址
                     return Fail("本地服务替身没有后台（ERP）系统，无法打开");
