@@ -2759,16 +2759,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     eventDic[eventAggregator.GetEvent<PollVipPayEvent>()] = token_t;
                 }
 
-                var token_p = eventAggregator.GetEvent<PayInputFinishEvent>().Subscribe(o =>
-                {
-                    // The finishing dialog passes the payment method and optional success and
-                    // failure callbacks in its parameters. The result is then handled the same way
-                    // as in selectPayWay.
-                    PayWay pw = o.Parameters.GetValue<PayWay>(nameof(PayWay));
-                    Action<IDialogResult> paySuccessCallback = o.Parameters.GetValue<Action<IDialogResult>>("paySuccessCallback");
-                    Action<object> payFailCallback = o.Parameters.GetValue<Action<object>>("payFailCallback");
-                    PayAfter(o, pw, paySuccessCallback, payFailCallback);
-                });
+                var token_p = eventAggregator.GetEvent<PayInputFinishEvent>().Subscribe(PayInputFinish);
 
                 // The same applies to the finish event.
                 if (!eventDic.ContainsKey(eventAggregator.GetEvent<PayInputFinishEvent>()))
@@ -2787,6 +2778,19 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
 
             #endregion
+        }
+
+        /// <summary>
+        /// A payment dialog's finish event: the finishing dialog passes the payment method and
+        /// optional success and failure callbacks in its parameters. The result is then handled the
+        /// same way as in selectPayWay.
+        /// </summary>
+        protected void PayInputFinish(DialogResult o)
+        {
+            PayWay pw = o.Parameters.GetValue<PayWay>(nameof(PayWay));
+            Action<IDialogResult> paySuccessCallback = o.Parameters.GetValue<Action<IDialogResult>>("paySuccessCallback");
+            Action<object> payFailCallback = o.Parameters.GetValue<Action<object>>("payFailCallback");
+            PayAfter(o, pw, paySuccessCallback, payFailCallback);
         }
 
         /// <summary>
@@ -2899,7 +2903,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         /// This submits the result of a payment-method dialog according to its pay number and
         /// handles the outcome.
         /// </summary>
-        protected void PayAfter(IDialogResult dr, PayWay pw, Action<IDialogResult> paySuccessCallback = null, Action<object> payFailCallback = null)
+        void PayAfter(IDialogResult dr, PayWay pw, Action<IDialogResult> paySuccessCallback = null, Action<object> payFailCallback = null)
         {
             // A None result means the payment dialog was closed without an outcome, so nothing is
             // submitted.

@@ -2,10 +2,8 @@ using J.Core.Commands;
 using J.Core.Events;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
-using K.CashierModule.Models.Dialogs;
 using K.CashierModule.Views.Dialogs;
 using K.Core.Events;
-using System;
 
 namespace K.CashierModule.ViewModels.Dialogs
 {
@@ -31,8 +29,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             LoadView(view);
             SubVipPay();
             // 储值场景的付款框（银行卡、自定义、多币种等）发的是储值的付款完成事件：本界面同结算收款的付款完成一样处理（不转给结算收款，会员支付里去充值时开着的结算收款不再付这一笔）
-            rechargeInput = eventAggregator.GetEvent<RechargePayInputFinishEvent>().Subscribe(o => PayAfter(o, o.Parameters.GetValue<PayWay>(nameof(PayWay)),
-                o.Parameters.GetValue<Action<IDialogResult>>("paySuccessCallback"), o.Parameters.GetValue<Action<object>>("payFailCallback")));
+            rechargeInput = eventAggregator.GetEvent<RechargePayInputFinishEvent>().Subscribe(PayInputFinish);
             LoadData(true, true);
         });
 
