@@ -634,7 +634,7 @@ namespace K.CashierModule.Views.Dialogs.OrderInquiry
 
         private void txtsp_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            // Clicks on the read-card and sync buttons in the same strip must not open the query.
+            // A click on the query box's own buttons (clear) must not open the query.
             if (e.OriginalSource is Button)
             {
                 return;
