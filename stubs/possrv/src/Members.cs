@@ -458,7 +458,7 @@ namespace PosSrv
                 case "GetDeductList":
                     // 冲减：列出这张充值单的充值与赠送（不留待付的充值单），开一张按充值额退款的单（RefundPay 退完即收回余额）
                     var charged = Order(A("order_id"));
-                    if (charged == null || charged.kind != "recharge" || charged.repay || charged.paid_plan != null || charged.return_status == "2") return Fail("充值单不存在");
+                    if (charged == null || CanDeduct(charged) != "1") return Fail("充值单不存在");
                     if (FindVip(charged.vip_no) is Vip spent && spent.balance < charged.Total + charged.gift) return Fail("会员余额不足，不能冲减");
                     db.recharge = null;
                     db.refund = new Bill { kind = "refund", refund_of = charged.order_id, vip_no = charged.vip_no, lines = { new Line { code = "recharge", name = "储值冲减", price = charged.Total, org_price = charged.Total } } };

@@ -328,6 +328,9 @@ namespace PosSrv
 
         static string CanRefund(Bill o) => o.kind == "sale" && o.return_status != "2" ? "1" : "0";
 
+        /// <summary>储值冲减：未冲减过的储值充值单（不是还款、付费会员）</summary>
+        static string CanDeduct(Bill o) => o.kind == "recharge" && !o.repay && o.paid_plan == null && o.return_status != "2" ? "1" : "0";
+
         /// <summary>查询结果的当前页</summary>
         static OrderQueryListModel QueryPage()
         {
@@ -342,7 +345,7 @@ namespace PosSrv
                     line_id = (first + i + 1).ToString(), order_id = o.order_id, order_amt = S(o.kind == "refund" || o.select_mode == "1" ? -o.Total : o.Total), oper_date = o.time, vip_no = o.vip_no, vip_show_info = FindVip(o.vip_no)?.telephone ?? "",
                     order_type = o.kind == "sale" && o.lines.Any(l => l.exchange) ? "exchange" : o.kind, recharge_type = Account(o) == "2" ? (o.repay ? "credit" : o.kind) : "",
                     order_type_name = o.kind == "refund" ? "退货" : o.repay ? "挂账回款" : o.kind == "recharge" ? "充值" : o.kind == "store" ? (o.select_mode == "1" ? "门店付款" : "门店收款") : o.lines.Any(l => l.exchange) ? "兑奖" : o.kind == "sale" ? "销售" : o.kind,
-                    trans_flag = o.synced ? "1" : "0", can_refund = CanRefund(o), can_vip_deduct = o.kind == "recharge" && !o.repay && o.paid_plan == null && o.return_status != "2" ? "1" : "0", is_light = o.kind == "refund" ? "1" : "0", print_invoice_msg = ""
+                    trans_flag = o.synced ? "1" : "0", can_refund = CanRefund(o), can_vip_deduct = CanDeduct(o), is_light = o.kind == "refund" ? "1" : "0", print_invoice_msg = ""
                 }).ToList()
             };
         }
