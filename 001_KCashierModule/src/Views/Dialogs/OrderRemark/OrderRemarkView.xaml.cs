@@ -52,6 +52,8 @@ namespace K.CashierModule.Views.Dialogs.OrderRemark
         {
             // The delete button is enabled only when the note holds some non-whitespace text.
             btn_del.IsEnabled = string.IsNullOrWhiteSpace(textbox.Text) ? false : true;
+            // Only edits after loading count: the remark put in as the dialog opens is no change.
+            vm?.TextChangedCmd.Execute();
         }
     }
 }
