@@ -84,8 +84,9 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             if (result.Code == CodeType.Success)
             {
                 flag = true;
-                // Unlike the allowance dialog, no cart refresh event is published here.
                 Success();
+                // As after an allowance, the cart is refreshed so the screen shows the bargained total.
+                eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
             }
             else if (result.Code == CodeType.NeedAuth)
             {
