@@ -193,7 +193,7 @@ namespace K.CashierModule.Models
             set { _isQueryEditMode = value; OnPropertyChanged("IsQueryEditMode"); }
         }
 
-        private Visibility _showLoading;
+        private Visibility _showLoading = Visibility.Hidden;
 
         public Visibility ShowLoading
         {

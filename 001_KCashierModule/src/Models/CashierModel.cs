@@ -58,7 +58,7 @@ namespace K.CashierModule.Models
             set { _isShowSetting = value; OnPropertyChanged("IsShowSetting"); }
         }
 
-        private Visibility _takeoutBallShow;
+        private Visibility _takeoutBallShow = Visibility.Collapsed;
 
         public Visibility TakeoutBallShow
         {
@@ -66,7 +66,7 @@ namespace K.CashierModule.Models
             set { _takeoutBallShow = value; OnPropertyChanged("TakeoutBallShow"); }
         }
 
-        private Visibility _takeoutBallWillShow;
+        private Visibility _takeoutBallWillShow = Visibility.Collapsed;
 
         public Visibility TakeoutBallWillShow
         {
@@ -157,7 +157,7 @@ namespace K.CashierModule.Models
             set { _isReturnType = value; OnPropertyChanged("IsReturnType"); }
         }
 
-        private Visibility _showPayLoadingVis;
+        private Visibility _showPayLoadingVis = Visibility.Collapsed;
 
         public Visibility ShowPayLoadingVis
         {
@@ -349,7 +349,7 @@ namespace K.CashierModule.Models
             set { _currentGoods = value; OnPropertyChanged("CurrentGoods"); }
         }
 
-        private bool _isEnable;
+        private bool _isEnable = true;
 
         public bool IsEnable
         {
@@ -413,7 +413,7 @@ namespace K.CashierModule.Models
             set { _showDiscount = value; OnPropertyChanged("ShowDiscount"); }
         }
 
-        private Visibility _isShowVipFastPay;
+        private Visibility _isShowVipFastPay = Visibility.Collapsed;
 
         public Visibility IsShowVipFastPay
         {
@@ -485,7 +485,7 @@ namespace K.CashierModule.Models
             set { _weightUnit_Tare = value; OnPropertyChanged("WeightUnit_Tare"); }
         }
 
-        private Visibility _showLoadingVis;
+        private Visibility _showLoadingVis = Visibility.Collapsed;
 
         public Visibility ShowLoadingVis
         {

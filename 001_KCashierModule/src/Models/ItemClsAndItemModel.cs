@@ -22,7 +22,7 @@ namespace K.CashierModule.Models
             set { _queryStr = value; OnPropertyChanged("QueryStr"); }
         }
 
-        private Visibility _keybordVisible;
+        private Visibility _keybordVisible = Visibility.Collapsed;
 
         public Visibility KeybordVisible
         {
@@ -86,7 +86,7 @@ namespace K.CashierModule.Models
             set { _listItem = value; OnPropertyChanged("ListItem"); }
         }
 
-        private Visibility _showTakePic;
+        private Visibility _showTakePic = Visibility.Collapsed;
 
         public Visibility ShowTakePic
         {
@@ -126,7 +126,7 @@ namespace K.CashierModule.Models
             set { _listIsItem = value; OnPropertyChanged("ListIsItem"); }
         }
 
-        private Visibility _msgVisible;
+        private Visibility _msgVisible = Visibility.Hidden;
 
         public Visibility MsgVisible
         {
@@ -174,7 +174,7 @@ namespace K.CashierModule.Models
             set { _singleWidthEnd = value; OnPropertyChanged("SingleWidthEnd"); }
         }
 
-        private Visibility _showAllCls;
+        private Visibility _showAllCls = Visibility.Collapsed;
 
         public Visibility ShowAllCls
         {
@@ -254,7 +254,7 @@ namespace K.CashierModule.Models
             set { _totalPage = value; OnPropertyChanged("TotalPage"); }
         }
 
-        private Visibility _keyBoardPageEx;
+        private Visibility _keyBoardPageEx = Visibility.Collapsed;
 
         public Visibility KeyBoardPageEx
         {
@@ -262,7 +262,7 @@ namespace K.CashierModule.Models
             set { _keyBoardPageEx = value; OnPropertyChanged("KeyBoardPageEx"); }
         }
 
-        private Visibility _pageVisbile;
+        private Visibility _pageVisbile = Visibility.Hidden;
 
         public Visibility PageVisbile
         {

@@ -53,7 +53,7 @@ namespace K.CashierModule.Models
             set { _isShowInvenotyZero = value; OnPropertyChanged("IsShowInvenotyZero"); }
         }
 
-        private Visibility _showLoadingVis;
+        private Visibility _showLoadingVis = Visibility.Collapsed;
 
         public Visibility ShowLoadingVis
         {

@@ -22,7 +22,7 @@ namespace K.CashierModule.Models
             set { _rowsCount = value; OnPropertyChanged("RowsCount"); }
         }
 
-        private Visibility _messAgeVis;
+        private Visibility _messAgeVis = Visibility.Collapsed;
 
         public Visibility MessAgeVis
         {

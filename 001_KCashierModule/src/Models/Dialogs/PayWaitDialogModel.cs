@@ -85,7 +85,7 @@ namespace K.CashierModule.Models.Dialogs
             set { _payNo = value; OnPropertyChanged("PayNo"); }
         }
 
-        private Visibility _showUnionPayIcon;
+        private Visibility _showUnionPayIcon = Visibility.Collapsed;
 
         public Visibility ShowUnionPayIcon
         {

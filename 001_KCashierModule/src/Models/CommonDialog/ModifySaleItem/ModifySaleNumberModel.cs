@@ -62,7 +62,7 @@ namespace K.CashierModule.Models.CommonDialog.ModifySaleItem
             set { _isShowInvenotyZero = value; OnPropertyChanged("IsShowInvenotyZero"); }
         }
 
-        private Visibility _showLoadingVis;
+        private Visibility _showLoadingVis = Visibility.Collapsed;
 
         public Visibility ShowLoadingVis
         {
