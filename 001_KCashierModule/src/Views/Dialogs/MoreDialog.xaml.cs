@@ -33,9 +33,28 @@ namespace K.CashierModule.Views.Dialogs
             }
         }
 
+        /// <summary>
+        /// Up to two typed digits of a function's code, e.g. "0" then "05".
+        /// </summary>
+        private string codeValue = string.Empty;
+
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
-            if (QuickKeyManager.Instance.Exec(GetType(), Convert.ToInt32(e.Key)))
+            // 34 to 43 are Key.D0 to Key.D9; keypad digits are matched by name. The functions'
+            // codes (03, 05, ...) have key value 0 and are found by the digits typed so far.
+            int value = Convert.ToInt32(e.Key);
+            if (e.Key.ToString().Contains("NumPad") || (value >= 34 && value <= 43))
+            {
+                codeValue += e.Key.ToString().Substring(e.Key.ToString().Length - 1, 1);
+                if (QuickKeyManager.Instance.Exec(GetType(), 0, codeValue) || codeValue.Length >= 2)
+                {
+                    codeValue = "";
+                }
+                e.Handled = true;
+                return;
+            }
+            codeValue = "";
+            if (QuickKeyManager.Instance.Exec(GetType(), value))
             {
                 e.Handled = true;
             }
