@@ -373,6 +373,7 @@ namespace K.CashierModule.ViewModels.V2
             }, null).ContinueWith(task =>
             {
                 DataModel.ShowPayLoadingVis = Visibility.Collapsed;
+                OnVipFastPayCompleted(task);
             });
         }
 
