@@ -573,7 +573,8 @@ namespace K.CashierModule.ViewModels
         private void VipFastPay(string isVerifiedPsw)
         {
             // The loading overlay is shown before the background request. It is hidden in the
-            // continuation, which is the only place the result is handled.
+            // continuation, which is the only place the result is handled; it runs on the UI
+            // thread (its dialogs and cart refresh need it), as V2's VipFastPayWorker does.
             CashierModel.ShowPayLoadingVis = Visibility.Visible;
             CashierModel.isVipFastPay = true;
             Task.Factory.StartNew(() =>
@@ -653,7 +654,7 @@ namespace K.CashierModule.ViewModels
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=支付失败&message=" + result.Message + "&text=我知道了&EnterKeyText=Esc"), null);
                 }
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         /// <summary>
