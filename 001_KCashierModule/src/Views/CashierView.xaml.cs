@@ -48,6 +48,8 @@ namespace K.CashierModule.Views
         {
             InitializeComponent();
             _codeHelper = new ScanCodesHelper(ScanSuccess);
+            // 点过的按钮不拿键盘焦点：焦点留在查询框，下一次扫码的数字和回车照样进来
+            PreviewGotKeyboardFocus += (s, e) => { if (e.NewFocus is System.Windows.Controls.Primitives.ButtonBase) e.Handled = true; };
         }
 
         /// <summary>

@@ -53,6 +53,9 @@ namespace K.CashierModule.Views.V2
             // ScanSuccess is called back by the helper once it decides a key sequence is complete.
             // All routing between scanning and typing happens there.
             _codeHelper = new ScanCodesHelper(ScanSuccess);
+            // Tapped buttons do not take the keyboard focus, so it stays on the query box and the
+            // next scan's digits and Enter still reach the screen.
+            PreviewGotKeyboardFocus += (s, e) => { if (e.NewFocus is ButtonBase) e.Handled = true; };
         }
 
         private void Self_Loaded(object sender, RoutedEventArgs e)
