@@ -32,12 +32,11 @@ namespace J.Wpf.Services.Dialogs
 
         private void ShowDialogInternal(string name, IDialogParameters parameters, Action<IDialogResult> callback, bool isModal)
         {
-            // 窗口只能在界面线程上创建：工作线程的调用交给界面线程（模态时等它关闭）
+            // 窗口只能在界面线程上创建：工作线程的调用交给界面线程（同步：模态时等它关闭，出错抛回调用方）
             var dispatcher = Application.Current?.Dispatcher;
             if (dispatcher != null && !dispatcher.CheckAccess())
             {
-                Action show = () => ShowDialogInternal(name, parameters, callback, isModal);
-                if (isModal) dispatcher.Invoke(show); else dispatcher.BeginInvoke(show);
+                dispatcher.Invoke(new Action(() => ShowDialogInternal(name, parameters, callback, isModal)));
                 return;
             }
             if (parameters == null)
