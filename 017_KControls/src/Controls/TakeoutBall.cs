@@ -27,6 +27,7 @@ namespace K.Controls.Controls
             printButton = new ToggleButton { Focusable = false, Margin = new Thickness(2) };
             printButton.Checked += (s, e) => IsPrinting = true;
             printButton.Unchecked += (s, e) => IsPrinting = false;
+            printButton.Click += (s, e) => PrintCommand?.Execute(new FunctionEventArgs<bool>(printButton.IsChecked == true));
 
             var panel = new StackPanel();
             panel.Children.Add(processedButton);
@@ -111,6 +112,18 @@ namespace K.Controls.Controls
 
         public static readonly DependencyProperty SwitchStrProperty =
             DependencyProperty.Register(nameof(SwitchStr), typeof(string), typeof(TakeoutBall), new PropertyMetadata(string.Empty, OnChanged));
+
+        /// <summary>
+        /// 点打印开关时执行的命令，参数为 FunctionEventArgs&lt;bool&gt;（开关是否打开）
+        /// </summary>
+        public System.Windows.Input.ICommand PrintCommand
+        {
+            get => (System.Windows.Input.ICommand)GetValue(PrintCommandProperty);
+            set => SetValue(PrintCommandProperty, value);
+        }
+
+        public static readonly DependencyProperty PrintCommandProperty =
+            DependencyProperty.Register(nameof(PrintCommand), typeof(System.Windows.Input.ICommand), typeof(TakeoutBall), new PropertyMetadata(null));
 
         /// <summary>
         /// 纵向位置（在 Canvas 中的 Top）

@@ -1238,6 +1238,8 @@ namespace K.CashierModule.Views.V2
             binding5.Mode = BindingMode.OneWay;
             binding5.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             takeoutBall2.SetBinding(switchStrProperty, binding5);
+            // 打印开关同 XAML 里的外卖球，点它执行 TogleBtnCheckCmd
+            ball.PrintCommand = vm.TogleBtnCheckCmd;
             #endregion
             TakeoutBall takeoutBall1 = ball;
             DependencyProperty visibilityProperty = UIElement.VisibilityProperty;
