@@ -293,7 +293,7 @@ namespace PosSrv
                     if (row == null) return Fail("盘点单没有商品");
                     if (op == "P") count.row = Math.Max(count.row - 1, 0);
                     else if (op == "N") count.row = Math.Min(count.row + 1, count.lines.Count - 1);
-                    else if (int.TryParse(op, out var index) && index >= 0 && index < count.lines.Count) count.row = index;
+                    else if (int.TryParse(op, out var index) && index >= 1 && index <= count.lines.Count) count.row = index - 1;
                     else return Fail("行号错误");
                     return Ok();
                 case "Inventory_PageGoodsJumpPage":

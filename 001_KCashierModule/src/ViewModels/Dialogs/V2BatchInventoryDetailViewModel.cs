@@ -937,7 +937,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             var model = new K.Model.Requests.OrderRowModel();
             model.token = K.Core.Common.GlobalClass.User.Token;
-            model.operate = DataModel.CurrentGoodsIndex.ToString();
+            model.operate = DataModel.CurrentGoods?.Row.ToString() ?? (DataModel.CurrentGoodsIndex + 1).ToString();
             var result = dataService.Inventory_RowGoodsJumpPage(model);
             if (result.Code == K.Model.Responses.CodeType.Success)
             {
