@@ -196,7 +196,7 @@ namespace PosSrv
             is_show_total_promote_amt = b.lines.Sum(l => l.org_price * l.qty) > b.Total ? "1" : "0", Page_count = Math.Max((b.lines.Count + size - 1) / size, 1).ToString(), Page_current = (row / size).ToString(),
             Row_current = b.lines.Count > 0 ? (row % size).ToString() : "", item_stock_message = b == db.cart ? StockMessage(b) : null, Hang_Count = db.hung.Count.ToString(), sale_way = b.item_return ? "2" : "0", cart_type = b.pre_pack ? "1" : "0",
             Trade_date = TradeDate, item_rows = db.config.Item_rows, List = b.lines.Select(CartRow).Skip(row / size * size).Take(size).ToList(),
-            Has_Preset_Item = db.tabs.Count > 0 ? "1" : "0", Itemlist = string.Join(";", b.lines.Select(l => l.code)), Hot_Menu_List = HotMenuPreview(db.hot_menu), vip = CartVip(b), dual_screen = Screen(b),
+            Has_Preset_Item = db.tabs.Count > 0 ? "1" : "0", Itemlist = string.Join(";", b.lines.Select(l => l.code)), Hot_Menu_List = b.kind == "count" ? CountMenu() : HotMenuPreview(db.hot_menu), vip = CartVip(b), dual_screen = Screen(b),
             Previous_info = b == db.cart && b.lines.Count == 0 ? LastOrderInfo() : null
         };
 
