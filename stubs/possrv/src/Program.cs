@@ -191,7 +191,7 @@ namespace PosSrv
 
         static CartDataModel CartData(Bill b, int size, int row) => new CartDataModel
         {
-            order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)),
+            order_id = b.order_id, Total_amount = S(b.Total), Tatal_amount = S(b.Total), Total_qty = Q(b.lines.Sum(l => l.qty)), Total_Weight = ScaleLoad(b),
             Total_promote_amt = S(b.lines.Sum(l => l.org_price * l.qty) - b.Total),
             is_show_total_promote_amt = b.lines.Sum(l => l.org_price * l.qty) > b.Total ? "1" : "0", Page_count = Math.Max((b.lines.Count + size - 1) / size, 1).ToString(), Page_current = (row / size).ToString(),
             Row_current = b.lines.Count > 0 ? (row % size).ToString() : "", item_stock_message = b == db.cart ? StockMessage(b) : null, Hang_Count = db.hung.Count.ToString(), sale_way = b.item_return ? "2" : "0", cart_type = b.pre_pack ? "1" : "0",

@@ -106,6 +106,10 @@ namespace PosSrv
             return shortOf.Count > 0 ? string.Join("、", shortOf) + " 库存不足" : null;
         }
 
+        /// <summary>秤上已有的重量（连续称重时前台从读数里减去它）：称重商品的重量加上它们包装箱的箱重（克）</summary>
+        static string ScaleLoad(Bill b) => Q(b.lines.Where(l => db.goods.FirstOrDefault(g => g.code == l.code)?.weighed == true).Sum(l => l.qty)
+            + b.lines.Sum(l => (db.boxes.FirstOrDefault(x => x.box_no == l.code)?.weight ?? 0) / 1000 * l.qty));
+
         /// <summary>结算页的整单优惠栏：整单折让、整单折扣、整单议价及其现有金额（discount_no 为 OrderDiscount 的参数；快捷键避开付款方式的 F1–F8 与结算页的 F11）</summary>
         static List<OrderDiscountInfo> OrderDiscounts(Bill b)
         {
