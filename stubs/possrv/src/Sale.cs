@@ -20,7 +20,7 @@ namespace PosSrv
     public partial class Bill { public bool bargain; public List<string> stock_told = new List<string>(); }
 
     /// <summary>赠品行所属的赠送规则（价格为 0）；积分兑换行（结单时扣会员积分）</summary>
-    public partial class Line { public string give_group; public bool points; }
+    public partial class Line { public string give_group, box_no; public bool points; }
 
     /// <summary>积分兑换商品：每件所需积分 integral 与加价 amt，每单限兑 limit 件，可兑库存 stock，截止日期</summary>
     public class PointsGoods { public string code, end_date; public decimal integral, amt, limit, stock; }
@@ -205,13 +205,21 @@ namespace PosSrv
                     cart.row = cart.lines.Count - 1;
                     return Ok();
                 case "OrderReWeight":
+                    // 重称当前行
                     var parts = A("code").Split(new[] { "{#}" }, StringSplitOptions.None);
-                    var line = cart.lines.LastOrDefault(l => l.code == parts[0]);
-                    if (line == null) return Fail("请选择要重新称重的商品");
+                    var line = cart.lines.Count > 0 ? cart.lines[cart.row] : null;
+                    if (line == null || line.code != parts[0]) return Fail("请选择要重新称重的商品");
                     if (db.goods.FirstOrDefault(g => g.code == line.code)?.weighed != true) return Fail("非称重商品不能重新称重");
-                    if (parts.Length < 2 || D(parts[1]) <= 0) return Ok(new InputDataModel { Operate = "0", Assist = "0.7", key = line.code });
-                    // 有包装箱可选：这一行交给选箱后的 AddBoxGoods 重新记入
-                    if (db.boxes.Any(b => b.codes.Contains(line.code)) && cart.lines.Remove(line)) return Ok(new InputDataModel { Operate = "0", Assist = "0.10", key = line.code });
+                    if (parts.Length < 2 || D(parts[1]) <= 0) return Fail("请把商品放到秤上");
+                    // 有包装箱可选：这一行连同它的箱子交给选箱后的 AddBoxGoods 重新记入
+                    if (db.boxes.Any(b => b.codes.Contains(line.code)))
+                    {
+                        var boxLine = cart.lines.FirstOrDefault(l => l.code == line.box_no);
+                        if (boxLine != null && (boxLine.qty -= 1) <= 0) cart.lines.Remove(boxLine);
+                        cart.lines.Remove(line);
+                        cart.row = Math.Max(Math.Min(cart.row, cart.lines.Count - 1), 0);
+                        return Ok(new InputDataModel { Operate = "0", Assist = "0.10", key = line.code });
+                    }
                     line.qty = D(parts[1]);
                     return Ok(new InputDataModel { Operate = "0", message = line.name });
                 case "QueryItemPromote":

@@ -136,7 +136,7 @@ namespace PosSrv
                     var net = goods.weighed ? D(A("qty")) - (box?.weight ?? 0) / 1000 : 1;
                     if (net <= 0) return Fail(box == null ? "请把商品放到秤上" : $"重量不足：须超过箱重 {Q(box.weight)} 克");
                     var cart = db.cart;
-                    cart.lines.Add(new Line { code = goods.code, name = goods.name, unit = goods.unit, price = goods.price, org_price = goods.price, qty = net });
+                    cart.lines.Add(new Line { code = goods.code, name = goods.name, unit = goods.unit, price = goods.price, org_price = goods.price, qty = net, box_no = box?.box_no });
                     cart.row = cart.lines.Count - 1;
                     if (box == null) return Ok(new PackBoxModel { box_weight = "0" });
                     var boxLine = cart.lines.FirstOrDefault(l => l.code == box.box_no && l.price == box.price && l.discount == 1);
