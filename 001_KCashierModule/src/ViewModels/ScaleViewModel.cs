@@ -704,8 +704,8 @@ public class ScaleViewModel : BaseViewModel
 
     /// <summary>
     /// Saves the weighing business options to the server. If no scale type is stored and continuous
-    /// weighing or round-up is on, only the hints are shown and nothing is sent, even though the
-    /// "saved" message is still published.
+    /// weighing or round-up is on, only the hints are shown and nothing is sent. A save tells open
+    /// sale screens through WeightBusinessChanged.
     /// </summary>
     private void SaveBuisness()
     {
@@ -733,7 +733,6 @@ public class ScaleViewModel : BaseViewModel
         }
         if (isContinue)
         {
-            eventAggregator.GetEvent<SettingMessageEvent>().Publish(Controls.Properties.Lang.tip_save_suc);
             return;
         }
         else
@@ -771,7 +770,7 @@ public class ScaleViewModel : BaseViewModel
                 GlobalClass.Setting.Weigh.is_kg_switch = sendDatas2.is_kg_switch;
                 GlobalClass.Setting.Weigh.weigh_frequency = sendDatas2.weigh_frequency;
                 eventAggregator.GetEvent<SettingMessageEvent>().Publish(Controls.Properties.Lang.tip_save_suc);
-                eventAggregator.GetEvent<CommonEvent>().Publish($"{EventsType.RefreshButtonListEvent}");
+                eventAggregator.GetEvent<CommonEvent>().Publish($"{EventsType.WeightBusinessChanged}");
             }
             else
             {
