@@ -146,6 +146,8 @@ namespace K.CashierModule.ViewModels.CommonDialog
         private void LoadMethod(CommonBaseDialog obj)
         {
             CurrentView = obj;
+            // 只有一个标题时不显示第二个页签
+            CurrentView.radioRight.Visibility = string.IsNullOrEmpty(Title2) ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
             // Runs on load because the tab buttons only exist once the view is set;
             // RadioClickMethod needs CurrentView.
             if (CommonBaseDialogModel.IsRightTitleChecked)
