@@ -116,6 +116,10 @@ namespace PosSrv
         static List<PayInModel> PayInDetails => db.pay_in.Select((l, i) => new PayInModel { line_id = i.ToString(), name = l.pay_name, qty = l.qty, amt = l.amt }).ToList();
 
         /// <summary>盘点单的表头与商品</summary>
+        /// <summary>盘点单的快捷菜单：盘点能做的改数量、删除与整单取消（名称取快捷菜单的目录）</summary>
+        static List<HotMenuPreview> CountMenu() => db.hot_menu?["item_operate"].Concat(db.hot_menu["other_operate"])
+            .Where(i => new[] { "ItemQty", "ItemDelete", "OrderDelete" }.Contains((string)i["no"])).Select(i => MenuItem(i).ToObject<HotMenuPreview>()).ToList();
+
         static InventoryInfoModel CountInfo(Bill c) => new InventoryInfoModel
         {
             order_no = c.order_id, batch_no = c.batch_no, sheet_no = c.sheet_no, seq_no = db.batches.FirstOrDefault(b => b.batch_no == c.batch_no)?.seq_no,
@@ -293,7 +297,7 @@ namespace PosSrv
                     if (row == null) return Fail("盘点单没有商品");
                     if (op == "P") count.row = Math.Max(count.row - 1, 0);
                     else if (op == "N") count.row = Math.Min(count.row + 1, count.lines.Count - 1);
-                    else if (int.TryParse(op, out var index) && index >= 0 && index < count.lines.Count) count.row = index;
+                    else if (int.TryParse(op, out var index) && index >= 1 && index <= count.lines.Count) count.row = index - 1;
                     else return Fail("行号错误");
                     return Ok();
                 case "Inventory_PageGoodsJumpPage":
