@@ -29,8 +29,10 @@ namespace K.WindowShell.Views.Dialogs
             AutoControl.Apply(grid);
 
             // Position and size are applied to the hosting window in screen pixels so the overlay
-            // covers the whole primary screen.
+            // covers the whole primary screen; the window is transparent and not activated
+            // (Dialog.WindowStyle in the XAML), so the screen below shows and keeps the keyboard.
             var win = System.Windows.Window.GetWindow(this);
+            win.SizeToContent = SizeToContent.Manual;
             win.WindowStartupLocation = WindowStartupLocation.Manual;
             win.Left = _rect.Left;
             win.Top = _rect.Top;
