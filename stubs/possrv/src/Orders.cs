@@ -51,7 +51,7 @@ namespace PosSrv
                     switch (op)
                     {
                         case "100":
-                            return Ok(new RefundDataModel { return_info = new RefundInfoModel { return_mode = db.return_mode, return_days_max = db.return_days_max.ToString(), return_days_max_info = $"支持{db.return_days_max}天内的订单退货" } });
+                            return Guard("order_refund") ?? Ok(new RefundDataModel { return_info = new RefundInfoModel { return_mode = db.return_mode, return_days_max = db.return_days_max.ToString(), return_days_max_info = $"支持{db.return_days_max}天内的订单退货" } });
                         case "200":
                             var from = DateTime.Now.Date.AddDays(1 - db.return_days_max).ToString("yyyy-MM-dd");
                             var sales = db.orders.Where(o => o.kind == "sale" && string.CompareOrdinal(o.time, from) >= 0 && (A("code") == "" || o.order_id.Contains(A("code")) || FindVip(A("code"))?.vip_no == o.vip_no && o.vip_no != null)).ToList();

@@ -172,6 +172,23 @@ namespace PosSrv
         static Bill Order(string id) => db.orders.FirstOrDefault(o => o.order_id == id);
         static Vip FindVip(string code) => db.vips.FirstOrDefault(v => !string.IsNullOrEmpty(code) && (v.vip_no == code || v.telephone == code));
         static string C(string key) => db.company.TryGetValue(key, out var v) ? v : "";
+
+        /// <summary>收银员须有权限才能做的操作：权限名与授权框显示的名称</summary>
+        static readonly Dictionary<string, string> Powers = new Dictionary<string, string>
+        {
+            ["item_qty"] = "修改数量", ["item_delete"] = "删除商品", ["item_price"] = "改价", ["item_discount"] = "折扣", ["item_gift"] = "赠送", ["order_discount"] = "整单优惠", ["order_hang"] = "挂单", ["order_refund"] = "退货"
+        };
+
+        /// <summary>授权（Auth）通过的权限：其后第一个要它的请求放行一次</summary>
+        static string granted;
+
+        /// <summary>登录的收银员没有该权限、也未经授权时答须授权（Data 带 auth_type、auth_name，调用方打开授权框，授权后重发）；可以做时为 null</summary>
+        static Response<object> Guard(string power)
+        {
+            if (power == null || CurrentUser?.powers.Any(p => p == "*" || p == power) == true) return null;
+            if (granted == power) { granted = null; return null; }
+            return new Response<object> { Code = CodeType.RequestAuthorize, Message = $"没有{Powers[power]}权限，请授权", Data = new Dictionary<string, string> { ["auth_type"] = power, ["auth_name"] = Powers[power] } };
+        }
         #endregion
 
         #region 模型转换
@@ -448,6 +465,7 @@ namespace PosSrv
                     return Ok();
                 case "OrderOperate":
                     if (line == null) return Fail("购物车为空");
+                    if (Guard(op == "1" ? "item_qty" : op == "2" ? "item_delete" : op == "3" || op == "9" ? "item_price" : op == "4" ? "item_discount" : op == "5" ? "item_gift" : null) is Response<object> ask) return ask;
                     var value = D(A("code"));
                     switch (op)
                     {
@@ -466,6 +484,7 @@ namespace PosSrv
                     return Ok();
                 case "OrderHang":
                     if (cart.lines.Count == 0) return Fail("购物车为空");
+                    if (Guard("order_hang") is Response<object> askHang) return askHang;
                     cart.order_id = cart.order_id ?? DateTime.Now.ToString("HHmmssfff");
                     cart.time = Now();
                     db.hung.Add(cart);

@@ -228,6 +228,7 @@ namespace PosSrv
                     {
                         var allowance = D(A("allowance"));
                         if (cart.lines.Count == 0) return Fail("购物车为空");
+                        if (Guard("order_discount") is Response<object> askAllowance) return askAllowance;
                         if (allowance < 0 || allowance >= before) return Fail("折让金额须小于应付金额");
                         cart.allowance = allowance;
                         cart.bargain = false;
@@ -239,6 +240,7 @@ namespace PosSrv
                     var rate = op == "100" ? cart.whole_discount : D(A("discount"));
                     if (rate <= 0 || rate > 100) return Fail("折扣须在 0 到 100 之间");
                     if (cart.lines.Count == 0) return Fail("购物车为空");
+                    if (op == "200" && rate < 100 && Guard("order_discount") is Response<object> askDiscount) return askDiscount;
                     if (op == "300")
                     {
                         cart.whole_discount = rate;
@@ -293,6 +295,7 @@ namespace PosSrv
                     {
                         var price = D(A("bargain"));
                         if (cart.lines.Count == 0) return Fail("购物车为空");
+                        if (Guard("order_discount") is Response<object> askBargain) return askBargain;
                         if (price <= 0 || price > sum) return Fail("议价金额须大于 0 且不超过应付金额");
                         cart.allowance = sum - price;
                         cart.bargain = true;

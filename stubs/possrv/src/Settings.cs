@@ -356,10 +356,12 @@ namespace PosSrv
                 case "Auth":
                 case "AuthCode":
                 case "UserReInitAuth":
-                    // 授权人须有该权限（auth_type 为权限名）；刷卡授权按授权卡号找人；重新初始化（登录前）同账号密码授权
+                    // 授权人须有该权限（auth_type 为权限名）；刷卡授权按授权卡号找人；重新初始化（登录前）同账号密码授权；通过后随后要该权限的一次请求放行（Guard）
                     var grantor = name != "AuthCode" ? db.users.FirstOrDefault(u => u.account == A("user_no") && u.password == A("password")) : db.users.FirstOrDefault(u => !string.IsNullOrEmpty(u.auth_card) && u.auth_card == A("code"));
                     if (grantor == null) return Fail(name != "AuthCode" ? "授权人账号或密码错误" : "授权卡无效");
-                    return grantor.powers.Any(p => p == "*" || p == A("auth_type")) ? Ok() : Fail($"{grantor.name}没有该权限");
+                    if (!grantor.powers.Any(p => p == "*" || p == A("auth_type"))) return Fail($"{grantor.name}没有该权限");
+                    granted = A("auth_type");
+                    return Ok();
                 case "Restart":
                     var restart = db.restart_message;
                     db.restart_message = null;
