@@ -222,7 +222,7 @@ namespace PosSrv
                     return Ok(new OrderQueryRechargeDetailModel
                     {
                         order_id = o3.order_id, brh_no = C("branch_no"), sale_time = o3.time, oper_no = o3.oper_no, oper_name = o3.oper_name, mac_no = C("pos_code"), vip_no = o3.vip_no, vip_name = vip3?.name, vip_phone = vip3?.telephone,
-                        amount = S(o3.Total), gift_amount = S(o3.gift), curr_balance = S(vip3?.balance ?? 0), integral = Q(vip3?.integral ?? 0), recharge_type = o3.kind, can_vip_deduct = "0", pays = pays3,
+                        amount = S(o3.Total), gift_amount = S(o3.gift), curr_balance = S(vip3?.balance ?? 0), integral = Q(vip3?.integral ?? 0), recharge_type = o3.kind, can_vip_deduct = CanDeduct(o3), pays = pays3,
                         pay_info = PayInfo<QueryOrderDetailPayInfo>(o3)
                     });
                 #endregion
