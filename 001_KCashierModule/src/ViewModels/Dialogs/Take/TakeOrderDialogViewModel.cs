@@ -185,6 +185,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 var first = TakeOrderDialogModel.TakeOrderList.FirstOrDefault();
                 if (first != null) first.IsSelectItem = true;
                 TakeOrderDialogModel.IsShowMsg = TakeOrderDialogModel.TakeOrderList.Count == 0;
+                TakeOrderDialogModel.Msg = Lang.tip_no_data_available;
             }
             else
             {
