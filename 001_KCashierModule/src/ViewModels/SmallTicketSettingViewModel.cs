@@ -64,6 +64,10 @@ namespace K.CashierModule.ViewModels
         /// </summary>
         private string curDataModelJson = "";
         public SmallTicketSettingModel TicketModel { get; set; }
+        /// <summary>
+        /// 自定义页眉页脚每行可选的类型："1" 页眉，"2" 页脚
+        /// </summary>
+        public List<ComBoBoxEntity> TicketTypeList { get; } = new List<ComBoBoxEntity> { new ComBoBoxEntity { Key = "1", Value = "页眉" }, new ComBoBoxEntity { Key = "2", Value = "页脚" } };
         public DelegateCommand<object> LoadCommand { get; set; }
         public DelegateCommand<object> TestCommand { get; set; }
         public DelegateCommand<object> SaveCommand { get; set; }

@@ -426,7 +426,7 @@ namespace K.CashierModule.Views
             {
                 if (cb.DataContext is Customize model)
                 {
-                    var en = cb.SelectedValue as ComBoBoxEntity;
+                    var en = cb.SelectedItem as ComBoBoxEntity;
                     if (en != null)
                     {
                         model.TicketType = en.Key;
