@@ -319,7 +319,7 @@ namespace PosSrv
         static string Arg(JObject q, string key) => q[key]?.Type == JTokenType.Null ? "" : (string)q[key] ?? "";
 
         /// <summary>
-        /// 小票：按 PrintBase.ResolvePrint 读的栏排出单据（抬头、单号、商品栏 goods、合计、付款、找零），rows 为其后的"名称, 值"行；
+        /// 小票：按 PrintBase.ResolvePrint 读的栏排出单据（抬头、自定义页眉、单号、商品栏 goods、合计、付款、找零），rows 为其后的"名称, 值"行，再是自定义页脚；
         /// 销售、退货、补打、充值、结算、缴款的应答都用它带 prints
         /// </summary>
         static List<PrintTemplateData> Prints(string title, Bill b, params string[][] rows)
@@ -329,6 +329,12 @@ namespace PosSrv
             PrintTemplate T(string text, string align = "left") => new PrintTemplate { type = "text", text_value = text, text_align = align, weight = "1" };
             Row(new PrintTemplate { type = "text", text_value = C("branch_name"), text_align = "center", text_font = "big" });
             Row(T(title, "center"));
+            // 当前模板开了自定义页眉页脚时，页眉（ticket_type 1）排在抬头下，页脚（2）排在末行之前；size 2 为放大
+            var printer = db.printers.FirstOrDefault(p => (string)p["id"] == db.printer_current) ?? db.printers.FirstOrDefault();
+            var custom = (string)printer?["is_custom_ticket_header_footer"] == "1" && !string.IsNullOrEmpty((string)printer["header_footer_info"])
+                ? JsonConvert.DeserializeObject<HeaderFooterInfo>((string)printer["header_footer_info"]).header_footer : new List<CustomTicket>();
+            void Custom(string type) { foreach (var c in custom.Where(c => c.ticket_type == type)) Row(new PrintTemplate { type = "text", text_value = c.content, text_align = "center", text_font = c.size == "2" ? "big" : null }); }
+            Custom("1");
             if (b != null)
             {
                 Row(T("单号：" + b.order_id));
@@ -342,6 +348,7 @@ namespace PosSrv
                 Row(T("找零"), T(S(b.change), "right"));
             }
             foreach (var r in rows) Row(r.Select((v, i) => T(v, i == 0 ? "left" : "right")).ToArray());
+            Custom("2");
             Row(new PrintTemplate { type = "line" });
             Row(T(C("company_name"), "center"));
             return slip;

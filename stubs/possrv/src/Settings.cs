@@ -100,6 +100,8 @@ namespace PosSrv
         static JObject PrinterData()
         {
             var data = Keep("Printer", new JObject(), false);
+            // 本服务支持自定义页眉页脚：每个模板都带这一栏的显示开关（页面按它载入各行）
+            foreach (var p in db.printers) p["is_show_custom_header_footer"] = data["is_show_custom_header_footer"];
             data["settings"] = new JArray(db.printers);
             data["current_setting"] = db.printers.FirstOrDefault(p => (string)p["id"] == db.printer_current) ?? db.printers.FirstOrDefault();
             return data;
