@@ -490,8 +490,8 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
             }
             hotOperate = "";
-            // SelectPayListItem is not updated by the up and down moves, so this shows the name of
-            // the item selected earlier.
+            // The view binds the list's SelectedItem to SelectPayListItem, so it follows the moved
+            // highlight.
             PaymentModel.EditName = PaymentModel.SelectPayListItem.Pay_name;
         }
         void PayListPageUpdatedMethod(FunctionEventArgs<int> obj)
@@ -523,7 +523,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         }
         void SelectPayListMethod(PayList obj)
         {
-            // The selected item is set directly. SelectPayListIndex is not updated here.
+            // The selected item is set directly; the view's binding moves SelectPayListIndex with it.
             PaymentModel.PayList?.ForEach(p => { p.IsSelect = false; });
             obj.IsSelect = true;
             PaymentModel.SelectPayListItem = obj;
