@@ -59,8 +59,14 @@ namespace PosSrv
         static List<CouponModel> VipCoupons(string vipNo) => db.gift_coupons.Where(c => c.vip_no == vipNo && !c.used).Select(c => new CouponModel
         {
             id = c.code, title = c.type_name, type_name = c.type_name, type = "1", image_type = "2", amount = S(c.amt), valid_time_desc = c.usable_end_time,
-            target_amount = "0.00", target_amount_desc = "无门槛", is_valid = "1"
+            target_amount = "0.00", target_amount_desc = "无门槛", is_valid = "1", @checked = c.selected ? "1" : "0"
         }).ToList();
+
+        /// <summary>会员支付里选用的会员券合计</summary>
+        static decimal SelectedCouponAmt(string vipNo) => db.gift_coupons.Where(c => c.vip_no == vipNo && c.selected && !c.used).Sum(c => c.amt);
+
+        /// <summary>会员券记账的付款方式（礼券 60）的名称</summary>
+        static string CouponWayName => db.pay_ways.FirstOrDefault(p => p.pay_no == "60")?.pay_name ?? "礼券";
 
         /// <summary>
         /// OrderPay 中按付款码或券号记账的操作：操作 2（付款码，按码记在 21/26 下，金额缺省为尚欠）、券号付款（记在券的付款方式下并核销）；

@@ -547,17 +547,25 @@ namespace PosSrv
                 case "PayVip":
                     var payer = FindVip(A("vip_no"));
                     if (payer == null) return Fail("会员不存在");
+                    // 300、310：选用、取消会员券（coupon_id）；320：重置，一张不用
+                    var chosen = db.gift_coupons.FirstOrDefault(c => c.vip_no == payer.vip_no && c.code == A("coupon_id") && !c.used);
+                    if ((op == "300" || op == "310") && chosen == null) return Fail("会员券不存在或已使用");
+                    if (op == "300" || op == "310") chosen.selected = op == "300";
+                    if (op == "320") db.gift_coupons.Where(c => c.vip_no == payer.vip_no).ToList().ForEach(c => c.selected = false);
                     var due = VipPaying(A("scene"))?.Owed ?? 0;
+                    var refunding = VipPaying(A("scene")) == db.refund;
+                    var ticketAmt = refunding ? 0 : Math.Min(SelectedCouponAmt(payer.vip_no), due);
                     var offered = VipDetail(payer);
                     offered.coupons = VipCoupons(payer.vip_no);
-                    // 400：改会员卡这一行的金额，不超过可用金额（余额与待付的较小者）
-                    var usable = VipPaying(A("scene")) == db.refund ? due : Math.Min(payer.balance, due);
+                    // 400：改会员卡这一行的金额，不超过可用金额（余额与券抵后待付的较小者）
+                    var usable = refunding ? due : Math.Min(payer.balance, due - ticketAmt);
                     var edited = op == "400" ? D(A("amount")) : usable;
                     if (edited > usable) return Fail("修改金额不能大于可用金额");
+                    var vipPays = new List<PayResultDetailModel> { new PayResultDetailModel { row = "1", pay_no = "40", pay_name = "会员卡", pay_amt = S(edited), pay_balance = S(payer.balance) } };
+                    if (ticketAmt > 0) vipPays.Add(new PayResultDetailModel { row = "2", pay_no = "60", pay_name = CouponWayName, pay_amt = S(ticketAmt) });
                     return Ok(new PayVipResultModel
                     {
-                        vip = offered, coupons = offered.coupons, total_amt = S(due), sum_amt = S(edited),
-                        pays = new List<PayResultDetailModel> { new PayResultDetailModel { row = "1", pay_no = "40", pay_name = "会员卡", pay_amt = S(edited), pay_balance = S(payer.balance) } }
+                        vip = offered, coupons = offered.coupons, total_amt = S(due), sum_amt = S(edited + ticketAmt), pays = vipPays
                     });
                 case "PayVipEnter":
                     var target = VipPaying(A("scene"));
@@ -567,8 +575,17 @@ namespace PosSrv
                     if (!string.IsNullOrEmpty(holder?.password) && !(A("is_verified_password") == "1" && db.pwd_checked == holder.vip_no)) return Fail("请输入会员支付密码", CodeType.Auth);
                     db.pwd_checked = null;
                     target.vip_no = A("vip_no");
-                    var amount = (JObject.Parse(A("param") == "" ? "{}" : A("param"))["pays"] as JArray)?.Sum(p => D((string)p["pay_amt"])) ?? 0;
-                    return AddPay(target, KindOf(target), "40", amount) ?? Ok(PayData(target));
+                    var vipPaid = (JObject.Parse(A("param") == "" ? "{}" : A("param"))["pays"] as JArray)?.ToList() ?? new List<JToken>();
+                    var amount = vipPaid.Where(p => (string)p["pay_no"] != "60").Sum(p => D((string)p["pay_amt"]));
+                    // 带了会员券这一行：先扣会员卡，再按选中的券记礼券付款并核销（会员卡付款由随后的 op 99 结单）
+                    var ticketPaid = vipPaid.Any(p => (string)p["pay_no"] == "60") ? Math.Min(SelectedCouponAmt(target.vip_no), target.Owed - amount) : 0;
+                    if (amount > 0 && AddPay(target, KindOf(target), "40", amount) is Response<object> cardFailed) return cardFailed;
+                    if (ticketPaid > 0)
+                    {
+                        target.pays.Add(new Pay { pay_no = "60", pay_name = CouponWayName, amt = ticketPaid });
+                        db.gift_coupons.Where(c => c.vip_no == target.vip_no && c.selected).ToList().ForEach(c => { c.used = true; c.selected = false; });
+                    }
+                    return amount > 0 || ticketPaid > 0 ? Ok(PayData(target)) : Fail("请输入付款金额");
                 #endregion
             }
             // 其他成员：按区域的文件（Start、Sale、Payment、Members、Orders、TakeOut、Shift、Settings，最后是只回报的成员）依次问，都不接的答失败
