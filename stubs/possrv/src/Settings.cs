@@ -134,6 +134,21 @@ namespace PosSrv
         static IEnumerable<Tab> PresetTabs => PresetDraft.Where(t => t.tab_no != "pos_ai");
 
         /// <summary>设置：各页 operate 200/300 存，100 读回；小票模板；快捷菜单；上传图片；设置页；不接的成员返回 null</summary>
+        /// <summary>
+        /// 支付宝碰一碰插件包：本程序旁有控制盒库（bpaas_api.dll）与其安装程序（bpaas_setup.exe）时，按库的生成时间打成
+        /// bpaas_api_{时间}.zip 放进插件目录（服务端下载插件的替身）；已有该版本的包则不动
+        /// </summary>
+        static void PackNfc(string folder)
+        {
+            var files = new[] { "bpaas_api.dll", "bpaas_setup.exe" }.Select(f => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, f)).ToList();
+            if (!files.All(File.Exists)) return;
+            var package = Path.Combine(folder, $"bpaas_api_{File.GetLastWriteTime(files[0]):yyyyMMddHHmmss}.zip");
+            if (File.Exists(package)) return;
+            Directory.CreateDirectory(folder);
+            using (var zip = System.IO.Compression.ZipFile.Open(package, System.IO.Compression.ZipArchiveMode.Create))
+                files.ForEach(f => System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, f, Path.GetFileName(f)));
+        }
+
         static Response<object> Settings(string name, JObject q)
         {
             string A(string key) => Arg(q, key);
@@ -409,6 +424,7 @@ namespace PosSrv
                 case "ExternalPath":
                     // 外部程序包（如 AI 服务）：数据目录 external/{Category}/{Type} 下最新的 zip，文件名末段为版本；没有时不带路径
                     var folder = Path.Combine(dir, "external", A("Category"), A("Type"));
+                    if (A("Category") == "nfc") PackNfc(folder);
                     var package = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.zip").OrderBy(f => f).LastOrDefault() : null;
                     return Ok(new ExternalPathData { FilePath = package, FileVersion = package == null ? null : Path.GetFileNameWithoutExtension(package).Split('_').Last() });
                 case "UploadPreItem":
