@@ -31,10 +31,14 @@ namespace PosSrv
         static string PayCodeWay(string code) =>
             Regex.IsMatch(code ?? "", @"^1[0-5]\d{14,22}$") ? "26" : Regex.IsMatch(code ?? "", @"^(2[5-9]|30)\d{14,22}$") ? "21" : null;
 
-        /// <summary>结算页的输入（OrderInput 场景 2、5、6）：付款码（操作 2，辅助 2.1 支付宝、2.2 微信）、会员号（2.10 会员码）或现金金额（5）；其他付款码不当现金</summary>
-        static Response<object> PayInput(string code)
+        /// <summary>
+        /// 结算页的输入（OrderInput 场景 2、5）：付款码（操作 2，辅助 2.1 支付宝、2.2 微信）、会员号（2.10 会员码）或现金金额（5）；其他付款码不当现金。
+        /// 充值页（场景 6）只有付款码是付款，其他输入交给会员查询（操作 0），空框（前台送 "0"）请输入会员
+        /// </summary>
+        static Response<object> PayInput(string code, string scene)
         {
             if (PayCodeWay(code) is string way) return Ok(new InputDataModel { Operate = "2", Assist = way == "21" ? "2.1" : "2.2" });
+            if (scene == "6") return (code ?? "").Trim() == "" || code.Trim() == "0" ? Fail("请输入会员号或手机号") : Ok(new InputDataModel { Operate = "0" });
             if (FindVip(code) != null) return Ok(new InputDataModel { Operate = "2", Assist = "2.10" });
             if (Regex.IsMatch(code ?? "", @"^\d{16,24}$")) return Fail("不支持的付款码");
             return D(code) > 0 ? Ok(new InputDataModel { Operate = "5" }) : Fail("无效的付款金额或付款码");

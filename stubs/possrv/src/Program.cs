@@ -414,7 +414,7 @@ namespace PosSrv
                 #region 商品、购物车
                 case "OrderInput":
                     if (A("scene") == "2" || A("scene") == "5" || A("scene") == "6")
-                        return PayInput(A("code"));
+                        return PayInput(A("code"), A("scene"));
                     // 练习模式：单据不计入营业数据，每单第一次录入时提醒（可选不再提醒）
                     if (db.practice == "1" && !cart.practice && !db.practice_quiet) return Fail("当前为练习模式，本单不计入营业数据", CodeType.PracticeFail);
                     cart.practice = db.practice == "1";
