@@ -31,10 +31,14 @@ namespace PosSrv
         static string PayCodeWay(string code) =>
             Regex.IsMatch(code ?? "", @"^1[0-5]\d{14,22}$") ? "26" : Regex.IsMatch(code ?? "", @"^(2[5-9]|30)\d{14,22}$") ? "21" : null;
 
-        /// <summary>结算页的输入（OrderInput 场景 2、5、6）：付款码（操作 2，辅助 2.1 支付宝、2.2 微信）、会员号（2.10 会员码）或现金金额（5）；其他付款码不当现金</summary>
-        static Response<object> PayInput(string code)
+        /// <summary>
+        /// 结算页的输入（OrderInput 场景 2、5）：付款码（操作 2，辅助 2.1 支付宝、2.2 微信）、会员号（2.10 会员码）或现金金额（5）；其他付款码不当现金。
+        /// 充值页（场景 6）只有付款码是付款，其他输入交给会员查询（操作 0），空框（前台送 "0"）请输入会员
+        /// </summary>
+        static Response<object> PayInput(string code, string scene)
         {
             if (PayCodeWay(code) is string way) return Ok(new InputDataModel { Operate = "2", Assist = way == "21" ? "2.1" : "2.2" });
+            if (scene == "6") return (code ?? "").Trim() == "" || code.Trim() == "0" ? Fail("请输入会员号或手机号") : Ok(new InputDataModel { Operate = "0" });
             if (FindVip(code) != null) return Ok(new InputDataModel { Operate = "2", Assist = "2.10" });
             if (Regex.IsMatch(code ?? "", @"^\d{16,24}$")) return Fail("不支持的付款码");
             return D(code) > 0 ? Ok(new InputDataModel { Operate = "5" }) : Fail("无效的付款金额或付款码");
@@ -59,8 +63,14 @@ namespace PosSrv
         static List<CouponModel> VipCoupons(string vipNo) => db.gift_coupons.Where(c => c.vip_no == vipNo && !c.used).Select(c => new CouponModel
         {
             id = c.code, title = c.type_name, type_name = c.type_name, type = "1", image_type = "2", amount = S(c.amt), valid_time_desc = c.usable_end_time,
-            target_amount = "0.00", target_amount_desc = "无门槛", is_valid = "1"
+            target_amount = "0.00", target_amount_desc = "无门槛", is_valid = "1", @checked = c.selected ? "1" : "0"
         }).ToList();
+
+        /// <summary>会员支付里选用的会员券合计</summary>
+        static decimal SelectedCouponAmt(string vipNo) => db.gift_coupons.Where(c => c.vip_no == vipNo && c.selected && !c.used).Sum(c => c.amt);
+
+        /// <summary>会员券记账的付款方式（礼券 60）的名称</summary>
+        static string CouponWayName => db.pay_ways.FirstOrDefault(p => p.pay_no == "60")?.pay_name ?? "礼券";
 
         /// <summary>
         /// OrderPay 中按付款码或券号记账的操作：操作 2（付款码，按码记在 21/26 下，金额缺省为尚欠）、券号付款（记在券的付款方式下并核销）；
