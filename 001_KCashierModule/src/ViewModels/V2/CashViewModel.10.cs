@@ -769,7 +769,7 @@ namespace K.CashierModule.ViewModels.V2
                 if (DataModel.SaleItemList != null && DataModel.SaleItemList.Count() > 0)
                 {
                     var param = new ShowMessageParam(Lang.label_tips, Lang.label_exitrefundmode, Lang.bt_cancelexit, Lang.bt_okexit, QuickKey.NewF1(), QuickKey.NewF2(), false, false);
-                    if (ShowMessage(param).Result == ButtonResult.Yes)
+                    if (ShowMessage(param).Result == ButtonResult.No)
                     {
                         ExitPrePack();
                     }
