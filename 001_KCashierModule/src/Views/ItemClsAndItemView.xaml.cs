@@ -9,6 +9,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 
 namespace K.CashierModule.Views
@@ -30,6 +31,8 @@ namespace K.CashierModule.Views
             // The helper calls ScanSuccess with each key it analyses. It also owns the buffered
             // keystrokes and their timings, which are logged in Query and Input.
             _codesHelper = new ScanCodesHelper(ScanSuccess);
+            // The keyboard's query box is bound to the text the panel's query reads.
+            (keycontrol.Content as Panel)?.Children.OfType<TextBox>().FirstOrDefault()?.SetBinding(TextBox.TextProperty, new Binding("ClsAndItemModel.QueryStr") { UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
             _vm = (ItemClsAndItemViewModel)this.DataContext;
         }
         /// <summary>
