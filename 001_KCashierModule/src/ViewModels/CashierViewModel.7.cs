@@ -267,6 +267,7 @@ namespace K.CashierModule.ViewModels
         {
             // The setting is stored as "1" or "0" to match what ConfigHelper reads back.
             ConfigHelper.WriteValue("IsPrintTogleBtn", args.Info ? "1" : "0");
+            GlobalClass.IsAutoPrint = args.Info;
         }
 
         /// <summary>

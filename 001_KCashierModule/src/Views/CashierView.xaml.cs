@@ -1392,6 +1392,7 @@ namespace K.CashierModule.Views
             ballone.BallY = y;
 
             ballone.ClickStatused += Ball_ClickStatused;
+            ballone.AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent, new RoutedEventHandler(Ball_PrintClick));
 
             return ballone;
         }
@@ -1401,6 +1402,17 @@ namespace K.CashierModule.Views
         private void Ball_ClickStatused(object sender, FunctionEventArgs<string> e)
         {
             vm?.TakeShowCommand.Execute(e);
+        }
+
+        /// <summary>
+        /// 自动打印开关：把开关状态交给 TogleBtnCheckCommand
+        /// </summary>
+        private void Ball_PrintClick(object sender, RoutedEventArgs e)
+        {
+            if (e.OriginalSource is System.Windows.Controls.Primitives.ToggleButton toggle)
+            {
+                vm?.TogleBtnCheckCommand.Execute(new FunctionEventArgs<bool>(toggle.IsChecked == true));
+            }
         }
 
         #endregion 悬浮框  
