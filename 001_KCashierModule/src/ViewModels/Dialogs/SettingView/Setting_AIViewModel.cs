@@ -1,6 +1,7 @@
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
+using K.Controls.Controls.Helper;
 using K.Core.Common;
 using K.Core.ViewModels;
 using K.Model.Requests;
@@ -127,6 +128,46 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             get { return isAiPreLearningOpen; }
             set { isAiPreLearningOpen = value; OnPropertyChanged(); }
         }
+
+        private string minIdentWeight;
+        /// <summary>
+        /// 最小识别重量（克）
+        /// </summary>
+        public string MinIdentWeight
+        {
+            get { return minIdentWeight; }
+            set { minIdentWeight = value; OnPropertyChanged(); }
+        }
+
+        private string minConfidence;
+        /// <summary>
+        /// 最小置信度（1-100）
+        /// </summary>
+        public string MinConfidence
+        {
+            get { return minConfidence; }
+            set { minConfidence = value; OnPropertyChanged(); }
+        }
+
+        private string picPerCount;
+        /// <summary>
+        /// AI图片匹配批次数量（本机）
+        /// </summary>
+        public string PicPerCount
+        {
+            get { return picPerCount; }
+            set { picPerCount = value; OnPropertyChanged(); }
+        }
+
+        private bool isShowAmount;
+        /// <summary>
+        /// 显示金额
+        /// </summary>
+        public bool IsShowAmount
+        {
+            get { return isShowAmount; }
+            set { isShowAmount = value; OnPropertyChanged(); }
+        }
         #endregion
 
         public DelegateCommand<object> LoadCmd { get; set; }
@@ -162,11 +203,15 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 InputStoreNo = response.Data.branch_no;
                 IsShowAIPic = response.Data.is_show_pic == "1";
                 IsAiPreLearningOpen = response.Data.is_pre_learning == "1";
+                MinIdentWeight = response.Data.min_ident_weight;
+                MinConfidence = response.Data.min_confidence;
+                IsShowAmount = response.Data.is_show_amount == "1";
             }
             else
             {
                 TipTxt = response?.Message;
             }
+            PicPerCount = GlobalClass.PicPerCount.ToString();
             var current = aiService.CurrentAiType();
             CurrentAI = AiTypes.FirstOrDefault(x => x.Type == (current?.Type ?? DeviceType)) ?? new AiTypeInfo();
             SelectAiType = AiTypes.FirstOrDefault(x => x.Type == DeviceType) ?? AiTypes.FirstOrDefault();
@@ -188,7 +233,10 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 current = SelectAiType?.Type,
                 branch_no = InputStoreNo,
                 is_show_pic = IsShowAIPic ? "1" : "0",
-                is_pre_learning = IsAiPreLearningOpen ? "1" : "0"
+                is_pre_learning = IsAiPreLearningOpen ? "1" : "0",
+                min_ident_weight = MinIdentWeight,
+                min_confidence = MinConfidence,
+                is_show_amount = IsShowAmount ? "1" : "0"
             };
             var response = dataService.SettingAIWeigh(request);
             if (response == null || response.Code != CodeType.Success)
@@ -203,6 +251,15 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 Task.Factory.StartNew(() => aiService.Init());
             }
             aiService.SwitchAi(IsOpenAi);
+            // 与销售界面读取AI设置时一样生效：置信度缩小100倍存储，批次数量存本机
+            if (double.TryParse(MinConfidence, out var confidence)) GlobalClass.LowerConfidence = confidence / 100;
+            if (double.TryParse(MinIdentWeight, out var weight)) GlobalClass.LowerRecognitionWeight = weight;
+            if (int.TryParse(PicPerCount, out var count) && count > 0)
+            {
+                GlobalClass.PicPerCount = count;
+                ConfigHelper.WriteValue("PicPerCount", PicPerCount);
+            }
+            aiService.SwitchAiAmountShow(IsShowAmount);
             RequestClose?.Invoke(new DialogResult(ButtonResult.OK));
         }
 
