@@ -288,6 +288,8 @@ namespace PosSrv
                         db.tabs = PresetDraft;
                         db.config.label_column = (string)saved["label_column"];
                         db.config.is_input_search = (string)saved["is_input_search"];
+                        // POS 页存下的副本一并更新，重开 POS 页不会带回旧的列数
+                        Keep("SetPos", new JObject { ["label_column"] = saved["label_column"], ["is_input_search"] = saved["is_input_search"] }, true, "show_data");
                     }
                     else if (op == "503" && (db.preset_setting_draft != null || JsonConvert.SerializeObject(PresetDraft) != JsonConvert.SerializeObject(db.tabs)))
                         return Ok(new PreOperateModel { change_msg = "预设商品已修改，是否保存？" });
