@@ -59,10 +59,12 @@ namespace K.Tests
             WriteFile("keep.txt", "kept");
             WriteFile("K.WindowShell.exe.config", "settings");
             // The cashier passes the package path relative to the program folder, its version and its file name.
+            // A package made from the program folder also carries the program's config (its settings).
             WritePackage("data/upgrade/pos.zip",
                 "K.WindowShell.exe", "new main",
                 "sub/K.Core.dll", "new core",
-                "plugins/New.dll", "added");
+                "plugins/New.dll", "added",
+                "K.WindowShell.exe.config", "packaged settings");
             var progress = new List<int>();
             var helper = new UpgradeHelper(new UpgradeParam("data/upgrade/pos.zip", "2.0.5.0.24092401", "K.WindowShell.exe"), appDir)
             {

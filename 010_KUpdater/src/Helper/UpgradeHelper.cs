@@ -65,7 +65,7 @@ namespace K.Updater.Helper
         }
 
         /// <summary>
-        /// 解压升级包覆盖到程序目录，包里没有的文件保持不变
+        /// 解压升级包覆盖到程序目录，包里没有的文件与已安装的主程序配置保持不变
         /// </summary>
         /// <returns>写入的文件数</returns>
         public int Apply()
@@ -90,6 +90,11 @@ namespace K.Updater.Helper
                         if (string.Equals(target, SelfPath, StringComparison.OrdinalIgnoreCase) || loaded.Contains(target, StringComparer.OrdinalIgnoreCase))
                         {
                             Share.WriteLog("UpgradeHelper", "跳过升级程序自身或其已加载的程序集: " + entry.Name);
+                        }
+                        else if (string.Equals(target, Path.GetFullPath(MainFilePath + ".config"), StringComparison.OrdinalIgnoreCase) && File.Exists(target))
+                        {
+                            // 主程序配置即程序的设置（机号、主题等），保留已安装的
+                            Share.WriteLog("UpgradeHelper", "保留已安装的主程序配置: " + entry.Name);
                         }
                         else
                         {
