@@ -1394,7 +1394,7 @@ namespace K.CashierModule.Views
             ballone.BallY = y;
 
             ballone.ClickStatused += Ball_ClickStatused;
-            ballone.AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent, new RoutedEventHandler(Ball_PrintClick));
+            ballone.PrintCommand = vm?.TogleBtnCheckCommand;
 
             return ballone;
         }
@@ -1404,17 +1404,6 @@ namespace K.CashierModule.Views
         private void Ball_ClickStatused(object sender, FunctionEventArgs<string> e)
         {
             vm?.TakeShowCommand.Execute(e);
-        }
-
-        /// <summary>
-        /// 自动打印开关：把开关状态交给 TogleBtnCheckCommand
-        /// </summary>
-        private void Ball_PrintClick(object sender, RoutedEventArgs e)
-        {
-            if (e.OriginalSource is System.Windows.Controls.Primitives.ToggleButton toggle)
-            {
-                vm?.TogleBtnCheckCommand.Execute(new FunctionEventArgs<bool>(toggle.IsChecked == true));
-            }
         }
 
         #endregion 悬浮框  

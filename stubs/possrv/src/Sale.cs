@@ -185,8 +185,9 @@ namespace PosSrv
                 case "GetTabItems":
                     return Ok(PresetPage(db.tabs.FirstOrDefault(t => t.tab_no == A("tab"))?.codes ?? new List<string>(), "", page));
                 case "GetPresetList":
-                    // AI 识别：key 为识别出的商品码（逗号分隔），qty 为重量；否则在分类里按关键字找
+                    // AI 识别：key 为识别出的商品码（逗号分隔），qty 为重量；键盘查询（show_mode 1）在全部商品里找；否则在分类里按关键字找
                     if (A("is_ai") == "1") return Ok(PresetPage(A("key").Split(','), "", page, D(A("qty"))));
+                    if (A("show_mode") == "1" && A("key") != "") return Ok(PresetPage(db.goods.Select(g => g.code), A("key"), page));
                     return Ok(PresetPage(db.tabs.FirstOrDefault(t => t.tab_no == A("tab"))?.codes ?? db.tabs.SelectMany(t => t.codes), A("key"), page));
                 case "GetHotList":
                     return Ok(PresetPage(A("key") == "" ? db.hot : db.goods.Select(g => g.code), A("key"), page));

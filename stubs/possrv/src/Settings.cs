@@ -202,8 +202,10 @@ namespace PosSrv
                         if (custom[(string)arg["no"]] is JObject set) arg["data"] = set["data"];
                     return Ok(custom);
                 case "SettingAIWeigh":
-                    // 读由销售区答（db.ai_weigh）；保存的字段并入它
-                    db.ai_weigh = Into(db.ai_weigh, Fields(q));
+                    // 读由销售区答（db.ai_weigh）；保存的字段并入它（引擎列表 ai_list 由服务端给出，请求里的空表不并入）
+                    var aiFields = Fields(q);
+                    aiFields.Remove("ai_list");
+                    db.ai_weigh = Into(db.ai_weigh, aiFields);
                     return Ok(db.ai_weigh);
                 case "PrinterSetting":
                 case "SetPriceTag":

@@ -108,6 +108,7 @@ namespace K.CashierModule.ViewModels.V2
         {
             // The toggle state is stored as "1" or "0".
             ConfigHelper.WriteValue("IsPrintTogleBtn", args.Info ? "1" : "0");
+            GlobalClass.IsAutoPrint = args.Info;
         }
         private int GetTakeOutOrder(string operate,out string msg,out List<string> listr)
         {
