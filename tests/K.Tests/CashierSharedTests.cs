@@ -79,6 +79,24 @@ namespace K.Tests
         }
 
         /// <summary>
+        /// A quick key pressed after typed digits (payment: 20 then Esc or F3) is the last key gathered, so the
+        /// view's delayed check finds it; pressed alone (Return, Esc) nothing is gathered and the view runs it at once.
+        /// </summary>
+        [Fact]
+        public void KeyAfterDigitsIsTheLastKeyGathered()
+        {
+            var helper = new ScanCodesHelper(k => { });
+            helper.AnalysisKey(Key.Escape);
+            Assert.Empty(helper.GetResult());
+            foreach (var key in new[] { Key.D2, Key.D0, Key.F3 })
+            {
+                helper.AnalysisKey(key);
+            }
+            Assert.Equal("F3", helper.GetResult().Last());
+            Assert.Equal("20", string.Join("", helper.GetKeyCharResult()));
+        }
+
+        /// <summary>
         /// Shift held while a scanner types turns its digits into the symbols above them; the helper turns them back.
         /// </summary>
         [Fact]

@@ -32,8 +32,10 @@ namespace K.CashierModule.Helpers
         }
 
         /// <summary>
-        /// Records the interval since the previous key and, for letters and digits, the key
-        /// itself; then hands the key to the callback.
+        /// Records the interval since the previous key and the key itself, then hands the key to
+        /// the callback. Any other key than a letter or digit is kept only once keys are gathered,
+        /// so it is the last key a delayed quick key compares with; pressed alone it is not kept
+        /// and the view runs it at once. Only letters and digits make up the code.
         /// </summary>
         public void AnalysisKey(Key key)
         {
@@ -45,11 +47,15 @@ namespace K.CashierModule.Helpers
                 result.Add(key.ToString());
                 keyCharResult.Add(KeyToChar(key));
             }
+            else if (result.Count > 0)
+            {
+                result.Add(key.ToString());
+            }
             scanSuccess?.Invoke(key);
         }
 
         /// <summary>
-        /// Key names gathered since the last reset (e.g. "D1", "A"); a copy, so a later key does
+        /// Key names gathered since the last reset (e.g. "D1", "A", "Escape"); a copy, so a later key does
         /// not change a list a caller holds.
         /// </summary>
         public List<string> GetResult()
