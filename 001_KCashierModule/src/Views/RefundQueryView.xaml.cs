@@ -1,5 +1,7 @@
 using K.CashierModule.ViewModels;
 using K.Controls.Controls;
+using K.Core.Definition;
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -17,17 +19,37 @@ namespace K.CashierModule.Views
         }
 
         /// <summary>
-        /// 上下键在订单列表中移动（到页首页尾时翻页）
+        /// Registered keys run through QuickKeyManager; the receipt box keeps every other key.
         /// </summary>
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
-            if (DataContext is RefundQueryViewModel vm && (e.Key == Key.Up || e.Key == Key.Down))
+            if (QuickKeyManager.Instance.Exec(GetType(), Convert.ToInt32(e.Key)))
             {
-                vm.hotOperate = e.Key == Key.Up ? "up" : "down";
-                vm.UpDownGoodsItemCmd.Execute();
                 e.Handled = true;
             }
             base.OnPreviewKeyDown(e);
+        }
+
+        /// <summary>
+        /// Enter queries the receipt number typed or scanned, F3 returns the whole order, Up and Down
+        /// move in the order list (turning the page at its ends), Left and Right turn its page, Esc
+        /// closes.
+        /// </summary>
+        private void AddKeyAction(RefundQueryViewModel vm)
+        {
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.RefundQueryView_Close, delegate { vm.CloseCommand.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.RefundQueryView_QueryOk, delegate { vm.QueryCommand.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.RefundQueryView_Return, delegate
+            {
+                if (vm.RefundQueryModel.ShowRefundAll)
+                {
+                    vm.ReturnAllCommand.Execute();
+                }
+            });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.RefundQueryView_Up, delegate { vm.hotOperate = "up"; vm.UpDownGoodsItemCmd.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.RefundQueryView_Down, delegate { vm.hotOperate = "down"; vm.UpDownGoodsItemCmd.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.RefundQueryView_Left, delegate { pagination.ButtonPrev_OnClick(null, null); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.RefundQueryView_Right, delegate { pagination.ButtonNext_OnClick(null, null); });
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -35,9 +57,9 @@ namespace K.CashierModule.Views
             AutoControl.Apply(grid);
             if (this.DataContext is RefundQueryViewModel vm)
             {
-                Focusable = true;
-                Focus();
+                txt.Focus();
                 vm.LoadCmd.Execute(this);
+                AddKeyAction(vm);
             }
         }
     }
