@@ -40,7 +40,8 @@ namespace K.CashierModule.Views.Dialogs
         }
 
         /// <summary>
-        /// Esc closes the dialog, Up and Down move through the held orders, Enter takes the chosen one back.
+        /// Esc closes the dialog, Up and Down move through the held orders, Enter takes the chosen one back;
+        /// Left and Right turn the orders' page, W and S the chosen order's lines.
         /// </summary>
         private void loadAction(HoldViewModel vm)
         {
@@ -48,6 +49,10 @@ namespace K.CashierModule.Views.Dialogs
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_Up, delegate { vm.hotOperate = "up"; vm.UpDownItemCmd.Execute(); });
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_Down, delegate { vm.hotOperate = "down"; vm.UpDownItemCmd.Execute(); });
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_Restore, delegate { vm.RestoreCommand.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_Left, delegate { paginationOrder.ButtonPrev_OnClick(null, null); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_Right, delegate { paginationOrder.ButtonNext_OnClick(null, null); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_DetailUp, delegate { paginationDetail.ButtonPrev_OnClick(null, null); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.HoldView_DetailDown, delegate { paginationDetail.ButtonNext_OnClick(null, null); });
         }
     }
 }

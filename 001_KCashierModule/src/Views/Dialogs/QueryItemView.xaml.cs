@@ -40,7 +40,8 @@ namespace K.CashierModule.Views.Dialogs
         }
 
         /// <summary>
-        /// Esc closes, Up and Down move through the goods found, F5 shows the stock; Enter queries a new
+        /// Esc closes, Up and Down move through the goods found, Left and Right turn their page, F5 shows
+        /// the stock, F12 shows or hides the keyboard; Enter queries a new
         /// text and buys the chosen goods once the text has been queried (LastTimeStr).
         /// </summary>
         private void loadAction(QueryItemViewModel vm)
@@ -49,6 +50,9 @@ namespace K.CashierModule.Views.Dialogs
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Up, delegate { vm.hotOperate = "up"; vm.UpDownGoodsItemCmd.Execute(); });
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Down, delegate { vm.hotOperate = "down"; vm.UpDownGoodsItemCmd.Execute(); });
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Stock, delegate { vm.ViewStockCmd.Execute(); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Left, delegate { pagination.ButtonPrev_OnClick(null, null); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Right, delegate { pagination.ButtonNext_OnClick(null, null); });
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_SetViewState, delegate { vm.DataModel.ShowKeyboard = !vm.DataModel.ShowKeyboard; });
             QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryItemView_Ok, delegate
             {
                 if (vm.DataModel.BarCode == vm.LastTimeStr && vm.DataModel.CurrentItem != null)
