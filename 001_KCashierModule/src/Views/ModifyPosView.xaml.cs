@@ -1,7 +1,10 @@
 using K.CashierModule.ViewModels;
 using K.Controls.Controls;
+using K.Core.Definition;
+using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace K.CashierModule.Views
 {
@@ -20,9 +23,21 @@ namespace K.CashierModule.Views
             AutoControl.Apply(grid);
             if (this.DataContext is ModifyPosViewModel vm)
             {
-                Focusable = true;
-                Focus();
+                txtPos.Focus();
+                // Esc 关闭、回车保存、F1 回到机号输入
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.ModifyPosView_Close, delegate { vm.CloseCommand.Execute(); });
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.ModifyPosView_Ok, delegate { vm.SaveCommand.Execute(); });
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.ModifyPosView_SetPos, delegate { txtPos.Focus(); txtPos.SelectAll(); });
             }
+        }
+
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            if (QuickKeyManager.Instance.Exec(GetType(), Convert.ToInt32(e.Key)))
+            {
+                e.Handled = true;
+            }
+            base.OnPreviewKeyDown(e);
         }
     }
 }

@@ -1,8 +1,11 @@
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
+using K.Core.Definition;
+using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace K.CashierModule.Views.Dialogs
 {
@@ -30,6 +33,15 @@ namespace K.CashierModule.Views.Dialogs
             }
         }
 
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            if (QuickKeyManager.Instance.Exec(GetType(), Convert.ToInt32(e.Key)))
+            {
+                e.Handled = true;
+            }
+            base.OnPreviewKeyDown(e);
+        }
+
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             AutoControl.Apply(grid);
@@ -38,6 +50,12 @@ namespace K.CashierModule.Views.Dialogs
                 Focusable = true;
                 Focus();
                 vm.LoadData(this);
+                ChoseItem();
+                // 上下切换支付项（先保存改过的金额）、Del 删除选中项、Esc 退出
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.VipPayListEditDialog_Up, delegate { vm.SaveCommand.Execute("up"); ChoseItem(); });
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.VipPayListEditDialog_Down, delegate { vm.SaveCommand.Execute("down"); ChoseItem(); });
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.VipPayListEditDialog_Del, delegate { vm.DelCommand.Execute(); });
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.VipPayListEditDialog_Close, delegate { vm.CancelCommand.Execute(); });
             }
         }
     }
