@@ -25,13 +25,15 @@ namespace K.CashierModule.Views.Dialogs
             if (DataContext is PackingBoxViewModel viewModel)
             {
                 vm = viewModel;
+                // The box list takes the keys: Up/Down choose a box, Enter takes it.
+                boxList.Focus();
             }
         }
 
         private void Self_PreviewKeyUp(object sender, KeyEventArgs e)
         {
             // Left and right arrows are forwarded to the pager control to turn pages; Escape
-            // returns through the view model.
+            // returns through the view model; Enter takes the chosen box.
             if(e.Key == Key.Left || e.Key == Key.Right)
             {
                PaginaControl.Pagination_PreviewKeyUp(sender,e);
@@ -39,6 +41,10 @@ namespace K.CashierModule.Views.Dialogs
             else if(e.Key == Key.Escape)
             {
                 vm?.ReturnCmd.Execute();
+            }
+            else if (e.Key == Key.Return && vm?.CurrentBox != null)
+            {
+                vm.BoxListSelectCmd.Execute();
             }
         }
     }

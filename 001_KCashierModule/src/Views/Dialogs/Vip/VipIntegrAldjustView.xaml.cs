@@ -70,6 +70,9 @@ namespace K.CashierModule.Views.Dialogs.Vip
                 this.vm = DataContext as VipIntegrAldjustViewModel;
                 AutoControl.Apply(grid);
                 this.Focusable = true;
+                // The member query opens over this dialog; the points box keeps the focus for when
+                // it closes, so typed points, Enter, F5 and Esc reach this view.
+                this.txtintegrl.Focus();
 
                 loadAction();
                
@@ -313,6 +316,7 @@ namespace K.CashierModule.Views.Dialogs.Vip
                 vm.VipIntegrAldjustModel.QueryTxt = string.Empty;
                 vm.ShowQueryCommand.Execute();
                 flag = true;
+                this.txtintegrl.Focus();
             }
         }
 
@@ -340,6 +344,7 @@ namespace K.CashierModule.Views.Dialogs.Vip
                     vm?.LoadData();
                     vm.CheckRadioButton();
                     vm?.ShowQueryVip(true);
+                    this.txtintegrl.Focus();
                 }
             }
         }
