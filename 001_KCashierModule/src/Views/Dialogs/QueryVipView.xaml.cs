@@ -1,5 +1,6 @@
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
+using K.Controls.Tools;
 using K.Core.Definition;
 using System;
 using System.Linq;
@@ -43,8 +44,8 @@ namespace K.CashierModule.Views.Dialogs
                 });
                 QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryVipView_UpPage, () => UpDown(vm, "up"));
                 QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryVipView_DownPage, () => UpDown(vm, "down"));
-                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryVipView_LeftPage, () => vipPage.LeftBtn_Click(null, null));
-                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryVipView_RightPage, () => vipPage.RightBtn_Click(null, null));
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryVipView_LeftPage, () => Turn(vm, -1));
+                QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.QueryVipView_RightPage, () => Turn(vm, 1));
                 // 传入的 code 打开即查
                 if (!string.IsNullOrEmpty(vm.QueryVipModel.QueryText)) vm.QueryVip();
             }
@@ -63,6 +64,25 @@ namespace K.CashierModule.Views.Dialogs
                 vm.UpDownItem(operate);
             else
                 vm.SelectSingleVipCommand.Execute(vm.QueryVipModel.CurrentVips?.FirstOrDefault());
+        }
+
+        /// <summary>
+        /// 左右翻列表页（PageCmd 按选中的会员定位，未选中时先选第一位）
+        /// </summary>
+        private void Turn(QueryVipViewModel vm, int step)
+        {
+            var m = vm.QueryVipModel;
+            var page = m.CurrentPage + step;
+            if (!m.IsShowList || page < 1 || page > m.TotalPage)
+            {
+                return;
+            }
+            if (!m.Vips.Contains(m.Vip))
+            {
+                vm.SelectSingleVipCommand.Execute(m.CurrentVips?.FirstOrDefault());
+            }
+            m.CurrentPage = page;
+            vm.PageCmd.Execute(new FunctionEventArgs<int>(page));
         }
 
         /// <summary>
