@@ -34,5 +34,11 @@ namespace K.CashierModule.Views
             // view model; a second Loaded event would subscribe again and run the command twice.
             cbcardtype.SelectionChanged += ComboBoxEx_SelectionChanged;
         }
+
+        private void btnClose_Click(object sender, RoutedEventArgs e)
+        {
+            // The page is hosted in BaseDialog, so this closes that dialog's window.
+            Window.GetWindow(this)?.Close();
+        }
     }
 }
