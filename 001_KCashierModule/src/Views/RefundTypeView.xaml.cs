@@ -24,5 +24,11 @@ namespace K.CashierModule.Views
                 Focus();
             }
         }
+
+        private void btnClose_Click(object sender, RoutedEventArgs e)
+        {
+            // The page is hosted in BaseDialog, so this closes that dialog's window.
+            Window.GetWindow(this)?.Close();
+        }
     }
 }
