@@ -54,6 +54,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             //初始化各事件
             this.CheckCommond = new DelegateCommand(CheckData);
             this.SummitCommand = new DelegateCommand(Summit);
+            this.TextClearCommond = new DelegateCommand(() => DataModel.DiscountAmt = "");
             this.CloseCommand = new DelegateCommand(Close);
         }
         #region Top提示用语
