@@ -20,8 +20,8 @@ namespace K.CashierModule.Views.Dialogs
             AutoControl.Apply(grid);
             if (this.DataContext is TextKeyInfoDialogViewModel vm)
             {
-                Focusable = true;
-                Focus();
+                vm.txtFocusAction = () => { txt.Focus(); txt.SelectAll(); };
+                vm.txtFocusAction();
             }
         }
     }
