@@ -20,8 +20,8 @@ namespace K.CashierModule.Views.Dialogs
             AutoControl.Apply(grid);
             if (this.DataContext is InputItemInfoDialogViewModel vm)
             {
-                Focusable = true;
-                Focus();
+                txt.Focus();
+                txt.SelectAll();
                 vm.LoadCmd.Execute(this);
             }
         }
