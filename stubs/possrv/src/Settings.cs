@@ -135,7 +135,6 @@ namespace PosSrv
         /// <summary>编辑中的分类（AI 识别分类不在其中）</summary>
         static IEnumerable<Tab> PresetTabs => PresetDraft.Where(t => t.tab_no != "pos_ai");
 
-        /// <summary>设置：各页 operate 200/300 存，100 读回；小票模板；快捷菜单；上传图片；设置页；不接的成员返回 null</summary>
         /// <summary>
         /// 支付宝碰一碰插件包：本程序旁有控制盒库（bpaas_api.dll）与其安装程序（bpaas_setup.exe）时，按库的生成时间打成
         /// bpaas_api_{时间}.zip 放进插件目录（服务端下载插件的替身）；已有该版本的包则不动
@@ -151,6 +150,7 @@ namespace PosSrv
                 files.ForEach(f => System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, f, Path.GetFileName(f)));
         }
 
+        /// <summary>设置：各页 operate 200/300 存，100 读回；小票模板；快捷菜单；上传图片；设置页；不接的成员返回 null</summary>
         static Response<object> Settings(string name, JObject q)
         {
             string A(string key) => Arg(q, key);

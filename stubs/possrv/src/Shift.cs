@@ -115,11 +115,11 @@ namespace PosSrv
         /// <summary>缴款单的明细与合计</summary>
         static List<PayInModel> PayInDetails => db.pay_in.Select((l, i) => new PayInModel { line_id = i.ToString(), name = l.pay_name, qty = l.qty, amt = l.amt }).ToList();
 
-        /// <summary>盘点单的表头与商品</summary>
         /// <summary>盘点单的快捷菜单：盘点能做的改数量、删除与整单取消（名称取快捷菜单的目录）</summary>
         static List<HotMenuPreview> CountMenu() => db.hot_menu?["item_operate"].Concat(db.hot_menu["other_operate"])
             .Where(i => new[] { "ItemQty", "ItemDelete", "OrderDelete" }.Contains((string)i["no"])).Select(i => MenuItem(i).ToObject<HotMenuPreview>()).ToList();
 
+        /// <summary>盘点单的表头与商品</summary>
         static InventoryInfoModel CountInfo(Bill c) => new InventoryInfoModel
         {
             order_no = c.order_id, batch_no = c.batch_no, sheet_no = c.sheet_no, seq_no = db.batches.FirstOrDefault(b => b.batch_no == c.batch_no)?.seq_no,

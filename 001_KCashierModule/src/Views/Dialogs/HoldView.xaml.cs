@@ -30,6 +30,11 @@ namespace K.CashierModule.Views.Dialogs
             }
         }
 
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as HoldViewModel)?.Close();
+        }
+
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
             if (QuickKeyManager.Instance.Exec(GetType(), Convert.ToInt32(e.Key)))
