@@ -1,6 +1,7 @@
 using J.Core.Commands;
 using J.Core.Ioc;
 using J.Wpf.Regions;
+using J.Wpf.Services.Dialogs;
 using K.Core.Common;
 using K.Core.Events;
 using K.Core.ViewModels;
@@ -17,6 +18,7 @@ namespace K.CashierModule.ViewModels
     public class WholeAllowanceViewModel : BaseViewModel, INavigationAware
     {
         private readonly IDataService dataService;
+        private readonly IDialogService dialogService;
 
         public WholeAllowanceModel WholeAllowanceModel { get; set; }
 
@@ -29,6 +31,7 @@ namespace K.CashierModule.ViewModels
         public WholeAllowanceViewModel(IContainerExtension containerExtension) : base(containerExtension)
         {
             dataService = containerExtension.Resolve<IDataService>();
+            dialogService = containerExtension.Resolve<IDialogService>();
             WholeAllowanceModel = new WholeAllowanceModel();
             SaveCommand = new DelegateCommand(Save);
             CloseCommand = new DelegateCommand(() => eventAggregator.GetEvent<CloseViewEvent>().Publish("TipsDialog"));
@@ -71,6 +74,14 @@ namespace K.CashierModule.ViewModels
             if (result.Code == CodeType.Success)
             {
                 eventAggregator.GetEvent<CloseViewEvent>().Publish("TipsDialog#true");
+            }
+            else if (result?.Code == CodeType.NeedAuth)
+            {
+                // 须授权（同 V2 的整单折让）：授权通过后重新提交
+                dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type={result.Data?.auth_type}&value={request.allowance}&name={result.Data?.auth_name}"), drs =>
+                {
+                    if (drs.Result == ButtonResult.Yes) Save();
+                });
             }
             else
             {
