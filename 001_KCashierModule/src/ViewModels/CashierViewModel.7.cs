@@ -58,6 +58,8 @@ namespace K.CashierModule.ViewModels
                 logger?.Info("开始挂单");
                 CashierModel.IsHanding = true;
                 var response = dataService.OrderHang(GlobalClass.User.Token);
+                // 未挂成（须授权、失败）：不等购物车刷新，改行的快捷键即可再用
+                if (response.Code != CodeType.Success) CashierModel.IsHanding = false;
                 if (response.Code == CodeType.Success)
                 {
                     // When the server returns no hang id, the tip shows "1". That matches the
