@@ -12,8 +12,8 @@ namespace PosSrv
     /// <summary>会员的其他资料：会员号换卡后不变的 user_id、卡号、付费会员到期日</summary>
     public partial class Vip { public string user_id, card_number, id_card, birthday, sex, memo, plus_name, plus_expire; public List<string> old_cards = new List<string>(); }
 
-    /// <summary>充值单的方案（充值方案或付费会员方案）、赠送积分；挂账付款记给哪位会员、已还多少</summary>
-    public partial class Bill { public string plan_id, paid_plan, credit_vip; public bool repay; public decimal give_integral, credit_paid; }
+    /// <summary>充值单的方案（充值方案或付费会员方案）、赠送积分；挂账付款记给哪位会员、已还多少；挂账回款单付清时的欠款与所冲的挂账单（本次冲减额）</summary>
+    public partial class Bill { public string plan_id, paid_plan, credit_vip; public bool repay; public decimal give_integral, credit_paid, debt_before; public List<QueryStoredetailsInfo> cleared; }
 
     /// <summary>会员类别</summary>
     public class VipCategory { public string no, name; }
@@ -160,9 +160,12 @@ namespace PosSrv
             else if (b.repay)
             {
                 var left = b.Total;
+                b.debt_before = Debt(v);
+                b.cleared = new List<QueryStoredetailsInfo>();
                 foreach (var o in Credits(v).Where(o => CreditOwed(o) > 0).ToList())
                 {
                     var part = Math.Min(left, CreditOwed(o));
+                    if (part > 0) b.cleared.Add(new QueryStoredetailsInfo { line_id = (b.cleared.Count + 1).ToString(), sheet_no = o.order_id, sub_amount = S(CreditOwed(o)), received_amount = S(part), dibs_amount = S(CreditOwed(o) - part), current_amount = S(part) });
                     o.credit_paid += part;
                     left -= part;
                 }

@@ -141,7 +141,7 @@ namespace PosSrv
                 case "ExChangeOrder":
                     return Ok();
                 case "ExChangeGoodsList":
-                    var found = db.goods.Where(g => A("code") != "" && (g.code.Contains(A("code")) || g.name.Contains(A("code")))).ToList();
+                    var found = db.goods.Where(g => A("code") != "" && GoodsMatch(g, A("code"))).ToList();
                     if (found.Count == 0) return Fail($"没有找到商品：{A("code")}");
                     return Ok(new ExChangeGoodsListDataModel { list = found.Select(g => new ExChangeGoodsListInfoModel { item_code = g.code, name = g.name, item_no = g.code, price = S(g.price) }).ToList() });
                 case "ExChangeOrderInput":
@@ -203,13 +203,17 @@ namespace PosSrv
                     var o2 = Order(A("order_id"));
                     if (o2 == null) return Fail("单据不存在");
                     var vip2 = FindVip(o2.vip_no);
+                    // 挂账回款：应收为回款前的欠款，已收、本次为回款额，尚欠为回款后的欠款，明细为所冲的挂账单
+                    var due2 = o2.repay ? o2.debt_before : o2.Total;
+                    var got2 = o2.repay ? o2.Total : o2.pays.Sum(p => p.amt);
+                    var left2 = o2.repay ? due2 - got2 : Math.Max(o2.Owed, 0);
                     return Ok(new QueryStoreInfoResultModel
                     {
                         brh_no = C("branch_no"), branch_name = C("branch_name"), vip_no = o2.vip_no, vip_name = vip2?.name, vip_telephone = vip2?.telephone, cashier_no = o2.oper_no, cashier_name = o2.oper_name, pos_no = C("pos_code"),
                         order_time = o2.time, total_num = Q(o2.lines.Sum(l => l.qty)), total_amount = S(o2.Total), total_discounts = S(o2.lines.Sum(l => l.org_price * l.qty) - o2.Total), can_refund = "0",
-                        sub_amount_total = S(o2.Total), received_amount_total = S(o2.pays.Sum(p => p.amt)), current_amount_total = S(o2.pays.Sum(p => p.amt)), dibs_amount_total = S(Math.Max(o2.Owed, 0)), dibs_amount = S(Math.Max(o2.Owed, 0)),
+                        sub_amount_total = S(due2), received_amount_total = S(got2), current_amount_total = S(got2), dibs_amount_total = S(left2), dibs_amount = S(left2),
                         pay_info = PayInfo<QueryStorePayInfo>(o2),
-                        details = o2.lines.Select((l, i) => new QueryStoredetailsInfo { line_id = (i + 1).ToString(), code = l.code, name = l.name, price = S(l.price * l.discount), qty = Q(l.qty), amount = S(l.Amt) }).ToList()
+                        details = o2.repay ? o2.cleared ?? new List<QueryStoredetailsInfo>() : o2.lines.Select((l, i) => new QueryStoredetailsInfo { line_id = (i + 1).ToString(), code = l.code, name = l.name, price = S(l.price * l.discount), qty = Q(l.qty), amount = S(l.Amt) }).ToList()
                     });
                 case "GetRechargeDetail":
                 case "GetRefundCardDetail":

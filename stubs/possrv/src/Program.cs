@@ -456,7 +456,7 @@ namespace PosSrv
                     return Ok(new InputDataModel { Operate = "0", message = same.name, Item = CartRow(same, cart.row) });
                 case "QueryItem":
                 case "InventoryItem":
-                    var list = db.goods.Where(g => A("code") == "" || g.code.Contains(A("code")) || g.name.Contains(A("code"))).ToList();
+                    var list = db.goods.Where(g => GoodsMatch(g, A("code"))).ToList();
                     return Ok(new QueryItemDataModel
                     {
                         list = list.Select((g, i) => new QueryItemListModel { Row = (i + 1).ToString(), Code = g.code, Item_No = g.code, key = g.code, Name = g.name, Unit = g.unit, Sale_Price = S(g.price), Org_Price = S(g.price) }).ToList()

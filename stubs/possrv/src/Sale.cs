@@ -10,8 +10,8 @@ using System.Linq;
 
 namespace PosSrv
 {
-    /// <summary>称重商品（取秤上的重量为数量）</summary>
-    public partial class Goods { public bool weighed; }
+    /// <summary>称重商品（取秤上的重量为数量）；助记码（名称拼音首字母，大写）</summary>
+    public partial class Goods { public bool weighed; public string short_code; }
 
     /// <summary>整单折让金额、整单折扣（百分数）；赠品：当前赠品组、选中行（从 1 起）、是否已确认；开单备注</summary>
     public partial class Bill { public decimal allowance, whole_discount = 100; public string give_group, memo; public int give_row = 1; public bool give_done; }
@@ -44,10 +44,13 @@ namespace PosSrv
     {
         const int PresetPageSize = 24;
 
+        /// <summary>商品查询：编码、名称或助记码（不分大小写）含有 key</summary>
+        static bool GoodsMatch(Goods g, string key) => g.code.Contains(key) || g.name.Contains(key) || (g.short_code ?? "").IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0;
+
         /// <summary>预设、热销或 AI 商品的一页；qty 为 AI 识别时的重量（给出金额）</summary>
         static QueryPresetItemResultModel PresetPage(IEnumerable<string> codes, string key, int page, decimal qty = 0)
         {
-            var goods = codes.Select(c => db.goods.FirstOrDefault(g => g.code == c)).Where(g => g != null && (key == "" || g.code.Contains(key) || g.name.Contains(key))).ToList();
+            var goods = codes.Select(c => db.goods.FirstOrDefault(g => g.code == c)).Where(g => g != null && (key == "" || GoodsMatch(g, key))).ToList();
             var total = Math.Max((goods.Count + PresetPageSize - 1) / PresetPageSize, 1);
             page = Math.Min(Math.Max(page, 1), total);
             return new QueryPresetItemResultModel
@@ -55,7 +58,7 @@ namespace PosSrv
                 Page = page.ToString(), Page_Total = total.ToString(), board_page = page.ToString(), Has_Prev = page > 1 ? "1" : "0", Has_Next = page < total ? "1" : "0",
                 List = goods.Skip((page - 1) * PresetPageSize).Take(PresetPageSize).Select(g => new QueryPresetItemDetails
                 {
-                    key = g.code, Code = g.code, Name = g.name, Sale_Price = S(g.price), Unit = g.unit, ai_code_new = g.code,
+                    key = g.code, Code = g.code, Short_Code = g.short_code, Name = g.name, Sale_Price = S(g.price), Unit = g.unit, ai_code_new = g.code,
                     Select = db.cart.lines.Any(l => l.code == g.code) ? "1" : "0", amount = qty > 0 && g.weighed ? S(g.price * qty) : null
                 }).ToList()
             };
@@ -292,7 +295,7 @@ namespace PosSrv
                     return SetGift(cart, row, old => op == "301" ? old + 1 : op == "302" ? old - 1 : D(A("qty")));
                 case "GiveSearch":
                     var group = db.gives.FirstOrDefault(r => r.group_id == cart.give_group);
-                    var hit = group?.codes.FindIndex(c => c == A("keyword") || db.goods.Any(g => g.code == c && A("keyword") != "" && g.name.Contains(A("keyword")))) ?? -1;
+                    var hit = group?.codes.FindIndex(c => c == A("keyword") || db.goods.Any(g => g.code == c && A("keyword") != "" && GoodsMatch(g, A("keyword")))) ?? -1;
                     if (hit < 0) return Fail("赠品中没有该商品");
                     return SetGift(cart, hit + 1, old => old + 1);
                 case "ExchangeGivePage":

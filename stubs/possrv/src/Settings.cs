@@ -333,7 +333,7 @@ namespace PosSrv
                     var into = PresetDraft.FirstOrDefault(t => t.tab_no == A("item_clsno"))?.codes ?? new List<string>();
                     if (A("kind") != "0")
                         return Ok(new QueryKindPreItemDataModel { item_cls = db.preset_classes.Where(c => c.tab_name.Contains(A("code")) || c.tab_no == A("code")).Select((c, i) => new QueryItemClsListModel { row = (i + 1).ToString(), item_clsno = c.tab_no, item_clsname = c.tab_name, is_preset_item = PresetDraft.Any(t => t.tab_no == c.tab_no) ? "1" : "0" }).ToList() });
-                    var matched = db.goods.Where(g => g.code.Contains(A("code")) || g.name.Contains(A("code"))).ToList();
+                    var matched = db.goods.Where(g => GoodsMatch(g, A("code"))).ToList();
                     if (matched.Count == 0) return Fail("商品不存在");
                     return Ok(new QueryKindPreItemDataModel { list = matched.Select((g, i) => new QueryItemListModel { Row = i.ToString(), key = g.code, Code = g.code, Item_No = g.code, Name = g.name, Unit = g.unit, Sale_Price = S(g.price), Sale_Status = "1", is_preset_item = into.Contains(g.code) ? "1" : "0" }).ToList() });
                 case "PreItemAdd":

@@ -284,7 +284,7 @@ namespace PosSrv
                     // 换入商品的总价须在原商品金额的 80%~120% 之间
                     return Ok(new TakeExchangeAmtScope { min_total_price = S(from2.price * from2.Left * 0.8m), max_total_price = S(from2.price * from2.Left * 1.2m) });
                 case "TakeOrderSearchItem":
-                    var goods = db.goods.Where(g => A("code") != "" && (g.code == A("code") || g.name.Contains(A("code")))).ToList();
+                    var goods = db.goods.Where(g => A("code") != "" && GoodsMatch(g, A("code"))).ToList();
                     if (goods.Count == 0) return Fail("商品不存在");
                     return Ok(new TakeSearchGoods { item_list = goods.Select(g => new TakeExchangeGoodsEntyty { item_id = g.code, sku_id = g.code, upc_code = g.code, item_name = g.name, sku_Name = g.unit, price = S(g.price), qty = 1 }).ToList() });
                 case "TakeOrderChangeItem":
