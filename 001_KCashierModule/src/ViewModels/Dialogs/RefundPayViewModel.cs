@@ -290,6 +290,7 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
                 // Ceiling division, e.g. 12 tender methods at 9 per page give (12 + 9 - 1) / 9 = 2
                 // pages.
                 RefundModel.TotalPayWayPage = (listPayWay.Count + RefundModel.PagePayWaySize - 1) / RefundModel.PagePayWaySize;
+                RefundModel.IsShowPayWayPage = RefundModel.TotalPayWayPage > 1;
                 RefundModel.PayWayList = new ObservableCollection<PayWay>(listPayWay?.Skip((RefundModel.CurrentPayWayPage - 1) * RefundModel.PagePayWaySize).Take(RefundModel.PagePayWaySize));
                 // Marks the first tender method as the default; Pay sends the checked method's
                 // pay_no as the refund code.
@@ -1274,6 +1275,7 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
                 RefundModel.SelectPayListItem = payList;
             }
         }
+        RefundModel.IsShowPayListPage = listPayList?.Count > RefundModel.PagePayListSize;
         SetDefaultPayDesc();
         CurrentView.txt.Focus();
         CurrentView.txt.SelectAll();
