@@ -1,5 +1,6 @@
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Controls;
+using K.Controls.Controls.Helper;
 using K.Core.Definition;
 using System;
 using System.Linq;
@@ -20,7 +21,7 @@ namespace K.CashierModule.Views.Dialogs
         }
 
         /// <summary>
-        /// 选中并显示正在编辑的支付项（没有时选第一项）
+        /// 选中并显示正在编辑的支付项（没有时选第一项），它的金额框取得焦点并全选，输入的金额即替换原金额
         /// </summary>
         public void ChoseItem()
         {
@@ -29,7 +30,9 @@ namespace K.CashierModule.Views.Dialogs
                 var item = vm.VipPayListEditDialogModel.PayList.FirstOrDefault(p => p.IsEdit) ?? vm.VipPayListEditDialogModel.PayList[0];
                 paylist.SelectedItem = item;
                 paylist.ScrollIntoView(item);
-                paylist.Focus();
+                var txtAmt = (paylist.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem).GetChildObject<TextBox>("txtAmt");
+                txtAmt?.Focus();
+                txtAmt?.SelectAll();
             }
         }
 

@@ -302,7 +302,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             {
                 isSuccess = true;
                 // Read before SearchMethod, which replaces CurrentItem with the search result.
-                var currentSalemanNo = DataModel.CurrentItem.No;
+                var currentSalemanNo = DataModel.CurrentItem?.No;
                 SearchMethod();
                 if (IsNeedBindSaleman(currentSalemanNo))
                 {
