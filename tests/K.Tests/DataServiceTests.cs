@@ -302,5 +302,26 @@ namespace K.Tests
             Assert.True(closed.TryTake(out var empty, 10000));
             Assert.Equal(string.Empty, empty);
         }
+
+        [Fact]
+        public void StartingTheChannelAgainEndsTheOneBefore()
+        {
+            var first = new BlockingCollection<string>();
+            var second = new BlockingCollection<string>();
+            Service.StartService(server.Port, first.Add);
+            try
+            {
+                Assert.True(first.TryTake(out _, 10000));
+                while (first.TryTake(out _, 500)) { }
+                Service.StartService(server.Port, second.Add);
+                Assert.True(second.TryTake(out var message, 10000));
+                Assert.Equal("0000", (string)JObject.Parse(message)["cmd"]);
+                Assert.False(first.TryTake(out _, 1000));
+            }
+            finally
+            {
+                Service.StopService();
+            }
+        }
     }
 }

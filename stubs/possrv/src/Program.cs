@@ -119,6 +119,7 @@ namespace PosSrv
                 var w = new StreamWriter(res.OutputStream, new UTF8Encoding(false)) { AutoFlush = true };
                 lock (channels) channels.Add(w);
                 Push("0000", Heartbeat());
+                lock (gate) TakePush();
                 return;
             }
             object reply;

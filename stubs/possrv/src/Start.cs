@@ -95,7 +95,7 @@ namespace PosSrv
                     return Ok(new RestartDataModel { trade_date = db.trade_date });
                 case "GetWebSocketInfo":
                     // 外卖单（TakeOut.cs）：待处理与待自提的单数
-                    return Ok(new WebSocketInfoModel { now = Now(), untreated_count = TakeUntreated.ToString(), wait_self_shipping_count = TakeWaitSelf.ToString() });
+                    return Ok(TakeInfo());
                 case "Ping":
                     // server_name 为 host:port 或 http://host:port；连上即成功
                     var server = A("server_name");

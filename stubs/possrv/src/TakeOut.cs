@@ -1,6 +1,7 @@
 // Stand-in for possrv.win32 (see Program.cs): take-out orders from delivery platforms.
 using K.Model.Requests;
 using K.Model.Responses;
+using K.Service;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -27,6 +28,8 @@ namespace PosSrv
         public string order_id, order_index, platform_id, order_type = "1", status = "1", prev_status, time, receiver_name, receiver_phone, receiver_address,
             remark, pay_method, pick_up_state = "1", delivery_type, express_code, rider_name, rider_phone, cancel_reason, refund_type, refund_reason, refund_time, is_part_refund = "0";
         public int print_number;
+        /// <summary>新单已推送播报过（0002 的 prints、voices），每单只播报一次</summary>
+        public bool announced;
         public List<TakeLine> lines = new List<TakeLine>();
         public List<NodeModel> nodes = new List<NodeModel>();
     }
@@ -58,6 +61,23 @@ namespace PosSrv
         /// <summary>备货完成、等顾客自提的外卖单数</summary>
         static int TakeWaitSelf => db.takeouts.Count(t => t.status == "13" && t.pick_up_state == "0");
 
+        /// <summary>外卖单数：待处理与待自提（GetWebSocketInfo 的回复与推送 0002 同用）</summary>
+        static WebSocketInfoModel TakeInfo() => new WebSocketInfoModel { now = Now(), untreated_count = TakeUntreated.ToString(), wait_self_shipping_count = TakeWaitSelf.ToString() };
+
+        /// <summary>
+        /// 推送外卖（0002，通道打开和订单状态变动时）：单数；有收银员登录时，还没播报过的新单（待备货）各播报一次：
+        /// 单号进 prints（开着自动打印时前台逐单取 TakePrintTemplate 打印），语音进 voices
+        /// </summary>
+        static void TakePush()
+        {
+            var info = TakeInfo();
+            var fresh = db.session == null ? new List<Takeout>() : db.takeouts.Where(t => t.status == "1" && !t.announced).ToList();
+            fresh.ForEach(t => t.announced = true);
+            info.prints = string.Join(",", fresh.Select(t => t.order_id));
+            info.voices = string.Join(",", fresh.Select(t => nameof(VoiceEnum.BroadCast)));
+            Push("0002", info);
+        }
+
         static Takeout Take(string id)
         {
             var t = db.takeouts.FirstOrDefault(o => o.order_id == id);
@@ -74,6 +94,7 @@ namespace PosSrv
         {
             t.status = status;
             t.nodes.Add(new NodeModel { time = Now(), desc = desc });
+            TakePush();
         }
 
         static string TakePlatformName(Takeout t) => db.takeout_platforms.FirstOrDefault(p => p.id == t.platform_id)?.name ?? "";
