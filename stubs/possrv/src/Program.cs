@@ -78,6 +78,8 @@ namespace PosSrv
         static string dir;
         static readonly object gate = new object();
         static readonly List<StreamWriter> channels = new List<StreamWriter>();
+        /// <summary>这次运行里登录的会话（存下的上次会话不算）：外卖新单只向它登录后打开的通道播报</summary>
+        static Session signedIn;
 
         static void Main(string[] args)
         {
@@ -390,7 +392,7 @@ namespace PosSrv
                     if (A("Scene") == "0") { db.session = null; return Ok(); }
                     var user = db.users.FirstOrDefault(u => u.account == A("Account"));
                     if (user == null || user.password != A("Password")) return Fail("账号或密码错误");
-                    db.session = new Session { token = Guid.NewGuid().ToString("N"), account = user.account, name = user.name, time = Now() };
+                    db.session = signedIn = new Session { token = Guid.NewGuid().ToString("N"), account = user.account, name = user.name, time = Now() };
                     // 本机的收银模式与主题（初始化所选、设置页所存，登录时带来）记下，在 setting 里下发
                     if (A("operation_mode") != "") db.setting.operation_mode = A("operation_mode");
                     if (A("theme_type") != "") db.setting.theme_type = A("theme_type");

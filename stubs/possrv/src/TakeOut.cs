@@ -65,13 +65,13 @@ namespace PosSrv
         static WebSocketInfoModel TakeInfo() => new WebSocketInfoModel { now = Now(), untreated_count = TakeUntreated.ToString(), wait_self_shipping_count = TakeWaitSelf.ToString() };
 
         /// <summary>
-        /// 推送外卖（0002，通道打开和订单状态变动时）：单数；有收银员登录时，还没播报过的新单（待备货）各播报一次：
+        /// 推送外卖（0002，通道打开和订单状态变动时）：单数；这次运行里有收银员登录时，还没播报过的新单（待备货）各播报一次：
         /// 单号进 prints（开着自动打印时前台逐单取 TakePrintTemplate 打印），语音进 voices
         /// </summary>
         static void TakePush()
         {
             var info = TakeInfo();
-            var fresh = db.session == null ? new List<Takeout>() : db.takeouts.Where(t => t.status == "1" && !t.announced).ToList();
+            var fresh = db.session == null || db.session != signedIn ? new List<Takeout>() : db.takeouts.Where(t => t.status == "1" && !t.announced).ToList();
             fresh.ForEach(t => t.announced = true);
             info.prints = string.Join(",", fresh.Select(t => t.order_id));
             info.voices = string.Join(",", fresh.Select(t => nameof(VoiceEnum.BroadCast)));
