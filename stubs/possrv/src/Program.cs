@@ -78,8 +78,10 @@ namespace PosSrv
         static string dir;
         static readonly object gate = new object();
         static readonly List<StreamWriter> channels = new List<StreamWriter>();
-        /// <summary>这次运行里登录的会话（存下的上次会话不算）：外卖新单只向它登录后打开的通道播报</summary>
+        /// <summary>这次运行里登录的会话（存下的上次会话不算）：外卖新单只在它的收银台加载后播报（TakeFresh）</summary>
         static Session signedIn;
+        /// <summary>心跳定时器（存在字段里，免得被回收后停跳）</summary>
+        static Timer beat;
 
         static void Main(string[] args)
         {
@@ -101,8 +103,8 @@ namespace PosSrv
             listener.Prefixes.Add($"http://127.0.0.1:{(string.IsNullOrEmpty(run.Port) ? "9090" : run.Port)}/");
             listener.Start();
             Console.WriteLine($"possrv stand-in on {listener.Prefixes.First()} data {dir}");
-            // 心跳：每 10 秒推送一次
-            new Timer(_ => Push("0000", Heartbeat()), null, 10000, 10000);
+            // 心跳：每 10 秒推送一次，有新单时随后推送外卖（0002）
+            beat = new Timer(_ => { Push("0000", Heartbeat()); lock (gate) if (TakeFresh().Any()) TakePush(); }, null, 10000, 10000);
             while (true)
             {
                 var ctx = listener.GetContext();

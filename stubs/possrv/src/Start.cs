@@ -94,7 +94,8 @@ namespace PosSrv
                         return new Response<object> { Code = CodeType.TradeTip, Message = $"当班日期 {db.trade_date} 早于今天 {today}", Data = new RestartDataModel { title = "当班日期异常", trade_date = db.trade_date } };
                     return Ok(new RestartDataModel { trade_date = db.trade_date });
                 case "GetWebSocketInfo":
-                    // 外卖单（TakeOut.cs）：待处理与待自提的单数
+                    // 外卖单（TakeOut.cs）：待处理与待自提的单数；收银台已加载，此后的心跳播报新单
+                    takeAsked = signedIn;
                     return Ok(TakeInfo());
                 case "Ping":
                     // server_name 为 host:port 或 http://host:port；连上即成功

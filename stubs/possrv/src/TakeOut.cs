@@ -64,14 +64,20 @@ namespace PosSrv
         /// <summary>外卖单数：待处理与待自提（GetWebSocketInfo 的回复与推送 0002 同用）</summary>
         static WebSocketInfoModel TakeInfo() => new WebSocketInfoModel { now = Now(), untreated_count = TakeUntreated.ToString(), wait_self_shipping_count = TakeWaitSelf.ToString() };
 
+        /// <summary>收银台加载时（GetWebSocketInfo）的登录会话：那时前台已读过自动打印，新单才向它播报</summary>
+        static Session takeAsked;
+
+        /// <summary>还没播报过的新单（待备货）：只在这次运行里登录的会话、其收银台加载后才有</summary>
+        static List<Takeout> TakeFresh() => db.session == null || db.session != signedIn || takeAsked != signedIn ? new List<Takeout>() : db.takeouts.Where(t => t.status == "1" && !t.announced).ToList();
+
         /// <summary>
-        /// 推送外卖（0002，通道打开和订单状态变动时）：单数；这次运行里有收银员登录时，还没播报过的新单（待备货）各播报一次：
+        /// 推送外卖（0002，通道打开、订单状态变动和有新单时的心跳）：单数；新单（TakeFresh）各播报一次：
         /// 单号进 prints（开着自动打印时前台逐单取 TakePrintTemplate 打印），语音进 voices
         /// </summary>
         static void TakePush()
         {
             var info = TakeInfo();
-            var fresh = db.session == null || db.session != signedIn ? new List<Takeout>() : db.takeouts.Where(t => t.status == "1" && !t.announced).ToList();
+            var fresh = TakeFresh();
             fresh.ForEach(t => t.announced = true);
             info.prints = string.Join(",", fresh.Select(t => t.order_id));
             info.voices = string.Join(",", fresh.Select(t => nameof(VoiceEnum.BroadCast)));
