@@ -20,7 +20,7 @@ namespace K.CashierModule.Helpers.PrintTool
     {
         /// <summary>
         /// True when the current component is the last in its layout row; the buffered text line is
-        /// only flushed then.
+        /// flushed then, or earlier before a non-text component.
         /// </summary>
         bool isbr = true;
         public PrintTake(IContainerExtension containerExtension) : base(containerExtension)
@@ -70,6 +70,11 @@ namespace K.CashierModule.Helpers.PrintTool
                         }
 
                         var content = contents[j];
+                        if (content.componentType != "text" && !string.IsNullOrEmpty(info))
+                        {
+                            PosCommandData.Add(new EscPosPlainString(info + "\r\n"));
+                            info = string.Empty;
+                        }
                         switch (content.componentType)
                         {
                             case "text":
@@ -78,9 +83,8 @@ namespace K.CashierModule.Helpers.PrintTool
 
                                 if (isbr)
                                 {
-                                    // Text buffered from earlier components is lost if the row's
-                                    // last component is not text, because only the text case
-                                    // flushes info.
+                                    // Text buffered from earlier components is flushed here when
+                                    // the row's last component is text.
                                     PosCommandData.Add(new EscPosPlainString(info));
                                     info = string.Empty;
                                 }
