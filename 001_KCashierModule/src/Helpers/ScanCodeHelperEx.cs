@@ -53,7 +53,9 @@ namespace K.CashierModule.Helpers
                 return;
             }
             CurrentKey = key;
-            var strKey = CurrentKey.ToString();
+            var strKey = CurrentKey >= Key.D0 && CurrentKey <= Key.D9 ? (CurrentKey - Key.D0).ToString()
+                : CurrentKey >= Key.NumPad0 && CurrentKey <= Key.NumPad9 ? (CurrentKey - Key.NumPad0).ToString()
+                : CurrentKey.ToString();
             if (!string.IsNullOrEmpty(strKey))
             {
                 StrResult.Append(strKey);
