@@ -214,7 +214,7 @@ namespace K.CashierModule.Models
                 // The shortcut hint shows only for a selected coupon that is usable; deselecting,
                 // or selecting an unusable coupon, hides it. IsChecked applies the same rule, so
                 // whichever of the two is set last wins.
-                if (value && (!IsUsed))
+                if (value && IsUsed)
                 {
                     ShowQuickKey = "Visible";
                 }
@@ -242,7 +242,7 @@ namespace K.CashierModule.Models
             }
             set
             {
-                if (value && (!IsUsed))
+                if (value && IsUsed)
                 {
                     ShowQuickKey = "Visible";
                 }
