@@ -561,9 +561,9 @@ namespace K.CashierModule.Models.Dialogs
             {
                 return showMesg;
             }
-            // The notice is raised as "showMesg" in lowercase, so a binding on ShowMesg will not
-            // refresh when it changes.
-            set { showMesg = value; OnPropertyChanged("showMesg"); }
+            // The notice is raised as "ShowMesg", matching the property name, so a binding on
+            // ShowMesg refreshes when it changes.
+            set { showMesg = value; OnPropertyChanged("ShowMesg"); }
         }
         private Visibility showList = Visibility.Hidden;
 
