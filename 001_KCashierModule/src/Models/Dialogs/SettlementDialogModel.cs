@@ -206,9 +206,9 @@ namespace K.CashierModule.Models.Dialogs
                     LeftIcon = _LeftFullIcon;
                 }
 
-                // This compares against TotalPage, not TotalSalePage, so TotalPage must hold the
-                // sales page count for the right arrow to dim on the last page.
-                if (value >= TotalPage && TotalPage > 0)
+                // This compares against TotalSalePage, so set the sales total before the page
+                // for the right arrow to dim on the last page.
+                if (value >= TotalSalePage && TotalSalePage > 0)
                 {
                     RightIcon = _RightNullIcon;
                 }
