@@ -719,13 +719,13 @@ namespace K.CashierModule.ViewModels.V2
             if (!string.IsNullOrWhiteSpace(_sacletype))
             {
                 // A zero reading becomes "0.00"; other readings keep their invariant-culture text.
-                GlobalClass.Weight = decimal.Parse(weight) == decimal.Zero ? "0.00" : weight;
+                GlobalClass.Weight = decimal.Parse(weight, System.Globalization.CultureInfo.InvariantCulture) == decimal.Zero ? "0.00" : weight;
                 // In continuous weighing the weight already counted is subtracted; 1.500 on the
                 // scale with 1.000 already counted gives 0.500.
                 if (DataModel.IsShowContinueWeight)
                 {
-                    decimal.TryParse(GlobalClass.Total_Weight, out decimal _weight);
-                    GlobalClass.Weight = (decimal.Parse(GlobalClass.Weight) - _weight).ToString();
+                    decimal.TryParse(GlobalClass.Total_Weight, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal _weight);
+                    GlobalClass.Weight = (decimal.Parse(GlobalClass.Weight, System.Globalization.CultureInfo.InvariantCulture) - _weight).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     GlobalClass.WeightRealTimeVal = GlobalClass.Weight;
                 }
             }
