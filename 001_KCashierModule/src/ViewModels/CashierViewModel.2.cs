@@ -76,9 +76,9 @@ namespace K.CashierModule.ViewModels
                 }
                 else if (operate == "2")
                 {
-                    // listr is replaced by the service's list here, so if Data.orders is null the
-                    // Count check below throws instead of returning -2.
-                    listr = res?.Data.orders;
+                    // listr is replaced by the service's list here; a null Data.orders is treated
+                    // as an empty list and returns -2.
+                    listr = res?.Data.orders ?? new List<string>();
                     if (listr.Count > 0)
                         return 0;
                     else
@@ -488,7 +488,7 @@ namespace K.CashierModule.ViewModels
             var res = dataService.RefundCardOrder(GlobalClass.User.Token);
             // The server must first allow the card-return flow; if it refuses, its message is
             // shown and no grant check takes place.
-            if (res.Code == CodeType.Success)
+            if (res != null && res.Code == CodeType.Success)
             {
                 if (CheckFunctionGrant("退卡", "vip_refund_card"))
                 {
@@ -525,7 +525,7 @@ namespace K.CashierModule.ViewModels
             // The server must allow redemption before the dialog opens; once the dialog closes,
             // open panels are forced shut and the cart is reloaded.
             var res = dataService.ExChangeOrder(GlobalClass.User.Token);
-            if (res.Code == CodeType.Success)
+            if (res != null && res.Code == CodeType.Success)
             {
                 dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={nameof(ExchangeTypeView)}")
                          , (result =>
@@ -663,12 +663,12 @@ namespace K.CashierModule.ViewModels
             // show the new mode.
             reqmodel.operate = "100";
             var res = dataService.ChangePriceTag(reqmodel);
-            if (res.Code == CodeType.Success)
+            if (res != null && res.Code == CodeType.Success)
             {
                 RefreshCart(null);
                 showVipFastPay();
             }
-            else if (res.Code == CodeType.WarnToAssistant)
+            else if (res != null && res.Code == CodeType.WarnToAssistant)
             {
                 if (CheckFunctionGrant(res?.Data?.auth_name, res?.Data?.auth_type))
                 {
