@@ -535,11 +535,11 @@ namespace K.CashierModule.ViewModels
             // Input is disabled during the blocking bank-card call and enabled again as soon as it
             // returns.
             CashierModel.IsEnable = false;
-            //银联商品信息
-            var request = GetUnionPayGoodsInfo();
-            logger?.Info($"购物车商品（银联快捷支付）：{request}");
             try
             {
+                //银联商品信息
+                var request = GetUnionPayGoodsInfo();
+                logger?.Info($"购物车商品（银联快捷支付）：{request}");
                 var result = UnionPayHelper.UnionPayFunc("A", CashierModel.Total, traceNo, codeStr, request);
                 CashierModel.IsEnable = true;
                 if (result.Status == 1)
@@ -571,7 +571,7 @@ namespace K.CashierModule.ViewModels
                             });
                         }
                     }
-                    else if ((int)payresult.Code == 501)
+                    else if (payresult == null || (int)payresult.Code == 501)
                     {
                         Application.Current.Dispatcher.BeginInvoke(() =>
                         {
@@ -603,7 +603,8 @@ namespace K.CashierModule.ViewModels
             }
             finally
             {
-                // Focus is restored in every outcome, including exceptions.
+                // Input and focus are restored in every outcome, including exceptions.
+                CashierModel.IsEnable = true;
                 ExecuseGetFocuseAction();
             }
 
