@@ -553,11 +553,11 @@ namespace K.CashierModule.ViewModels
                 model.operate = "5";
 
                 var result = dataService.OrderOperate(model);
-                if (result.Code == CodeType.Success)
+                if (result != null && result.Code == CodeType.Success)
                 {
                     RefreshCart();
                 }
-                else if (result.Code == CodeType.AuthorizeRequired)
+                else if (result != null && result.Code == CodeType.AuthorizeRequired)
                 {
                     if (result.Data != null)
                     {
@@ -579,7 +579,7 @@ namespace K.CashierModule.ViewModels
                 }
                 else
                 {
-                    dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title=赠送失败&message={result.Message}&text=我知道了"));
+                    dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title=赠送失败&message={result?.Message}&text=我知道了"));
                 }
             }
         }
@@ -708,7 +708,7 @@ namespace K.CashierModule.ViewModels
             model.operate = "P";
 
             var result = dataService.OrderRow(model);
-            if (result.Code == CodeType.Success)
+            if (result != null && result.Code == CodeType.Success)
             {
                 RefreshCart();
             }
@@ -725,7 +725,7 @@ namespace K.CashierModule.ViewModels
             model.operate = "N";
 
             var result = dataService.OrderRow(model);
-            if (result.Code == CodeType.Success)
+            if (result != null && result.Code == CodeType.Success)
             {
                 RefreshCart();
             }
