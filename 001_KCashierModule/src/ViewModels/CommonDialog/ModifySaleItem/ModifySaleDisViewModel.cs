@@ -76,8 +76,8 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
         {
             bool requestResult = false;
             // A control_discount of "0" marks an item that may not be discounted; a null
-            // control_discount throws here.
-            if (DataModel.Item?.control_discount.Trim() == "0")
+            // control_discount does not block the discount.
+            if (DataModel.Item?.control_discount?.Trim() == "0")
             {
                 DataModel.IsError = true;
                 string msg = string.Format(Controls.Properties.Lang.tip_update_not_discount, DataModel.Item?.Code + "/" + DataModel.Item?.Name);
