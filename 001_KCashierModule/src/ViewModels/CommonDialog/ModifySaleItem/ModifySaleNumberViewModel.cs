@@ -101,8 +101,8 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
                 return false;
             }
             // Treats any value within 0.000001 of zero as zero, so "0", "0.0" and "-0" are all
-            // rejected here.
-            if (Math.Abs(dnum) < 0.000001)
+            // rejected here, except on the inventory page where Confirm warns about zero instead.
+            if (Math.Abs(dnum) < 0.000001 && GlobalClass.CurPageBusiness != BusinessType.Inventory)
             {
                 DataModel.TipTxt = Lang.tip_enter_correct_quantity;
                 return false;
