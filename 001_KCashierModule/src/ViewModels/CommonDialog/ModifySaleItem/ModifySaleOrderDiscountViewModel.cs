@@ -222,7 +222,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             model.scene = DataModel.scene;
             model.discount = DataModel.DiscountAmt;
             var result = dataService.WholeDiscount(model);
-            if (result.Code == CodeType.Success)
+            if (result?.Code == CodeType.Success)
             {
                 isScuccess = true;
                 if (!string.IsNullOrEmpty(DataModel.SumDiscountAmt))
