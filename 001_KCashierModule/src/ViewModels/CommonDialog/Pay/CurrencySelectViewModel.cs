@@ -55,8 +55,12 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
         }
         public void Ok()
         {
-            // Assumes a currency is selected; if OnDialogOpened found no match for Currency_no,
-            // SelectedCurrency is null and this dereference throws.
+            // Does nothing until a currency is selected; if OnDialogOpened found no match for
+            // Currency_no, SelectedCurrency is null.
+            if (DataModel.SelectedCurrency == null)
+            {
+                return;
+            }
             RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"select_currency_no={DataModel.SelectedCurrency.currency_no}")));
         }
         /// <summary>
