@@ -167,14 +167,14 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
             model.way = "0";
 
             Response<InputDataModel> response = dataService.OrderInput(model);
-            if (response.Code == CodeType.Success)
+            if (response != null && response.Code == CodeType.Success)
             {
                 ShowPayDialog(response.Data.Assist, "0");
             }
             else
             {
                 // The "{!}" marker is removed from the server message before it is shown.
-                XddPayDialogModel.TipTxt = response.Message.Replace("{!}", "");
+                XddPayDialogModel.TipTxt = response?.Message?.Replace("{!}", "");
                 dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_pay_fail}&message={XddPayDialogModel.TipTxt}&text={Lang.bt_understand}"), null);
                 XddPayDialogModel.IsShowTip = true;
                 CurrentView.inputTxt.Focus();
