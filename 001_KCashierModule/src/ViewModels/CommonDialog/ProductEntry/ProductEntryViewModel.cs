@@ -241,7 +241,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ProductEntry
 
         /// <summary>
         /// Each later check overwrites the message, so the last failing rule is the one shown; a
-        /// failed parse leaves amt at zero and so also trips the zero check.
+        /// failed parse leaves amt at zero and so, outside stock counting, also trips the zero check.
         /// </summary>
         public override bool CheckData()
         {
@@ -256,8 +256,9 @@ namespace K.CashierModule.ViewModels.CommonDialog.ProductEntry
                 msg = Controls.Properties.Lang.label_num_isnumber;
             }
 
-            // Quantities within 0.000001 of zero count as zero and are rejected.
-            if (Math.Abs(amt) < 0.000001)
+            // Quantities within 0.000001 of zero count as zero and are rejected, except in stock
+            // counting, where Confirm warns before a zero count is sent.
+            if (GlobalClass.CurPageBusiness != BusinessType.Inventory && Math.Abs(amt) < 0.000001)
             {
                 msg = Controls.Properties.Lang.tip_enter_correct_quantity ?? "";
             }
