@@ -822,7 +822,7 @@ namespace K.CashierModule.ViewModels
                         _isDellSellCoupons = true;
                         // The fourth element is true, so ShowCoupons only refreshes the lists and
                         // leaves the view in place.
-                        eventAggregator.GetEvent<ShowCouponsEvents>().Publish(new object[] { detail.Data.vip, CurScene, true });
+                        eventAggregator.GetEvent<ShowCouponsEvents>().Publish(new object[] { detail.Data.vip, CurScene, false, true });
                         eventAggregator.GetEvent<ResetCouponsEvents>().Publish(detail.Data);
                     }
                     else
