@@ -499,6 +499,10 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
                     // Defaults the shown type to the first category's label; in modify mode GetVip
                     // later overwrites it with the member's own category.
                     VIPType = VIPTypeList?.FirstOrDefault()?.name_ext;
+                    if (type != "vip_modify")
+                    {
+                        SelectVIPType = VIPTypeList?.FirstOrDefault();
+                    }
                     if (result?.Data?.must_properties != null)
                     {
                         foreach (var item in result?.Data?.must_properties)
@@ -719,9 +723,9 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
 
             RegisterVIPDataModel model = new RegisterVIPDataModel();
             model.token = GlobalClass.User.Token;
-            // The category number comes only from a type picked through SelectTypeMethod; the
-            // default VIPType text set in LoadMethod does not set SelectVIPType, so an untouched
-            // picker sends no category.
+            // The category number comes from SelectVIPType, which LoadMethod sets to the default
+            // type for a new member and SelectTypeMethod sets to a picked type; in modify mode an
+            // untouched picker sends no category.
             if (SelectVIPType != null)
             {
                 if (!string.IsNullOrEmpty(SelectVIPType?.no))
