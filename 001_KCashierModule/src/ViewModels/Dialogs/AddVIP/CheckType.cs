@@ -9,6 +9,6 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
 		Type = 0x00000001,
 		Number = 0x00000002,
 		Name = 0x00000004,
-		All = 0x00000005
+		All = 0x00000007
 	}
 }
