@@ -279,7 +279,7 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
             // VIPTypeList and VipTypes must already exist, so this requires a completed load
             // first.
             VIPTypeList.Clear();
-            VipTypes.Clear();
+            VipTypes?.Clear();
             if (CategoriesList != null)
             {
                 int count = 0;
@@ -298,8 +298,8 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
                     }
                 }
             }
-            // When nothing matches, the old paging state (PageIndex, TotolPage, IsShowPage) is
-            // left unchanged.
+            // When nothing matches, the paging state (PageIndex, TotolPage, IsShowPage) is
+            // reset to a single empty page.
             if (VIPTypeList.Count > 0)
             {
                 VIPTypeList.FirstOrDefault().Check = true;
@@ -307,6 +307,13 @@ namespace K.CashierModule.ViewModels.Dialogs.AddVIP
                 TotolPage = (VIPTypeList.Count - 1) / PageSize + 1;
                 PageMethod(PageIndex);
                 IsShowPage = VIPTypeList.Count > PageSize;
+            }
+            else
+            {
+                PageIndex = 1;
+                TotolPage = 1;
+                PageMethod(PageIndex);
+                IsShowPage = false;
             }
             ShowLoadingVis = Visibility.Collapsed;
         }
