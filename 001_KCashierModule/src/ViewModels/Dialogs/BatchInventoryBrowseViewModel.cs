@@ -436,7 +436,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 FailureCount = response.Data?.sub_count;
                 // Whatever the call returns replaces the source list. TotalPage below reads its
                 // Count without a null check.
-                DraftSouceList = response.Data?.list;
+                DraftSouceList = response.Data?.list ?? new List<InventoryInfoModel>();
             }
             else
             {
@@ -472,7 +472,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             if (response != null && response.Code == CodeType.Success)
             {
                 FailureCount = response.Data?.sub_count;
-                CompleteSouceList = response.Data?.list;
+                CompleteSouceList = response.Data?.list ?? new List<InventoryInfoModel>();
             }
             else
             {
@@ -577,10 +577,13 @@ namespace K.CashierModule.ViewModels.Dialogs
                     // 已完成打印成功
                     //先给对象+1 然后直接给已完成列表重新赋值
                     var cSource = CompleteSouceList.FirstOrDefault(P => P.order_no == CompleteSelectItem?.order_no);
-                    cSource.print_count = (Convert.ToInt32(CompleteSelectItem?.print_count) + 1).ToString();
-                    // The completed list is rebuilt from the whole source list, not from the
-                    // current page slice, so paging is no longer applied after a print.
-                    CompleteList = new ObservableCollection<InventoryInfoModel>(CompleteSouceList);
+                    if (cSource != null)
+                    {
+                        cSource.print_count = (Convert.ToInt32(CompleteSelectItem?.print_count) + 1).ToString();
+                    }
+                    // The completed list is rebuilt from the current page slice of the source
+                    // list, so paging still applies after a print.
+                    CompleteList = new ObservableCollection<InventoryInfoModel>(CompleteSouceList.Skip((CurrentView.pagination.PageIndex - 1) * PageSize).Take(PageSize));
                     var selectOrderNo = CompleteSelectItem?.order_no;
                     // 清空重选最新数据
                     CompleteSelectItem= null;
