@@ -172,7 +172,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     {
                         // On success the whole source list is replaced with the server data. On
                         // failure it keeps the contents cleared above.
-                        BatchSouceList = result?.Data;
+                        BatchSouceList = result?.Data ?? new List<BatchListModel>();
                     }
                     else
                     {
