@@ -245,7 +245,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
                         // More than one match opens a picker dialog; the chosen member comes back
                         // as a JSON string in the dialog parameters and fills the same fields as
                         // the single-match branch.
-                        if (result.Data.total_count > 1)
+                        if (result.Data?.total_count > 1)
                         {
                             dialogService.ShowDialog(nameof(QueryVIPSmallView),
                                 new DialogParameters($"type={ShowPageType.ChangeCard}&querytext={DataModel.QueryOldCardTxt}&scene={model.scene}&isquery=true"), (t) =>
@@ -284,7 +284,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
                                     }
                                 });
                         }
-                        else if (result.Data.total_count == 1)
+                        else if (result.Data?.total_count == 1)
                         {
                             var firstVip = result?.Data?.vips?.FirstOrDefault();
                             if (firstVip != null)
@@ -500,6 +500,7 @@ namespace K.CashierModule.ViewModels.Dialogs.ChangeICCard
             IsOpenShortKey = true;
             DataModel.IsShowReadCard = GlobalClass.HasCard;
             DataModel.IsBtnUse = false;
+            DataModel.IsWrteCard = null;
         }
         #endregion
         #region 提示消息
