@@ -151,11 +151,14 @@ namespace K.CashierModule.ViewModels.Dialogs
         }
         private void close()
         {
-            // When SaveEleChange succeeds it has already raised RequestClose with Yes; the No
-            // below is still raised, so the caller receives two close requests.
+            // When SaveEleChange succeeds it has already raised RequestClose with Yes, so the No
+            // below is not raised.
             if (!string.IsNullOrEmpty(TipsModel.EventName) && TipsModel.EventName == "elechange")
             {
-                this.SaveEleChange();
+                if (this.SaveEleChange())
+                {
+                    return;
+                }
             }
             var result = new DialogResult(ButtonResult.No);
             this.RequestClose?.Invoke(result);
