@@ -216,8 +216,9 @@ namespace K.CashierModule.ViewModels.Dialogs
 
             }
             // After-balance is picked from balance_list by the same index, so index must be a
-            // valid integer within balance_list; an empty index throws here.
-            ModelData.AfterBalance= ModelData.Balance_list[Convert.ToInt32(ModelData.CurrentIndex)].ToString();
+            // valid integer within balance_list; with an empty index it is left unset.
+            if (!string.IsNullOrEmpty(ModelData.CurrentIndex))
+                ModelData.AfterBalance= ModelData.Balance_list[Convert.ToInt32(ModelData.CurrentIndex)].ToString();
         }
 
 
