@@ -229,6 +229,8 @@ namespace K.CashierModule.ViewModels.Dialogs.ExChangeGoods
                 {
                     DataModel.ListItems.Clear();
                 }
+                DataModel.Items.Clear();
+                DataModel.Item = null;
                 if (goodsOutResult?.Code==CodeType.Success)
                 {
                     var fontSize = AutoControl.Calc();
@@ -332,8 +334,9 @@ namespace K.CashierModule.ViewModels.Dialogs.ExChangeGoods
             ExChangeGoodsQueryModel model = new ExChangeGoodsQueryModel();
             model.token = K.Core.Common.GlobalClass.User.Token;
             model.operate = "200";
-            // DataModel.Item is dereferenced without a check, so this needs a selected item, which
-            // QueryItem sets on any non-empty result.
+            // QueryItem sets a selected item on any non-empty result and clears it otherwise; with
+            // none selected there is nothing to exchange.
+            if (DataModel.Item == null) return;
             model.code = DataModel.Item.key;
             var resultModel =this.dataService.ExChangeOrderInput(model);
             if (resultModel!=null && resultModel.Code== CodeType.Success)
