@@ -191,28 +191,39 @@ namespace K.CashierModule.ViewModels.Dialogs
                 model.token = GlobalClass.User.Token;
                 model.id = HoldModel.ListHoldItem.id;
 
+                // Set on the UI thread before the task starts; the UI thread clears it once the
+                // result is back.
+                HoldModel.ShowLoadingVis = true;
                 Task.Factory.StartNew(() =>
                 {
-                    // Set from the worker thread before the call; the UI thread clears it once the
-                    // result is back.
-                    HoldModel.ShowLoadingVis = true;
-                    var result = dataService.OrderRestore(model);
-                    Application.Current.Dispatcher.Invoke(() =>
+                    try
                     {
-                        HoldModel.ShowLoadingVis = false;
+                        var result = dataService.OrderRestore(model);
+                        Application.Current.Dispatcher.Invoke(() =>
+                        {
+                            HoldModel.ShowLoadingVis = false;
 
-                        if (result.Code == CodeType.Success)
+                            if (result.Code == CodeType.Success)
+                            {
+                                // The cart is refreshed before the dialog closes with the restored
+                                // data.
+                                eventAggregator.GetEvent<Core.Events.RefreshCartEvent>().Publish(null);
+                                Close(result.Data);
+                            }
+                            else
+                            {
+                                dialogService.Show("TipsDialog", new DialogParameters($"icontype={IconTypes.warn}&title={""}&message={result.Message}&text={Controls.Properties.Lang.bt_understand}"), null);
+                            }
+                        });
+                    }
+                    catch (Exception ex)
+                    {
+                        LogManager.GetCurrentClassLogger().Error(ex);
+                        Application.Current.Dispatcher.Invoke(() =>
                         {
-                            // The cart is refreshed before the dialog closes with the restored
-                            // data.
-                            eventAggregator.GetEvent<Core.Events.RefreshCartEvent>().Publish(null);
-                            Close(result.Data);
-                        }
-                        else
-                        {
-                            dialogService.Show("TipsDialog", new DialogParameters($"icontype={IconTypes.warn}&title={""}&message={result.Message}&text={Controls.Properties.Lang.bt_understand}"), null);
-                        }
-                    });
+                            HoldModel.ShowLoadingVis = false;
+                        });
+                    }
                 });
             }
         }
