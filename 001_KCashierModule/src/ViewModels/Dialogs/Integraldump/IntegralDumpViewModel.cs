@@ -180,8 +180,8 @@ namespace K.CashierModule.ViewModels.Dialogs.Integraldump
             }
             else
             {
-                // result is dereferenced here even when it is null.
-                dialogService.ShowDialog(typeof(PosSaveView).Name, new DialogParameters($"text={K.Controls.Properties.Lang.label_tips}&msg={result.Message}&saveerror=1&isshowcancelbtn=1"), null);
+                // result may be null here.
+                dialogService.ShowDialog(typeof(PosSaveView).Name, new DialogParameters($"text={K.Controls.Properties.Lang.label_tips}&msg={result?.Message}&saveerror=1&isshowcancelbtn=1"), null);
                 CloseMethod();
             }
         }
@@ -220,6 +220,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Integraldump
             }
             // The network call runs off the UI thread, and results are applied via the Dispatcher
             // because they touch view controls and bound data.
+            DataModel.IsShowWait = true;
             TaskExHelper.Run(()=> 
             {
                 DataModel.IsShowWait = true;
@@ -266,7 +267,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Integraldump
                     else
                     {
                         DataModel.IsError = true;
-                        dialogService.ShowDialog(typeof(PosSaveView).Name, new DialogParameters($"text={K.Controls.Properties.Lang.label_tips}&msg={result.Message}&saveerror=1&isshowcancelbtn=1"), null);
+                        dialogService.ShowDialog(typeof(PosSaveView).Name, new DialogParameters($"text={K.Controls.Properties.Lang.label_tips}&msg={result?.Message}&saveerror=1&isshowcancelbtn=1"), null);
                         // On failure, the points box is focused and its text selected so it can be
                         // retyped at once.
                         CurrentView.txtIntegral.Focus();
