@@ -133,21 +133,21 @@ namespace K.CashierModule.ViewModels.Dialogs
                         {
                             RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"result={json}")));
                         }
-                        else if (result.Code == CodeType.FailPayWaitInputPassword)
+                        else if (result?.Code == CodeType.FailPayWaitInputPassword)
                         {
                             RequestClose?.Invoke(new DialogResult(ButtonResult.No, new DialogParameters($"result={json}")));
                         }
-                        else if (result.Code == CodeType.FailPayAndClosePayPage)
+                        else if (result?.Code == CodeType.FailPayAndClosePayPage)
                         {
                             //支付成功但保存账户失败，需关闭支付界面
                             RequestClose?.Invoke(new DialogResult(!string.IsNullOrEmpty(Inputview) && Inputview == "cashier" ? ButtonResult.Retry : ButtonResult.No, new DialogParameters($"result={json}")));
                         }
-                        else if (result.Code == CodeType.OnViewClosePayTimeOut || result.Code == CodeType.UserCancelPay || result.Code == CodeType.PayCodeIsOrderConfirmCode || result.Code == CodeType.Unpaid || result.Code == CodeType.AllCancelOperateFail || result.Code == CodeType.OrderHasClosed)
+                        else if (result?.Code == CodeType.OnViewClosePayTimeOut || result?.Code == CodeType.UserCancelPay || result?.Code == CodeType.PayCodeIsOrderConfirmCode || result?.Code == CodeType.Unpaid || result?.Code == CodeType.AllCancelOperateFail || result?.Code == CodeType.OrderHasClosed)
                         {
                             voiceService.Speaking(VoiceEnum.OperateSuccess);
                             RequestClose?.Invoke(new DialogResult(ButtonResult.No, new DialogParameters($"result={json}")));
                         }
-                        else if (result.Code == CodeType.SavingAccountFail)
+                        else if (result?.Code == CodeType.SavingAccountFail)
                         {
                             // The message is not escaped, so an & in it would split the parameter
                             // string.
@@ -176,6 +176,21 @@ namespace K.CashierModule.ViewModels.Dialogs
                     // Runs after the task ends, even if it failed, so the loading indicator does
                     // not stay on.
                     ManualConfirmDialogModel.ShowLoadingVis = false;
+                    if (t.IsFaulted)
+                    {
+                        string errorMessage = t.Exception?.GetBaseException().Message;
+                        Application.Current.Dispatcher.BeginInvoke(new Action(delegate
+                        {
+                            dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail" +
+                                                                                        $"&title={Lang.label_pay_fail}" +
+                                                                                        $"&message={errorMessage}" +
+                                                                                        $"&text={Lang.bt_understand}" +
+                                                                                        $"&EnterKeyText=Enter"), null);
+                            ManualConfirmDialogModel.TipTxt = errorMessage;
+                            currentView?.txt.Focus();
+                            currentView?.txt.SelectAll();
+                        }));
+                    }
                 });
             }
         }
