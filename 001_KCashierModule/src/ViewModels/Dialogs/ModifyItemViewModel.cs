@@ -156,9 +156,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                 var salemanData = dataService.QuerySaleman(salemanModel);
                 if (salemanData != null && salemanData.Code == Model.Responses.CodeType.Success)
                 {
-                    // If Data or its list is null this foreach throws, since the null-conditional
-                    // yields a null sequence.
-                    foreach (var item in salemanData.Data?.list)
+                    // The list is read only when Data and its list are present, since the
+                    // null-conditional would yield a null sequence.
+                    foreach (var item in salemanData.Data?.list ?? Enumerable.Empty<Model.Responses.Saleman>())
                     {
                         list.Add(new Saleman()
                         {
@@ -170,6 +170,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 // Eleven per page once the list overflows a single page, twelve when it fits; for
                 // example 30 salespeople give 11 per page and (30 + 10) / 11 = 3 pages.
                 ModifyItemModel.PageSize = list?.Count > 12 ? 11 : 12;
+                ModifyItemModel.IsShowPage = list?.Count > 12;
                 ModifyItemModel.CurPage = 1;
                 // Integer ceiling division; an empty list yields zero pages.
                 ModifyItemModel.TotalPage = (list.Count + ModifyItemModel.PageSize - 1) / ModifyItemModel.PageSize;
@@ -377,9 +378,9 @@ namespace K.CashierModule.ViewModels.Dialogs
             else
             {
                 #region 状态码701 交班后
-                // If inputData is null this branch throws on .Code, because the null check only
-                // guarded the success branch.
-                if (inputData.Code == Model.Responses.CodeType.WEB_TAKE_OFF_DUTY)
+                // inputData may be null here, because the null check only guarded the success
+                // branch.
+                if (inputData?.Code == Model.Responses.CodeType.WEB_TAKE_OFF_DUTY)
                 {
                     dialogService.Show("TipsDialog", new DialogParameters("icontype=fail" +
                          "&title=" + inputData?.Data?.title +
@@ -389,7 +390,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     return;
                 }
                 #endregion
-                else if (inputData.Code == Model.Responses.CodeType.PRACTICE_MODE_CAN_NOT_HANDOVER)
+                else if (inputData?.Code == Model.Responses.CodeType.PRACTICE_MODE_CAN_NOT_HANDOVER)
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=warn" +
                      "&title=" + Lang.label_practice_tip +
@@ -404,7 +405,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 speech.SpeechSound();//语音播报
                 close();
                 // "{!}" markers are removed from the server message before it is shown.
-                string message = inputData.Message.Replace("{!}", "");
+                string message = inputData?.Message?.Replace("{!}", "");
                 dialogService.Show("TipsDialog", new DialogParameters("icontype=fail" +
                                                                     "&title=" + Lang.tip_goods_not_sale +
                                                                     "&message=" + message +
