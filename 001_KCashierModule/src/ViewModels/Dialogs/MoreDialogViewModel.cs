@@ -632,7 +632,10 @@ namespace K.CashierModule.ViewModels.Dialogs
             if (obj?.Is_open == "1")
             {
                 var listBoxItem = CurrentView.rightFuncList.ItemContainerGenerator.ContainerFromItem(obj) as ListBoxItem;
-                ScrollViewToVerticalTop(listBoxItem, CurrentView.scroll);
+                if (listBoxItem != null)
+                {
+                    ScrollViewToVerticalTop(listBoxItem, CurrentView.scroll);
+                }
             }
         }
         /// <summary>
@@ -661,7 +664,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             if (no != null)
             {
                 var str = GetQuickKeyByWorkkey(no.No);
-                if (!string.IsNullOrEmpty(str))
+                if (!string.IsNullOrEmpty(str) && CheckFun(str))
                 {
                     WorkbenchHelper.GetFuncPro(str)?.ExeAction?.Invoke();
                 }
