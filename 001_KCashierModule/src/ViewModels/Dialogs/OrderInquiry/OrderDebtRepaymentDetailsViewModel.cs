@@ -99,9 +99,9 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
                 DataModel.TotalAmountOfRepayment = res?.Data?.current_amount_total;
                 DataModel.RemainingMoneyToBeRepaid = res?.Data?.dibs_amount;
 
-                // Adapt yields null when details is missing, and the Count on the next lines would
-                // then throw.
-                AllOrderInfoList = res?.Data?.details?.Adapt<List<QueryStoredetailsInfo>>();
+                // A missing details list is taken as an empty list, so the Count on the next lines
+                // can be read.
+                AllOrderInfoList = res?.Data?.details?.Adapt<List<QueryStoredetailsInfo>>() ?? new List<QueryStoredetailsInfo>();
                 AllPayList = res?.Data?.pay_info?.Adapt<List<List<QueryStorePayInfo>>>();
 
                 DataModel.CurrentListPage = 1;
@@ -179,9 +179,9 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
                 // The "0" reprint type is passed to the credit-order reprint request as it stands.
                 reprintRefundCardOrderModel.reprint_type = "0";
                 var res = dataService.ReprintCreditOrder(reprintRefundCardOrderModel);
-                // Reads res.Code without a null check, unlike the other service calls in this
-                // class.
-                if (res.Code == CodeType.Success)
+                // Checks res for null before reading res.Code, like the other service calls in
+                // this class.
+                if (res != null && res.Code == CodeType.Success)
                 {
                     //打印
                     printService.ReprintRefundCardOrder(res?.Data);
