@@ -507,6 +507,8 @@ namespace K.CashierModule.ViewModels.Dialogs
 
         public void OnDialogClosed()
         {
+            timer.Stop();
+            timer.Dispose();
             if (RequestClose != null)
                 RequestClose.Invoke(new DialogResult(ButtonResult.Cancel));
         }
