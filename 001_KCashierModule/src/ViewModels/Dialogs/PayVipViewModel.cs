@@ -285,8 +285,8 @@ namespace K.CashierModule.ViewModels.Dialogs
                             {
                                 this.logger.Info("PayVipViewModel-会员是IC卡，二次调用vip/list接口，传入IC卡金额");
                                 model.ic_amount = result.Data.ic_card_info.ic_sys_money;
-                                // The second query replaces result. The code below then reads
-                                // vips[0] from the new response without checking its Code.
+                                // The second query replaces result. The code below checks the
+                                // new response before reading vips[0].
                                 result = this.dataService.QueryVipM(model);
                             }
                         }
@@ -294,6 +294,11 @@ namespace K.CashierModule.ViewModels.Dialogs
                     catch (Exception ex)
                     {
                         this.logger.Info($"PayVipViewModel-获取ic_card_info参数发生错误：{ex.Message}");
+                    }
+                    if (result?.Code != CodeType.Success || result.Data?.vips == null || !result.Data.vips.Any())
+                    {
+                        this.SetQueryMsg(result?.Message);
+                        return;
                     }
                     //表示搜索结果只有一个 直接推到付款
                     model.code = result.Data.vips[0].vip_no;
@@ -380,8 +385,11 @@ namespace K.CashierModule.ViewModels.Dialogs
             //充值
             UserPowerModel? userPower = GetUserPowerAuthority("vip_amount");
             // An operate value of "0" means the cashier lacks the right and an authorisation
-            // dialog must succeed first. A null permission, after a failed lookup, skips the check
-            // and opens recharge directly.
+            // dialog must succeed first. A null permission, after a failed lookup, opens nothing.
+            if (userPower == null)
+            {
+                return isSuccess;
+            }
             if (userPower?.operate == "0")
             {
 
@@ -438,8 +446,8 @@ namespace K.CashierModule.ViewModels.Dialogs
             UserPowerModel? result = null;
             //权限测试
             var powerResult = this.dataService.GetUserPower(GlobalClass.User.Token, operate_type);
-            // On failure the tip is shown and null is returned. Callers treat null as not
-            // requiring authorisation.
+            // On failure the tip is shown and null is returned. Callers treat null as a
+            // refusal.
             if (powerResult != null && powerResult.Code == CodeType.Success)
             {
                 result = powerResult?.Data;
@@ -499,6 +507,10 @@ namespace K.CashierModule.ViewModels.Dialogs
                 return;
             }
             UserPowerModel? userPower = GetUserPowerAuthority("change_vip_password");
+            if (userPower == null)
+            {
+                return;
+            }
             if (userPower?.operate == "0")
             {
 
@@ -1263,10 +1275,10 @@ namespace K.CashierModule.ViewModels.Dialogs
             // rows 7–12.
             List<QueryVip>? currentVips = this.QueryVipModel.Vips?.Skip((obj.Info - 1) * this.QueryVipModel.PageSize).Take(this.QueryVipModel.PageSize).ToList();
             this.QueryVipModel.CurrentVips = new ObservableCollection<QueryVip>(currentVips);
-            int selectRow = int.Parse(this.QueryVipModel.Vip.Row);
+            bool hasSelectRow = int.TryParse(this.QueryVipModel.Vip?.Row, out int selectRow);
             // If the selected member is still on the new page, the selection is kept. Otherwise it
             // moves to the first row when paging forward or the last row when paging back.
-            if (selectRow >= int.Parse(this.QueryVipModel.CurrentVips.FirstOrDefault().Row) && selectRow <= int.Parse(this.QueryVipModel.CurrentVips.LastOrDefault().Row))
+            if (hasSelectRow && selectRow >= int.Parse(this.QueryVipModel.CurrentVips.FirstOrDefault().Row) && selectRow <= int.Parse(this.QueryVipModel.CurrentVips.LastOrDefault().Row))
             {
                 return;
             }
