@@ -346,8 +346,12 @@ namespace K.CashierModule.ViewModels.Dialogs
             PresetItemDialogModel.ShowLoading = false;
             // Reached only when scene is non-empty, which the shown code sets to "1" for the
             // shortcut-key setting. The dialog then closes and hands back the selected item's Code
-            // and Key instead of calling the preset service. Item is dereferenced without a check,
-            // so a selected row is required here.
+            // and Key instead of calling the preset service. With no selected row the dialog stays
+            // open.
+            if (PresetItemDialogModel.Item == null)
+            {
+                return;
+            }
             RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"value={PresetItemDialogModel.Item.Code}&itemkey={PresetItemDialogModel.Item.Key}")));
         }
 
@@ -421,8 +425,8 @@ namespace K.CashierModule.ViewModels.Dialogs
                     model.token = GlobalClass.User.Token;
                     model.code = PresetItemDialogModel.Item.Key;
                     var result = dataService.Stock(model);
-                    // result is used without a null check, unlike queryItem and itemAddPre.
-                    if (result.Code == CodeType.Success)
+                    // A null result falls through to the error branch.
+                    if (result?.Code == CodeType.Success)
                     {
                         PresetItemDialogModel.ShowLoading = false;
 
@@ -434,7 +438,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             PresetItemDialogModel.IsStockWait = false;
                         });
                     }
-                    else if (result.Code == CodeType.CodeAuth)
+                    else if (result?.Code == CodeType.CodeAuth)
                     {
                         PresetItemDialogModel.ShowLoading = false;
 
@@ -477,7 +481,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         PresetItemDialogModel.ShowLoading = false;
                         PresetItemDialogModel.IsStockWait = false;
                         PresetItemDialogModel.ShowTip = true;
-                        PresetItemDialogModel.TipTxt = result.Message;
+                        PresetItemDialogModel.TipTxt = result?.Message;
                     }
                 });
             }
