@@ -636,9 +636,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
                 else
                 {
-                    // This relies on EndCurrentIndex being valid for EndTabList. ListSelect sets
-                    // it to 0, which needs at least one second-level entry.
-                    clsNo = DataModel.EndTabList[DataModel.EndCurrentIndex]?.cls_no;
+                    // ListSelect sets EndCurrentIndex to 0. When the first-level category has no
+                    // second-level entries, the first-level category is used instead.
+                    clsNo = DataModel.EndTabList.ElementAtOrDefault(DataModel.EndCurrentIndex)?.cls_no ?? DataModel.TabList[DataModel.FirstCurrentIndex]?.cls_no;
                 }
             }
             else
@@ -658,7 +658,15 @@ namespace K.CashierModule.ViewModels.Dialogs
                     }
                     else
                     {
-                        TwoListSelect(DataModel.EndTabList[DataModel.EndCurrentIndex]);
+                        var endItem = DataModel.EndTabList.ElementAtOrDefault(DataModel.EndCurrentIndex);
+                        if (endItem != null)
+                        {
+                            TwoListSelect(endItem);
+                        }
+                        else
+                        {
+                            ListSelect(DataModel.TabList[DataModel.FirstCurrentIndex]);
+                        }
                     }
                 }
                 else
