@@ -317,10 +317,10 @@ namespace K.CashierModule.ViewModels.Dialogs
 					result = dataService.QueryItem(model);
 				}
 
-				// Cleared before the results are processed, so a new search can start even if the
+				// Cleared once the results are processed, so a new search can start even if the
 				// following steps fail.
-				DataModel.ShowLoading = false;
-
+				try
+				{
 				if (result is { Code: CodeType.Success })
 				{
 					foreach (var item in result.Data.list)
@@ -393,6 +393,11 @@ namespace K.CashierModule.ViewModels.Dialogs
 					(this.CurrentView.txt).Focus();
 					(this.CurrentView.txt).SelectAll();
 				}));
+				}
+				finally
+				{
+					DataModel.ShowLoading = false;
+				}
 			}, null);
 		}
 
@@ -552,7 +557,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 					}
 				}
 				//状态码- 102=扫码成功 701=商品禁止使用此功能,因为已在PLU同行下载界面过滤,所以这里就重点需要关注701 否则弹出结果提示
-				else if ((int)result2.Code == 701)
+				else if ((int?)result2?.Code == 701)
 				{
 					dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={result2?.Data?.title}&message={result2?.Data?.message}&text={result2?.Data?.ok}&EnterKeyText=Esc"), null);
 					return;
@@ -560,10 +565,10 @@ namespace K.CashierModule.ViewModels.Dialogs
 				else
 				{
 					// "{!}" is a marker in server messages that is removed before display.
-					result2.Message = result2.Message.Replace("{!}", "");
+					if (result2 != null) result2.Message = result2.Message?.Replace("{!}", "");
 					_speech.SpeechSound();
 					CloseMethod();
-					dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title=&message={result2.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
+					dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title=&message={result2?.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
 					return;
 				}
 			}
@@ -653,7 +658,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 					AICodeNew = result.Data?.ai_code_new
 				});
 			}
-			else if ((int)result.Code == 701)
+			else if ((int?)result?.Code == 701)
 			{
 				dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.title}&message={result?.Data?.message}&text={result?.Data?.ok}&EnterKeyText=Esc"), null);
 			}
@@ -681,10 +686,10 @@ namespace K.CashierModule.ViewModels.Dialogs
 			}
 			else
 			{
-				result.Message = result.Message.Replace("{!}", "");
+				if (result != null) result.Message = result.Message?.Replace("{!}", "");
 				_speech.SpeechSound();
 				CloseMethod();
-				dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_sales_fail}&message={result.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
+				dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_sales_fail}&message={result?.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
 			}
 		}
 
