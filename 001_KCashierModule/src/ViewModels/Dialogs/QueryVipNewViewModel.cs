@@ -126,10 +126,22 @@ namespace K.CashierModule.ViewModels.Dialogs
                                         logger.Info("QueryVipNewViewModel-会员是IC卡，二次调用vip/list接口，传入IC卡金额");
                                         model.ic_amount = result.Data.ic_card_info.ic_sys_money;
                                         // The second lookup reuses the same request with ic_amount
-                                        // set to the card's ic_sys_money, but its result only
-                                        // replaces the local variable; the list and the selection
-                                        // were already built from the first response.
+                                        // set to the card's ic_sys_money; when it succeeds, the list
+                                        // and the selection are rebuilt from its response.
                                         result = dataService.QueryVipM(model);
+                                        if (result.Code == CodeType.Success && result.Data?.vips != null && result.Data.vips.Count > 0)
+                                        {
+                                            QueryVipModel.Vips.Clear();
+                                            foreach (var vm in result.Data.vips)
+                                            {
+                                                QueryVip icVip = GetVipByModel(vm);
+                                                if (!QueryVipModel.Vips.Any(x => x.VipNo == icVip.VipNo))
+                                                {
+                                                    QueryVipModel.Vips.Add(icVip);
+                                                }
+                                            }
+                                            Select(QueryVipModel.Vips.FirstOrDefault());
+                                        }
                                     }
                                 }
                             }
