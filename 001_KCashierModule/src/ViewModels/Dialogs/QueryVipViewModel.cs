@@ -501,8 +501,8 @@ namespace K.CashierModule.ViewModels.Dialogs
                         logger.Info("QueryVipViewModel-准备判断是否是IC卡");
                         // has_card_change "1" means the card-reader balance differs from the
                         // system balance. If the operator accepts, the query is repeated with
-                        // ic_sys_money as ic_amount, and the second response replaces the first
-                        // for the detail lookup below.
+                        // ic_sys_money as ic_amount, and the second response, when it succeeds,
+                        // replaces the first for the detail lookup below.
                         bool isICCard = response.Data?.ic_card_info?.has_card_change == "1";//是否是IC卡
                         if (isICCard)
                         {
@@ -511,7 +511,11 @@ namespace K.CashierModule.ViewModels.Dialogs
                             {//用户点了确定
                                 logger.Info("QueryVipViewModel-会员是IC卡，二次调用vip/list接口，传入IC卡金额");
                                 request.ic_amount = response.Data.ic_card_info.ic_sys_money;
-                                response = dataService.QueryVipM(request);
+                                var icResponse = dataService.QueryVipM(request);
+                                if (icResponse != null && icResponse.Code == CodeType.Success && icResponse.Data?.vips != null && icResponse.Data.vips.Any())
+                                {
+                                    response = icResponse;
+                                }
                             }
                         }
                     }
@@ -1363,9 +1367,9 @@ namespace K.CashierModule.ViewModels.Dialogs
 
             QueryVipModel.CurrentVips = new ObservableCollection<Models.Dialogs.QueryVip>(vips);
 
-            // Row holds the 1-based line_id as a string, so this throws when the selected member
-            // has no numeric Row. Only list results from GetVipByModel get one.
-            int num = int.Parse(QueryVipModel.Vip.Row);
+            // Row holds the 1-based line_id as a string. A selected member with no numeric Row
+            // counts as 0, so it is never on the page. Only list results from GetVipByModel get one.
+            int.TryParse(QueryVipModel.Vip?.Row, out int num);
             // If the selected member is already on the new page, the selection is kept. Otherwise
             // the first row is selected when paging forward and the last row when paging back,
             // judged by PrePage against CurrentPage.
