@@ -117,9 +117,9 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
 			DataModel.Vip.Telephone = response.Data?.vip?.telephone;
 			DataModel.Vip.CardNumber = response.Data?.vip?.card_number;
 			DataModel.Vip.Integral = response.Data?.vip?.curr_integral;
-			// These lines read vip without null checks, unlike the lines around them, so a
-			// response without vip throws here.
-			DataModel.Vip.TotalCouponCountStr = response.Data.vip.curr_coupons_count;
+			// These lines read vip with null checks, like the lines around them, so a
+			// response without vip leaves the values unset.
+			DataModel.Vip.TotalCouponCountStr = response.Data?.vip?.curr_coupons_count;
 			DataModel.Vip.AccountBalance = response.Data?.vip?.curr_balance;
 			DataModel.Vip.CategoryName = response.Data?.vip?.category_name;
 			// Comma-separated text is split into a list; empty or missing text gives an empty
@@ -130,7 +130,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
 			DataModel.RechargeBalanceAdd=response.Data?.vip?.recharge_amount;
 			DataModel.GrowupValue = response.Data?.vip?.growth;
 			//覆盖成功页面的优惠券
-			DataModel.PouponNum = response.Data.vip.coupons_count;
+			DataModel.PouponNum = response.Data?.vip?.coupons_count;
 			DataModel.Vip.RechargeBalance = response.Data?.vip?.curr_recharge_amount;
 			DataModel.Vip.GiftBalance = response.Data?.vip?.curr_gift_amount;
 			if (response.Data?.vip?.pay_benefits != null && response.Data?.vip?.pay_benefits.Count>0)
@@ -167,8 +167,8 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
 		}
 
 		/// <summary>
-		/// When "result" is missing, GetData never runs and DataModel stays unset, yet ShowTimerBtn
-		/// is still set at the end.
+		/// When "result" is missing, GetData never runs and DataModel stays unset, so ShowTimerBtn
+		/// is only set when DataModel exists.
 		/// </summary>
 		public void OnDialogOpened(IDialogParameters parameters)
 		{
@@ -205,7 +205,8 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
 				});
 				
 			}
-			DataModel.ShowTimerBtn= showtimer ? Visibility.Visible : Visibility.Collapsed;
+			if (DataModel != null)
+				DataModel.ShowTimerBtn= showtimer ? Visibility.Visible : Visibility.Collapsed;
 			
 		}
 		#endregion
