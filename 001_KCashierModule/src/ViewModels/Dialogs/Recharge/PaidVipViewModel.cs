@@ -83,7 +83,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                     eventAggregator.GetEvent<K.Core.Events.CloseViewEvent>().Publish("TipsDialog#" + isRefresh);
                     return;
                 }
-                dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title=" + response.Data.title + "&message=" + response.Data?.message + "&text=" + response.Data.cancel_text + "#" + response.Data.ok + "&logo=true"), o =>
+                dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title=" + response.Data?.title + "&message=" + response.Data?.message + "&text=" + response.Data?.cancel_text + "#" + response.Data?.ok + "&logo=true"), o =>
                 {
                     if (o.Result == ButtonResult.No)
                     {
@@ -284,13 +284,15 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                 DataModel.SelectPlanName = m.Plan_name;
                 // The plan is only sent to the server once a member is known, because the returned
                 // balances belong to that member.
+                bool planFailed = false;
                 if (DataModel.Vip != null && !string.IsNullOrEmpty(DataModel.Vip.VipNo))
                 {
                     SelectPlan();
+                    planFailed = !DataModel.EnterEnabled;
                 }
                 // A plan with Is_disable "1" greys out the pay button, even though SelectPlan
                 // above may have enabled it.
-                SetBtnDisabled(m.Is_disable == "1");
+                SetBtnDisabled(m.Is_disable == "1" || planFailed);
             }
         }
         private void UpdateVipInfo(PaidQueryResultModel result)
