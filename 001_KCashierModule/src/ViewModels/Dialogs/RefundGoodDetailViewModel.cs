@@ -526,6 +526,11 @@ namespace K.CashierModule.ViewModels.Dialogs
                 RefundGoodDetailModel.QtyFlag = responseModel.Data?.order_curr_detail?.qty_flag;
                 RefundGoodDetailModel.Is_default_max_qty = responseModel?.Data?.order_curr_detail?.is_default_max_qty;
             }
+            else
+            {
+                dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title=&message={responseModel?.Message}&text={Lang.bt_understand}"), null);
+                close();
+            }
         }
 
         /// <summary>
