@@ -255,9 +255,9 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
             RefundModel.OweAmt = dataResult.Data?.dibs_amt;
             RefundModel.Input = dataResult.Data?.curr_amt;
             RefundModel.PaidAmt = dataResult.Data?.paid_amt;
-            // A success reply whose Data is null throws here, because foreach over a null sequence
-            // fails, before the null check further down is reached.
-            foreach (PayWayModel item in dataResult.Data?.pay_ways)
+            // A success reply without data or without a method list yields no tender methods.
+            listPayWay.Clear();
+            foreach (PayWayModel item in dataResult.Data?.pay_ways ?? Enumerable.Empty<PayWayModel>())
             {
                 PayWay payway = new PayWay
                 {
@@ -888,7 +888,8 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
     {
         ShowTip = false;
         // IsShowWait guards against a second refund while one is in flight; every path of the
-        // dispatcher callback except PayFinish resets it.
+        // dispatcher callback except PayFinish resets it, and the card-refund path leaves that to
+        // its nested Pay.
         if (RefundModel.IsShowWait)
         {
             return;
@@ -1001,6 +1002,7 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
                             // returns at its guard at once.
                             RefundModel.IsShowWait = false;
                             Pay(isUnionPay: true);
+                            return;
                         }
                         else if (result != null && result.Code == CodeType.CashError)
                         {
