@@ -129,9 +129,15 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     if (result != null && result.Code == CodeType.Success)
                     {
-                        // Only this branch checks result for null; the later branches read
+                        // A null result is handled by the next branch; the later branches read
                         // result.Code directly.
                         RequestClose?.Invoke(new DialogResult(ButtonResult.OK, new DialogParameters("result=" + value)));
+                    }
+                    else if (result == null)
+                    {
+                        dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_pay_fail}&message={result?.Message}&text={Lang.bt_understand}&EnterKeyText=Enter"), null);
+                        currentView.txt.Focus();
+                        currentView.txt.SelectAll();
                     }
                     else if (result.Code == CodeType.SpecialCode1)
                     {
