@@ -79,7 +79,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         {
             // DialogParameters is built as a query-like string split on "&", so an "&" inside the
             // message would cut it short; it is swapped for "~#" first.
-            msg = msg.Replace("&", "~#");
+            msg = msg?.Replace("&", "~#");
             dialogService.Show("InfoDialog", new DialogParameters($"icontype={iconType}&message={msg}"), null);
         }
 
