@@ -75,11 +75,18 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
             // Dispatcher.
             Task.Factory.StartNew(() =>
             {
-                Response<AiDownLoadModel> repose = _dataService.SettingAIDownloadList(DeviceType);
+                Response<AiDownLoadModel> repose = null;
+                try
+                {
+                    repose = _dataService.SettingAIDownloadList(DeviceType);
+                }
+                catch (Exception)
+                {
+                    repose = null;
+                }
                 ShowLoadingVis = Visibility.Collapsed;
-                // repose and repose.Data are used without null checks, so a null response or null
-                // Data throws inside the task.
-                if (repose.Code == 0)
+                // repose.Data is used without a null check, so null Data throws inside the task.
+                if (repose != null && repose.Code == 0)
                 {
                     foreach (var item in repose.Data.list)
                     {
