@@ -29,6 +29,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
         string HasPreItemChanged;
         public Action<string> RefreshSelect;
         int _currentColumn = 0;
+        int _goodsRequestId = 0;
         #region Ui Binding
         public string Title => "预设商品设置";
         public event Action<IDialogResult> RequestClose;
@@ -231,14 +232,16 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 return;
             DataModel.ShowLoading = true;
             // Clearing happens on the UI thread before the background fetch. Results are added
-            // later through BeginInvoke, so a quick second call can add to the list after it has
-            // been cleared.
+            // later through BeginInvoke, and only the results of the latest call are kept.
             DataModel.GoodsList?.Clear();
+            var _requestId = ++_goodsRequestId;
             TaskExHelper.Run(() =>
             {
                 var _result = dataService.GetPresetItemPreviewItemList(GlobalClass.User.Token, tabno, tab_end);
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    if (_requestId != _goodsRequestId)
+                        return;
                     DataModel.ShowLoading = false;
                     if (_result is not null && _result.Code == CodeType.Success)
                     {
@@ -583,9 +586,11 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
         private void AddPreGoodsMethod()
         {
             string tablisstr = JsonConvert.SerializeObject(DataModel.TabList);
-            // The tab list and current tab are passed as query-string parameters. Any '&' or '='
-            // in the JSON will split them.
-            dialogService.ShowDialog(nameof(PresetItemNewDialog), new DialogParameters($"tablist={tablisstr}&currentTab={DataModel.Current_Tab}"),
+            // The tab list and current tab are passed as named dialog parameters.
+            var _dialogParams = new DialogParameters();
+            _dialogParams.Add("tablist", tablisstr);
+            _dialogParams.Add("currentTab", DataModel.Current_Tab);
+            dialogService.ShowDialog(nameof(PresetItemNewDialog), _dialogParams,
                 _dr =>
                 {
                     // After the add dialog closes, edit mode is left and every list is reloaded
@@ -857,7 +862,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 // return to the stored state.
                 _result = false;
                 SetTopTips(result?.Message);
-                GetSettingInfo();
+                Application.Current.Dispatcher.Invoke(new Action(() => GetSettingInfo()));
             }
             return _result;
         }
