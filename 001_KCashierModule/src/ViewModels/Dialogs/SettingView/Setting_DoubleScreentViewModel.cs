@@ -268,7 +268,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 MiniImge = repone.Data?.mini_pro_image;
                 // An empty or missing server list is replaced by a new list so that AddImageMethod
                 // can append to ImgArray without a null check.
-                ImgArray = repone.Data?.images?.Count > 0 ? repone.Data?.images : new List<string>();
+                ImgArray = repone.Data?.images?.Count > 0 ? new List<string>(repone.Data.images) : new List<string>();
                 ImgList.Clear();
                 MiniList.Clear();
                 //不足10张图片时添加一个占位图片
@@ -420,7 +420,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 loop_duration = (int.TryParse((ImgTimesDoubleScreen ?? "").Replace("s", ""), out var time) ? time : 5).ToString(),
                 is_show_mini_pro = IsMiniProgramDoubleScreen ? "1" : "0",
                 mini_pro_image = MiniImge,
-                images = ImgArray?.Count > 0 ? ImgArray : null
+                images = ImgArray?.Count > 0 ? new List<string>(ImgArray) : null
             };
 
         }
