@@ -230,11 +230,12 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 CurrentPage = 1;
                 return;
             }
-            // When TotalPage is 0, page 1 lands here and CurrentPage becomes 0, so an empty result
-            // never rebuilds MoreTempPageList.
+            // When TotalPage is 0, page 1 lands here and CurrentPage becomes 0, and an empty result
+            // clears MoreTempPageList.
             if (page > TotalPage)
             {
                 CurrentPage = TotalPage;
+                if (TotalPage == 0) MoreTempPageList = new ObservableCollection<HotKeyInfoModel>();
                 return;
             }
             // Page 3 with PageSize 10 skips 20 items and takes up to 10.
