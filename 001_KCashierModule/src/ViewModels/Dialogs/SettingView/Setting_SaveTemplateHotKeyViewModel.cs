@@ -163,9 +163,9 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
         private void SaveMethod()
         {
             #region 覆盖逻辑 & 仅修改名称
-            // TemplateName is null if "oldno" was absent and nothing was typed, and Trim then
-            // throws.
-            if (string.IsNullOrEmpty(TemplateName.Trim()))
+            // TemplateName is null if "oldno" was absent and nothing was typed, and that counts
+            // as empty.
+            if (string.IsNullOrEmpty(TemplateName?.Trim()))
             {
                 dialogService.Show("InfoDialog",
                 new DialogParameters($"icontype={IconTypes.warn}&message={K.Controls.Properties.Lang.tip_template_name_cannot_be_empty}"), null);
