@@ -192,9 +192,8 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
         }
         private void SaveMethod()
         {
-            // Throws if TemplateName is null, which can happen when the server returned no data in
-            // TempTypeSwitch.
-            if (string.IsNullOrEmpty(TemplateName.Trim()))
+            // TemplateName can be null when the server returned no data in TempTypeSwitch.
+            if (string.IsNullOrWhiteSpace(TemplateName))
             {
                 dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.warn}&message={Lang.tip_template_name_cannot_be_empty}"), null);
                 return;
