@@ -568,9 +568,10 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 {
                     RefundGoodsList = DataModel.refund_info.list.Skip((CurrentPage - 1) * PageShowCount).Take(PageShowCount).ToList();
                     // This runs after the goods list, so when both lists have items, the page
-                    // count follows the refund list and replaces the goods-based value. Both lists
+                    // count is the larger of the refund-based and goods-based values. Both lists
                     // are still sliced with the same CurrentPage.
-                    TotalPage = (DataModel.refund_info.list.Count + PageShowCount - 1) / PageShowCount;
+                    var goodsCount = DataModel.detail_info?.goods_list?.Count ?? 0;
+                    TotalPage = Math.Max((DataModel.refund_info.list.Count + PageShowCount - 1) / PageShowCount, (goodsCount + PageShowCount - 1) / PageShowCount);
                 }
             }
         }
@@ -1066,7 +1067,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                     IsHistoryRefundShow = Visibility.Collapsed;
                     IsRefundCauseShow = Visibility.Collapsed; IsShowRefundList = Visibility.Collapsed;
                     IsOnlyPrintShow = Visibility.Visible; IsPartRefundShow = Visibility.Collapsed; IsCancelOrderShow = Visibility.Collapsed;
-                    IsStockupShow = Visibility.Collapsed; IsRefundShow = Visibility.Collapsed; IsToDistributionShow = Visibility.Collapsed;
+                    IsStockupShow = Visibility.Collapsed; IsStartStockupShow = Visibility.Collapsed; IsRefundShow = Visibility.Collapsed; IsToDistributionShow = Visibility.Collapsed;
                     IsSendOrdersShow = Visibility.Collapsed; IsDistributionShow = Visibility.Collapsed; IsAfhalenShow = Visibility.Collapsed; IsCancebutionShow = Visibility.Collapsed;
                     IsPickUpbutionShow = Visibility.Collapsed; IsExchangeShow = Visibility.Collapsed;
                     break;
