@@ -123,7 +123,9 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 // The caller reads this back from the "searchItem" parameter and deserializes it,
                 // so property names must stay compatible with OrderGoodsEntry.
                 string resultData = JsonConvert.SerializeObject(item);
-                this.RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"searchItem={resultData}")));
+                DialogParameters parameters = new DialogParameters();
+                parameters.Add("searchItem", resultData);
+                this.RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, parameters));
             }
             else
             {
