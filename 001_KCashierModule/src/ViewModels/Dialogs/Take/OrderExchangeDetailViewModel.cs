@@ -294,7 +294,10 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 // check for that before deserializing.
                 string resultData = OrderExchageDetailModel.ExchangeDetails.Count == 0 ? "" : JsonConvert.SerializeObject(OrderExchageDetailModel.ExchangeDetails);
                 // The caller gets both the new goods and the id of the item they replace.
-                this.RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"exchangeDetails={resultData}&itemId={OrderExchageDetailModel.ItemId}")));
+                var closeParameters = new DialogParameters();
+                closeParameters.Add("exchangeDetails", resultData);
+                closeParameters.Add("itemId", OrderExchageDetailModel.ItemId);
+                this.RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, closeParameters));
             }
             else
             {
