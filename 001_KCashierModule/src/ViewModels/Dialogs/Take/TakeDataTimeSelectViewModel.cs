@@ -274,8 +274,8 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 ShowDayText = "开始时间";
                 // Only a "year/month/day" string with exactly three parts is used; each blank part
                 // falls back to today's value. If the parameter is absent the split result is null
-                // and reading Length throws.
-                if (startDateStr.Length == 3)
+                // and today's date is used.
+                if (startDateStr?.Length == 3)
                 {
                     year = !string.IsNullOrWhiteSpace(startDateStr[0]) ? startDateStr[0] : System.DateTime.Now.Year.ToString();
                     // Today's month and day are formatted with "d2" so they match the padded wheel
@@ -293,7 +293,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             else
             {
                 ShowDayText = "结束时间";
-                if (endDateStr.Length == 3)
+                if (endDateStr?.Length == 3)
                 {
                     year = !string.IsNullOrWhiteSpace(endDateStr[0]) ? endDateStr[0] : System.DateTime.Now.Year.ToString();
                     month = !string.IsNullOrWhiteSpace(endDateStr[1]) ? endDateStr[1] : System.DateTime.Now.Month.ToString("d2");
