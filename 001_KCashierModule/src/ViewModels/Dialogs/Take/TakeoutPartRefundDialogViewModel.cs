@@ -206,8 +206,8 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 // 退货的商品信息
                 DetailsList = DataModel?.details?.Adapt<ObservableCollection<TakeoutDetailsModel>>();
                 // DetailsList is null when the response has no details, and the foreach then
-                // throws; the same holds in Query and GetReturnDetailData.
-                foreach (var item in DetailsList)
+                // skips it; the same holds in Query and GetReturnDetailData.
+                foreach (var item in DetailsList ?? new ObservableCollection<TakeoutDetailsModel>())
                 {
                     // A price that fails to parse becomes 0, so two unparsable prices compare
                     // equal and clear org_price.
@@ -342,9 +342,8 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                         checkInfo.ItemSubImg = checkInfo.can_reduce == "1" ? subImg_white : subGrayImg;
                     }
                 }
-                // result is dereferenced here without the null check that GetReturnDetailData
-                // applies.
-                b = result.Code == CodeType.Success;
+                // A null result counts as a failure, as in GetReturnDetailData.
+                b = result != null && result.Code == CodeType.Success;
             }
             return b;
         }
@@ -364,7 +363,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 DataModel = result.Data;
                 // 退货的商品信息
                 DetailsList = DataModel?.details?.Adapt<ObservableCollection<TakeoutDetailsModel>>();
-                foreach (var item in DetailsList)
+                foreach (var item in DetailsList ?? new ObservableCollection<TakeoutDetailsModel>())
                 {
                     decimal.TryParse(item.price, out decimal price);
                     decimal.TryParse(item.org_price, out decimal org);
@@ -427,7 +426,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 string subGrayImg = Application.Current.Resources["TakeItemSubGray"].ToString();
                 // Unlike LoadMethod and Query, Check is not reset here, so new rows keep the model
                 // default until the caller sets selection.
-                foreach (var item in DetailsList)
+                foreach (var item in DetailsList ?? new ObservableCollection<TakeoutDetailsModel>())
                 {
                     decimal.TryParse(item.price, out decimal price);
                     decimal.TryParse(item.org_price, out decimal org);
@@ -442,9 +441,9 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 }
                 // 1.当前的商品信息(退单中的)
                 CurrGoodsList = result.Data?.curr_details?.Adapt<ObservableCollection<TakeoutGoodsInfoModel>>();
-                // CurrGoodsList being null throws here; only price and org_price are normalised
+                // A null CurrGoodsList is skipped; only price and org_price are normalised
                 // for these rows.
-                foreach (var item in CurrGoodsList)
+                foreach (var item in CurrGoodsList ?? new ObservableCollection<TakeoutGoodsInfoModel>())
                 {
                     decimal.TryParse(item.org_price, out decimal price);
                     decimal.TryParse(item.price, out decimal org);
