@@ -58,7 +58,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 TradeWarningDialogModel.Msg = str1;
                 // Replace removes every copy of the leading text, so if that text also appears
                 // after the marker it is taken out of the detail too.
-                TradeWarningDialogModel.ErrorMsg = msg.Replace(str1, "").Replace("{***}", "");
+                TradeWarningDialogModel.ErrorMsg = (str1.Length == 0 ? msg : msg.Replace(str1, "")).Replace("{***}", "");
             }
             else
             {
