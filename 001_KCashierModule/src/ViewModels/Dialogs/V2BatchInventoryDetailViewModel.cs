@@ -63,6 +63,8 @@ namespace K.CashierModule.ViewModels.Dialogs
             EventHelper.Instance.UnsubscribeByEvent(eventAggregator.GetEvent<BusTipActionEvent>());
             EventHelper.Instance.UnsubscribeByEvent(eventAggregator.GetEvent<RefreshBusSheetCartEvent>());
             EventHelper.Instance.UnsubscribeByEvent(eventAggregator.GetEvent<ShowItemModifyPageEvent>());
+            _timer?.Stop();
+            _timer?.Dispose();
         }
 
         public void OnDialogOpened(IDialogParameters parameters)
@@ -454,7 +456,9 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 if (!string.IsNullOrEmpty(K.Core.Common.GlobalClass.StableBgVal))
                 {
-                    DataModel.StableBg = new SolidColorBrush((Color)ColorConverter.ConvertFromString(K.Core.Common.GlobalClass.StableBgVal));
+                    var stableBrush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(K.Core.Common.GlobalClass.StableBgVal));
+                    stableBrush.Freeze();
+                    DataModel.StableBg = stableBrush;
                 }
                 DataModel.Weight = K.Core.Common.GlobalClass.WeightVal;
                 DataModel.TareWeight = K.Core.Common.GlobalClass.TareWeightVal;
@@ -468,18 +472,21 @@ namespace K.CashierModule.ViewModels.Dialogs
                     DataModel.WeightUnit = K.Controls.Properties.Lang.label_net_weight_kg;
                     DataModel.WeightUnit_Tare = K.Controls.Properties.Lang.label_tare_weight_kg;
                 }
-                if (K.Core.Common.GlobalClass.WeightStableFlag && DataModel.ShowLoadingVis == Visibility.Visible && _loadingTimer?.IsEnabled == true)
+                CurrentView.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    DataModel.ShowLoadingVis = Visibility.Collapsed;
-                    CloseLoadingTimer();
-                    logger.Info("盘点称重tick方法" + K.Core.Common.GlobalClass.PageMethod_Weight);
-                    if (K.Core.Common.GlobalClass.PageMethod_Weight == "SelectItem" || K.Core.Common.GlobalClass.PageMethod_Weight == "SelectItemBox")
+                    if (K.Core.Common.GlobalClass.WeightStableFlag && DataModel.ShowLoadingVis == Visibility.Visible && _loadingTimer?.IsEnabled == true)
                     {
-                        WeightStabilization_SelectItem();
+                        DataModel.ShowLoadingVis = Visibility.Collapsed;
+                        CloseLoadingTimer();
+                        logger.Info("盘点称重tick方法" + K.Core.Common.GlobalClass.PageMethod_Weight);
+                        if (K.Core.Common.GlobalClass.PageMethod_Weight == "SelectItem" || K.Core.Common.GlobalClass.PageMethod_Weight == "SelectItemBox")
+                        {
+                            WeightStabilization_SelectItem();
+                        }
+                        K.Core.Common.GlobalClass.PageMethod_Weight = null;
+                        K.Core.Common.GlobalClass.PageObject_Weight = null;
                     }
-                    K.Core.Common.GlobalClass.PageMethod_Weight = null;
-                    K.Core.Common.GlobalClass.PageObject_Weight = null;
-                }
+                }));
             }
         }
         private void SetWeek()
@@ -966,7 +973,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             model.scene = "1";
             model.code = arr[0].Trim(' ');
             model.way = arr[1];
-            if (!string.IsNullOrEmpty(K.Core.Common.GlobalClass.Weight))
+            if (!string.IsNullOrEmpty(K.Core.Common.GlobalClass.Weight) && !model.code.Contains("{#}"))
             {
                 model.code += "{#}" + K.Core.Common.GlobalClass.Weight;
             }
@@ -1966,6 +1973,10 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
                 RefreshCart(null);
                 speech.SpeechSuccess();
+            }
+            else if (K.Core.Common.GlobalClass.PageObject_Weight is string _input)
+            {
+                InputMethod(_input);
             }
             else
             {
