@@ -306,9 +306,9 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
                     }
                     else
                     {
-                        if (string.IsNullOrEmpty(result?.Message))
-                            result.Message = Controls.Properties.Lang.tip_no_member_information_found;
-                        VipCardOpenModel.QueryTxtErr = result.Message;
+                        VipCardOpenModel.QueryTxtErr = string.IsNullOrEmpty(result?.Message)
+                            ? Controls.Properties.Lang.tip_no_member_information_found
+                            : result.Message;
                     }
                     // This runs after every query outcome, so the operator and the wait flag are
                     // reset even on failure.
