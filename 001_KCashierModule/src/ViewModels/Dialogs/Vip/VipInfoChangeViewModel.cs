@@ -185,7 +185,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         DataModel.IsShowWait = false;
-                        if (result.Code == CodeType.Success)
+                        if (result != null && result.Code == CodeType.Success)
                         {
                             // An empty field in the response keeps the balance shown before the
                             // refund, so a partial response never blanks a value. The same rule
