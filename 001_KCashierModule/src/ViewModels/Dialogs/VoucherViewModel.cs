@@ -304,9 +304,13 @@ namespace K.CashierModule.ViewModels.Dialogs
             bool flag = true;
             if (PayNoType == Models.Dialogs.PayType.Tiktok)
             {
-                // Qty comes from the server's group-buy reply; this parse throws if it is missing
-                // or not a number.
-                double qty = double.Parse(DataModel.Qty);//数量
+                // Qty comes from the server's group-buy reply; if it is missing or not a number a
+                // tip is shown and pay stops.
+                if (!double.TryParse(DataModel.Qty, out double qty))//数量
+                {
+                    SetTopTips(IconTypes.warn, "请先校验券号");
+                    return false;
+                }
                 // A quantity that is not a number, zero or below, or above Qty is refused, and the
                 // quantity box is marked red.
                 if (double.TryParse(DataModel.CurQty, out double comQty))
