@@ -18,6 +18,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         public bool IsPayError { get; set; }
         //INfcService
         private readonly INfcService _nfcService;
+        private Action _payErrAction;
 
         public XddPayViewModel(IContainerExtension containerExtension)
             : base(containerExtension)
@@ -84,6 +85,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 // NFC path: uses the fixed codetype "2.1" and isNfc "1", and starts only when the
                 // reader is open. Otherwise nothing happens.
+                _payErrAction = payErrAction;
                 ShowPayDialog("2.1","1");
             }
         }
@@ -106,7 +108,8 @@ namespace K.CashierModule.ViewModels.Dialogs
                         IsPayError = true;
                         if (isNfc == "1")
                         {
-                            Close(dr);
+                            _payErrAction?.Invoke();
+                            Close(new DialogResult(ButtonResult.No, dr.Parameters));
                             return;
                         }
                         CommonShow("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message=" + result?.Message + "&text=" + Lang.bt_understand));
