@@ -1174,6 +1174,7 @@ namespace K.CashierModule.ViewModels
                     else
                     {
                         var resutflag = true;
+                        var boxReturn = false;
                         if (result.Data?.Assist == "0.10")
                         {
                             //箱子
@@ -1204,6 +1205,7 @@ namespace K.CashierModule.ViewModels
                                                 {
                                                     GlobalClass.BoxWeight = reponse.Data?.box_weight;
                                                     eventAggregator.GetEvent<ShowRoundUpEvent>().Publish(result.Data?.key);
+                                                    boxReturn = true;
                                                     return;
                                                 }
                                             }
@@ -1223,11 +1225,20 @@ namespace K.CashierModule.ViewModels
                                             Item = item
                                         };
                                         eventAggregator.GetEvent<ShowLoadingEvent>().Publish(new ShowLoadingEventArgs { Operate = "1", NoPriceParamsModel = noPriceParams });
+                                        boxReturn = true;
                                         return;
                                     }
                                 }
+                                else
+                                {
+                                    boxReturn = true;
+                                }
 
                             });
+                            if (boxReturn)
+                            {
+                                return;
+                            }
 
                         }
                         else if (result.Data?.Assist == "0.5" || result.Data?.Assist == "0.51")
@@ -1484,7 +1495,7 @@ namespace K.CashierModule.ViewModels
             {
                 //清空预商品选中标志
                 ClsAndItemModel.ListItem.ForEach(x => x.Check = false);
-                string[] items = cartResponse.Data?.Itemlist?.Split(';');
+                string[] items = cartResponse.Data?.Itemlist?.Split(';') ?? new string[0];
                 CartItemCodeList = items.ToList();
                 foreach (var str in items)
                 {
@@ -1672,12 +1683,12 @@ namespace K.CashierModule.ViewModels
                     ClsAndItemModel.PageSize_End = ItemClsModel.EndTabList.Count <= pageSize ? pageSize : (pageSize - 1);
                     ClsAndItemModel.TotalPage_End = (ItemClsModel.EndTabList.Count + ClsAndItemModel.PageSize_End - 1) / ClsAndItemModel.PageSize_End;
                     ItemClsModel.EndTabList_Pagination = new ObservableCollection<ItemCls>(ItemClsModel.EndTabList?.Skip((ClsAndItemModel.CurrentPage_End - 1) * ClsAndItemModel.PageSize_End).Take(ClsAndItemModel.PageSize_End).ToList());
-                    if (ItemClsModel?.EndTabList_Pagination?.Count > 0 && ClsAndItemModel.EndCurrentIndex >= 0)
+                    if (ItemClsModel?.EndTabList?.Count > ClsAndItemModel.EndCurrentIndex && ClsAndItemModel.EndCurrentIndex >= 0)
                     {
-                        // EndCurrentIndex is used as an index into the current page of
+                        // EndCurrentIndex is used as an index into the full list of
                         // second-level tabs. Callers reset it to 0 before reloading, so a fresh
                         // load checks the first tab.
-                        ItemClsModel.EndTabList_Pagination[ClsAndItemModel.EndCurrentIndex].IsCheck = true;
+                        ItemClsModel.EndTabList[ClsAndItemModel.EndCurrentIndex].IsCheck = true;
                     }
                     // Second-level tabs get an "all" expander only when they exceed label_column +
                     // 1.
