@@ -419,9 +419,9 @@ namespace K.CashierModule.ViewModels
                     imodel.operate = "1";
                 }
                 var result1 = dataService.OrderInputPracticePrompt(imodel);
-                // The practice-prompt answer is fed back into this handler without the input
+                // The practice-prompt answer is fed back into this handler with the input
                 // model.
-                GetOrderInputResult(result1, obj, arr);
+                GetOrderInputResult(result1, obj, arr, model);
             }
             else if (result.Code == CodeType.SaleFail)
             {
