@@ -101,8 +101,8 @@ namespace K.CashierModule.ViewModels
             // A number that fails to parse leaves tp at 0, so text that is not a number is
             // rejected here as zero.
             double tp;
-            double.TryParse(DataModel.Number, out tp);
-            if (tp <= 0d)
+            bool parsed = double.TryParse(DataModel.Number, out tp);
+            if (tp < 0d || (tp == 0d && !(parsed && GlobalClass.CurPageBusiness == BusinessType.Inventory)))
             {
                 dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&message=数量不能为0&text={Lang.bt_understand}"), null);
                 return;
@@ -133,8 +133,8 @@ namespace K.CashierModule.ViewModels
             if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
             {
                 double tempDN = -1;
-                // This zero check follows the tp <= 0 rejection above, so the first-time warning
-                // for a zero stock count cannot be reached.
+                // On the stock-taking page a zero count passes the check above and is confirmed
+                // here with a first-time warning.
                 if (double.TryParse(DataModel.Number, out tempDN) && tempDN == 0)
                 {
                     if (!DataModel.IsShowInvenotyZero)
@@ -152,9 +152,10 @@ namespace K.CashierModule.ViewModels
                 else
                     m.org_code = "";
                 result = dataService.Inventory_GoodsOperate(m);
-                // The zero warning flag is reset after each server call, so the next zero entry
-                // warns again.
-                DataModel.IsShowInvenotyZero = false;
+                // The zero warning flag is reset after each server call unless authorization is
+                // pending, so the next zero entry warns again.
+                if (result == null || result.Code != CodeType.NeedAuth)
+                    DataModel.IsShowInvenotyZero = false;
 
                 ShowResult(result);
             }
@@ -235,6 +236,7 @@ namespace K.CashierModule.ViewModels
                                 }
                                 else
                                 {
+                                    DataModel.IsShowInvenotyZero = false;
                                     LoadData(DataModel.Item);
                                 }
                             });
