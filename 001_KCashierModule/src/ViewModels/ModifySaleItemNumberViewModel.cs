@@ -172,8 +172,9 @@ namespace K.CashierModule.ViewModels
                 // The org_code is sent only for lines without a Line_id.
                 request.org_code = string.IsNullOrEmpty(NumberModel.Item.Line_id) ? NumberModel.Item.org_code : "";
                 response = dataService.Inventory_GoodsOperate(request);
-                // The flag is cleared after every submit, so the next zero warns again.
-                NumberModel.IsShowInvenotyZero = false;
+                // The flag is cleared after a submit unless manager authorisation is pending, so the next zero warns again.
+                if (response == null || response.Code != CodeType.ManagerAuthFail)
+                    NumberModel.IsShowInvenotyZero = false;
                 ShowResult(response, isScan);
             }
             else
@@ -266,6 +267,7 @@ namespace K.CashierModule.ViewModels
                                 }
                                 else
                                 {
+                                    NumberModel.IsShowInvenotyZero = false;
                                     LoadData(NumberModel.Item);
                                 }
                             });
