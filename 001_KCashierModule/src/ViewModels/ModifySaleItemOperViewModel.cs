@@ -87,8 +87,8 @@ namespace K.CashierModule.ViewModels
                 var res = dataService.QuerySaleman(req);
                 if (res is Response<SalemanDataModel> ress && ress.Code == CodeType.Success)
                 {
-                    // This throws if a successful response has null Data or a null list.
-                    foreach (Model.Responses.Saleman item in ress.Data?.list)
+                    // A successful response with null Data or a null list adds nobody.
+                    foreach (Model.Responses.Saleman item in ress.Data?.list ?? Enumerable.Empty<Model.Responses.Saleman>())
                     {
                         list.Add(new Saleman() { No = item.no, Name = item.name });
                     }
