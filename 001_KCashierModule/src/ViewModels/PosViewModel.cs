@@ -461,7 +461,7 @@ namespace K.CashierModule.ViewModels
                 // The terminal code is held by another till. The user may authorise, and on
                 // success only the terminal code and takeout state are applied locally. The other
                 // changed settings are not re-saved here.
-                if (response.Code == CodeType.ShopEditIsOccupied)
+                if (response?.Code == CodeType.ShopEditIsOccupied)
                 {
                     dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title={Lang.label_channel_occupancy}&message={Lang.tip_current_pos_code_occupy1}{jsonModel.pos_code}{Lang.tip_current_pos_code_occupy2}&text={Lang.bt_cancel}#{Lang.bt_to_authorize}"),(dr)=>
                     {
