@@ -62,7 +62,9 @@ namespace K.CashierModule.ViewModels
                 PriceTagModel.IsPrintPrePackage = res?.Data?.is_print_pre_package == "1";
                 PriceTagModel.PluIdentCode = res?.Data?.plu_ident_code;
                 PriceTagModel.IsPrintStick = res?.Data?.is_print_stick == "1";
-                PriceTagModel.PrePackageData = new System.Collections.ObjectModel.ObservableCollection<PrePackageData>(res?.Data?.pre_package_data);
+                PriceTagModel.PrePackageData = res?.Data?.pre_package_data != null
+                    ? new System.Collections.ObjectModel.ObservableCollection<PrePackageData>(res.Data.pre_package_data)
+                    : new System.Collections.ObjectModel.ObservableCollection<PrePackageData>();
                 // A null pre-package type is stored as an empty string, so the snapshot and
                 // HasChanged compare "" rather than null.
                 PriceTagModel.PrePackageType = ((res != null) ? ((res.Data?.pre_package_type != null) ? res?.Data?.pre_package_type : "") : "");
