@@ -89,7 +89,7 @@ namespace K.CashierModule.ViewModels
         private void LoadMethod()
         {
             // Snapshot of the driver-print flag when the page loads. SavePrintSetting compares
-            // against it and rewrites PrintType only when the flag has changed since then.
+            // against it, rewrites PrintType only when the flag has changed, and then refreshes it.
             oldCheckDrivePrint = PrintModel.EnabedDrivePrint;
 
         }
@@ -748,6 +748,7 @@ namespace K.CashierModule.ViewModels
                 }
                 else
                     ConfigHelper.WriteValue("PrintType", "Usb");
+                oldCheckDrivePrint = PrintModel.EnabedDrivePrint;
             }
 
             // The old values are updated before the server call, so a failed upload still counts
