@@ -197,6 +197,10 @@ namespace K.CashierModule.ViewModels
                                         // replacement.
                                         model.ic_amount = result.Data.ic_card_info.ic_sys_money;
                                         result = dataService.QueryVipM(model);
+                                        if (result?.Data?.vips?.Count > 0)
+                                        {
+                                            DataModel.Vip = GetVipByModel(result.Data.vips[0]);
+                                        }
                                     }
                                 }
                             }
