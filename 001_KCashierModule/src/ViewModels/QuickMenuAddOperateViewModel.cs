@@ -237,7 +237,10 @@ namespace K.CashierModule.ViewModels
                     }
                 }
                 DataModel.WorkList.Add(work);
-                DataModel.WorkList[i].Children.ToList().RemoveAll(o => o.Is_open == "0");
+                foreach (var closedItem in DataModel.WorkList[i].Children.Where(o => o.Is_open == "0").ToList())
+                {
+                    DataModel.WorkList[i].Children.Remove(closedItem);
+                }
             }
 
             if (!isRefresh){ 
@@ -322,7 +325,7 @@ namespace K.CashierModule.ViewModels
                         foreach (WorkModel work in DataModel.WorkList)
                         {
                             var tmp = dataRes2.Data.list.FirstOrDefault(x => x.No == work.No);
-                            if (tmp != null)
+                            if (tmp != null && tmp.Children != null)
                             {
                                 foreach (var item in tmp.Children)
                                 {
