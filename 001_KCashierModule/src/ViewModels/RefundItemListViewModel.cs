@@ -61,9 +61,9 @@ namespace K.CashierModule.ViewModels
             Response<RefundDataModel> result = dataService.Return(requestModel);
             if (result.Code == CodeType.Success)
             {
-                // Result.Data may be null, which leaves OrderGoods null and the foreach below
-                // would then throw; the same holds for order_detail_info and details.
-                RefundItemListModel.OrderGoods = result.Data?.order_detail_info.details.Adapt<ObservableCollection<OrderGoods>>();
+                // Result.Data, order_detail_info or details may be null; an empty list is used
+                // then so the foreach below has nothing to visit.
+                RefundItemListModel.OrderGoods = result.Data?.order_detail_info?.details?.Adapt<ObservableCollection<OrderGoods>>() ?? new ObservableCollection<OrderGoods>();
                 foreach (var item in RefundItemListModel.OrderGoods)
                 {
                     decimal.TryParse(item.org_spec_price, out decimal price);
