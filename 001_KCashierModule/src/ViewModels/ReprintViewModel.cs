@@ -215,12 +215,13 @@ namespace K.CashierModule.ViewModels
             this.eventAggregator.GetEvent<CloseViewEvent>().Publish("TipsDialog");
 
             var flag = false;
-            // Operate "0" means the user lacks the order_query right and needs an authorizer; any
-            // other value, including a failed lookup with data, lets the jump go ahead.
+            // Operate "0" means the user lacks the order_query right and needs an authorizer; a
+            // failed lookup stops the jump, and any other value lets it go ahead.
             var result = dataService.GetUserPower(GlobalClass.User.Token, "order_query");
             if (result == null || result.Code != CodeType.Success)
             {
                 this.ReprintModel.Msg = result?.Message;
+                return;
             }
             if (result?.Data?.operate == "0")
             {
