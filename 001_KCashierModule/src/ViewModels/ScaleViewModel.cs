@@ -184,6 +184,7 @@ public class ScaleViewModel : BaseViewModel
             }
 
             OldPricingType = ScaleModel.ScaleTypeTxt;
+            this.OldPricingType_Regist = ScaleModel.ScaleTypeTxt;
             OldCom = ScaleModel.Com;
             OldBaudRate = ScaleModel.BaudRate;
             OldDataBits = ScaleModel.DataBits;
@@ -197,8 +198,9 @@ public class ScaleViewModel : BaseViewModel
             // above.
             Select(ScaleModel.ScaleTypeList.First().ScaleType);
             OldPricingType = ScaleModel.ScaleTypeTxt;
-            // The _Regist copies are filled only on this path, where no serial scale is
-            // configured. ResistScaleModel and AllInOneSave restore from them.
+            // OldCom_Regist is filled only on this path, where no serial scale is configured;
+            // OldPricingType_Regist is filled on both paths. ResistScaleModel and AllInOneSave
+            // restore from them.
             this.OldPricingType_Regist = ScaleModel.ScaleTypeTxt;
             OldCom = ScaleModel.Com;
             this.OldCom_Regist = ScaleModel.Com;
@@ -287,7 +289,7 @@ public class ScaleViewModel : BaseViewModel
             isAIJump = true;
             GetWeighInfo();
 
-            var data = aiService.GetScaleType().ToLower();
+            var data = aiService.GetScaleType()?.ToLower();
             if (!string.IsNullOrWhiteSpace(data))
             {
                 // The match ignores case. If no entry matches, Devicetype becomes null, and
@@ -627,10 +629,9 @@ public class ScaleViewModel : BaseViewModel
             ConfigHelper.WriteValue("SacleParity", "1");
             ConfigHelper.WriteValue("SacleStopBits", "0");
 
-            // Here OldOneType holds the type code, while the other branches store the display
-            // name. HasChanged_Buisness_Pricing compares it against Devicetype, which is a display
-            // name.
-            OldOneType = "Huihong_HR3X";
+            // As in the other branches, OldOneType holds the display name, which
+            // HasChanged_Buisness_Pricing compares against Devicetype.
+            OldOneType = ScaleModel.Devicetype;
             OldPricingType = Controls.Properties.Lang.label_none;
             OldCom = "COM2";
             OldBaudRate = "9600";
