@@ -182,11 +182,12 @@ namespace K.CashierModule.ViewModels
                                 //重新登录
                                 eventAggregator.GetEvent<Core.Events.ResetEvent>().Publish(GlobalClass.UserId + "#`" + GlobalClass.Password);
                             }
-                            catch
+                            catch (Exception ex)
                             {
-                                // Any failure while applying is swallowed here, so the dialog
+                                // Any failure while applying is shown to the user here; the dialog
                                 // still closes even if the apply steps did not all finish.
                                 GC.Collect();
+                                dialogService.ShowDialog("PosSaveView", new DialogParameters("text=" + Lang.label_tips + "&msg=" + ex.Message + "&alignment=center&saveerror=1&isshowcancelbtn=1&oktext=" + Lang.bt_ok));
                             }
                         });
 
