@@ -244,9 +244,9 @@ namespace K.CashierModule.ViewModels
                 }
             }
 
-            // Settings may become null here when the response carries no settings. RefreshData
+            // Settings becomes an empty list when the response carries no settings. RefreshData
             // reads Settings.Count.
-            Settings = printresult?.Data?.settings;
+            Settings = printresult?.Data?.settings ?? new List<PrinterSettingInfo>();
             TicketModel.Is_share = printresult.Data.is_share;
             TicketModel.TicketTemplateText = printresult?.Data?.current_setting.name;
             TicketModel.IsShowSettingTare = string.IsNullOrEmpty(printresult?.Data?.is_show_setting_tare) ? false : (printresult?.Data?.is_show_setting_tare == "1");
@@ -551,15 +551,17 @@ namespace K.CashierModule.ViewModels
                                     cd.Width = new GridLength(weight, GridUnitType.Star);
                                 subGrid.ColumnDefinitions.Add(cd);
                                 var ele = CreateEle(item.print_infos[i]);
-                                Grid.SetColumn(ele, i);
-                                subGrid.Children.Add(ele);
+                                if (ele != null)
+                                {
+                                    Grid.SetColumn(ele, i);
+                                    subGrid.Children.Add(ele);
+                                }
                             }
                         }
                         else
                         {
                             // A single cell is placed without column definitions. CreateEle
-                            // returns null for unknown types, and this is the only branch that
-                            // checks for that.
+                            // returns null for unknown types, and both branches check for that.
                             var ele = CreateEle(item.print_infos[0]);
                             if (ele != null)
                             {
