@@ -112,9 +112,9 @@ namespace K.CashierModule.ViewModels
                 {
                     if (!string.IsNullOrEmpty(code))
                     {
-                        // If the code is not on the first page, FirstOrDefault returns null and
-                        // setting IsSelectStore throws.
-                        StoreRevenueModel.StoreProject_List.FirstOrDefault(x => x.Code == code).IsSelectStore = true;
+                        // If the code is not on the first page, the first item is selected.
+                        var selected = StoreRevenueModel.StoreProject_List.FirstOrDefault(x => x.Code == code) ?? StoreRevenueModel.StoreProject_List.First();
+                        selected.IsSelectStore = true;
                     }
                     else
                     {
