@@ -715,11 +715,6 @@ namespace K.CashierModule.ViewModels.V2
                 // this sleep blocks the UI thread.
                 Thread.Sleep(200);
                 videoSuperposerService.Leave();
-                // Recognition is closed in the background before the confirmation, so it is closed
-                // even if the user then cancels.
-                TaskExHelper.Run(()=> {
-                    _aiService.Close();
-                });
                 // Round-the-clock branches hand over the shift before the user is stopped and
                 // devices are closed; other branches only stop the user.
                 if (GlobalClass.Config.Branch_24hour == "1")
@@ -728,6 +723,7 @@ namespace K.CashierModule.ViewModels.V2
                     {
                         if (dr.Result == ButtonResult.Yes)
                         {
+                            _aiService.Close();
                             dataService.Shift();
                             dataService.UserStop();
                             containerExtension.Resolve<K.CashierModule.Helpers.DeviceHelper>().CloseDevice();
@@ -745,6 +741,7 @@ namespace K.CashierModule.ViewModels.V2
                     {
                         if (dr.Result == ButtonResult.Yes)
                         {
+                            _aiService.Close();
                             dataService.UserStop();
                             containerExtension.Resolve<K.CashierModule.Helpers.DeviceHelper>().CloseDevice();
                             CommHelper.KillProcess("km_readcard");
