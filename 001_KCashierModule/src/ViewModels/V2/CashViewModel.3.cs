@@ -347,12 +347,14 @@ namespace K.CashierModule.ViewModels.V2
                     {
                         if (payPreInfos != null && payPreInfos.Code == CodeType.IntegralMallLimitCount)
                         {
-                            // The failure dialogs here and in PayIntegralExchangeFail are shown
-                            // from the worker thread, not through the dispatcher used for the
-                            // success path.
-                            dialogService.ShowDialog("TipsDialog",
-                                new DialogParameters("icontype=fail&title=" + Lang.label_wholeorderinvalid +
-                                "&EnterKeyText=Esc&message=" + payPreInfos?.Message + "&text=" + Lang.bt_understand));
+                            // The failure dialog in PayIntegralExchangeFail is shown from the
+                            // worker thread, not through the dispatcher used for the success path.
+                            Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                dialogService.ShowDialog("TipsDialog",
+                                    new DialogParameters("icontype=fail&title=" + Lang.label_wholeorderinvalid +
+                                    "&EnterKeyText=Esc&message=" + payPreInfos?.Message + "&text=" + Lang.bt_understand));
+                            }));
                             this.RefreshCart(null);
                             return;
                         }
@@ -678,8 +680,8 @@ namespace K.CashierModule.ViewModels.V2
             requestModelZ.amount = "0";
             requestModelZ.code = "";
             Response<PayDataModel> resultZ = dataService.OrderPay(requestModelZ);
-            // resultZ is dereferenced without a null check, so a null response throws here.
-            if (resultZ.Code == CodeType.Success)//无积分退货
+            // A null response falls through to the generic failure dialog.
+            if (resultZ?.Code == CodeType.Success)//无积分退货
             {
                 if (resultZ.Data.Finished == "1")
                 {
@@ -687,12 +689,12 @@ namespace K.CashierModule.ViewModels.V2
                     this.PayFinished(resultZ, true);
                 }
             }
-            else if (resultZ.Code == CodeType.IntegralBalanceIsZero)//积分=0弹出限制操作
+            else if (resultZ?.Code == CodeType.IntegralBalanceIsZero)//积分=0弹出限制操作
             {
                 dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_order_saving_fail + "&message=" + resultZ?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"));
                 return;
             }
-            else if (resultZ.Code == CodeType.IntegralBalanceNoReturnZero)//积分兑换已无积分可退操作提示
+            else if (resultZ?.Code == CodeType.IntegralBalanceNoReturnZero)//积分兑换已无积分可退操作提示
             {
                 // When no points can be refunded, the voucher-failure dialog is shown with the
                 // returned items.
@@ -700,7 +702,7 @@ namespace K.CashierModule.ViewModels.V2
             }
             else
             {
-                dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + resultZ?.Data?.title + "&EnterKeyText=Esc&message=" + resultZ.Message + "&text=" + Lang.bt_understand));
+                dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + resultZ?.Data?.title + "&EnterKeyText=Esc&message=" + resultZ?.Message + "&text=" + Lang.bt_understand));
             }
             #endregion
         }
@@ -754,13 +756,13 @@ namespace K.CashierModule.ViewModels.V2
                     }
                     requestModel.scene = mr.Iscurscene;
                     Response<PayDataModel> result = dataService.OrderPay(requestModel);
-                    if (result.Code != CodeType.Success && result.Code != CodeType.UsingCoupon)
+                    if (result?.Code != CodeType.Success && result?.Code != CodeType.UsingCoupon)
                     {
-                        eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result.Data);
+                        eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result?.Data);
 
                         // For a union pay event, IntegralBalanceNotTransaction is reported as
                         // success with the data. The failure message is still set.
-                        if (mr.Type == EventsType.FastUnionPayEvent && result.Code == CodeType.IntegralBalanceNotTransaction)//积分兑换
+                        if (mr.Type == EventsType.FastUnionPayEvent && result?.Code == CodeType.IntegralBalanceNotTransaction)//积分兑换
                         {
                             mr.Success = true;
                             mr.Data = result;
@@ -769,7 +771,7 @@ namespace K.CashierModule.ViewModels.V2
                         {
                             mr.Success = false;
                         }
-                        mr.Message = result.Message;
+                        mr.Message = result?.Message;
 
                     }
                     else
@@ -854,10 +856,10 @@ namespace K.CashierModule.ViewModels.V2
                         // string. It is decoded before JSON parsing.
                         string temp = dr.Parameters.GetValue<string>("result").Replace("~#", "&");
                         Response<PayDataModel> result1 = JsonConvert.DeserializeObject<Response<PayDataModel>>(temp);
-                        // The check uses the original result's Finished, not the parsed result1.
-                        if (result.Data.Finished == "1")//作废成功
+                        // The check uses the parsed result1 returned by the dialog.
+                        if (result1?.Data?.Finished == "1")//作废成功
                         {
-                            this.PayFinished(result, false);
+                            this.PayFinished(result1, false);
                             return;
                         }
                     }
@@ -869,11 +871,11 @@ namespace K.CashierModule.ViewModels.V2
                         re.operate = "801";//此分支情况，需传801，和快捷支付失败POD处理一直
                         re.scene = "0";     //快捷支付首次支付的，退回时去掉场景标示
                         Response<PayDataModel> result1 = dataService.OrderPay(re);
-                        if (result1.Code != CodeType.Success)
+                        if (result1?.Code != CodeType.Success)
                         {
                             // "{!}" markers are removed from the message before it is shown.
-                            result1.Message = result1.Message.Replace("{!}", "");
-                            dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message=" + result1.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"));
+                            string failMessage = result1?.Message?.Replace("{!}", "");
+                            dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message=" + failMessage + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"));
                         }
                         //支付失败回退，弹支付页面
                         VipPay(false);
