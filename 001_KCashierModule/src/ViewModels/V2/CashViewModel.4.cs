@@ -53,9 +53,9 @@ namespace K.CashierModule.ViewModels.V2
                    if (dr.Result == ButtonResult.Yes)
                    {
                        var res1 = JsonConvert.DeserializeObject<Response<PayDataModel>>(CommHelper.ReplaceOrRestoreExceptionString(dr.Parameters.GetValue<string>("result"), false));
-                       if (result.Data.Finished == "1")
+                       if (res1?.Data?.Finished == "1")
                        {
-                           PayFinished(result);
+                           PayFinished(res1);
                        }
                    }
                    else
