@@ -488,7 +488,7 @@ namespace K.CashierModule.ViewModels.V2
                         print?.CustomDisplay(unit, "", "", "", "", "", "");
                     }
                 }
-                else if (!string.IsNullOrEmpty(result.Data?.Previous_info?.dibs_amt))
+                else if (!string.IsNullOrEmpty(result?.Data?.Previous_info?.dibs_amt))
                 {
                     print?.CustomDisplay(result.Data?.Previous_info?.dibs_amt, "", "", "", "", "", "CHANGE");
                 }
@@ -499,7 +499,7 @@ namespace K.CashierModule.ViewModels.V2
                 {
                     print?.CustomDisplay(DataModel.Total, "", "", "", "", "", "");
                 }
-                else if (!string.IsNullOrEmpty(result.Data?.Previous_info?.dibs_amt))
+                else if (!string.IsNullOrEmpty(result?.Data?.Previous_info?.dibs_amt))
                 {
                     print?.CustomDisplay(result.Data?.Previous_info?.dibs_amt, "", "", "", "", "", "CHANGE");
                 }
@@ -550,7 +550,7 @@ namespace K.CashierModule.ViewModels.V2
 
 
             //销售首页状态
-            DataModel.IsMastInputSaleman = result.Data.pos_must_input_saleman == "1";//是否要求销售员
+            DataModel.IsMastInputSaleman = result?.Data?.pos_must_input_saleman == "1";//是否要求销售员
             if (DataModel.IsMastInputSaleman)
             {
                 if (DataModel.SettingSateItems != null && DataModel.SettingSateItems.Count > 0)
