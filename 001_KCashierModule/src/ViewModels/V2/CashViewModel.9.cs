@@ -455,7 +455,7 @@ namespace K.CashierModule.ViewModels.V2
                                 //XP系统去掉remote_image
                                 if (WindowsHelper.IsWindowsXP())
                                 {
-                                    if (Regex.IsMatch(item?.remote_image?.ToLower(), @"^https?:\/\/"))
+                                    if (Regex.IsMatch(item?.remote_image?.ToLower() ?? "", @"^https?:\/\/"))
                                     {
                                         target.PreImage = null;
                                         goto EndCode;
@@ -617,7 +617,7 @@ namespace K.CashierModule.ViewModels.V2
                                 //XP系统去掉remote_image
                                 if (WindowsHelper.IsWindowsXP())
                                 {
-                                    if (Regex.IsMatch(item?.remote_image?.ToLower(), @"^https?:\/\/")) {
+                                    if (Regex.IsMatch(item?.remote_image?.ToLower() ?? "", @"^https?:\/\/")) {
                                         target.PreImage = null;
                                         goto EndCode;
                                     }
