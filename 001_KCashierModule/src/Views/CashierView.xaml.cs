@@ -169,7 +169,7 @@ namespace K.CashierModule.Views
                 if (!Util.IsLetterOrDigit(operateKey) && _codeHelper.GetResult().Count == 0 && operateKey != Key.Down && operateKey != Key.Next
                     && operateKey != Key.Prior && key != Key.Space)
                 {
-                    InvokeQuickKey(key);
+                    InvokeQuickKey(operateKey);
                     return;
                 }
                 //扫描方式带单字符,处理单字符与数字重复，如删除('-')，修改条码(‘q’),合计("#")等
@@ -359,7 +359,7 @@ namespace K.CashierModule.Views
                 var result = vm.CheckExchangeItem();
                 // No dialog opens when no exchange item is found.
                 if (result == null) { return; } //没有找到商品的情况不弹框
-                jsonInfo = JsonConvert.SerializeObject(result);
+                jsonInfo = CommHelper.ReplaceOrRestoreExceptionString(JsonConvert.SerializeObject(result), true);
             }
             if (curCheckedSaleItem != null)
             {

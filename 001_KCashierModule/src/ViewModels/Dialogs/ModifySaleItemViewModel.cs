@@ -224,6 +224,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             var info = parameters.GetValue<string>("info");
             if (!string.IsNullOrEmpty(info))
             {
+                info = CommHelper.ReplaceOrRestoreExceptionString(info, false);
                 ModifySaleItemModel.ExchangeInfo = JsonConvert.DeserializeObject<ExchangeInfoModel>(info);
             }
             else
