@@ -134,8 +134,12 @@ namespace K.CashierModule.Views
         private void UpdateType(string keyStr)
         {
             // Assumes exactly one selected item and items with Index 0 and 1; if none is selected,
-            // data is null and this throws.
+            // the key does nothing.
             var data = vm.DataModel.TypeList.FirstOrDefault(o => o.IsSelect);
+            if (data == null)
+            {
+                return;
+            }
             if (keyStr == "up")
             {
                 // Movement does not wrap: Up only acts on the second item and Down only on the
