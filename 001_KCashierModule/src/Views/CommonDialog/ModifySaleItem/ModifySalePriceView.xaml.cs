@@ -64,8 +64,11 @@ public partial class ModifySalePriceView : UserControl
                 decimal qty = Convert.ToDecimal(vm.DataModel.Item.Qty);
 
                 // Amount divided by quantity gives the unit price, e.g. 25.00 / 4 = 6.25. A zero
-                // quantity makes the decimal division throw.
-                vm.DataModel.Item.Price = Math.Abs(amt / qty).ToString("#0.00");
+                // quantity leaves the price as it was.
+                if (qty != 0)
+                {
+                    vm.DataModel.Item.Price = Math.Abs(amt / qty).ToString("#0.00");
+                }
             }
         }
     }
