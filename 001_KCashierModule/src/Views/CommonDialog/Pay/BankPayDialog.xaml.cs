@@ -42,9 +42,9 @@ namespace K.CashierModule.Views.CommonDialog.Pay
                 else if (this.realPayTxt.IsFocused)
                 {
                     // The paid amount is rejected when a previous error is still flagged, either
-                    // text fails to parse as a double, it is zero, or it exceeds the owed amount;
+                    // text fails to parse as a double, it is zero or negative, or it exceeds the owed amount;
                     // for example, 120 paid against 100 owed fails, while 100 against 100 passes.
-                    if ((this.vm?.BankPayDialogModel?.ErrorPayAmt == true) || !double.TryParse(this.vm?.BankPayDialogModel?.PayRealAmt, out double _realPayDoub) || !double.TryParse(this.vm?.BankPayDialogModel?.OweAmt, out double _oweAmt) || (_realPayDoub == 0) || (_realPayDoub > _oweAmt))
+                    if ((this.vm?.BankPayDialogModel?.ErrorPayAmt == true) || !double.TryParse(this.vm?.BankPayDialogModel?.PayRealAmt, out double _realPayDoub) || !double.TryParse(this.vm?.BankPayDialogModel?.OweAmt, out double _oweAmt) || (_realPayDoub <= 0) || (_realPayDoub > _oweAmt))
                     {
                         // Setting the flag first keeps the amount marked wrong until
                         // realPayTxt_TextChanged clears it on the next edit.
@@ -91,7 +91,7 @@ namespace K.CashierModule.Views.CommonDialog.Pay
             {
                 // Clicking the other box runs the same paid-amount check as Tab, so the mouse
                 // cannot skip the validation; it applies only while the paid-amount box is shown.
-                if ((this.vm?.BankPayDialogModel?.ErrorPayAmt == true) || !double.TryParse(this.vm?.BankPayDialogModel?.PayRealAmt, out double _realPayDoub) || !double.TryParse(this.vm?.BankPayDialogModel?.OweAmt, out double _oweAmt) || (_realPayDoub == 0) || (_realPayDoub > _oweAmt))
+                if ((this.vm?.BankPayDialogModel?.ErrorPayAmt == true) || !double.TryParse(this.vm?.BankPayDialogModel?.PayRealAmt, out double _realPayDoub) || !double.TryParse(this.vm?.BankPayDialogModel?.OweAmt, out double _oweAmt) || (_realPayDoub <= 0) || (_realPayDoub > _oweAmt))
                 {
                     this.vm.BankPayDialogModel.ErrorPayAmt = true;
                     this.vm.dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.tip_modify_fail}&message={Lang.label_payamount_error}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
