@@ -124,7 +124,7 @@ namespace K.CashierModule.Views
         /// </summary>
         private void keyControl_Click(object sender, RoutedEventArgs e)
         {
-            if (_vm.DataModel.IsShowKeyboard)
+            if (!_vm.DataModel.IsShowKeyboard)
             {
                 this.scrolls.Margin = new Thickness(20, 0, 20, 20);
                 _vm.DataModel.KeyIcon = Application.Current.Resources["KeyBoardUpIcon"] as ImageSource;
