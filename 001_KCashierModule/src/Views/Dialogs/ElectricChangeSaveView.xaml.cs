@@ -49,8 +49,7 @@ namespace K.CashierModule.Views.Dialogs
 
         /// <summary>
         /// CurrentIndex and each item's Index are strings, so the choice is matched by text. An
-        /// unparsable CurrentIndex leaves index empty, no item gets checked, and Convert.ToInt32 on
-        /// the empty string then throws.
+        /// unparsable CurrentIndex leaves the selection and the balance as they are.
         /// </summary>
         private void SetCheck(string operation)
         {
@@ -70,6 +69,10 @@ namespace K.CashierModule.Views.Dialogs
                     // at "2".
                     index = current <= vm.ModelData.Amount_list?.Count - 1 ? current.ToString() : vm.ModelData.Amount_list?.Count - 1 + "";
                 }
+            }
+            else
+            {
+                return;
             }
 
             //list check=true
