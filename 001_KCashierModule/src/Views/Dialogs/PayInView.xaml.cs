@@ -324,6 +324,11 @@ namespace K.CashierModule.Views.Dialogs
                     // This assumes EditItem was set by SetEdit before any text change; the row
                     // index selects the item to update.
                     int row = vm.PayInModel.EditItem.Index;
+                    var dgRow = DataGridRow.GetRowContainingElement(tb);
+                    if (dgRow == null || dgRow.GetIndex() != row)
+                    {
+                        return;
+                    }
                     string type = tb.Tag.ToString();
                     // Tag "1" means the amount column and is checked against RegexAmount; any
                     // other tag uses RegexNum. Text that fails the pattern leaves PayAmt
@@ -423,7 +428,11 @@ namespace K.CashierModule.Views.Dialogs
             {
                 var touchPoint = e.GetTouchPoint(dg).Position;
                 var hitTestResult = VisualTreeHelper.HitTest(dg, touchPoint);
-                var hitElement = hitTestResult.VisualHit;
+                DependencyObject hitElement = hitTestResult.VisualHit;
+                while (hitElement != null && hitElement != dg && !(hitElement is TextBox))
+                {
+                    hitElement = VisualTreeHelper.GetParent(hitElement);
+                }
                 if (hitElement is TextBox textBox)
                 {
                     Dispatcher.BeginInvoke(
