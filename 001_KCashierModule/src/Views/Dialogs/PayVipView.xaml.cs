@@ -210,6 +210,8 @@ namespace K.CashierModule.Views.Dialogs
             if (this.DataContext is PayVipViewModel viewModel)
             {
                 this.vm = viewModel;
+                // Text given before the dialog opens is queried once loading ends, except in quick-pay mode.
+                bool queryGivenText = !string.IsNullOrEmpty(viewModel.QueryVipModel.QueryText) && !viewModel.QueryVipModel.VipQuickPay;
                 // The wait flag holds off every hotkey handler until LoadData has finished.
                 viewModel.QueryVipModel.IsShowWait = true;
                 TaskExHelper.Run(() => {
@@ -231,17 +233,16 @@ namespace K.CashierModule.Views.Dialogs
                             this.Focus();
                         }
                         viewModel.QueryVipModel.IsShowWait = false;
+                        if (queryGivenText)
+                        {
+                            this.Query();
+                        }
                     });
                 });
             }
             // The subscription token is stored in eventDic together with its event.
             var commonEvent = vm?.eventAggregator.GetEvent<CommonEvent>().Subscribe(UpdateEditVipPay);
             vm.eventDic.Add(vm?.eventAggregator.GetEvent<CommonEvent>(), commonEvent);
-            // Text given before the dialog opens is queried at once, except in quick-pay mode.
-            if (!string.IsNullOrEmpty(vm.QueryVipModel.QueryText) && !vm.QueryVipModel.VipQuickPay)
-            {
-                this.Query();
-            }
             vm.QueryVipModel.ShowReadCard = GlobalClass.HasCard;
             RefreshUI();
             // Continuous card reading starts only when no number was given.
@@ -429,6 +430,10 @@ namespace K.CashierModule.Views.Dialogs
                                 vm.QueryVipModel.IsShowList = false;
                             }
                         });
+                    })
+                    .ContinueWith(t =>
+                    {
+                        vm.QueryVipModel.IsShowWait = false;
                     });
         }
         private void UpdateEditVipPay(string eventType)
