@@ -637,8 +637,8 @@ namespace K.CashierModule.Views.Dialogs
                     }
                 }
 
-                // If focus can move to the member box, the usual check on leaving is skipped.
-                if (txtVipQuery.Focus())
+                // If focus moved to the member box, the usual check on leaving is skipped.
+                if (txtVipQuery.IsKeyboardFocused)
                 {
                     _verifyFail = true;
                     return;
@@ -845,7 +845,7 @@ namespace K.CashierModule.Views.Dialogs
                 // back to its text from before this Enter. For the member box on result 2 the
                 // just-read query is cut out of that text, e.g. previous "A12" with query "12"
                 // restores "A"; the gift box gets its own previous value back instead.
-                ResetQueryString(!givingTextbox.IsKeyboardFocusWithin ? (inputResult == 2 ? vipCode.Replace(queryTxt, "") : vipCode) : givingMoney);
+                ResetQueryString(rechargeTextbox.IsKeyboardFocusWithin ? rechargeMoney : !givingTextbox.IsKeyboardFocusWithin ? (inputResult == 2 ? vipCode.Replace(queryTxt, "") : vipCode) : givingMoney);
             }
             else
             {
