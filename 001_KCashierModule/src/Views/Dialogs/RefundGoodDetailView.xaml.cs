@@ -180,9 +180,9 @@ namespace K.CashierModule.Views.Dialogs
         /// </summary>
         private void SelectReason(Key _key)
         {
-            // A null model or list makes this comparison false, so the method goes on and the
-            // foreach below gets a null sequence; the early return only covers an empty list.
-            if (vm.RefundGoodDetailModel?.RefundReasons?.Count <= 0)
+            // A null model or list, or an empty list, returns early, so the foreach below always
+            // gets a sequence.
+            if (!(vm.RefundGoodDetailModel?.RefundReasons?.Count > 0))
                 return;
             switch (_key)
             {
@@ -349,6 +349,7 @@ namespace K.CashierModule.Views.Dialogs
                 SelectItem("");
                 tbCancelReason.Visibility = System.Windows.Visibility.Hidden;
                 vm.RefundGoodDetailModel.Current_RefundReasons = null;
+                if (vm.RefundGoodDetailModel.RefundReasons != null)
                 foreach (var p in vm.RefundGoodDetailModel?.RefundReasons)
                 {
                     p.Check = false;
