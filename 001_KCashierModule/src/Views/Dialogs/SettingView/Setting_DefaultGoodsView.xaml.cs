@@ -113,6 +113,7 @@ namespace K.CashierModule.Views.Dialogs.SettingView
             // saves nothing.
             if (dropData == dragData || dropData == null || string.IsNullOrEmpty(dropData.tab_no)) return;
             int dragDataIndex = tabList.Items.IndexOf(dragData);
+            if (dragDataIndex < 0) return;
             int dropDataIndex = tabList.Items.IndexOf(dropData);
             if (dragDataIndex < dropDataIndex)
             {
@@ -173,6 +174,7 @@ namespace K.CashierModule.Views.Dialogs.SettingView
             var dropData = parent.Content as Setting_PreTabinfoModel;
             if (dropData == dragData || dropData == null || string.IsNullOrEmpty(dropData.tab_no)) return;
             int dragDataIndex = endTabList.Items.IndexOf(dragData);
+            if (dragDataIndex < 0) return;
             int dropDataIndex = endTabList.Items.IndexOf(dropData);
             if (dragDataIndex < dropDataIndex)
             {
@@ -202,7 +204,7 @@ namespace K.CashierModule.Views.Dialogs.SettingView
             {
                 if (vm?.DataModel?.IsEditMode == true) return;
                 // Goods can be reordered only while the current tab is "pos_preset".
-                if (vm.DataModel.TabList?.FirstOrDefault(p => p.IsCurrent).tab_no != "pos_preset") return;
+                if (vm.DataModel.TabList?.FirstOrDefault(p => p.IsCurrent)?.tab_no != "pos_preset") return;
                 Point clickPoint = e.GetPosition(goodsList);
                 var result = VisualTreeHelper.HitTest(goodsList, clickPoint);
                 if (result == null) return;
@@ -278,6 +280,7 @@ namespace K.CashierModule.Views.Dialogs.SettingView
             var dropData = parent.Content as Setting_PreTabinfoModel;
             if (dropData == dragData || dropData == null || string.IsNullOrEmpty(dropData.tab_no)) return;
             int dragDataIndex = expandTabList.Items.IndexOf(dragData);
+            if (dragDataIndex < 0) return;
             int dropDataIndex = expandTabList.Items.IndexOf(dropData);
             if (dragDataIndex < dropDataIndex)
             {
@@ -443,6 +446,7 @@ namespace K.CashierModule.Views.Dialogs.SettingView
             var dropData = parent.Content as Setting_PreTabinfoModel;
             if (dropData == dragData || dropData == null || string.IsNullOrEmpty(dropData.tab_no)) return;
             int dragDataIndex = expandTabListEnd.Items.IndexOf(dragData);
+            if (dragDataIndex < 0) return;
             int dropDataIndex = expandTabListEnd.Items.IndexOf(dropData);
             if (dragDataIndex < dropDataIndex)
             {
