@@ -52,11 +52,11 @@ namespace K.CashierModule.Views.Dialogs.SettingView
         }
         private void ButtonCommon_Click(object sender, RoutedEventArgs e)
         {
-            if (this.vm?.IsOpenVirtualKeyboard ?? false)
+            if (this.vm != null)
             {
                 this.vm.IsShowEdit = true;
+                this.vm.IsBtnEdit = false;
             }
-            vm.IsBtnEdit = false;
             this.txtName.Focus();
             this.txtName.SelectAll();
             this.keyboardbg.Source = Application.Current.Resources["KeyBoardDownIcon"] as ImageSource;
