@@ -252,6 +252,8 @@ namespace K.CashierModule.Views.Dialogs.Take
                     });
 
                     vm.OrderExchangeGoodsModel.ExchangeGoods[index].Check = true;
+                    listdetailpage.ItemsSource = vm.OrderExchangeGoodsModel.ExchangeGoods[index].ExchangeDetails;
+                    SetNoDataTipStatus(vm.OrderExchangeGoodsModel.ExchangeGoods[index]);
                 }
 
                 e.Handled = true;
