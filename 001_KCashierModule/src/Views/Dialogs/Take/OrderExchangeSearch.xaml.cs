@@ -18,6 +18,7 @@ namespace K.CashierModule.Views.Dialogs.Take
     public partial class OrderExchangeSearch : UserControl
     {
         private OrderExchageSearchViewModel vm;
+        private bool searchPending;
         public OrderExchangeSearch()
         {
             InitializeComponent();
@@ -42,6 +43,7 @@ namespace K.CashierModule.Views.Dialogs.Take
                 {
                     SetVis(false);
                     listpage.ItemsSource = _vm.OrderExchageSearchModel.ExchangeDetails;
+                    searchPending = false;
                 }
             }
         }
@@ -55,15 +57,17 @@ namespace K.CashierModule.Views.Dialogs.Take
             switch (e.Key)
             {
                 case Key.Return:
-                    // While the keyboard is showing, Enter runs the search. Otherwise it confirms
-                    // the selected line. An empty search text is ignored.
-                    if (keyboard.Visibility == Visibility.Visible)
+                    // While the keyboard is showing, or the search text changed since the last
+                    // search, Enter runs the search. Otherwise it confirms the selected line.
+                    // An empty search text is ignored.
+                    if (keyboard.Visibility == Visibility.Visible || searchPending)
                     {
                         if (!string.IsNullOrEmpty(vm.SearchStr))
                         {
                             vm.QuerryItemCommand.Execute();
                             listpage.ItemsSource = vm.OrderExchageSearchModel.ExchangeDetails;
                             SetVis(false);
+                            searchPending = false;
                         }
                     }
                     else
@@ -281,6 +285,7 @@ namespace K.CashierModule.Views.Dialogs.Take
         {
             // Typing reopens the keyboard without selecting all, so the text being typed is not
             // replaced.
+            searchPending = true;
             if (keyboard.Visibility == Visibility.Collapsed)
             {
                 SetVis(true, false);
