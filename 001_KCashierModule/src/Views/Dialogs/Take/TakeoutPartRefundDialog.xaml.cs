@@ -54,10 +54,13 @@ namespace K.CashierModule.Views.Dialogs.Take
                     }
                     else
                     {
-                        // Dereferences the checked row, so this branch expects one row to have
-                        // Check set whenever the search box is empty or unfocused.
-                        var tem = checkedModel.line_id;
-                        vm.AddOrSubItemQty(vm.DetailsList.FirstOrDefault(o => o.Check));
+                        // Applies the quantity of the checked row when one row has Check set;
+                        // with no checked row only the list is refreshed.
+                        if (checkedModel != null)
+                        {
+                            var tem = checkedModel.line_id;
+                            vm.AddOrSubItemQty(vm.DetailsList.FirstOrDefault(o => o.Check));
+                        }
                         refresh();
                         FindVisualChild();
                     }
