@@ -27,6 +27,7 @@ namespace K.CashierModule.Views.Dialogs
         private readonly object _syncLock = new object();
         private readonly ScanCodesHelper _codeHelper;
         private V2BatchInventoryDetailViewModel vm;
+        private bool _handlersAttached;
         public V2BatchInventoryDetailView()
         {
             InitializeComponent();
@@ -44,8 +45,13 @@ namespace K.CashierModule.Views.Dialogs
             }
             InitDic();
             loadAction();
-            // These handlers are added every time the view loads, so loading it again adds them a
-            // second time.
+            if (_handlersAttached)
+            {
+                return;
+            }
+            _handlersAttached = true;
+            // These handlers are added only on the first load, so loading the view again does not
+            // add them a second time.
             keycontrol.UpAction += () =>
             {
                 vm.Keyboard_PreGoodsListPageUpdatedCmd.Execute("P");
@@ -106,6 +112,7 @@ namespace K.CashierModule.Views.Dialogs
         protected override void OnPreviewKeyUp(KeyEventArgs e)
         {
             Key key = e.Key == Key.System ? e.SystemKey : e.Key;
+            key = e.Key == Key.ImeProcessed ? e.ImeProcessedKey : key;
             if (vm.DataModel.ShowKeyQuery)
             {
                 _codeHelper.AnalysisKey(key);
@@ -189,7 +196,7 @@ namespace K.CashierModule.Views.Dialogs
                 if (!newKey.IsLetterOrDigit() && _codeHelper.GetResult().Count == 0 && newKey != Key.Down
                                                && newKey != Key.Next && newKey != Key.Prior && key != Key.Space)
                 {
-                    InvokeQuickKey(key);
+                    InvokeQuickKey(newKey);
                     return;
                 }
             }
