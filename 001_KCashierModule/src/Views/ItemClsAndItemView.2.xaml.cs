@@ -24,6 +24,7 @@ namespace K.CashierModule.Views
         /// </summary>
         private ItemClsAndItemViewModel _vm;
         private readonly ScanCodesHelper _codesHelper;
+        private bool _handlersAttached;
         public ItemClsAndItemView()
         {
             InitializeComponent();
@@ -175,11 +176,15 @@ namespace K.CashierModule.Views
                     }
                 };
 
-                keycontrol.UpAction += () => { vm.ItemUpCommand.Execute(); };
-                keycontrol.DownAction += () => { vm.ItemDownCommand.Execute(); };
-                keycontrol.CloseAction += () => { if (_vm?.ClsAndItemModel.IsQuery ?? false) { vm.ReturnCommand?.Execute(); } };
-                keycontrol.TxtChangeAction += () => { txt_TextChanged(null, null); };
-                keycontrol.OnCustomKeyDownAction += (p) => { OnCustomerKeyDown(p); };
+                if (!_handlersAttached)
+                {
+                    _handlersAttached = true;
+                    keycontrol.UpAction += () => { _vm?.ItemUpCommand.Execute(); };
+                    keycontrol.DownAction += () => { _vm?.ItemDownCommand.Execute(); };
+                    keycontrol.CloseAction += () => { if (_vm?.ClsAndItemModel.IsQuery ?? false) { _vm.ReturnCommand?.Execute(); } };
+                    keycontrol.TxtChangeAction += () => { txt_TextChanged(null, null); };
+                    keycontrol.OnCustomKeyDownAction += (p) => { OnCustomerKeyDown(p); };
+                }
                 LoadAction();
                 vm.logger.Info("ItemClsAndItemViewModel_Loaded完成");
             }
