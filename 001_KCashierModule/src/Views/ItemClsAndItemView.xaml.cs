@@ -25,6 +25,7 @@ namespace K.CashierModule.Views
         /// </summary>
         private ItemClsAndItemViewModel _vm;
         private readonly ScanCodesHelper _codesHelper;
+        private bool _keyActionsWired;
         public ItemClsAndItemView()
         {
             InitializeComponent();
@@ -191,12 +192,16 @@ namespace K.CashierModule.Views
                  };
 
 
-                keycontrol.UpAction += () => { vm.ItemUpCommand.Execute(); };
-                keycontrol.DownAction += () => { vm.ItemDownCommand.Execute(); };
-                // Closing only leaves query mode; outside query mode it has no effect.
-                keycontrol.CloseAction += () => { if (_vm?.ClsAndItemModel.IsQuery ?? false) { vm.ReturnCommand?.Execute(); } };
-                keycontrol.TxtChangeAction += () => { txt_TextChanged(null, null); };
-                keycontrol.OnCustomKeyDownAction += (p) => { OnCustomerKeyDown(p); };
+                if (!_keyActionsWired)
+                {
+                    _keyActionsWired = true;
+                    keycontrol.UpAction += () => { _vm?.ItemUpCommand.Execute(); };
+                    keycontrol.DownAction += () => { _vm?.ItemDownCommand.Execute(); };
+                    // Closing only leaves query mode; outside query mode it has no effect.
+                    keycontrol.CloseAction += () => { if (_vm?.ClsAndItemModel.IsQuery ?? false) { _vm.ReturnCommand?.Execute(); } };
+                    keycontrol.TxtChangeAction += () => { txt_TextChanged(null, null); };
+                    keycontrol.OnCustomKeyDownAction += (p) => { OnCustomerKeyDown(p); };
+                }
                 LoadAction();
                 vm.LoadCommand.Execute(this);
                 vm.logger.Info("ItemClsAndItemViewModel_Loaded完成");
