@@ -76,9 +76,11 @@ namespace K.CashierModule.Views
         private Task ShowMaskAsync()
         {
             // The SaleListViewModel is taken from the first ItemsControl found under salelist in
-            // the visual tree, so salelist must already be rendered when the event fires.
-            var saleListViewModel = FindVisualChild<ItemsControl>(salelist).FirstOrDefault().DataContext as SaleListViewModel;
+            // the visual tree; if salelist is not rendered yet, no mask is shown.
+            var saleListViewModel = FindVisualChild<ItemsControl>(salelist)?.FirstOrDefault()?.DataContext as SaleListViewModel;
             var saleListModel = saleListViewModel?.SaleListModel;
+            if (saleListModel == null)
+                return TaskExHelper.Run(() => { }, null);
             // The index is -1 when no line is checked, because IndexOf receives null from
             // FirstOrDefault.
             var idx = saleListModel.SaleItemList.IndexOf(saleListModel.SaleItemList.FirstOrDefault(p => p.IsCheck));
