@@ -93,12 +93,14 @@ namespace K.CashierModule.Views
                 case Visibility.Visible:
                     keyboardbg.Source = (ImageSource)Application.Current.Resources["KeyBoardUpIcon"];
                     keyboard.Visibility = Visibility.Hidden;
+                    savegrid.Visibility = Visibility.Visible;
                     break;
 
                 case Visibility.Hidden:
                     if (vm?.IsOpenVirtualKeyboard == true)
                     {
                         keyboardbg.Source = (ImageSource)Application.Current.Resources["KeyBoardDownIcon"];
+                        savegrid.Visibility = Visibility.Hidden;
                         keyboard.Visibility = Visibility.Visible;
                     }
                     break;
