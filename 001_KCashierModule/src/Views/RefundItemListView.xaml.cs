@@ -52,7 +52,7 @@ namespace K.CashierModule.Views
                         txt.Focus();
                         txt.SelectAll();
                     }
-                    else
+                    else if (good != null)
                     {
                         string line_id = good.line_id;
                         vm.AddOrSubItemQty(vm.RefundItemListModel.OrderGoods.FirstOrDefault(o => o.Check), "", true);
