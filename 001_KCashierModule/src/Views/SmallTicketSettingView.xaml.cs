@@ -456,8 +456,8 @@ namespace K.CashierModule.Views
                 var listFindVisualChild = ControlsSearchHelper.FindVisualChildren<BorderTextBox>(list).ToList();
 
                 // With custom header and footer on and no box focused, the first box takes focus.
-                // When the list has no boxes, index 0 throws.
-                if (vm.TicketModel.Iscustomticketheaderfooter && listFindVisualChild != null)
+                // When the list has no boxes, nothing takes focus.
+                if (vm.TicketModel.Iscustomticketheaderfooter && listFindVisualChild != null && listFindVisualChild.Count > 0)
                 {
                     if (listFindVisualChild.All(x => !x.IsFocused))
                     {
