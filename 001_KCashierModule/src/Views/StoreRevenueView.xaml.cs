@@ -198,6 +198,10 @@ namespace K.CashierModule.Views
 
             // CurrentIndex is one-based, so it is shifted back by one here; a page change has
             // already returned above, leaving no tile selected by this method.
+            if (CurrentIndex < 1)
+            {
+                CurrentIndex = 1;
+            }
             vm.StoreRevenueModel.StoreProject_List[CurrentIndex - 1].IsSelectStore = true;
 
 
