@@ -47,6 +47,8 @@ namespace K.CashierModule.Views.V2
 
         private DateTime VipFastPayClickTime;
 
+        private bool _keyActionsAttached;
+
         public CashView()
         {
             InitializeComponent();
@@ -67,8 +69,13 @@ namespace K.CashierModule.Views.V2
             this.txtQuery.Focus();
             InitDic();
             loadAction();
-            // These handlers are added on every Loaded event. A control that is loaded again gets
-            // duplicate subscriptions.
+            // These handlers are added on the first Loaded event only, so a control that is loaded
+            // again keeps a single subscription.
+            if (_keyActionsAttached)
+            {
+                return;
+            }
+            _keyActionsAttached = true;
             keycontrol.UpAction += () =>
             {
                 vm.Keyboard_PreGoodsListPageUpdatedCmd.Execute("P");
@@ -231,7 +238,7 @@ namespace K.CashierModule.Views.V2
                                      * C- 级联下跳响应时间太长
                                      * PgDown或者PgUp翻页，会往写入down 或者next ，所以需要单独处理
                                      */
-                                InvokeQuickKey(key);
+                                InvokeQuickKey(mappingKey);
                             }
                             else
                             {
