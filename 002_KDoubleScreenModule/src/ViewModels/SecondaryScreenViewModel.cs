@@ -202,10 +202,9 @@ namespace K.DoubleScreenModule.ViewModels
                 if (model?.goods != null)
                 {
                     DataModel.ShowGoodsList = true;
-                    // goods can be non-null while list is null; the foreach would then throw
-                    // inside the dispatcher callback.
+                    // goods can be non-null while list is null; that case shows an empty grid.
                     var itemList = model.goods.list;
-                    foreach (GoodsDetail item in itemList)
+                    foreach (GoodsDetail item in itemList ?? Enumerable.Empty<GoodsDetail>())
                     {
                         var info = new ItemInfo();
                         info.Name = item.name;
@@ -299,8 +298,9 @@ namespace K.DoubleScreenModule.ViewModels
                 if (model?.pay != null && model?.pay.Count > 0)
                 {
                     DataModel.ShowPayList = true;
-                    // When pay is present, ChangeZero is only set if a 找零 row exists, so a
-                    // previous change value can stay on screen.
+                    // When pay is present, ChangeZero is reset first and only set if a 找零 row
+                    // exists.
+                    DataModel.ChangeZero = "0";
                     foreach (var item in model?.pay)
                     {
                         if (item.pay_type == "找零")
