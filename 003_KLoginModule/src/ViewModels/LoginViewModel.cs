@@ -237,9 +237,13 @@ namespace K.LoginModule.ViewModels
             IRegionManager regionManager = containerExtension.Resolve<IRegionManager>();
             // Drops event subscriptions before the sync view takes over the region.
             EventHelper.Instance.Unsubscribe();
-            // The password travels as a navigation query value, taken from the command parameter
+            // The password travels as a navigation parameter value, taken from the command parameter
             // or the "pwd" navigation value.
-            regionManager.RequestNavigate("MainViewRegion", nameof(DataSyncView), new NavigationParameters($"account={LoginModel.LoginId}&password={obj}&type={type}"));
+            var parameters = new NavigationParameters();
+            parameters.Add("account", $"{LoginModel.LoginId}");
+            parameters.Add("password", $"{obj}");
+            parameters.Add("type", $"{type}");
+            regionManager.RequestNavigate("MainViewRegion", nameof(DataSyncView), parameters);
         }
 
         /// <summary>
