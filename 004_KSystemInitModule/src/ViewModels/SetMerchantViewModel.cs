@@ -158,9 +158,7 @@ namespace K.SystemInitModule.ViewModels
             Response<RegisterData> res = dataService.GetRegisterModel(type, 1000);
             if (res != null && res.Code == CodeType.Success)
             {
-                // Only this line reads res.Data without a null check, so a success response with
-                // no data throws here.
-                SetMerchantModel.Store = res.Data.brh_no;
+                SetMerchantModel.Store = res.Data?.brh_no;
                 SetMerchantModel.PosId = res?.Data?.pos_code;
                 // SrcPosId keeps the terminal number as first loaded, so it can later be compared
                 // with an edited PosId.
@@ -307,6 +305,7 @@ namespace K.SystemInitModule.ViewModels
                     SetMerchantModel.IsTextSelectAll = true;
                     return;
                 }
+                LoadData();
             }
             else
             {
