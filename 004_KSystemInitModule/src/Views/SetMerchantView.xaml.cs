@@ -131,6 +131,8 @@ namespace K.SystemInitModule.Views {
 
                 Task.Factory.StartNew(() =>
                 {
+                    try
+                    {
                     RegisterModel model = new RegisterModel();
 
                     if (vm.SetMerchantModel.Type == EnumDef.ServerType.saas.ToString())
@@ -264,12 +266,20 @@ namespace K.SystemInitModule.Views {
                             this.SetFocuse();
                         });
                     }
+                    }
+                    catch (Exception ex)
+                    {
+                        vm?.logger.Error(ex, "注册失败");
+                    }
+                    finally
+                    {
                     // Runs after every branch, so the button works again whether registration
                     // succeeded, failed or is waiting on a dialog.
                     this.Dispatcher.Invoke(() =>
                     {
                         vm.SetMerchantModel.IsWait = false;
                     });
+                    }
                 });
             }
         }
