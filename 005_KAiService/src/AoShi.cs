@@ -425,6 +425,7 @@ namespace K.AiService
             {
                 if (!File.Exists(_exePath))
                     throw new Exception("正在下载Ai插件,请稍候重试");
+                _isZipSuccess = true;
                 return;
             }
             _isZipSuccess = false;
