@@ -270,6 +270,8 @@ namespace K.AiService
             }
             OnMessage?.Invoke("正在安装AI服务...");
             Log.WriteLog("开始拷贝拷贝文件", "源文件：" + filePath + "、目标文件:" + target);
+            try
+            {
             File.Copy(filePath, target);
             Log.WriteLog("拷贝文件完成", "目标文件:" + target);
 
@@ -313,6 +315,14 @@ namespace K.AiService
             // Extracted into the "changshi" folder, the parent of the bin folder that _exePath
             // points to.
             KmZip.UnZip(target, path, "");
+            }
+            catch
+            {
+                // A package that was not fully installed is removed so the next install starts over.
+                if (File.Exists(target))
+                    File.Delete(target);
+                throw;
+            }
             _isZipSuccess = true;
             Log.WriteLog("解压结束", "");
             OnMessage?.Invoke("AI服务安装完成...");
