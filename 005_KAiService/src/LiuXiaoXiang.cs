@@ -175,16 +175,16 @@ namespace K.AiService
                 return;
             }
 
-            // An existing copy with the same file name is treated as already installed, so the
-            // same package is never unzipped twice.
-            if (File.Exists(destinationPath))
+            // When the server gives no version, an existing copy with the same file name and an
+            // installed executable are treated as already installed, so the package is not unzipped twice.
+            if (File.Exists(destinationPath) && string.IsNullOrEmpty(response.Data.FileVersion) && File.Exists(_exePath))
             {
                 return;
             }
 
             OnMessage?.Invoke("正在安装AI服务...");
 
-            File.Copy(filePath, destinationPath);
+            File.Copy(filePath, destinationPath, true);
 
             Log.WriteLog("拷贝文件完成", "目标文件:" + destinationPath);
 
@@ -684,9 +684,8 @@ namespace K.AiService
                 var dto = JsonConvert.DeserializeObject<LiuXiaoXiangStudyDataDto>(data);
                 //考虑兼容的清空
                 dto.Mode = "1";
-                // The import data goes in the header argument, which Post does not send, so the
-                // request body is serialized from a null payload.
-                Post<object>("/learn/data/import", header: dto);
+                // The import data is sent as the request body.
+                Post<object>("/learn/data/import", dto);
                 return new LearningOperateDto() { Status = true };
             }
             catch
