@@ -636,8 +636,7 @@ namespace K.AiService {
         /// </summary>
         /// <param name="aiItems"></param>
         private void CreateDownLoadTask(List<AiItem> aiItems, List<ShiFangAiMatchImage> rstDto) {
-            Task.Factory.StartNew(() => {
-                try {
+            try {
                     AiTaskDto aiDto = new AiTaskDto();
                     foreach (var item in aiItems) {
                         var itemDto = new AiTaskItem() {
@@ -656,7 +655,13 @@ namespace K.AiService {
                         Directory.CreateDirectory(dir);
                     }
                     File.WriteAllText(_matchTaskPath, tmpJson, Encoding.Default);
-
+            }
+            catch (Exception e) {
+                Log.WriteLog("食方下载Ai图片失败","失败原因:" + e.Message);
+                return;
+            }
+            Task.Factory.StartNew(() => {
+                try {
                     AIImagesAdaptorByTask(_matchTaskPath, true);
                 }
                 catch (Exception e) {
