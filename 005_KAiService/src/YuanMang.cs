@@ -1119,12 +1119,12 @@ namespace K.AiService
                 var currentVersion= Path.GetFileName(dir);
                 if (currentVersion == null) continue;
                 if ((currentVersion.Split('.').Length != 3 && currentVersion.Split('.').Length != 4)) continue;
-                var flag = string.Compare(currentVersion, maxVersion, StringComparison.Ordinal);
-                if (flag>0)
+                var flag = AIHelper.IsVersionBiggerThan(currentVersion, maxVersion);
+                if (flag)
                 {
                     //得到当前版本,如果exe已经存在肯定passed
-                    var existExePath = Path.Combine(basepath, maxVersion, ExeName);
-                    if (!File.Exists(existExePath))
+                    var existExePath = Path.Combine(basepath, currentVersion, ExeName);
+                    if (File.Exists(existExePath))
                     {
                         maxVersion= currentVersion;
                     }
