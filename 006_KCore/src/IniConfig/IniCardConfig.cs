@@ -249,12 +249,12 @@ namespace K.Core.IniConfig
                     //如果为磁卡，且移除长度为1时，移除前后缀，否则保留前后缀进行移除
                     if (removeLen == "1")
                     {
-                        if (!string.IsNullOrEmpty(header))
+                        if (!string.IsNullOrEmpty(header) && srcStr.Length >= header.Length)
                         {
                             retStr = srcStr.Substring(header.Length);
                         }
 
-                        if (!string.IsNullOrEmpty(footer))
+                        if (!string.IsNullOrEmpty(footer) && retStr.Length >= footer.Length)
                         {
                             retStr = retStr.Substring(0, retStr.Length - footer.Length);
                         }
