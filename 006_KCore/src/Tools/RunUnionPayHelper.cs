@@ -104,8 +104,7 @@ namespace K.Core.Tools
             try
             {
                 string[] tag = strReturn.Split(',');
-                // The reads below go up to tag[10], so a line with 7 to 10 fields throws and falls
-                // into the catch.
+                // Fields from tag[7] to tag[10] are read only when the line contains them.
                 if (tag.Length > 6)                       //正常取得返回值   
                 {
                     result.cardId = tag[1].ToString();
@@ -113,10 +112,10 @@ namespace K.Core.Tools
                     result.Balance = Convert.ToDecimal(tag[3]);
                     result.IssuerMerchant = tag[4].ToString();
                     result.FlowId = tag[6].ToString();
-                    result.ResultFlowId = tag[7].ToString();
-                    result.RefundOrgFlowId = tag[8].ToString();
-                    result.CurrentIntegral = Convert.ToDecimal(tag[9]);
-                    result.TotalIntegral = Convert.ToDecimal(tag[10]);
+                    if (tag.Length > 7) result.ResultFlowId = tag[7].ToString();
+                    if (tag.Length > 8) result.RefundOrgFlowId = tag[8].ToString();
+                    if (tag.Length > 9) result.CurrentIntegral = Convert.ToDecimal(tag[9]);
+                    if (tag.Length > 10) result.TotalIntegral = Convert.ToDecimal(tag[10]);
                     // The formatted string is thrown away; payAmt itself is not rounded.
                     result.payAmt.ToString("f2");
                     // Success is signalled only by payAmt > 0; IsCanExit false keeps the payment
