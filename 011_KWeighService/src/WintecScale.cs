@@ -86,10 +86,11 @@ namespace K.WeighService
             var returnStr = string.Empty;
             try
             {
-                // Once a read returns 255, this guard stops every later read. returnValues is only
-                // updated after the guard, so readings never resume on their own.
+                // When a read returns 255, this guard skips the next read and clears the code, so
+                // readings resume on the following cycle.
                 if (returnValues == 255)
                 {
+                    returnValues = 0;
                     return;
                 }
                 returnValues = WintecScale.read_standard(str);
