@@ -127,9 +127,9 @@ namespace K.WindowShell.ViewModels.Dialogs
             if (resp!.Code == CodeType.Success)
             {
 
-                // The pwd key holds model.user_no rather than the password; user_no stays null in
-                // card mode and before login.
-                this.RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"user={model.user_no}&pwd={model.user_no}")));
+                // The user key holds the entered user name and the pwd key holds the entered
+                // password or card code.
+                this.RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"user={this.AuthorizeDialogModel.UserName}&pwd={pwd}")));
             }
             else
             {
