@@ -36,8 +36,8 @@ namespace K.WindowShell.Views.Dialogs
             {
                 // vm is assigned in this_Loaded, so a scan before the dialog loads would fail
                 // here.
-                vm.logger.Info("cardNumber输入码为：" + cardNumber.Text);
-                vm.logger.Info("tbScane输入码为：" + tbScane.Text);
+                vm.logger.Info("cardNumber输入码长度：" + (cardNumber.Text?.Length ?? 0));
+                vm.logger.Info("tbScane输入码长度：" + (tbScane.Text?.Length ?? 0));
                 cardNumber.Text = tbScane.Text;
                 cardNumber.PasswordStr = tbScane.Text;
                 btn_Click(null, null);
