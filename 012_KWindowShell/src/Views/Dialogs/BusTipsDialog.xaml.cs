@@ -19,6 +19,7 @@ namespace K.WindowShell.Views.Dialogs
         /// Esc.
         /// </summary>
         BusTipsViewModel vm;
+        double? okbtnWidth;
         public BusTipsDialog()
         {
             InitializeComponent();
@@ -106,6 +107,10 @@ namespace K.WindowShell.Views.Dialogs
         {
             if (vm != null)
             {
+                if (okbtnWidth == null)
+                {
+                    okbtnWidth = okbtn.Width;
+                }
                 // Counts other than 1 to 3 leave the buttons untouched, including zero buttons.
                 switch (vm.TipsModel.BtnInfos.Count)
                 {
@@ -124,6 +129,8 @@ namespace K.WindowShell.Views.Dialogs
                         {
                             this.closebtn.Content = this.vm.TipsModel.BtnInfos[0];
                             this.okbtn.Content = this.vm.TipsModel.BtnInfos[1];
+                            okbtn.Width = okbtnWidth.Value;
+                            this.closebtn.Visibility = Visibility.Visible;
                             this.trybtn.Visibility = Visibility.Collapsed;
                             break;
                         }
@@ -133,6 +140,9 @@ namespace K.WindowShell.Views.Dialogs
                             this.closebtn.Content = this.vm.TipsModel.BtnInfos[0];
                             this.okbtn.Content = this.vm.TipsModel.BtnInfos[1];
                             this.trybtn.Content = this.vm.TipsModel.BtnInfos[2];
+                            okbtn.Width = okbtnWidth.Value;
+                            this.closebtn.Visibility = Visibility.Visible;
+                            this.trybtn.Visibility = Visibility.Visible;
                         }
                         break;
                 }
