@@ -20,8 +20,8 @@ namespace K.WindowShell.Views
         private void mPre_MediaEnded(object sender, RoutedEventArgs e)
         {
             var me = (MediaElement)sender;
-            // Moving one millisecond past the end restarts playback without rebuilding the media.
-            me.Position = me.Position.Add(TimeSpan.FromMilliseconds(1));
+            // Moving back to one millisecond past the start restarts playback without rebuilding the media.
+            me.Position = TimeSpan.FromMilliseconds(1);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
