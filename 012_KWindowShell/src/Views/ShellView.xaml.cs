@@ -457,6 +457,13 @@ namespace K.WindowShell.Views
             catch (Exception ex)
             {
                 logger.Info(ex.Message);
+                Application.Current.Dispatcher.Invoke((Action)(() =>
+                {
+                    dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_servererror}&message={ex.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), dr =>
+                    {
+                        Process.GetCurrentProcess().Kill();
+                    });
+                }));
             }
         }
 
