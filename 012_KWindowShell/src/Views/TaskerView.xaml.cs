@@ -84,7 +84,6 @@ namespace K.WindowShell.Views
         /// </summary>
         private void Img_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            _isbtnDown = false;
             var t = ClickTime;
             var dif2 = DateTime.Now - ClickTime;
             if (dif2.Ticks < 2000000 && _IsTakeoutMode)
