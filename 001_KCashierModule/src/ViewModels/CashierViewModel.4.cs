@@ -300,7 +300,7 @@ namespace K.CashierModule.ViewModels
             if (!string.IsNullOrWhiteSpace(sacletype))
             {
                 // A zero reading is normalised to "0.00"; other values keep the caller's text.
-                GlobalClass.Weight = decimal.Parse(weight) == 0 ? "0.00" : weight;
+                GlobalClass.Weight = decimal.Parse(weight, CultureInfo.InvariantCulture) == 0 ? "0.00" : weight;
 
                 // In continuous weighing the usable weight is the increase over the running total,
                 // e.g. a reading of 1.500 with a total of 1.200 gives 0.300. A missing or
@@ -308,10 +308,10 @@ namespace K.CashierModule.ViewModels
                 if (IsContinueWeight)
                 {
                     decimal totalWeight = 0;
-                    decimal.TryParse(GlobalClass.Total_Weight, out totalWeight);
-                    decimal itemWeight = decimal.Parse(GlobalClass.Weight);
+                    decimal.TryParse(GlobalClass.Total_Weight, NumberStyles.Number, CultureInfo.InvariantCulture, out totalWeight);
+                    decimal itemWeight = decimal.Parse(GlobalClass.Weight, CultureInfo.InvariantCulture);
 
-                    GlobalClass.Weight = (itemWeight - totalWeight).ToString();
+                    GlobalClass.Weight = (itemWeight - totalWeight).ToString(CultureInfo.InvariantCulture);
                     GlobalClass.WeightRealTimeVal = GlobalClass.Weight;
                 }
             }
