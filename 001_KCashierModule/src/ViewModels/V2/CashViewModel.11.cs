@@ -138,7 +138,7 @@ namespace K.CashierModule.ViewModels.V2
                 }
                 else if (operate == "2")
                 {
-                    listr = resp?.Data.orders;
+                    listr = resp?.Data.orders ?? new List<string>();
                     // Operate "2" returns 0 only when the order list has entries. An empty list
                     // returns -2 with the server message, the same code as a failed request.
                     if (listr.Count > 0)
