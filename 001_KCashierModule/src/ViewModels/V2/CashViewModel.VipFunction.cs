@@ -522,7 +522,7 @@ namespace K.CashierModule.ViewModels.V2
             // The server must first accept a refund-card order before the permission check. A
             // refused order shows the server's message and skips the grant prompt.
             var response = dataService.RefundCardOrder(GlobalClass.User.Token);
-            if (response.Code == CodeType.Success)
+            if (response != null && response.Code == CodeType.Success)
             {
                 if (CheckFunctionGrant(K.Controls.Properties.Lang.label_return_card, "vip_refund_card"))
                 {
@@ -563,7 +563,7 @@ namespace K.CashierModule.ViewModels.V2
             // A prize-redemption order has to be created on the server before the redemption type
             // dialog opens. The cart is refreshed after the dialog closes, whatever the result.
             var response = dataService.ExChangeOrder(GlobalClass.User.Token);
-            if (response.Code == CodeType.Success)
+            if (response != null && response.Code == CodeType.Success)
             {
                 dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={nameof(ExchangeTypeView)}"),
                     dr =>
@@ -718,12 +718,12 @@ namespace K.CashierModule.ViewModels.V2
             // The operate code "100" is sent as is to the price-tag endpoint.
             param.operate = "100";
             var response = dataService.ChangePriceTag(param);
-            if (response.Code == CodeType.Success)
+            if (response != null && response.Code == CodeType.Success)
             {
                 RefreshCart();
                 ShowVipFastPay();
             }
-            else if (response.Code == CodeType.GrantNotThroug)
+            else if (response != null && response.Code == CodeType.GrantNotThroug)
             {
                 // On a grant failure the server supplies the auth name and type to check. After a
                 // successful grant the method calls itself and asks the server again. The
