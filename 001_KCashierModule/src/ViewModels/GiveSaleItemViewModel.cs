@@ -80,7 +80,7 @@ namespace K.CashierModule.ViewModels
             // CockpitReplace mode.
             request.operate = "5";
             var result = dataService.OrderOperate(request);
-            if (result.Code == CodeType.Success)
+            if (result != null && result.Code == CodeType.Success)
             {
                
                 //刷新购物车列表
@@ -88,7 +88,7 @@ namespace K.CashierModule.ViewModels
                 eventAggregator.GetEvent<CloseViewEvent>().Publish("ModifySaleItemView");
               
             }
-            else if (result.Code == CodeType.RequestAuthorize)
+            else if (result != null && result.Code == CodeType.RequestAuthorize)
             {
                 if (result.Data != null)
                 {
@@ -118,7 +118,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             { 
-                dialogService.Show("TipsDialog", new J.Wpf.Services.Dialogs.DialogParameters("icontype=warn&title=赠送失败&message=" + result.Message + "&text=我知道了"), null);
+                dialogService.Show("TipsDialog", new J.Wpf.Services.Dialogs.DialogParameters("icontype=warn&title=赠送失败&message=" + result?.Message + "&text=我知道了"), null);
             }
         }
     }
