@@ -569,7 +569,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             model.operate = "P";
 
             var result = dataService.Inventory_RowGoodsJumpPage(model);
-            if (result.Code == CodeType.Success)
+            if (result != null && result.Code == CodeType.Success)
             {
                 eventAggregator.GetEvent<RefreshBusSheetCartEvent>().Publish(null);
             }
@@ -589,13 +589,13 @@ namespace K.CashierModule.ViewModels.Dialogs
             model.token = GlobalClass.User.Token;
             model.operate = "N";
             var result = dataService.Inventory_RowGoodsJumpPage(model);
-            if (result.Code == CodeType.Success)
+            if (result != null && result.Code == CodeType.Success)
             {
                 eventAggregator.GetEvent<RefreshBusSheetCartEvent>().Publish(null);
             }
             else
             {
-                CashierModel.Message = result.Message;
+                CashierModel.Message = result?.Message;
                 CashierModel.IsShow = true;
                 CashierModel.IconType = IconTypes.warn;
             }
