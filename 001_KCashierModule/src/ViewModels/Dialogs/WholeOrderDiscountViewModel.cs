@@ -205,9 +205,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             };
             var result = dataService.WholeDiscount(model, 0);
             isOperator = false;
-            // result is dereferenced here without a null check, unlike the other calls in this
-            // class.
-            if (result.Code == CodeType.Success)
+            if (result?.Code == CodeType.Success)
             {
                 // Closes the dialog with OK first, then publishes RefreshCartEvent so the cart
                 // reloads the discounted totals.
