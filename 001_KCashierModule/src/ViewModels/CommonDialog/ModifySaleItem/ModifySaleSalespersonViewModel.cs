@@ -112,7 +112,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
                 var responseModel = dataService.QuerySaleman(model);
                 if (responseModel != null && responseModel.Code == CodeType.Success)
                 {
-                    foreach (var item in responseModel.Data?.list)
+                    foreach (var item in responseModel.Data?.list ?? Enumerable.Empty<K.Model.Responses.Saleman>())
                     {
                         DataModel.SouceSalemanList.Add(new Saleman()
                         {
