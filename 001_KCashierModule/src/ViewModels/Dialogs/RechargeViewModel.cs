@@ -153,7 +153,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     RequestClose.Invoke(null);
                     return;
                 }
-                dialogService.Show("TipsDialog", new DialogParameters("icontype=warn&title=" + cancelResult.Data.title + "&message=" + cancelResult.Data?.message + "&text=" + cancelResult.Data.cancel_text + "#" + cancelResult.Data.ok + "&logo=true"), o =>
+                dialogService.Show("TipsDialog", new DialogParameters("icontype=warn&title=" + cancelResult.Data?.title + "&message=" + cancelResult.Data?.message + "&text=" + cancelResult.Data?.cancel_text + "#" + cancelResult.Data?.ok + "&logo=true"), o =>
                 {
                     if (o.Result == ButtonResult.Yes)
                     {
