@@ -734,7 +734,15 @@ namespace K.CashierModule.ViewModels.Dialogs
                                 logger.Info($"RechargeViewModel-获取ic_card_info参数发生错误：" + ex.Message);
                             }
                             #endregion
-                            RefreshVIPInfo(result?.Data?.vips[0]?.vip_no, refreshList: true, _setVipFocus: !DataModel.Is_custom_tab);
+                            if (result?.Code != CodeType.Success || !(result.Data?.vips?.Count > 0))
+                            {
+                                QueryVipError(result?.Message);
+                                DataModel.Vip = new QueryVip();
+                            }
+                            else
+                            {
+                                RefreshVIPInfo(result.Data.vips[0]?.vip_no, refreshList: true, _setVipFocus: !DataModel.Is_custom_tab);
+                            }
                         }
                         else
                         {
