@@ -2832,9 +2832,9 @@ namespace K.CashierModule.ViewModels.Dialogs
             vipNo = vipNo ?? "";
             vipClsNo = vipClsNo ?? "";
             var authUser = GetUserPowerAuthority("vip_amount");
-            // Only an operate of "0" needs authorization. A null permission response counts as
-            // authorized.
-            bool isAuth = authUser?.operate != "0";
+            // Only an operate of "0" needs authorization. A null permission response, after a
+            // failed lookup, counts as refused.
+            bool isAuth = authUser != null && authUser.operate != "0";
             // Operate "0" requires authorization first.
             if (authUser?.operate == "0")
             {
