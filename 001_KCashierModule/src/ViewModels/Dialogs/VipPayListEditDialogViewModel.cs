@@ -557,9 +557,9 @@ namespace K.CashierModule.ViewModels.Dialogs
             vipClsNo = vipClsNo ?? "";
             bool isRechargeSuccess = false;
             var userPower = GetUserPowerAuthority("vip_amount");
-            // operate "0" means authorisation is required. If the power lookup fails (null), no
-            // authorisation is asked for and the recharge proceeds.
-            bool isAuth = (userPower?.operate != "0");//是否免授权操作标志
+            // operate "0" means authorisation is required. If the power lookup fails (null), the
+            // recharge does not proceed.
+            bool isAuth = (userPower != null && userPower.operate != "0");//是否免授权操作标志
             if (userPower?.operate == "0")
             {
                 //吊起授权码界面
