@@ -97,10 +97,13 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             {
                 string gService = Newtonsoft.Json.JsonConvert.SerializeObject(exGoods);
 
-                // The serialized item is concatenated into the parameter string without escaping,
-                // so the detail dialog must parse it back from this exact key order.
-                string content = "exchageItem=" + gService + "&order_id=" + OrderId + "&platform_id=" + PlatformId;
-                dialogService.ShowDialog("OrderExchangeDetail", new DialogParameters(content), callback =>
+                // The serialized item is passed as a named parameter, so an '&' or '=' in it stays
+                // intact.
+                var content = new DialogParameters();
+                content.Add("exchageItem", gService);
+                content.Add("order_id", OrderId);
+                content.Add("platform_id", PlatformId);
+                dialogService.ShowDialog("OrderExchangeDetail", content, callback =>
                 {
                     if (callback.Result == J.Wpf.Services.Dialogs.ButtonResult.Yes)
                     {
