@@ -271,16 +271,13 @@ namespace K.CashierModule.ViewModels
             videoSuperposerService.Show("系统退出", null);
             Thread.Sleep(200);
             videoSuperposerService.Leave();
-            Task.Factory.StartNew(() =>
-            {
-                _aiService.Close();
-            });
             if (GlobalClass.Config.Branch_24hour == "1")
             {
                 this.dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=warn&title=进行交班并退出？&message=&text=取消#确定&logo=true"), (dr) =>
                 {
                     if (dr.Result == ButtonResult.Yes)
                     {
+                        _aiService.Close();
                         dataService.Shift();
                         dataService.UserStop();
                         containerExtension.Resolve<DeviceHelper>().CloseDevice();
@@ -297,6 +294,7 @@ namespace K.CashierModule.ViewModels
                 {
                     if (dr.Result == ButtonResult.Yes)
                     {
+                        _aiService.Close();
                         dataService.UserStop();
                         containerExtension.Resolve<DeviceHelper>().CloseDevice();
 
