@@ -756,9 +756,9 @@ namespace K.CashierModule.ViewModels
                     if (dr.Result == ButtonResult.Yes)
                     {
                         var payResp = JsonConvert.DeserializeObject<Response<PayDataModel>>(dr.Parameters.GetValue<string>("result").Replace("~#", "&"));
-                        if (result.Data.Finished == "1")//外卖支付继续POS外部支付
+                        if (payResp?.Data?.Finished == "1")//外卖支付继续POS外部支付
                         {
-                            PayFinished(result, false);
+                            PayFinished(payResp, false);
                         }
 
                     }
@@ -773,10 +773,10 @@ namespace K.CashierModule.ViewModels
                         parm.scene = "0";
                         var response = dataService.OrderPay(parm);
 
-                        if (response.Code != CodeType.Success)
+                        if (response?.Code != CodeType.Success)
                         {
-                            response.Message = response.Message.Replace("{!}", "");
-                            dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=支付失败&message=" + response.Message + "&text=我知道了&EnterKeyText=Esc"), null);
+                            string failMessage = response?.Message?.Replace("{!}", "");
+                            dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=支付失败&message=" + failMessage + "&text=我知道了&EnterKeyText=Esc"), null);
                         }
                         VipPay(false);
                     }
