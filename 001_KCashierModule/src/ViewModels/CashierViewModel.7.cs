@@ -691,11 +691,10 @@ namespace K.CashierModule.ViewModels
                     // The dialog returns its result with '&' encoded as "~#", so it is restored
                     // before deserializing.
                     var payResp = JsonConvert.DeserializeObject<Response<PayDataModel>>(dr.Parameters.GetValue<string>("result").Replace("~#", "&"));
-                    // Completion is decided by the original result's Finished flag, not by the
-                    // dialog's returned payResp.
-                    if (result.Data.Finished == "1")//外卖支付继续POS外部支付
+                    // Completion is decided by the dialog's returned payResp.
+                    if (payResp?.Data?.Finished == "1")//外卖支付继续POS外部支付
                     {
-                        PayFinished(result, false);
+                        PayFinished(payResp, false);
                     }
 
                 }
