@@ -197,7 +197,7 @@ namespace K.CashierModule.ViewModels
                     }
                     if (itemObj != null)
                     {
-                        info = JsonConvert.SerializeObject(itemObj);
+                        info = CommHelper.ReplaceOrRestoreExceptionString(JsonConvert.SerializeObject(itemObj), true);
                     }
                 }
                 else
