@@ -59,9 +59,9 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
             Closeaction = action;
             if (CurrentView.realPayTxt.IsFocused)
             {
-                // The amount must parse, be non-zero and not exceed the owed amount; e.g. 50 owed
+                // The amount must parse, be above zero and not exceed the owed amount; e.g. 50 owed
                 // rejects 60 and accepts 50.
-                if (string.IsNullOrWhiteSpace(BankPayDialogModel?.PayRealAmt) || double.TryParse(BankPayDialogModel?.PayRealAmt, out var amt) == false || double.TryParse(BankPayDialogModel?.OweAmt, out var wamt) == false || amt == 0 || amt > wamt)
+                if (string.IsNullOrWhiteSpace(BankPayDialogModel?.PayRealAmt) || double.TryParse(BankPayDialogModel?.PayRealAmt, out var amt) == false || double.TryParse(BankPayDialogModel?.OweAmt, out var wamt) == false || amt <= 0 || amt > wamt)
                 {
                     BankPayDialogModel.ErrorPayAmt = true;
                     DialogParameters paramet1 = new DialogParameters();
