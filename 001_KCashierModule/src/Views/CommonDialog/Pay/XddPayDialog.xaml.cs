@@ -49,11 +49,11 @@ namespace K.CashierModule.Views.CommonDialog.Pay
                 else if (realPayTxt.IsFocused)
                 {
                     // To leave the amount box, the error flag must be clear, the amount and the
-                    // owed sum must both parse, and the amount must be nonzero and not above the
-                    // owed sum. With 50 owed, 60 and 0 fail while 50 passes. On failure a tip is
+                    // owed sum must both parse, and the amount must be above zero and not above the
+                    // owed sum. With 50 owed, 60, 0 and -5 fail while 50 passes. On failure a tip is
                     // shown and focus stays in the amount box.
                     if (vm?.XddPayDialogModel?.ErrorPayAmt == true || !double.TryParse(vm?.XddPayDialogModel?.PayRealAmt, out double payAmt) || !double.TryParse(vm?.XddPayDialogModel?.OweAmt, out double oweAmt)
-                         || payAmt == 0 || payAmt > oweAmt)
+                         || payAmt <= 0 || payAmt > oweAmt)
                     {
                         vm.XddPayDialogModel.ErrorPayAmt = true;
                         vm.dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype={IconTypes.fail}&title={Lang.tip_modify_fail}&message={Lang.label_payamount_error}&text={Lang.bt_understand}&EnterKeyText=Esc"));
@@ -94,7 +94,7 @@ namespace K.CashierModule.Views.CommonDialog.Pay
             if (vm?.XddPayDialogModel?.IsShowPayRealAmt == true)
             {
                 if (vm?.XddPayDialogModel?.ErrorPayAmt == true || !double.TryParse(vm?.XddPayDialogModel?.PayRealAmt, out double payAmt) || !double.TryParse(vm?.XddPayDialogModel?.OweAmt, out double oweAmt)
-                     || payAmt == 0 || payAmt > oweAmt)
+                     || payAmt <= 0 || payAmt > oweAmt)
                 {
                     vm.XddPayDialogModel.ErrorPayAmt = true;
                     vm.dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype={IconTypes.fail}&title={Lang.tip_modify_fail}&message={Lang.label_payamount_error}&text={Lang.bt_understand}&EnterKeyText=Esc"));
