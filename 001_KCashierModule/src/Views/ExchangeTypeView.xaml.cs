@@ -157,9 +157,13 @@ namespace K.CashierModule.Views
 
         private void UpdateType(string keyStr)
         {
-            // Expects exactly one selected item and both indexes 0 and 1 in the list; otherwise
-            // this throws a NullReferenceException.
+            // Expects both indexes 0 and 1 in the list; otherwise this throws a
+            // NullReferenceException. If no item is selected, the key does nothing.
             var data = vm.DataModel.TypeList.FirstOrDefault(o => o.IsSelect);
+            if (data == null)
+            {
+                return;
+            }
             if (keyStr == "up")
             {
                 if (data.Index == 1)
