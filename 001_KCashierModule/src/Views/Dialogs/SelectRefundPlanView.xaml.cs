@@ -67,6 +67,10 @@ namespace K.CashierModule.Views.Dialogs
         private void UpdateType(string keyStr)
         {
             var item = vm.DataModel.PlanList.FirstOrDefault(o => o.IsSelect);
+            if (item == null)
+            {
+                return;
+            }
             if(keyStr == "up")
             {
                 if(item.Index == 1)
