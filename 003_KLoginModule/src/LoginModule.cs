@@ -42,11 +42,11 @@ namespace K.LoginModule
             logger.Info($"-------------");
             // GetUser and GetPwd blank their settings after reading, so the saved credentials
             // reach LoginView on this start-up only; later start-ups pass empty values.
-            string pass = $"user={GetUser()}&pwd={GetPwd()}";
+            var pass = new NavigationParameters { { "user", GetUser() }, { "pwd", GetPwd() } };
             logger.Info("加载LoginView");
             // LoginView must be registered for navigation in RegisterTypes, which Prism runs
             // before OnInitialized.
-            region.RequestNavigate(nameof(LoginView), new NavigationParameters(pass));
+            region.RequestNavigate(nameof(LoginView), pass);
         }
 
         public void RegisterTypes(IContainerRegistry containerRegistry)
