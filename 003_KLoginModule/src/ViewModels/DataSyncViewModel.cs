@@ -326,7 +326,7 @@ namespace K.LoginModule.ViewModels
                                 {
                                     eventAggregator.GetEvent<ResetEvent>().Publish("");
                                 }
-                                _regionManager.RequestNavigate("MainViewRegion", "LoginView", new NavigationParameters($"user={_account}&error=1"));
+                                _regionManager.RequestNavigate("MainViewRegion", "LoginView", new NavigationParameters("error=1") { { "user", _account } });
                             });
                         });
                         return;
@@ -384,7 +384,7 @@ namespace K.LoginModule.ViewModels
                             {
                                 eventAggregator.GetEvent<ResetEvent>().Publish("");
                             }
-                            _regionManager.RequestNavigate("MainViewRegion", "LoginView", new NavigationParameters($"user={_account}&error=1"));
+                            _regionManager.RequestNavigate("MainViewRegion", "LoginView", new NavigationParameters("error=1") { { "user", _account } });
                         });
                     });
                 }
