@@ -143,14 +143,16 @@ namespace K.Tests
 
         /// <summary>
         /// A take-out slip from the order's print template: the header counts the copy and this print (the template's printNo
-        /// plus one, marked as a manual reprint), and each layout row's cells share one line by their weights.
+        /// plus one, marked as a manual reprint), and each layout row's cells share one line by their weights; a text
+        /// cell before a divider in its row still prints.
         /// </summary>
         [Fact]
         public void TakeoutSlipCountsThePrintAndSharesEachRowByWeight()
         {
             string Row(params string[] cells) => JsonConvert.SerializeObject(cells.Select(c => c.Split('|'))
                 .Select(c => new TaskPrintLayoutContent { componentType = "text", content = c[0], textAlign = c[1], weight = c[2], fontSize = "normal", hideFieldName = "true" }));
-            var model = new TakePrintTemplateDataModel { printNum = "1", printNo = "1", layouts = new List<TaskPrintLayout> { new TaskPrintLayout { content = Row("面包|left|50", "x2|center|20", "13.00|right|30") } } };
+            var model = new TakePrintTemplateDataModel { printNum = "1", printNo = "1", layouts = new List<TaskPrintLayout> { new TaskPrintLayout { content = Row("面包|left|50", "x2|center|20", "13.00|right|30") },
+                new TaskPrintLayout { content = @"[{""componentType"":""text"",""content"":""备注:少冰"",""hideFieldName"":""true""},{""componentType"":""splitLine""}]" } } };
 
             NewPrint().PrintTakeOrder(model, "1", "1");
 
@@ -158,6 +160,7 @@ namespace K.Tests
             var lines = EscPosPlainString.PrinterEncoding.GetString(bytes).Split('\n').Select(x => x.TrimEnd('\r', ' ')).ToList();
             Assert.Contains(lines, x => x.Contains("第1联,第2次打印(1)"));
             Assert.Contains(lines, x => x.Contains("面包") && x.IndexOf("x2") > x.IndexOf("面包") && x.EndsWith("13.00"));
+            Assert.Equal(lines.FindIndex(x => x.Contains("备注:少冰")) + 1, lines.FindIndex(x => x.StartsWith("-----")));
             Assert.Equal(new byte[] { 0x1D, 0x56, 0x42, 0x00 }, bytes.Skip(bytes.Length - 4));
         }
 

@@ -143,14 +143,16 @@ namespace K.Tests
             public void RequestNavigate(string regionName, string source, NavigationParameters navigationParameters) => Main.RequestNavigate(source, navigationParameters);
         }
 
-        [Fact]
-        public void UserAndPasswordSavedByTheShellsResetReachLoginViewOnce()
+        [Theory]
+        [InlineData("123456")]
+        [InlineData("12&pwd=34")]
+        public void UserAndPasswordSavedByTheShellsResetReachLoginViewOnce(string password)
         {
             var saved = new[] { "User", "Pwd" }.ToDictionary(k => k, ConfigHelper.ReadValue);
             try
             {
-                // ShellView.Reset: the cashier's "1001#`123456" is kept as User and Pwd
-                var arr = K.Core.Tools.CommHelper.Split("1001#`123456", "#`");
+                // ShellView.Reset: the cashier's "1001#`" and password are kept as User and Pwd
+                var arr = K.Core.Tools.CommHelper.Split("1001#`" + password, "#`");
                 ConfigHelper.WriteValue("User", arr[0]);
                 ConfigHelper.WriteValue("Pwd", arr[2]);
 
@@ -167,7 +169,7 @@ namespace K.Tests
                 Assert.Equal(new[] { "LoginView", "LoginView" }, regions.Main.Navigations.Select(n => n.Source));
                 var first = regions.Main.Navigations[0].Parameters;
                 Assert.Equal("1001", first.GetValue<string>("user"));
-                Assert.Equal("123456", first.GetValue<string>("pwd"));
+                Assert.Equal(password, first.GetValue<string>("pwd"));
                 var second = regions.Main.Navigations[1].Parameters;
                 Assert.True(string.IsNullOrEmpty(second.GetValue<string>("user")));
                 Assert.True(string.IsNullOrEmpty(second.GetValue<string>("pwd")));
