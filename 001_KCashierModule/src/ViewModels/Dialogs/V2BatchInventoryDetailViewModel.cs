@@ -806,13 +806,13 @@ namespace K.CashierModule.ViewModels.Dialogs
             model.token = K.Core.Common.GlobalClass.User.Token;
             model.operate = _operate;
             var result = dataService.Inventory_RowGoodsJumpPage(model);
-            if (result.Code == K.Model.Responses.CodeType.Success)
+            if (result != null && result.Code == K.Model.Responses.CodeType.Success)
             {
                 RefreshCart(null);
             }
             else
             {
-                SetTopTips(IconTypes.warn, result.Message);
+                SetTopTips(IconTypes.warn, result?.Message);
             }
         }
         /// <summary>  
@@ -946,7 +946,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             model.token = K.Core.Common.GlobalClass.User.Token;
             model.operate = DataModel.CurrentGoods?.Row.ToString() ?? (DataModel.CurrentGoodsIndex + 1).ToString();
             var result = dataService.Inventory_RowGoodsJumpPage(model);
-            if (result.Code == K.Model.Responses.CodeType.Success)
+            if (result != null && result.Code == K.Model.Responses.CodeType.Success)
             {
                 RefreshCart(null);
             }
