@@ -39,14 +39,14 @@ namespace K.CashierModule.ViewModels.Dialogs
             // for the wait dialog, and way "0" marks this as a non-NFC entry.
             model.way = "0";
             Response<InputDataModel> response = dataService.OrderInput(model);
-            if (response.Code == CodeType.Success)
+            if (response != null && response.Code == CodeType.Success)
             {
                 ShowPayDialog(response.Data.Assist, "0");
             }
             else
             {
                 // Strips the "{!}" marker from the server message before showing it.
-                string message = response.Message.Replace("{!}", "");
+                string message = response?.Message?.Replace("{!}", "");
                 CommonShow("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message=" + message + "&text=" + Lang.bt_understand));
             }
         }
