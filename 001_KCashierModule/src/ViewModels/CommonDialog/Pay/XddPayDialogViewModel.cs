@@ -125,7 +125,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
             if (CurrentView.realPayTxt.IsFocused)
             {
                 //校验可付金额
-                if (string.IsNullOrWhiteSpace(XddPayDialogModel?.PayRealAmt) || !double.TryParse(XddPayDialogModel?.PayRealAmt, out var calcutePayAmtNum) || !double.TryParse(XddPayDialogModel?.OweAmt, out var oweNum) || calcutePayAmtNum == 0 || calcutePayAmtNum > oweNum)
+                if (string.IsNullOrWhiteSpace(XddPayDialogModel?.PayRealAmt) || !double.TryParse(XddPayDialogModel?.PayRealAmt, out var calcutePayAmtNum) || !double.TryParse(XddPayDialogModel?.OweAmt, out var oweNum) || calcutePayAmtNum <= 0 || calcutePayAmtNum > oweNum)
                 {
                     XddPayDialogModel.ErrorPayAmt = true;
                     dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.tip_modify_fail}&message={Lang.label_payamount_error}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
