@@ -169,8 +169,6 @@ namespace K.CashierModule.ViewModels.Dialogs
             SettlementDialogModel.IsShowAllVipInfo = false;
 
             SettlementDialogModel.TotalSalePage = Pages(allSalePays.Count, SettlementDialogModel.PageSaleSize);
-            // CurSalePage 的箭头按 TotalPage 判断
-            SettlementDialogModel.TotalPage = SettlementDialogModel.TotalSalePage;
             SettlementDialogModel.ShowSalePage = SettlementDialogModel.TotalSalePage > 1;
             SetSalePage(1);
             SettlementDialogModel.TotalVipRechargePage = Pages(SettlementDialogModel.VipList.Count, SettlementDialogModel.PageVipRechargeSize);
