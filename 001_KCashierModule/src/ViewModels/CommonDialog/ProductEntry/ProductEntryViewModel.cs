@@ -119,7 +119,8 @@ namespace K.CashierModule.ViewModels.CommonDialog.ProductEntry
             {
                 var isNumeric = double.TryParse(DataModel.Number, out var Inventoryamt);
                 // A zero count is sent only after the cashier has seen the warning once; the flag
-                // makes the second Enter go through, and it is cleared after the request.
+                // makes the second Enter go through, and it is cleared after the request unless
+                // authorisation is pending.
                 if (isNumeric && Inventoryamt == 0 && !DataModel.IsShowInvenotyZero)
                 {
                     DataModel.IsShowInvenotyZero = true;
@@ -131,7 +132,8 @@ namespace K.CashierModule.ViewModels.CommonDialog.ProductEntry
                 // string.
                 operateModmel.org_code = string.IsNullOrEmpty(DataModel.Item.Line_id) ? DataModel.Item.org_code : "";
                 result = dataService.Inventory_GoodsOperate(operateModmel);
-                DataModel.IsShowInvenotyZero = false;
+                if (result == null || result.Code != CodeType.NeedAuth)
+                    DataModel.IsShowInvenotyZero = false;
                 ShowResult(result, _isScan);
             }
             else
@@ -226,6 +228,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ProductEntry
                                         Confirm(_isScan);
                                         return;
                                     }
+                                    DataModel.IsShowInvenotyZero = false;
                                     LoadData(DataModel.Item);
                                 });
                                 return;
