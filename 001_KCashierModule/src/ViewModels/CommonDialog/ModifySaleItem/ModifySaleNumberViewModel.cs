@@ -198,8 +198,9 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
 
                 result = dataService.Inventory_GoodsOperate(model);
 
-                // Cleared after every request so the next zero entry warns again.
-                DataModel.IsShowInvenotyZero = false;
+                // Cleared after a request unless authorisation is pending, so the next zero entry warns again.
+                if (result == null || result.Code != CodeType.Authorize)
+                    DataModel.IsShowInvenotyZero = false;
 
                 ShowResult(result, _isScan);
 
@@ -284,7 +285,10 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
                                 if (drs.Result == ButtonResult.Yes)
                                     Confirm(_isScan);
                                 else
+                                {
+                                    DataModel.IsShowInvenotyZero = false;
                                     LoadData();
+                                }
                             });
 
                             return false;
