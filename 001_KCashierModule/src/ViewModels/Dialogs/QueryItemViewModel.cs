@@ -679,7 +679,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 						// success, which shows its error or next prompt.
 						if (result2 is not { Code: CodeType.Success })
 						{
-							GetOrderInputResult(result2, curCode);
+							GetOrderInputResult(result2, curCode, code);
 						}
 					}
 				});
