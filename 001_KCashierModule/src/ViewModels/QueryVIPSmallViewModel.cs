@@ -209,10 +209,10 @@ namespace K.CashierModule.ViewModels
                                 logger.Info($"QueryVIPSmallViewModel-获取ic_card_info参数发生错误：" + ex.Message);
                             }
 
-                            // If the second query returned no Data, the validate message passed
-                            // here is null. DataModel.Vip still holds the member mapped from the
-                            // first response.
-                            GetVipData(inputType, result.Data?.vips[0]?.vip_refund_card_validate_message);
+                            // If the second query returned no response, no Data or no member, the
+                            // validate message passed here is null. DataModel.Vip still holds the
+                            // member mapped from the first response.
+                            GetVipData(inputType, result?.Data?.vips?.FirstOrDefault()?.vip_refund_card_validate_message);
                         }
                         else
                         {
