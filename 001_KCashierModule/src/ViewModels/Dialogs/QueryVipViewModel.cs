@@ -234,9 +234,13 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             //权限
             var operatePower = GetUserPowerAuthority("vip_amount");
-            // Permission "0" means the cashier needs authorization from someone else first. Any
-            // other value, including a failed lookup that returns null, opens the recharge dialog
-            // directly.
+            // Permission "0" means the cashier needs authorization from someone else first. A
+            // failed lookup that returns null opens nothing. Any other value opens the recharge
+            // dialog directly.
+            if (operatePower == null)
+            {
+                return;
+            }
             if (operatePower?.operate == "0")
             {
                 string authMsg = "";
@@ -294,7 +298,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             UserPowerModel operate = null;
             var response = dataService.GetUserPower(GlobalClass.User.Token, operate_type);
             // A failed permission call shows the server message and returns null, which callers
-            // treat as not requiring authorization.
+            // treat as a refusal.
             if (response != null && response.Code == CodeType.Success)
             {
                 operate = response?.Data;
@@ -362,6 +366,10 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
 
             var operatePower = GetUserPowerAuthority("change_vip_password");
+            if (operatePower == null)
+            {
+                return;
+            }
             if (operatePower?.operate == "0")
             {
                 string authMsg = "";
