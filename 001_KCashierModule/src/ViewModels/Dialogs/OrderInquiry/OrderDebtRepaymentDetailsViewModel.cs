@@ -155,8 +155,7 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
             var perModel = GetUserPowerAuthority("order_print_previous");
 
             // An operate value of "0" means the user needs someone else's authorization. A null
-            // permission, when the lookup failed, falls through to the else branch and allows the
-            // reprint.
+            // permission, when the lookup failed, does not allow the reprint.
             if (perModel?.operate == "0")
             {
                 dialogService.ShowDialog("AuthorizeDialog", new DialogParameters($"type=order_print_previous&value=&name={perModel?.auth_name}"), drs =>
@@ -167,7 +166,7 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
                     }
                 });
             }
-            else
+            else if (perModel != null)
             {
                 is_auth = true;
             }
