@@ -187,8 +187,10 @@ namespace K.CashierModule.ViewModels.V2
                 //选择包装盒
                 else if (result.Data?.Assist == "0.10")
                 {
-                    // The packing-box dialog result is handled entirely in the callback. When the
-                    // dialog closes, control falls through to the shared cart refresh below.
+                    // The packing-box dialog result is handled in the callback. A cancel, a
+                    // round-up or a wait for the weight stops here; otherwise control falls
+                    // through to the shared cart refresh below.
+                    bool boxReturn = false;
                     dialogService.ShowDialog(
                   typeof(Views.Dialogs.PackingBoxView).Name,
                   new DialogParameters($"code=" + itemcode),
@@ -218,6 +220,7 @@ namespace K.CashierModule.ViewModels.V2
                                           // Rounding is offered for the key from the first order
                                           // response, not from the box response.
                                           ShowRoundUp(result.Data?.key);
+                                          boxReturn = true;
                                           return;
                                       }
                                   }
@@ -243,11 +246,20 @@ namespace K.CashierModule.ViewModels.V2
                                   Operate = "1",//选择goods商品
                                   NoPriceParamsModel = NoP,
                               });
+                              boxReturn = true;
                               return;
                           }
                       }
+                      else
+                      {
+                          boxReturn = true;
+                      }
 
                   }));
+                    if (boxReturn)
+                    {
+                        return;
+                    }
                 }
                 //变价变数
                 else if (result.Data?.Assist == "0.5" || result.Data?.Assist == "0.51")
