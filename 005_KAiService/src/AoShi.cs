@@ -453,6 +453,8 @@ namespace K.AiService
             }
             OnMessage?.Invoke("正在安装AI服务...");
             Log.WriteLog("开始拷贝拷贝文件", $"源文件：{srcPath}、目标文件:{targetPath}");
+            try
+            {
             File.Copy(srcPath, targetPath);
             Log.WriteLog("拷贝文件完成", $"目标文件:{targetPath}");
             var fileExtension = Path.GetExtension(targetPath);
@@ -487,6 +489,14 @@ namespace K.AiService
             "结束进程结束".WriteLog();
             $"开始解压文件".WriteLog("解压地址:"+aiFolderPath);
              helpers.KmZip.UnZip(targetPath, aiFolderPath);
+            }
+            catch
+            {
+                // A package that was not fully installed is removed so the next install starts over.
+                if (File.Exists(targetPath))
+                    File.Delete(targetPath);
+                throw;
+            }
             _isZipSuccess = true;
             $"解压结束".WriteLog();
             OnMessage?.Invoke("AI服务安装完成...");
