@@ -258,6 +258,7 @@ namespace K.AiService {
             OnMessage?.Invoke("正在安装AI服务...");
             Log.WriteLog("开始拷贝拷贝文件", $"源文件：{path}、目标文件:{exePath}");
             //拷贝文件
+            try {
             File.Copy(path, exePath);
             Log.WriteLog("拷贝文件完成", $"目标文件:{exePath}");
             if (Path.GetExtension(exePath) != ".zip") {
@@ -290,6 +291,13 @@ namespace K.AiService {
             Log.WriteLog("开始解压文件", $"解压地址:{dirPath}");
             //解压文件夹
             KmZip.UnZip(exePath, dirPath, "");
+            }
+            catch {
+                // A package that was not fully installed is removed so the next install starts over.
+                if (File.Exists(exePath))
+                    File.Delete(exePath);
+                throw;
+            }
             _isZipSuccess = true;
             Log.WriteLog("解压结束");
             OnMessage?.Invoke("AI服务安装完成...");
