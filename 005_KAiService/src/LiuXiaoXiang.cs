@@ -707,8 +707,8 @@ namespace K.AiService
             //调用下载任务
             CreateDownLoadTask(aiItems, retDto);
 
-            // The download task runs in the background, so this count reads the task file as it is
-            // now, which can be from an earlier run.
+            // The task file is written before CreateDownLoadTask returns, so this count reads this
+            // run's task file.
             int successCount = AiDownLoadHelper.GetSuccessCount(MatchTaskPath);
             AIPicAdaptorDto rstDto = new AIPicAdaptorDto
             {
@@ -748,12 +748,10 @@ namespace K.AiService
 
         void CreateDownLoadTask(List<Model.Responses.AiItem> aiItems, LiuXiaoXiangMatchResultDto rstDto)
         {
-            // Runs on a background thread; errors are only logged, so the caller never sees a
-            // failed download.
-            Task.Factory.StartNew(() =>
+            // The task file is written first; the download runs on a background thread. Errors are
+            // only logged, so the caller never sees a failed download.
+            try
             {
-                try
-                {
                     AiTaskDto aiTaskDto = new AiTaskDto();
                     foreach (var item in aiItems)
                     {
@@ -778,7 +776,16 @@ namespace K.AiService
                     if (!Directory.Exists(folderPath))
                         Directory.CreateDirectory(folderPath);
                     File.WriteAllText(MatchTaskPath, json, Encoding.Default);
-
+            }
+            catch (Exception ex)
+            {
+                Log.WriteLog("六小象下载Ai图片失败", $"失败原因:{ex.Message}");
+                return;
+            }
+            Task.Factory.StartNew(() =>
+            {
+                try
+                {
                     AIImagesAdaptorByTask(MatchTaskPath, true);
                 }
                 catch (Exception ex)
