@@ -207,7 +207,7 @@ namespace K.CashierModule.ViewModels
             // The list is cleared before the result is checked, so a failed load leaves the sale
             // list empty.
             CashierModel.SaleItemList.Clear();
-            if (res != null && res.Code == 0)
+            if (res != null && res.Code == CodeType.Success)
             {
                 GlobalClass.VipInputStr = res?.Data?.vip?.input_str;
                 GlobalClass.Config.Item_rows = res.Data.item_rows;
@@ -385,7 +385,7 @@ namespace K.CashierModule.ViewModels
                                 {
                                     //调用销售首页的刷新购物车数据接口，返回最新的购物车数据
                                     var response = dataService.OrderCart(GlobalClass.User.Token);
-                                    if (response != null && response.Code == 0)
+                                    if (response != null && response.Code == CodeType.Success)
                                     {
                                         eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(response.Data);
                                         return;
@@ -471,7 +471,7 @@ namespace K.CashierModule.ViewModels
         {
             UnionRequestModel model = new UnionRequestModel();
             var response = dataService.GetUnionPayCashInfo(GlobalClass.User.Token);
-            if (response != null && response.Code == 0 && response != null)
+            if (response != null && response.Code == CodeType.Success && response != null)
             {
                 if (response.Data?.Count > 0)
                 {
@@ -495,7 +495,7 @@ namespace K.CashierModule.ViewModels
         {
             List<NfcGoodsInfo> nfcGoodsInfos = new();
             var response = dataService.GetUnionPayCashInfo(GlobalClass.User.Token);
-            if (response != null && response.Code == 0 && response != null)
+            if (response != null && response.Code == CodeType.Success && response != null)
             {
                 if (response.Data?.Count > 0)
                 {
@@ -557,7 +557,7 @@ namespace K.CashierModule.ViewModels
                     p.pay_order = result.FlowNo;
                     p.pay_no = result.PayNo;
                     var payresult = dataService.OrderPay(p);
-                    if (payresult != null && payresult.Code == 0)
+                    if (payresult != null && payresult.Code == CodeType.Success)
                     {
                         logger?.Info($"移动支付完成");
                         if (payresult.Data.Finished == "1")
@@ -571,7 +571,7 @@ namespace K.CashierModule.ViewModels
                             });
                         }
                     }
-                    else if (payresult == null || (int)payresult.Code == 501)
+                    else if (payresult == null || payresult.Code == CodeType.PayUploadFail)
                     {
                         Application.Current.Dispatcher.BeginInvoke(() =>
                         {

@@ -626,7 +626,7 @@ namespace K.CashierModule.ViewModels
                             PayFinished(payResult1);
                         }
                     }
-                    else if ((int)payResult1.Code == 501)
+                    else if (payResult1.Code == CodeType.PayUploadFail)
                     {
                         dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title=订单保存失败&message={payResult1?.Message}&text=我知道了&EnterKeyText=Esc"), null);
                     }
