@@ -240,7 +240,7 @@ namespace K.CashierModule.ViewModels.V2
             // A 505 reply is handled here, before the success check. The payment view is opened
             // with the original code and way, and the method returns without reaching the final
             // IsScanInput reset.
-            if (result != null && (int)result.Code == 505)
+            if (result != null && result.Code == CodeType.VipFullPayDiscountFail)
             {
                 var param = new DialogParameters($"inputCode={model.code}&inputWay={model.way}&inputSrc=vipFullPay");
                 dialogService.Show(nameof(PaymentView), param, br => { });
@@ -468,28 +468,28 @@ namespace K.CashierModule.ViewModels.V2
 
             //条码规则 未匹配到规则
 
-            else if ((int)result.Code == 502)
+            else if (result.Code == CodeType.DiscountCode)
             {
                 dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_discount_fail}&EnterKeyText=Esc&message={result.Message}&text={Lang.bt_understand}"));
             }
-            else if ((int)result.Code == 701)
+            else if (result.Code == CodeType.BuyGoodsMsg)
             {
                 dialogService.Show("TipsDialog",
                     new DialogParameters($"icontype=fail&title={result?.Data?.title}&message={result?.Data?.message}&text={result?.Data?.ok}&EnterKeyText=Esc"),
                     null);
             }
-            else if ((int)result.Code == 504)
+            else if (result.Code == CodeType.SaleFail)
             {
                 dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_sales_fail}&EnterKeyText=Esc&message={result.Message}&text={Lang.bt_understand}"));
             }
-            else if ((int)result.Code == 505) //全额支付--vip 储值-VVIP一次性买断支付
+            else if (result.Code == CodeType.VipFullPayDiscountFail) //全额支付--vip 储值-VVIP一次性买断支付
             {
                 dialogService.Show(typeof(PaymentView).Name, br =>
                 {
 
                 });
             }
-            else if ((int)result.Code == 512)
+            else if (result.Code == CodeType.PracticeFail)
             {
                 // This starts as Yes so that only an explicit No from the dialog sends operate
                 // "0". Any other way of closing keeps the reminder on.

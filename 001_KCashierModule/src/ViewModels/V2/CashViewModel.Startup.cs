@@ -534,12 +534,12 @@ namespace K.CashierModule.ViewModels.V2
             var valid = dataService.AfterLoginValid();
             // Code 9005 means the shift date needs adjusting. That case is routed to AdjustDate
             // and returns early, so the generic failure tip is not shown as well.
-            if (valid != null && (int)valid.Code == 9005)
+            if (valid != null && valid.Code == CodeType.TradeTip)
             {
                 AdjustDate(valid);
                 return;
             }
-            if (valid == null || valid.Code != 0)
+            if (valid == null || valid.Code != CodeType.Success)
             {
                 // When there is no title in the response, a localized login-failure title is used.
                 // The message can be empty when valid is null.

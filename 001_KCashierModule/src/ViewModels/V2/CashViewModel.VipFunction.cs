@@ -839,7 +839,7 @@ namespace K.CashierModule.ViewModels.V2
                 // was granted, so the workbench closes even when the cashier cancels.
                 eventAggregator.GetEvent<CloseViewEvent>().Publish(CloseEventType.MoreView.ToString());
             }
-            else if (task != null && (int)task.Code == 500)
+            else if (task != null && task.Code == CodeType.Fail)
             {
                 dialogService.ShowDialog("TipsDialog", new DialogParameters(
                     $"icontype=fail&title={K.Controls.Properties.Lang.tip_operate_fail}&message={task?.Message}&text={K.Controls.Properties.Lang.bt_understand}"));

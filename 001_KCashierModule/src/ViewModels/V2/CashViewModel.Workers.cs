@@ -274,10 +274,10 @@ namespace K.CashierModule.ViewModels.V2
                         }
                         else
                         {
-                            // Code 505 has no named CodeType here. It reopens PaymentView with the
+                            // Code 505 (VipFullPayDiscountFail) reopens PaymentView with the
                             // scanned code and the vipFullPay source, and the closing callback is
                             // intentionally empty.
-                            bool flag5 = result != null && (int)result.Code == 505;
+                            bool flag5 = result != null && result.Code == CodeType.VipFullPayDiscountFail;
                             if (flag5)
                             {
                                 this.dialogService.ShowDialog("PaymentView", new DialogParameters("inputCode=" + codeStr + "&inputSrc=vipFullPay"), delegate (IDialogResult br)
@@ -348,7 +348,7 @@ namespace K.CashierModule.ViewModels.V2
                             }));
                         }
                     }
-                    else if ((int)payresult.Code == 501)
+                    else if (payresult.Code == CodeType.PayUploadFail)
                     {
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
