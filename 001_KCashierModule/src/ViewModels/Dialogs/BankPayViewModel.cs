@@ -81,7 +81,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                                 var resp = JsonConvert.DeserializeObject<Response<PayDataModel>>(dr.Parameters.GetValue<string>("result").Replace("~#", "&"));
                                 // 1011 and 500 keep the dialog open with IsPayError set, so the
                                 // cashier can retry or close; a later close then reports No.
-                                if ((int)resp.Code == 1011 || (int)resp.Code == 500)//支付返回的错误提示请收银员退单（前端未超时），500 同样表示未知状态
+                                if (resp.Code == CodeType.OrderCancel || resp.Code == CodeType.Fail)//支付返回的错误提示请收银员退单（前端未超时），500 同样表示未知状态
                                 {
                                     // 显示提示信息
                                     CommonShow("TipsDialog", new DialogParameters($"icontype=fail&title={K.Controls.Properties.Lang.label_pay_fail}&message={resp?.Message}&text={K.Controls.Properties.Lang.bt_understand}"), null);

@@ -187,7 +187,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             else
             {
                 // Only code 501 shows an error tip; other failures return false with no message.
-                if (res != null && (int)res.Code == 501)
+                if (res != null && res.Code == CodeType.PayUploadFail)
                 {
                     //这直接弹窗
                     dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={K.Controls.Properties.Lang.label_order_saving_fail}&message={res?.Message}&text={K.Controls.Properties.Lang.bt_understand}&EnterKeyText=Esc"), null);

@@ -139,7 +139,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         ss = ss.Replace("&", "~#");
                         RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"result={ss}")));
                     }
-                    else if(result != null && (int)result.Code == 501)
+                    else if(result != null && result.Code == CodeType.PayUploadFail)
                     {
                         dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_order_saving_fail}&message={result?.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"));
 

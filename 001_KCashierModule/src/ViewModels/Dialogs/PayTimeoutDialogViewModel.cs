@@ -204,7 +204,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                                 //END支付结果未知继续等待超时支付失败也自动关闭
                                 RequestClose?.Invoke(new DialogResult(string.IsNullOrEmpty(Inputview) || Inputview != "cashier" ? ButtonResult.No : ButtonResult.Retry, new DialogParameters($"result={value}")));
                         }
-                        else if ((int)response.Code == 30)
+                        else if (response.Code == CodeType.ManualFail)
                         {
                                 // Code 30 asks the cashier to confirm; only a Yes answer sends the
                                 // follow-up "2.8" / "50.8" request, reusing the same model.
@@ -244,7 +244,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 
                                 });
                         }
-                        else if ((int)response.Code == 500)
+                        else if (response.Code == CodeType.Fail)
                         {
                                 // Code 500 keeps the dialog open and shows the server's message as
                                 // a failure tip.

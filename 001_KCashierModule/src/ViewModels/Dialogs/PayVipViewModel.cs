@@ -632,7 +632,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     this.QueryVipModel.IsShowWait = false;
-                    if (result.Code == 0)
+                    if (result.Code == CodeType.Success)
                     {
                         //支付成功了哦
                         this.eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result.Data);
@@ -645,7 +645,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         ClearData();
                         this.RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"result={jsonObj}")));
                     }
-                    else if ((int)result.Code == 100)
+                    else if (result.Code == CodeType.Auth)
                     {
                         //需要记住密码校验
                         this.logger.Info($"PayVip校验密码场景值：{scene_str}");
@@ -664,7 +664,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             this.RequestClose?.Invoke(new DialogResult(ButtonResult.Cancel));
                         });
                     }
-                    else if ((int)result.Code == 505)
+                    else if (result.Code == CodeType.VipFullPayDiscountFail)
                     {
                         // This is reset so the recharge tip can show again during the ShowDetail
                         // calls that follow.

@@ -18,6 +18,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using J.Wpf.Services.Dialogs;
 using K.Model.Requests;
+using K.Model.Responses;
 using K.Controls.Controls;
 
 namespace K.CashierModule.ViewModels.Dialogs
@@ -95,7 +96,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             cancelmodel.operate = "500";
             cancelmodel.scene = _scene;
             var cancelResult = dataService.OrderPay(cancelmodel);
-            if (cancelResult.Code == 0)//取消成功
+            if (cancelResult.Code == CodeType.Success)//取消成功
             {
                 // A successful cancel deliberately shows the timeout dialog, so every abnormal
                 // case is presented the same way.

@@ -1014,7 +1014,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // These two codes carry a balance breakdown in the message. The text is split into
             // exactly five parts by index, so a message with fewer parts throws
             // IndexOutOfRangeException.
-            if (res.Code == CodeType.ToVipid || (int)res.Code == 500)
+            if (res.Code == CodeType.ToVipid || res.Code == CodeType.Fail)
             {
                 if (res?.Data == null)
                     return res;
@@ -1076,7 +1076,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // confirms.
             model.is_confirm = isconfirm;
             Response<PayDataModel> res = dataService.OrderPay(model);
-            if (res.Code == CodeType.ToVipid || (int)res.Code == 500)
+            if (res.Code == CodeType.ToVipid || res.Code == CodeType.Fail)
             {
                 if (res?.Data == null)
                     return res;
@@ -1372,7 +1372,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             + result?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                     }
                 }
-                else if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && (int)result.Code == 515))
+                else if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && result.Code == CodeType.CustomPayFail))
                 {
                     result = ShowPayFail(result);
                     if (result?.Code == CodeType.Success)
@@ -1551,7 +1551,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                             {
                                 result = PayVoucherFail(result);
                             }
-                            if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && (int)result.Code == 515))
+                            if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && result.Code == CodeType.CustomPayFail))
                             {
                                 result = ShowPayFail(result);
                             }
@@ -1604,7 +1604,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                                     _isVoucherFailDelete = false;
                                 }
                             }
-                            else if (result != null && (int)result.Code == 501)
+                            else if (result != null && result.Code == CodeType.PayUploadFail)
                             {
                                 _isVoucherFailDelete = false;
                                 CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_order_saving_fail + "&message="
@@ -1699,7 +1699,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     return;
                 }
             }
-            else if (result != null && (int)result.Code == 100)
+            else if (result != null && result.Code == CodeType.Auth)
             {
                 logger.Info("结算页面微信付款码识别会员,会员资产密码效验");
                 string amt = result.Data?.amount ?? PaymentModel.WaitAmt;
@@ -1715,7 +1715,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     XddPayCallBack("2.2", "2", operate);
                 });
             }
-            else if (result != null && (int)result.Code == 505)
+            else if (result != null && result.Code == CodeType.VipFullPayDiscountFail)
             {
                 result.Message = result.Message.Replace("{!}", "");
                 dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_tips + "&message="
@@ -1734,7 +1734,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         return;
                     }
                 }
-                else if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && (int)result.Code == 515))
+                else if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && result.Code == CodeType.CustomPayFail))
                 {
                     result = ShowPayFail(result);
                     if (result?.Code == CodeType.Success)
@@ -1760,7 +1760,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         + result?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                 }
             }
-            else if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && (int)result.Code == 515))
+            else if ((result?.Code == CodeType.UpJsm || result?.Code == CodeType.UpXdd || result?.Code == CodeType.SkipCrtCouponNo) && result?.Data != null || (result != null && result.Code == CodeType.CustomPayFail))
             {
                 result = ShowPayFail(result);
                 if (result?.Code == CodeType.Success)
@@ -1783,7 +1783,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             else
             {
                 // Code 1011 also clears the stored failure prompt.
-                if (result != null && (int)result.Code == 1011)
+                if (result != null && result.Code == CodeType.OrderCancel)
                 {
                     PaymentModel.PayFailMessage = "";
                     PaymentModel.PayFailQuickkey = "";
@@ -1928,7 +1928,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         model.pay_order = result.FlowNo;
                         model.pay_no = result.PayNo;
                         var ret = dataService.OrderPay(model);
-                        if ((ret is not null && ret.Code == CodeType.UpJsm || ret is not null && ret.Code == CodeType.UpXdd || ret is not null && ret.Code == CodeType.SkipCrtCouponNo) && ret?.Data != null || (ret is not null && (int)ret?.Code == 515))
+                        if ((ret is not null && ret.Code == CodeType.UpJsm || ret is not null && ret.Code == CodeType.UpXdd || ret is not null && ret.Code == CodeType.SkipCrtCouponNo) && ret?.Data != null || (ret is not null && ret?.Code == CodeType.CustomPayFail))
                         {
                             ret = ShowPayFail(ret);
                         }
@@ -1971,7 +1971,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         else
                         {
                             voiceService?.Speaking(VoiceEnum.FIG_GZ_020);
-                            if ((ret is not null && (int)ret.Code == 501))
+                            if ((ret is not null && ret.Code == CodeType.PayUploadFail))
                             {
                                 dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_order_saving_fail + " &message="
                                  + ret.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
@@ -2069,7 +2069,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     model.total_integral = cart.TotalIntegral.ToString();
                     model.scene = _scene;
                     var ret = dataService.OrderPay(model);
-                    if ((ret is not null && ret.Code == CodeType.UpJsm || ret is not null && ret.Code == CodeType.UpXdd || ret is not null && ret.Code == CodeType.SkipCrtCouponNo) && ret?.Data != null || (ret is not null && (int)ret?.Code == 515))
+                    if ((ret is not null && ret.Code == CodeType.UpJsm || ret is not null && ret.Code == CodeType.UpXdd || ret is not null && ret.Code == CodeType.SkipCrtCouponNo) && ret?.Data != null || (ret is not null && ret?.Code == CodeType.CustomPayFail))
                     {
                         ret = ShowPayFail(ret);
                     }
@@ -2097,7 +2097,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     }
                     else
                     {
-                        if (ret is not null && (int)ret.Code == 501)
+                        if (ret is not null && ret.Code == CodeType.PayUploadFail)
                         {
                             dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_order_saving_fail + "&message="
                                 + ret?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
@@ -2163,7 +2163,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     eventType = EventsType.RepaymentVip.ToString();
                     break;
                 default:
-                    if ((int)result.Code == 515)
+                    if (result.Code == CodeType.CustomPayFail)
                     {
                         eventType = EventsType.CashCategoryCancelCompleted.ToString();
                     }
@@ -2176,7 +2176,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // For codes other than 515, the member push subscription is removed before the failure
             // dialog opens and a new one is added afterwards, so push messages received during the
             // dialog are not shown.
-            if ((int)result.Code != 515)
+            if (result.Code != CodeType.CustomPayFail)
             {
                 UnsubscribeByEvent(eventAggregator.GetEvent<PollVipPayEvent>());
             }
@@ -2348,7 +2348,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // Code 505 means the member balance is not enough. The user can recharge, which stops
             // this payment if the recharge succeeds, pay in full, which forces the input to be
             // resolved again, or cancel.
-            if (result is not null && (int)result.Code == 505)
+            if (result is not null && result.Code == CodeType.VipFullPayDiscountFail)
             {
                 var title = string.IsNullOrEmpty(result.Data?.title) ? Lang.label_tips : result.Data?.title;
                 var message = string.IsNullOrEmpty(result.Data?.message) ? result.Message : result.Data?.message;
@@ -2431,13 +2431,13 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 return result?.Data;
             }
-            else if (result is not null && (int)result.Code == 701)
+            else if (result is not null && result.Code == CodeType.BuyGoodsMsg)
             {
                 // Code 701 shows a non-modal tip and returns null.
                 this.dialogService.Show("TipsDialog", new DialogParameters("icontype=fail&title=" + result?.Data?.title + "&message="
                         + result?.Data?.message + "&text=" + result?.Data?.ok + "&EnterKeyText=Esc"), null);
             }
-            else if (result is not null && (int)result.Code == 512)
+            else if (result is not null && result.Code == CodeType.PracticeFail)
             {
                 // drResult starts as Yes. It is filled in by the modal tips dialog, where No means
                 // "no more reminders" and sends operate "0".
@@ -2470,7 +2470,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 return GetOrderInputResult(finalRes);
 
             }
-            else if (result is not null && (int)result.Code == 505)
+            else if (result is not null && result.Code == CodeType.VipFullPayDiscountFail)
             {
                 // For 505 only Operate is copied from the result. Assist is left null.
                 InputDataModel dr = new InputDataModel();
@@ -3020,12 +3020,12 @@ namespace K.CashierModule.ViewModels.Dialogs
                 CurrentView.txt.Focus();
                 CurrentView.txt.SelectAll();
                 // Code 501 is an order save failure and has its own title.
-                if ((int)res.Code == 501)
+                if (res.Code == CodeType.PayUploadFail)
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_order_saving_fail + "&message="
                         + res?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                 }
-                else if (res.Code == CodeType.UpXdd || res.Code == CodeType.SkipCrtCouponNo || res.Code == CodeType.UpJsm || (int)res.Code == 515)
+                else if (res.Code == CodeType.UpXdd || res.Code == CodeType.SkipCrtCouponNo || res.Code == CodeType.UpJsm || res.Code == CodeType.CustomPayFail)
                 {
                     res = ShowPayFail(res);
 

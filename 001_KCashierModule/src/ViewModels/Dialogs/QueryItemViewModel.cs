@@ -557,7 +557,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 					}
 				}
 				//状态码- 102=扫码成功 701=商品禁止使用此功能,因为已在PLU同行下载界面过滤,所以这里就重点需要关注701 否则弹出结果提示
-				else if ((int?)result2?.Code == 701)
+				else if (result2?.Code == CodeType.BuyGoodsMsg)
 				{
 					dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={result2?.Data?.title}&message={result2?.Data?.message}&text={result2?.Data?.ok}&EnterKeyText=Esc"), null);
 					return;
@@ -658,7 +658,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 					AICodeNew = result.Data?.ai_code_new
 				});
 			}
-			else if ((int?)result?.Code == 701)
+			else if (result?.Code == CodeType.BuyGoodsMsg)
 			{
 				dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.title}&message={result?.Data?.message}&text={result?.Data?.ok}&EnterKeyText=Esc"), null);
 			}

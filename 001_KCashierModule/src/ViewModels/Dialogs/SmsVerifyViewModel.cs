@@ -279,7 +279,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 setmodel.req_data = JsonConvert.SerializeObject(_currentPaySetting);
 
                 Response<SetPosDataModel> response = dataService.SetPos(setmodel);
-                if (response != null && response.Code == 0)
+                if (response != null && response.Code == CodeType.Success)
                 {
                     IsSuccess = true;
                     Application.Current.Dispatcher.Invoke(() =>

@@ -103,7 +103,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     // Codes 1011 and 500 are treated as payment errors. An NFC error closes the
                     // dialog at once. A scan or typed-code error shows a tip and keeps the dialog
                     // open for another try.
-                    if (result != null && (int)result.Code == 1011 || result != null && (int)result.Code == 500)
+                    if (result != null && result.Code == CodeType.OrderCancel || result != null && result.Code == CodeType.Fail)
                     {
                         IsPayError = true;
                         if (isNfc == "1")

@@ -144,7 +144,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
                     }
                 }
             }
-            else if ((int)result.Code == 503)
+            else if (result.Code == CodeType.ChangePriceFail)
             {
                 if (result.Data != null)
                 {

@@ -147,7 +147,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     #region 执行显示相关操作
-                    if (result?.Code == 0)
+                    if (result?.Code == CodeType.Success)
                     {
                         // A success code without an amount is treated as a failure and shown as a
                         // tip.

@@ -83,7 +83,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
                 // where '&' separates keys.
                 result = result.Replace("&", "~#");
                 #region 执行相关操作
-                if (response?.Code == 0) // 支付成功
+                if (response?.Code == CodeType.Success) // 支付成功
                 {
                     DialogResult = new DialogResult(ButtonResult.OK,
                             new DialogParameters($"result={result}"));
@@ -120,7 +120,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
 
 
             #region 执行相关操作
-            if (response?.Code == 0)
+            if (response?.Code == CodeType.Success)
             {
                 result = true;
 

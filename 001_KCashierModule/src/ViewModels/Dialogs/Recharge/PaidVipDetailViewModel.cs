@@ -9,6 +9,7 @@ using K.Core.ViewModels;
 using K.CashierModule.Models.Dialogs.Vip;
 using K.Service;
 using K.Model.Requests;
+using K.Model.Responses;
 using J.Wpf.Services.Dialogs;
 
 namespace K.CashierModule.ViewModels.Dialogs.Recharge
@@ -54,7 +55,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
 			request.token=GlobalClass.User.Token;
 			request.plan_id= DataModel.PlanId;
 			var res= dataService.GetPaidDetail(request);
-			if (res != null && res.Code == 0)
+			if (res != null && res.Code == CodeType.Success)
 			{
 				DataModel.Title = res.Data?.rule?.name + Controls.Properties.Lang.bt_details;
 				DataModel.PaidTypeIcon=res.Data?.rule?.name;

@@ -92,7 +92,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
 		}
 		private void Print(){
 			var printRes= dataService.RechargeReprint(GlobalClass.User.Token );
-			if (printRes != null && printRes.Code == 0)
+			if (printRes != null && printRes.Code == CodeType.Success)
 			{
 				var print = containerExtension.Resolve<Print>();
 				print.PrintRepeatRecharge(printRes.Data);

@@ -86,7 +86,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
                 }
                 ShowLoadingVis = Visibility.Collapsed;
                 // repose.Data is used without a null check, so null Data throws inside the task.
-                if (repose != null && repose.Code == 0)
+                if (repose != null && repose.Code == CodeType.Success)
                 {
                     foreach (var item in repose.Data.list)
                     {
@@ -141,7 +141,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
 
                 }
                 Response<AiDownLoadModel> response = _dataService.SettingAIDownload(studyData.FilePath, DeviceType);
-                if (response.Code == 0)
+                if (response.Code == CodeType.Success)
                 {
                     // A remaining_time of "0" means the download has finished; any other value
                     // means a task was queued and the value is shown as the wait time.

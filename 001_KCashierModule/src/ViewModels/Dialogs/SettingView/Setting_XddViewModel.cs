@@ -89,7 +89,7 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
 			set.token = GlobalClass.User.Token;
 			set.operate = "100";
 			var response = dataService.SetPos(set);
-			if (response != null && response.Code == 0)
+			if (response != null && response.Code == CodeType.Success)
 			{
 				// May become null when the response has no xdd_pay_setting; CloseMethod then
 				// serializes null, which never matches the form, so closing always prompts.
@@ -121,13 +121,13 @@ namespace K.CashierModule.ViewModels.Dialogs.SettingView
 			var test = JsonConvert.SerializeObject(SSa);
 			set.req_data = test;
 			var response = dataService.SetPos(set);
-			if (response != null && response.Code == 0)
+			if (response != null && response.Code == CodeType.Success)
 			{
 				// Update the baseline before closing so a later close check sees no change.
 				OldXddData = SSa;
 				RequestClose?.Invoke(new DialogResult(ButtonResult.OK));
 			}
-			else if (response != null && (int)response.Code == 204)//双重验证
+			else if (response != null && response.Code == CodeType.SmsVerify)//双重验证
 			{
 				// The parameters are packed into one "&"-separated query string, so "&" and "%"
 				// inside the JSON are swapped for "~#" and "`#" to keep them from splitting or

@@ -64,7 +64,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
             // Only a response with Code 0 replaces the list; on any other code, or a null
             // response, the old list stays and the server message is shown instead.
             var reponse = dataService.GetStoreItemChilders(GlobalClass.User.Token, StoreRevenueAndExpenditureDetailsModel.code);
-            if (reponse != null && (int)reponse.Code == 0)
+            if (reponse != null && reponse.Code == CodeType.Success)
             {
                 StoreRevenueAndExpenditureDetailsModel.StoreRevenueAndExpenditureTypes.Clear();
                 // The null-conditional Count makes the loop run zero times when Data or list is
@@ -136,7 +136,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
             {
                 StoreRevenueAndExpenditureDetailsModel.Title = StoreRevenueAndExpenditureDetailsModel.UpTitleName + "/" + type.Name;
                 var reponse = dataService.PayStoreItemChilders(GlobalClass.User.Token, type.Id);
-                if (reponse != null && (int)reponse.Code == 0)
+                if (reponse != null && reponse.Code == CodeType.Success)
                 {
                     StoreRevenueAndExpenditureDetailsModel.TypeId = reponse?.Data?.type;
                     StoreRevenueAndExpenditureDetailsModel.TypeName = reponse?.Data?.name;
@@ -207,7 +207,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
             // The server takes a JSON array, so the single entry is wrapped in a list.
             var data = JsonConvert.SerializeObject(list);
             var reponse = dataService.PayStoreItem(GlobalClass.User.Token, data);
-            if (reponse != null && (int)reponse.Code == 0)
+            if (reponse != null && reponse.Code == CodeType.Success)
             {
                 // IsReturnType is set only around the modal payment dialog for select mode "1" and
                 // cleared again once ShowDialog returns.

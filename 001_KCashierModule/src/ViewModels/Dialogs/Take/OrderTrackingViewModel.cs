@@ -158,7 +158,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                 DistributionIcon = DistributionStatus(this.DataModel.express_code, this.DataModel.delivery_type, TakeOutplatFormid);
                 #endregion
             }
-            else if (result != null && (int)result.Code == 404 || result != null && (int)result.Code == 505)
+            else if (result != null && result.Code == CodeType.RenroniaFail || result != null && result.Code == CodeType.TakeoutFail)
             {
                 dialogService.Show("InfoDialog", new DialogParameters($"icontype={IconTypes.fail}&message={result?.Message}"), null);
             }

@@ -230,7 +230,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
                     CurrentId = DataModel[0].id;
                 }
             }
-            else if ((result != null && (int)result.Code == 404 || result != null && (int)result.Code == 505))
+            else if ((result != null && result.Code == CodeType.RenroniaFail || result != null && result.Code == CodeType.TakeoutFail))
             {
                 SetTopTips(IconTypes.fail, result?.Message);
             }
@@ -311,7 +311,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
 
                 this.RequestClose?.Invoke(new DialogResult(ButtonResult.Yes));
             }
-            else if ((result != null && (int)result.Code == 404 || result != null && (int)result.Code == 505))
+            else if ((result != null && result.Code == CodeType.RenroniaFail || result != null && result.Code == CodeType.TakeoutFail))
             {
                 SetTopTips(IconTypes.fail, result?.Message);
             }
@@ -338,7 +338,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
 
                 this.RequestClose?.Invoke(new DialogResult(ButtonResult.Yes));
             }
-            else if ((result != null && (int)result.Code == 404 || result != null && (int)result.Code == 505))
+            else if ((result != null && result.Code == CodeType.RenroniaFail || result != null && result.Code == CodeType.TakeoutFail))
             {
                 SetTopTips(IconTypes.fail, result?.Message);
             }
