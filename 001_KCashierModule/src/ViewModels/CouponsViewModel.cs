@@ -737,7 +737,7 @@ namespace K.CashierModule.ViewModels
                             ChangeSelected();
                         }
                     }
-                    else if (detail != null && (int)detail.Code == 9005)
+                    else if (detail != null && detail.Code == CodeType.CouponNotUseMessage)
                     {
                         ObservableCollection<string> oc = new ObservableCollection<string>();
                         oc.Add(detail.Message);

@@ -874,32 +874,32 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                if ((int)result.Code == 504)
+                if (result.Code == CodeType.SaleFail)
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title=销售失败&EnterKeyText=Esc&message={result.Message}&text=我知道了"), dr =>
                     {
 
                     });
                 }
-                else if ((int)result.Code == 701)
+                else if (result.Code == CodeType.BuyGoodsMsg)
                 {
                     dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.title}&message={result?.Data?.message}&text={result?.Data?.ok}&EnterKeyText=Esc"), null);
                 }
-                else if ((int)result.Code == 512)
+                else if (result.Code == CodeType.PracticeFail)
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title=练习模式提示&message={result.Message}&text=练习收银"), drp =>
                     {
 
                     });
                 }
-                else if ((int)result.Code == 505)
+                else if (result.Code == CodeType.VipFullPayDiscountFail)
                 {
                     dialogService.Show("PaymentView", new DialogParameters($"inputCode={postData.code}&inputWay={postData.way}&inputSrc=vipFullPay"), br =>
                     {
 
                     });
                 }
-                else if ((int)result.Code == 513)
+                else if (result.Code == CodeType.WechatCodePay)
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title=销售失败&EnterKeyText=Esc&message={result.Message}&text=我知道了"), dr =>
                     {
@@ -1313,11 +1313,11 @@ namespace K.CashierModule.ViewModels
                         string show = result.Message.Replace("{!}", "");
                         dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title=加购失败&message={show}&text=我知道了"), null);
                     }
-                    else if ((int)result.Code == 504)
+                    else if (result.Code == CodeType.SaleFail)
                     {
                         dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title=销售失败&message={result.Message}&text=我知道了&EnterKeyText=Esc"), null);
                     }
-                    else if ((int)result.Code == 701)
+                    else if (result.Code == CodeType.BuyGoodsMsg)
                     {
                         dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.title}&message={result?.Data?.message}&text={result?.Data?.ok}&EnterKeyText=Esc"), null);
                     }

@@ -101,7 +101,7 @@ namespace K.CashierModule.ViewModels
                                     }
                                 });
                             }
-                            else  if (result != null && (int)result.Code == 200)
+                            else  if (result != null && result.Code == CodeType.Again)
                             {
                                 dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title={Lang.label_register_again}&message={result?.Message}&text={Lang.bt_cancel}#{Lang.bt_register_continue}"), (o) =>
                                 {

@@ -243,7 +243,7 @@ namespace K.CashierModule.ViewModels
                         }
                     }
                 }
-                else if ((int)result.Code == 500)
+                else if (result.Code == CodeType.Fail)
                 {
                     dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&message={result.Message}&text={Lang.bt_understand}"), null);
                 }

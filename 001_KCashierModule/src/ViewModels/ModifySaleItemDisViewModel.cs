@@ -129,7 +129,7 @@ namespace K.CashierModule.ViewModels
                     }
                 }
             }
-            else if ((int)result.Code == 9008)
+            else if (result.Code == CodeType.SaleDis)
             {
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish($"message={result?.Message}");//刷新订单
                 eventAggregator.GetEvent<CloseViewEvent>().Publish("ModifySaleItemView");//关闭当前弹层界面

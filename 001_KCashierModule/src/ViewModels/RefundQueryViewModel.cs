@@ -435,12 +435,12 @@ namespace K.CashierModule.ViewModels
                 }
                 // For code 702, the dialog texts come from the response data instead of the
                 // language resources.
-                if ((int)result.Code == 702)
+                if (result.Code == CodeType.RefundAllMsg)
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.title}&message={result?.Data?.message}&text={result?.Data?.ok}"), null);
                     return;
                 }
-                if ((int)result.Code == 703)
+                if (result.Code == CodeType.RefundVIPDebtPending)
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_return_fail}&message={result.Message}&text={Lang.bt_understand}"), null);
                     return;
@@ -505,12 +505,12 @@ namespace K.CashierModule.ViewModels
                     ReturnAll();
                     return;
                 }
-                if ((int)result.Code == 702)
+                if (result.Code == CodeType.RefundAllMsg)
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.title}&message={result?.Data?.message}&text={Lang.bt_ok}"), null);
                     return;
                 }
-                if ((int)result.Code == 703)
+                if (result.Code == CodeType.RefundVIPDebtPending)
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_return_fail}&message={result.Message}&text={Lang.bt_understand}"), null);
                     return;

@@ -175,7 +175,7 @@ namespace K.CashierModule.ViewModels
                         ReprintModel.ReprintOrders.Add(order);
                     }
                 }
-                else if((int)result.Code == 302)
+                else if(result.Code == CodeType.JumpOrder)
                 {
                     this.ReprintModel.Msg = result?.Message;
                     this.ReprintModel.IsJump = true;

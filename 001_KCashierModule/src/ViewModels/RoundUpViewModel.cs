@@ -95,7 +95,7 @@ namespace K.CashierModule.ViewModels
             req.token = GlobalClass.User.Token;
             req.code = DataModel.Code;
             var result = dataService.ItemPlu(req);
-            if (result != null && result.Code == 0)
+            if (result != null && result.Code == CodeType.Success)
             {
                 DataModel.Name = result?.Data?.Name;
                 DataModel.Code = result?.Data?.Code;

@@ -264,7 +264,7 @@ public class ScaleViewModel : BaseViewModel
         req.token = GlobalClass.User.Token;
         req.operate = "100";
         var res = dataService.SettingWeight(req);
-        if (res != null && res.Code == 0)
+        if (res != null && res.Code == CodeType.Success)
         {
             this.ScaleModel.IsContinueWeight = res?.Data?.is_continuous_weighing == "1";
             this.ScaleModel.IsRoundUp = res?.Data?.is_round_up == "1";
@@ -755,7 +755,7 @@ public class ScaleViewModel : BaseViewModel
             // The options go to the server as a JSON string inside req_data.
             sendDatas.req_data = JsonConvert.SerializeObject(sendDatas2);
             var res = dataService.SettingWeight(sendDatas);
-            if (res != null && res.Code == 0)
+            if (res != null && res.Code == CodeType.Success)
             {
                 // The global setting objects are created on demand so that the local copy matches
                 // what the server accepted.

@@ -76,7 +76,7 @@ namespace K.CashierModule.ViewModels
             getStoreItemsModel getStoreItemsModel = new getStoreItemsModel();
             getStoreItemsModel.token = GlobalClass.User.Token;
             var res = dataService.getStoreItems(getStoreItemsModel);
-            if (res != null && res.Code == 0)
+            if (res != null && res.Code == CodeType.Success)
             {
                 StoreRevenueModel.MessAgeVis = Visibility.Collapsed;
                 for (int i = 0; i < res?.Data.list.Count; i++)

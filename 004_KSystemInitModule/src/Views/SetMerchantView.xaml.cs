@@ -227,7 +227,7 @@ namespace K.SystemInitModule.Views {
                     });
                         });
                     }
-                    else if (result != null && (int)result.Code == 200)
+                    else if (result != null && result.Code == CodeType.Again)
                     {
                         this.Dispatcher.Invoke(() =>
                         {
