@@ -329,9 +329,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                     viewName = typeof(BatchInventoryDetailView).Name;
                 }
 
-                // When the detail dialog closes, cbo closes this dialog too and passes on the
-                // detail dialog's result.
-                dialogService.ShowDialog(viewName, new DialogParameters($"orderno={result.Data.order_no}"), cbo);
+                // When the detail dialog closes, DetailDialog_ConfirmCall closes this dialog too and
+                // passes on the detail dialog's result.
+                dialogService.ShowDialog(viewName, new DialogParameters($"orderno={result.Data.order_no}"), DetailDialog_ConfirmCall);
             }
             else
             {
@@ -376,7 +376,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         /// <summary>
         /// Passes the detail dialog's result through as this dialog's own close result.
         /// </summary>
-        private void cbo(IDialogResult dr)
+        private void DetailDialog_ConfirmCall(IDialogResult dr)
         {
             RequestClose?.Invoke(dr);
         }

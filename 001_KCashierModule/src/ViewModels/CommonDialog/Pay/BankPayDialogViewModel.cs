@@ -175,7 +175,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
                 if (paymentRes.Code == CodeType.Success)
                 {
                     //调起支付
-                    dialogService.ShowDialog("PayWaitDialog", new DialogParameters($"input={BankPayDialogModel.Input}&payamt={BankPayDialogModel.PayRealAmt}&amt={BankPayDialogModel.OweAmt}&codetype={paymentRes.Data.assist}&inputview=payment&scene={BankPayDialogModel.Scene}&payno={BankPayDialogModel.PayNo}"), ckb);
+                    dialogService.ShowDialog("PayWaitDialog", new DialogParameters($"input={BankPayDialogModel.Input}&payamt={BankPayDialogModel.PayRealAmt}&amt={BankPayDialogModel.OweAmt}&codetype={paymentRes.Data.assist}&inputview=payment&scene={BankPayDialogModel.Scene}&payno={BankPayDialogModel.PayNo}"), PayWaitDialog_ConfirmCall);
                 }
                 else
                 {
@@ -243,7 +243,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.Pay
         /// Only pending-payment and exception replies keep the dialog open; any other outcome,
         /// including success, closes it with the wait dialog's result.
         /// </summary>
-        private void ckb(IDialogResult dr)
+        private void PayWaitDialog_ConfirmCall(IDialogResult dr)
         {
             if (dr.Result == ButtonResult.No)
             {

@@ -725,7 +725,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
         /// <summary>
         /// Handles a payment dialog result in the same way as the callback inside Pay.
         /// </summary>
-        private void cgs(IDialogResult dr)
+        private void PayDialog_ConfirmCall(IDialogResult dr)
         {
             var result = dr.Parameters.GetValue<string>("result");
             if (dr.Result == ButtonResult.Yes)

@@ -215,7 +215,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
                 {
                     GlobalClass.IsReturnType = true;
                 }
-                dialogService.ShowDialog(nameof(PaymentView), new DialogParameters("scene=2"), ceq);
+                dialogService.ShowDialog(nameof(PaymentView), new DialogParameters("scene=2"), Payment_ConfirmCall);
                 if (StoreRevenueAndExpenditureDetailsModel.SelectMode == "1")
                 {
                     GlobalClass.IsReturnType = false;
@@ -253,7 +253,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Store
 
         }
 
-        void ceq(IDialogResult dr)
+        void Payment_ConfirmCall(IDialogResult dr)
         {
             if (dr.Result == ButtonResult.Yes)
             {

@@ -197,14 +197,14 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
 
                         // The next coupon is looked up by Index+1; only if it exists does the
                         // message offer the jump, and closing that dialog moves the cursor down
-                        // via cdp.
+                        // via ErrorTips_ConfirmCall.
                         if (VipGiftVerificationModel.VipGiftList.FirstOrDefault(x=>x.Index==(int.Parse(check.Index)+1).ToString())!=null)
                         {
                             Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
                                 msg = result.Message + "\r\n系统将为您跳转到下张券进行选择！";
                                 _dialogService.ShowDialog(nameof(PosSaveView), new DialogParameters("text=提示" + "&closeIcon=0" + "&msg=" + msg + "&alignment=center&saveerror=1&isshowcancelbtn=1&msgAlignment=center"),
-                                    new System.Action<IDialogResult>(cdp));
+                                    new System.Action<IDialogResult>(ErrorTips_ConfirmCall));
                             }));
                         }
                         else
@@ -326,7 +326,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Vip
         /// <summary>
         /// Called when the error dialog closes; moves the cursor to the next coupon.
         /// </summary>
-        private void cdp(IDialogResult drm)
+        private void ErrorTips_ConfirmCall(IDialogResult dr)
         {
             hotOperate = "down";
             UpDownAction();
