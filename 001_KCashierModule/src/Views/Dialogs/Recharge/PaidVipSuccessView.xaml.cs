@@ -38,7 +38,7 @@ namespace K.CashierModule.Views.Dialogs.Recharge
                 vm?.PrintBillCommand.Execute();
             });
             //返回
-            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.PaidVipSuccessView_Return, bar);
+            QuickKeyManager.Instance.AddKeyOperate(QuickKeyDefined.PaidVipSuccessView_Return, ReturnKeyAction);
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -90,7 +90,7 @@ namespace K.CashierModule.Views.Dialogs.Recharge
             }
         }
 
-        private void bar()
+        private void ReturnKeyAction()
         {
             if (vm?.DataModel?.ShowTimerBtn == System.Windows.Visibility.Visible)
             {
