@@ -147,7 +147,7 @@ namespace K.CashierModule.ViewModels.V2
         /// msg must hold a title and a message separated by '|'; with no '|' the arr[1] lookup
         /// throws.
         /// </summary>
-        private  void marsk(string msg) {
+        private  void ShowAlarm(string msg) {
             
                 string[] arr = msg.Split('|');
                 // The alarm is reported to the server before the dialog is shown, whatever the
