@@ -612,13 +612,13 @@ namespace K.CashierModule.ViewModels
             // Nothing opens for an empty code.
             if (!string.IsNullOrEmpty(code))
             {
-                dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={typeof(RoundUpView).Name}&code={code}&price={price}"), dpt =>
+                dialogService.ShowDialog("BaseDialog", new DialogParameters($"viewname={typeof(RoundUpView).Name}&code={code}&price={price}"), dr =>
                 {
-                    if (dpt.Result == ButtonResult.Yes)
+                    if (dr.Result == ButtonResult.Yes)
                     {
-                        logger.Debug($"dialogService.ShowDialog={(dpt.Result.ToString())}");
+                        logger.Debug($"dialogService.ShowDialog={(dr.Result.ToString())}");
                         // The dialog can ask for a voice prompt, which is keyed by the item code.
-                        if (dpt.Parameters.GetValue<bool>("VOICE_FLAG"))
+                        if (dr.Parameters.GetValue<bool>("VOICE_FLAG"))
                         {
                             eventAggregator.GetEvent<PlayVoiceEvent>()?.Publish($"image{code}");
                         }
