@@ -159,42 +159,42 @@ public partial class PresetItemDialog : UserControl
         {
             if (vm != null)
             {
-                int num = GetCurSelectRowIndex();
+                int rowIndex = GetCurSelectRowIndex();
                 ListViewPage listViewPage = listpage;
-                int num2 = vm.PresetItemDialogModel.Items.Count;
+                int rowCount = vm.PresetItemDialogModel.Items.Count;
                 if (vm.PresetItemDialogModel.SelectQueryType == "1")
                 {
                     listViewPage = listClsPage;
-                    num2 = vm.PresetItemDialogModel.ClsItems.Count;
+                    rowCount = vm.PresetItemDialogModel.ClsItems.Count;
                 }
 
                 // Pages are 1-based and indexes are 0-based; with PageSize 10, row 12 is on page
                 // index 1, which is CurPage 2.
-                int num3 = num / listViewPage.PageSize;
+                int pageIndex = rowIndex / listViewPage.PageSize;
                 // Moves up only when a row above exists or the user has paged away from the
-                // selected row; with nothing selected, num is -1 and num3 is 0.
-                if (num > 0 || num3 + 1 != listViewPage.CurPage)
+                // selected row; with nothing selected, rowIndex is -1 and pageIndex is 0.
+                if (rowIndex > 0 || pageIndex + 1 != listViewPage.CurPage)
                 {
                     // The user paged elsewhere, so selection jumps to the last row of the visible
                     // page, clamped to the list end when the last page is short.
-                    if (num3 + 1 != listViewPage.CurPage)
+                    if (pageIndex + 1 != listViewPage.CurPage)
                     {
-                        num3 = listViewPage.CurPage - 1;
-                        num = listViewPage.CurPage * listViewPage.PageSize - 1;
-                        if (num >= num2)
+                        pageIndex = listViewPage.CurPage - 1;
+                        rowIndex = listViewPage.CurPage * listViewPage.PageSize - 1;
+                        if (rowIndex >= rowCount)
                         {
-                            num = num2 - 1;
+                            rowIndex = rowCount - 1;
                         }
                     }
                     else
                     {
-                        num--;
+                        rowIndex--;
                     }
 
-                    object parameter = ((vm.PresetItemDialogModel.SelectQueryType == "0") ? ((object)vm.PresetItemDialogModel.Items[num]) : ((object)vm.PresetItemDialogModel.ClsItems[num]));
+                    object parameter = ((vm.PresetItemDialogModel.SelectQueryType == "0") ? ((object)vm.PresetItemDialogModel.Items[rowIndex]) : ((object)vm.PresetItemDialogModel.ClsItems[rowIndex]));
                     vm.SelectCommand.Execute(parameter);
                     // Stepping above the first row of the page scrolls the pager back one page.
-                    if (num / listViewPage.PageSize < num3)
+                    if (rowIndex / listViewPage.PageSize < pageIndex)
                     {
                         listViewPage.UpAction();
                     }
@@ -207,34 +207,34 @@ public partial class PresetItemDialog : UserControl
         {
             if (vm != null)
             {
-                int num = GetCurSelectRowIndex();
+                int rowIndex = GetCurSelectRowIndex();
                 ListViewPage listViewPage = listpage;
-                int num2 = vm.PresetItemDialogModel.Items.Count;
+                int rowCount = vm.PresetItemDialogModel.Items.Count;
                 if (vm.PresetItemDialogModel.SelectQueryType == "1")
                 {
                     listViewPage = listClsPage;
-                    num2 = vm.PresetItemDialogModel.ClsItems.Count;
+                    rowCount = vm.PresetItemDialogModel.ClsItems.Count;
                 }
 
-                int num3 = num / listViewPage.PageSize;
+                int pageIndex = rowIndex / listViewPage.PageSize;
                 // Moves down only while a next row exists, so the last row stays selected.
-                if (num + 1 < num2)
+                if (rowIndex + 1 < rowCount)
                 {
                     // The user paged elsewhere, so selection jumps to the first row of the visible
                     // page.
-                    if (num3 + 1 != listViewPage.CurPage)
+                    if (pageIndex + 1 != listViewPage.CurPage)
                     {
-                        num3 = listViewPage.CurPage - 1;
-                        num = num3 * listViewPage.PageSize;
+                        pageIndex = listViewPage.CurPage - 1;
+                        rowIndex = pageIndex * listViewPage.PageSize;
                     }
                     else
                     {
-                        num++;
+                        rowIndex++;
                     }
 
-                    object parameter = ((vm.PresetItemDialogModel.SelectQueryType == "0") ? ((object)vm.PresetItemDialogModel.Items[num]) : ((object)vm.PresetItemDialogModel.ClsItems[num]));
+                    object parameter = ((vm.PresetItemDialogModel.SelectQueryType == "0") ? ((object)vm.PresetItemDialogModel.Items[rowIndex]) : ((object)vm.PresetItemDialogModel.ClsItems[rowIndex]));
                     vm.SelectCommand.Execute(parameter);
-                    if (num / listViewPage.PageSize > num3)
+                    if (rowIndex / listViewPage.PageSize > pageIndex)
                     {
                         listViewPage.DownAction();
                     }
