@@ -85,12 +85,12 @@ namespace Km_CardLibrary.KmCardAll
                 if (CardParm.CscCom.Contains("com"))
                 {
                     // 打开串口设备
-                    IcDev = (int)ic_init(GetCom(CardParm.CscCom), CardParm.BoundRate);
+                    IcDev = ic_init(GetCom(CardParm.CscCom), CardParm.BoundRate);
                 }
                 else
                 {
                     // 打开USB设备
-                    IcDev = (int)ic_usbinit();
+                    IcDev = ic_usbinit();
                 }
                 // Both open calls signal failure with a value of zero or less; only a positive
                 // handle is used by the calls that follow.
@@ -100,7 +100,7 @@ namespace Km_CardLibrary.KmCardAll
                     return false;
                 }
                 Int16 iDevStatus = 0;
-                iRet = (int)get_status(IcDev, ref iDevStatus);
+                iRet = get_status(IcDev, ref iDevStatus);
                 DevStatus = iDevStatus;
                 if (iRet != 0)
                 {
@@ -116,7 +116,7 @@ namespace Km_CardLibrary.KmCardAll
                         CardParm.Message = "请插卡后再执行此操作！";
                         return false;
                     }
-                    iRet = (int)chk_4442(IcDev);
+                    iRet = chk_4442(IcDev);
                     if (iRet != 0)
                     {
                         CardParm.Message = "检查卡型失败!";
@@ -128,7 +128,7 @@ namespace Km_CardLibrary.KmCardAll
                     if (CardParm.OperType != "ReadCard")
                     {
                         Int16 counter = 0;
-                        iRet = (int)rsct_4442(IcDev, ref counter);
+                        iRet = rsct_4442(IcDev, ref counter);
                         if (iRet != 0)
                         {
                             CardParm.Message = @"无效的卡!";
@@ -164,13 +164,13 @@ namespace Km_CardLibrary.KmCardAll
                         // The PIN is always sent as 3 bytes. sendchar holds 4, and when it is
                         // replaced by the raw password bytes, a password shorter than 3 bytes
                         // leaves too little data for that length.
-                        iRet = (int)csc_4442(IcDev, 3, sendchar);
+                        iRet = csc_4442(IcDev, 3, sendchar);
                         if (iRet != 0)
                         {
                             // After a failed PIN check the counter is read again, so the message
                             // reflects the try this check just used.
                             counter = 0;
-                            iRet = (int)rsct_4442(IcDev, ref counter);
+                            iRet = rsct_4442(IcDev, ref counter);
                             if (iRet != 0)
                             {
                                 CardParm.Message = @"客户库密码校验错误，无效的卡!";
@@ -234,12 +234,12 @@ namespace Km_CardLibrary.KmCardAll
                 if (CardParm.CscCom.Contains("com"))
                 {
                     // 打开串口设备
-                    IcDev = (int)ic_init(GetCom(CardParm.CscCom), CardParm.BoundRate);
+                    IcDev = ic_init(GetCom(CardParm.CscCom), CardParm.BoundRate);
                 }
                 else
                 {
                     // 打开USB设备
-                    IcDev = (int)ic_usbinit();
+                    IcDev = ic_usbinit();
                 }
                 if (IcDev <= 0)
                 {
@@ -247,7 +247,7 @@ namespace Km_CardLibrary.KmCardAll
                     return false;
                 }
                 Int16 iDevStatus = 0;
-                iRet = (int)get_status(IcDev, ref iDevStatus);
+                iRet = get_status(IcDev, ref iDevStatus);
                 DevStatus = iDevStatus;
                 if (iRet != 0)
                 {
@@ -259,14 +259,14 @@ namespace Km_CardLibrary.KmCardAll
                     CardParm.Message = "请插卡后再执行此操作！";
                     return false;
                 }
-                iRet = (int)chk_4442(IcDev);
+                iRet = chk_4442(IcDev);
                 if (iRet != 0)
                 {
                     CardParm.Message = "检查卡型失败!";
                     return false;
                 }
                 Int16 counter = 0;
-                iRet = (int)rsct_4442(IcDev, ref counter);
+                iRet = rsct_4442(IcDev, ref counter);
                 if (iRet != 0)
                 {
                     CardParm.Message = @"无效的卡!";
@@ -290,7 +290,7 @@ namespace Km_CardLibrary.KmCardAll
                 // The factory PIN is tried first. Only if it is accepted is the customer PIN
                 // written through ChangeKey; otherwise the customer PIN is tried, so a card that
                 // has already been set up also passes.
-                iRet = (int)csc_4442(IcDev, 3, sendchar);
+                iRet = csc_4442(IcDev, 3, sendchar);
                 if (iRet != 0)
                 {
                     sendchar = new byte[4];
@@ -305,13 +305,13 @@ namespace Km_CardLibrary.KmCardAll
                     {
                         asc_hex(buffer, sendchar, buffer.Length);
                     }
-                    iRet = (int)csc_4442(IcDev, 3, sendchar);
+                    iRet = csc_4442(IcDev, 3, sendchar);
                     if (iRet != 0)
                     {
                         // Reaching this point means two PIN checks may have failed in this call,
                         // so up to two tries can be gone.
                         counter = 0;
-                        iRet = (int)rsct_4442(IcDev, ref counter);
+                        iRet = rsct_4442(IcDev, ref counter);
                         if (iRet != 0)
                         {
                             CardParm.Message = @"客户库密码和出厂密码都校验错误，无效的卡!";
@@ -497,7 +497,7 @@ namespace Km_CardLibrary.KmCardAll
                 }
                 // wsc_4442 needs a card opened and unlocked by csc_4442; this method does neither,
                 // so it is only called after a successful PIN check.
-                if (((int)wsc_4442(IcDev, 3, sendchar)) != 0)
+                if (wsc_4442(IcDev, 3, sendchar) != 0)
                 {
                     CardParm.Message = @"修改密码错误!";
                     return false;
@@ -558,7 +558,7 @@ namespace Km_CardLibrary.KmCardAll
             {
                 // ic_exit is called only when the device still answers a status query; either way
                 // the handle and status are reset, and the method always reports success.
-                if (((int)get_status(IcDev, ref iDevStatus)) == 0)
+                if (get_status(IcDev, ref iDevStatus) == 0)
                 {
                     ic_exit(IcDev);
                 }
