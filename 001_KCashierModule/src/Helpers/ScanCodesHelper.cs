@@ -164,7 +164,7 @@ namespace K.CashierModule.Helpers
             {
                 // With two samples, a ratio above 3 (e.g. 10 and 40 ms) counts as human; a zero
                 // minimum is replaced by 0.01 to avoid dividing by zero.
-                if ((double)durations.Max() / ((double)(durations.Min() == 0 ? 0.01 : durations.Min())) > 3) return false;
+                if (durations.Max() / ((double)(durations.Min() == 0 ? 0.01 : durations.Min())) > 3) return false;
             }
 
             var avg = durations.Average();

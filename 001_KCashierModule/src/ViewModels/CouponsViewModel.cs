@@ -251,7 +251,7 @@ namespace K.CashierModule.ViewModels
                         }
                         else
                         {
-                            index -= (int)(rowCount);
+                            index -= rowCount;
                         }
                     }
                     else
@@ -413,7 +413,7 @@ namespace K.CashierModule.ViewModels
                                 // nothing is selected, page 1 opens.
                                 CouponsListModel.CurrentPage = index / CouponsListModel.PageSize + 1;
 
-                                List<CouponsModel> cur = CouponsListModel.Coupons.Skip((CouponsListModel.CurrentPage - 1) * (int)CouponsListModel.PageSize).Take((int)CouponsListModel.PageSize).ToList<CouponsModel>();
+                                List<CouponsModel> cur = CouponsListModel.Coupons.Skip((CouponsListModel.CurrentPage - 1) * CouponsListModel.PageSize).Take(CouponsListModel.PageSize).ToList<CouponsModel>();
                                 CouponsListModel.CurrentCoupons = new ObservableCollection<CouponsModel>(cur);
 
                                 isSellLoaded = true;
@@ -437,7 +437,7 @@ namespace K.CashierModule.ViewModels
                             }
                             CouponsListModel.CurrentPage = index / CouponsListModel.PageSize + 1;
 
-                            List<CouponsModel> cur = CouponsListModel.Coupons.Skip((CouponsListModel.CurrentPage - 1) * (int)CouponsListModel.PageSize).Take((int)CouponsListModel.PageSize).ToList<CouponsModel>();
+                            List<CouponsModel> cur = CouponsListModel.Coupons.Skip((CouponsListModel.CurrentPage - 1) * CouponsListModel.PageSize).Take(CouponsListModel.PageSize).ToList<CouponsModel>();
                             CouponsListModel.CurrentCoupons = new ObservableCollection<CouponsModel>(cur);
 
                             if (isShowCardReason || isReset)
@@ -455,7 +455,7 @@ namespace K.CashierModule.ViewModels
                             loadType = "w";
                             CouponsListModel.SelectedUseds = loadType;
                             CouponsListModel.Coupons = new ObservableCollection<CouponsModel>(CouponsListModel.NoUseCouponList);
-                            List<CouponsModel> cur = CouponsListModel.Coupons.Take<CouponsModel>((int)(CouponsListModel.PageSize)).ToList<CouponsModel>();
+                            List<CouponsModel> cur = CouponsListModel.Coupons.Take<CouponsModel>(CouponsListModel.PageSize).ToList<CouponsModel>();
                             CouponsListModel.CurrentPage = 1;
                             CouponsListModel.CurrentCoupons = new ObservableCollection<CouponsModel>(cur);
 
@@ -565,7 +565,7 @@ namespace K.CashierModule.ViewModels
                 }
             }
             IsShowResetButton(CouponsListModel.Coupons);
-            List<CouponsModel> cur = CouponsListModel.Coupons.Take<CouponsModel>((int)(CouponsListModel.PageSize)).ToList<CouponsModel>();
+            List<CouponsModel> cur = CouponsListModel.Coupons.Take<CouponsModel>(CouponsListModel.PageSize).ToList<CouponsModel>();
             CouponsListModel.CurrentCoupons = new ObservableCollection<CouponsModel>(cur);
             CouponsListModel.TotalPage = CouponsListModel.Coupons.Count % CouponsListModel.PageSize > 0 ? CouponsListModel.Coupons.Count / CouponsListModel.PageSize + 1 : CouponsListModel.Coupons.Count / CouponsListModel.PageSize;
 
@@ -1040,12 +1040,12 @@ namespace K.CashierModule.ViewModels
         {
             // If Coupons is null, cur is null and the ObservableCollection constructor below
             // throws.
-            List<CouponsModel> cur = CouponsListModel.Coupons?.Skip(((int)obj.Info - 1) * (int)CouponsListModel.PageSize).Take((int)CouponsListModel.PageSize).ToList<CouponsModel>();
+            List<CouponsModel> cur = CouponsListModel.Coupons?.Skip((obj.Info - 1) * CouponsListModel.PageSize).Take(CouponsListModel.PageSize).ToList<CouponsModel>();
             CouponsListModel.CurrentCoupons = new ObservableCollection<CouponsModel>(cur);
 
             // The first coupon on the new page is selected, since Index is zero-based: page 3 with
             // PageSize 8 selects Index 16.
-            int index = ((int)obj.Info - 1) * CouponsListModel.PageSize;
+            int index = (obj.Info - 1) * CouponsListModel.PageSize;
             CouponsModel cm = null;
             foreach (var item in CouponsListModel.Coupons)
             {

@@ -181,7 +181,7 @@ namespace K.CashierModule.Helpers.PrintTool
                 int.TryParse(content.weight, out weight);
                 // Weight is a percentage of the line, e.g. 50 on a 48-character line gives 24
                 // characters.
-                width = (int)((decimal)charWidth / (new decimal(100)) * (decimal)(weight));     //根据权重计算字符宽度
+                width = (int)(charWidth / (new decimal(100)) * weight);     //根据权重计算字符宽度
             }
 
             int spacenum = 8;

@@ -355,7 +355,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     }
 
 
-                    DataModel.TotalListPage = (int)((AllPlanList.Count + DataModel.PageListSize - 1) / DataModel.PageListSize);
+                    DataModel.TotalListPage = (AllPlanList.Count + DataModel.PageListSize - 1) / DataModel.PageListSize;
                     DataModel.PlanList = new ObservableCollection<RechargePlanModel>(AllPlanList?.Skip((DataModel.CurrentListPage - 1) * DataModel.PageListSize).Take(DataModel.PageListSize));
                     SelectPlan(DataModel.PlanList.FirstOrDefault());
                 }
