@@ -266,12 +266,12 @@ namespace K.CashierModule.ViewModels.CommonDialog
         /// <param name="tipMsg"></param>
         private void SetTopTips(TipMsgEntity tipMsg)
         {
-            Application.Current.Dispatcher.Invoke((Action)(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 // The message goes into a query-style string, so any '&' or '=' in it would split
                 // into further parameters.
                 dialogService.Show("InfoDialog", new DialogParameters($"isnotify={tipMsg.IsNotifySuccess}&message={tipMsg.Message}"), null);
-            }));
+            });
         }
 
         private void ChangeKeyBordType(bool isNumber)

@@ -947,7 +947,7 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
                 model.total_integral = runUnionPayResult.TotalIntegral.ToString();
             }
             Response<RefundPayDataModel> result = dataService.RefundPay(model);
-            Application.Current.Dispatcher.Invoke((Action)delegate
+            Application.Current.Dispatcher.Invoke(delegate
             {
                 // For balance or paid errors with data, the fail dialog's outcome replaces result;
                 // if that dialog returns nothing, result is null and result.Code throws.
@@ -1178,7 +1178,7 @@ public class RefundPayViewModel : BaseViewModel, IDialogAware
         Task.Factory.StartNew(delegate
         {
             Response<RefundPayDataModel> result = dataService.RefundPay(model);
-            Application.Current.Dispatcher.Invoke((Action)delegate
+            Application.Current.Dispatcher.Invoke(delegate
             {
                 pay.ShowLoading = false;
                 if (result.Code == CodeType.Success)

@@ -221,7 +221,7 @@ namespace K.CashierModule.ViewModels.V2 {
         /// isPractice is true. Sale printing is re-enabled only when no user is passed.
         /// </summary>
         private void Reset(string user = "", bool isPractice = false) {
-            CurrentView.Dispatcher.Invoke((Action)(() => {
+            CurrentView.Dispatcher.Invoke(() => {
                 GlobalClass.IsReStart = true;
                 CommHelper.KillProcess("km_readcard");
                 if (ResoucesHelper.IsPracticeModel()) {
@@ -243,7 +243,7 @@ namespace K.CashierModule.ViewModels.V2 {
                 UpdateQuickKey();
                 UpdateVipInfo();
                 isResetApp = true;
-            }));
+            });
         }
         public bool IsItemQueryMode() {
             return false;

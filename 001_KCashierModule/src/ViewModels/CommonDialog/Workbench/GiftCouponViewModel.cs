@@ -95,13 +95,13 @@ namespace K.CashierModule.ViewModels.CommonDialog.Workbench
                         // The stock warning is shown modally on the UI thread, and the stored
                         // stock message is reset once it is dismissed. Only after that does action
                         // close the dialog.
-                        Application.Current.Dispatcher.Invoke((Action)(() =>
+                        Application.Current.Dispatcher.Invoke(() =>
                         {
                             dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_tips}&message={result?.Data?.item_stock_message}&text={Lang.bt_understand}&EnterKeyText=Esc"), (dr) =>
                             {
                                 dataService.OrderResetItemStockMessage(GlobalClass.User.Token);
                             });
-                        }));
+                        });
                     }
                     // action is the frame's CloseFunc; calling it closes the dialog once the
                     // redemption succeeds, with Yes as the callers test.
