@@ -34,11 +34,11 @@ namespace K.WindowShell.Views
             // The handler waits at ApplicationIdle priority so pending layout and render work
             // finishes first. Only then does focus pass to the main window, which this splash
             // window may still have been covering when it closed.
-            this.Dispatcher.Invoke((Action)(() =>
+            this.Dispatcher.Invoke(() =>
             {
                 this.Focusable = false;
                 Application.Current.MainWindow?.Activate();
-            }), DispatcherPriority.ApplicationIdle);
+            }, DispatcherPriority.ApplicationIdle);
         }
     }
 }

@@ -244,10 +244,10 @@ namespace K.WindowShell.Views
                 Task.Factory.StartNew(() =>
                 {
                     TaskEx.Delay(100).Wait();
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         Application.Current.MainWindow.Activate();
-                    }));
+                    });
                     
                 });
             }
@@ -443,7 +443,7 @@ namespace K.WindowShell.Views
                 else
                 {
                     logger.Info("启动服务失败！");
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         // Any failure, including a null result, shows an error dialog. Dismissing
                         // it kills the process.
@@ -451,19 +451,19 @@ namespace K.WindowShell.Views
                         {
                             Process.GetCurrentProcess().Kill();
                         });
-                    }));
+                    });
                 }
             }
             catch (Exception ex)
             {
                 logger.Info(ex.Message);
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_servererror}&message={ex.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), dr =>
                     {
                         Process.GetCurrentProcess().Kill();
                     });
-                }));
+                });
             }
         }
 
