@@ -133,7 +133,7 @@ namespace K.CashierModule.ViewModels
                                 // weighing handler can find both the action and the item it
                                 // applies to.
                                 GlobalClass.PageMethod_Weight = "SelectItemBox";
-                                GlobalClass.PageObject_Weight = (object)addBoxItem;
+                                GlobalClass.PageObject_Weight = addBoxItem;
                                 NoPriceParamsModel item = new NoPriceParamsModel()
                                 {
                                     Code = currentItem?.Key,

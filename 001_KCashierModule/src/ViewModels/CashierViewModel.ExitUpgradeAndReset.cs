@@ -360,7 +360,7 @@ namespace K.CashierModule.ViewModels
                         if (retValue != null && retValue.Code == CodeType.Success)
                         {
                            
-                            var upgradeModel = retValue.Data as UpgradeData;
+                            var upgradeModel = retValue.Data;
                             string downloadUrl = upgradeModel.download_url;
                             string releaseVersion = upgradeModel.release_version;
                             if (double.Parse(releaseVersion) > double.Parse(GlobalClass.AppVer))

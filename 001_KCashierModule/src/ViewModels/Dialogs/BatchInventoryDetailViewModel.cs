@@ -82,7 +82,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             });
             eventDic.Add(eventAggregator.GetEvent<ShowItemModifyPageEvent>(), token);
             token = eventAggregator.GetEvent<BusTipActionEvent>().Subscribe(o => { RepeatCommite(o); });
-            eventDic.Add((EventBase)eventAggregator.GetEvent<BusTipActionEvent>(), token);
+            eventDic.Add(eventAggregator.GetEvent<BusTipActionEvent>(), token);
 
             LoadCommand = new DelegateCommand<BatchInventoryDetailView>(LoadData);
             QueryItemCommand = new DelegateCommand(QueryItem);

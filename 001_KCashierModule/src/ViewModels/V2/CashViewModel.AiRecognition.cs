@@ -529,7 +529,7 @@ namespace K.CashierModule.ViewModels.V2
             if (imgbase.Code == "0")
             {
                 var img = ControlHelper.decodeBase64ToImage(imgbase.ImageBase64);
-                CurrentView.img.Source = (ImageSource)img;
+                CurrentView.img.Source = img;
             }
             else
             {

@@ -471,7 +471,7 @@ namespace K.CashierModule.ViewModels.V2
             if (DataModel.IsQueryEditMode)
             {
                 DataModel.IsQueryEditMode = false;
-                ((TextBox)CurrentView.txtQuery).Text = "";
+                CurrentView.txtQuery.Text = "";
             }
 
             // 客显操作

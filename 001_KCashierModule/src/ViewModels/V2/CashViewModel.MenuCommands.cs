@@ -47,7 +47,7 @@ namespace K.CashierModule.ViewModels.V2
             // packed into the dialog's key=value&key=value parameter string. Whatever the dialog
             // returns under "result" is reversed with the same helper called with false before it
             // is deserialized.
-            dialogService.ShowDialog(typeof(VoucherPayFailView).Name, new DialogParameters($"title={result.Data?.title}&message={((Response)result).Message}&eventtype={EventsType.HodVerification}&items={del}&onlineshowpay={result.Data?.online_show_pay}&onlinepayassist={result.Data?.online_pay_assist}&onlinepayamount={result.Data?.online_pay_amount}"),
+            dialogService.ShowDialog(typeof(VoucherPayFailView).Name, new DialogParameters($"title={result.Data?.title}&message={result.Message}&eventtype={EventsType.HodVerification}&items={del}&onlineshowpay={result.Data?.online_show_pay}&onlinepayassist={result.Data?.online_pay_assist}&onlinepayamount={result.Data?.online_pay_amount}"),
                new Action<IDialogResult>((dr) =>
                {
                    if (dr.Result == ButtonResult.Yes)
@@ -592,7 +592,7 @@ namespace K.CashierModule.ViewModels.V2
                 GlobalClass.IsActive = false;
 
 
-                string url = ((ErpUrlDataModel)resp.Data).url;
+                string url = resp.Data.url;
 
                 // Only absolute http or https URLs are handed to the shell. Any other value is
                 // skipped without a tip.

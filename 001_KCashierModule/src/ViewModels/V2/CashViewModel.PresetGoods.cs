@@ -49,7 +49,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 DataModel.IsQueryEditMode = false;
                 //清除标签输入框的条件
-                ((System.Windows.Controls.TextBox)CurrentView.txtQuery).Text = "";
+                CurrentView.txtQuery.Text = "";
             }
             #endregion
 

@@ -235,7 +235,7 @@ namespace K.CashierModule.ViewModels.V2
                 {
                     lock (UpgradeLock)
                     {
-                        if (!(bool)isUpgradeComlete)
+                        if (!isUpgradeComlete)
                         {
                             logger?.Info("当前升级文件路径:" + GlobalClass.HeartbeatData?.Upgrade_file_path);
                             CopyUpdateExeToLocal(GlobalClass.HeartbeatData?.Upgrade_file_path);
@@ -488,7 +488,7 @@ namespace K.CashierModule.ViewModels.V2
                     TaskExHelper.Run(() =>
                     {
                         //打开秤出问题，进行记录
-                        if ((string)_eventsType != EventsType.SetSaleType.ToString())
+                        if (_eventsType != EventsType.SetSaleType.ToString())
                         {
                             dataService.MessageSave(new MessageSaveModel
                             {

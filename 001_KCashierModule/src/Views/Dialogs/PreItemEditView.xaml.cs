@@ -39,7 +39,7 @@ public partial class PreItemEditView : UserControl
         {
             // A click that lands outside any ItemsControl inside the grid closes the host window,
             // so tapping the backdrop dismisses the dialog.
-            if (vm != null && !GetElementFromPoint<ItemsControl>((UIElement)sender, e.GetPosition((IInputElement)(UIElement)sender)))
+            if (vm != null && !GetElementFromPoint<ItemsControl>((UIElement)sender, e.GetPosition((UIElement)sender)))
             {
                 Window.GetWindow(this).Close();
             }

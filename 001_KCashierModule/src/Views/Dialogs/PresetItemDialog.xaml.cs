@@ -191,7 +191,7 @@ public partial class PresetItemDialog : UserControl
                         rowIndex--;
                     }
 
-                    object parameter = ((vm.PresetItemDialogModel.SelectQueryType == "0") ? ((object)vm.PresetItemDialogModel.Items[rowIndex]) : ((object)vm.PresetItemDialogModel.ClsItems[rowIndex]));
+                    object parameter = ((vm.PresetItemDialogModel.SelectQueryType == "0") ? vm.PresetItemDialogModel.Items[rowIndex] : vm.PresetItemDialogModel.ClsItems[rowIndex]);
                     vm.SelectCommand.Execute(parameter);
                     // Stepping above the first row of the page scrolls the pager back one page.
                     if (rowIndex / listViewPage.PageSize < pageIndex)
@@ -232,7 +232,7 @@ public partial class PresetItemDialog : UserControl
                         rowIndex++;
                     }
 
-                    object parameter = ((vm.PresetItemDialogModel.SelectQueryType == "0") ? ((object)vm.PresetItemDialogModel.Items[rowIndex]) : ((object)vm.PresetItemDialogModel.ClsItems[rowIndex]));
+                    object parameter = ((vm.PresetItemDialogModel.SelectQueryType == "0") ? vm.PresetItemDialogModel.Items[rowIndex] : vm.PresetItemDialogModel.ClsItems[rowIndex]);
                     vm.SelectCommand.Execute(parameter);
                     if (rowIndex / listViewPage.PageSize > pageIndex)
                     {

@@ -377,7 +377,7 @@ namespace K.CashierModule.Views.Dialogs
                     decimal amt = 0.00m;
                     // The amount box's current text is stored in UpdateAmt before EditCommand
                     // runs; a failed parse stores 0.
-                    decimal.TryParse(((TextBox)txtAmt).Text, out amt);
+                    decimal.TryParse(txtAmt.Text, out amt);
                     vm.RefundGoodDetailModel.UpdateAmt = amt;
                     vm.EditCommand.Execute(tag);
                     SelectItem(tag, false);
