@@ -132,7 +132,7 @@ namespace K.SystemInitModule.Views
             }
             if (durations.Count == 2)
             {
-                if ((double)durations.Max() / ((double)(durations.Min() == 0 ? 0.01 : durations.Min())) > 3) return false;
+                if (durations.Max() / ((double)(durations.Min() == 0 ? 0.01 : durations.Min())) > 3) return false;
             }
             var avg = durations.Average();
             if (durations.Count >= 15 && avg <= 75)
