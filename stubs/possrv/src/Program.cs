@@ -524,7 +524,7 @@ namespace PosSrv
                 case "PayPreInfo":
                     var bill = Paying(A("scene"));
                     if (bill == null || bill.Total <= 0 && bill.lines.Count == 0) return Fail("没有待支付的单据");
-                    return Ok(name == "PayInfo" ? (object)new OrderPayInfoModel { is_quick_pay = "0", has_gift = bill == cart && HasGift(bill) ? "1" : "0" }
+                    return Ok(name == "PayInfo" ? new OrderPayInfoModel { is_quick_pay = "0", has_gift = bill == cart && HasGift(bill) ? "1" : "0" }
                         : new PayPreInfoModel { result = "1", total_qty = Q(bill.lines.Sum(l => l.qty)), payable_amount = S(bill.Owed), discount_amount = "0.00", exchange_amount = "0.00" });
                 case "OrderPay":
                     var paying = Paying(A("scene"));
