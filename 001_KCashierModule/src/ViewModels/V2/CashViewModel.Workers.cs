@@ -31,16 +31,14 @@ namespace K.CashierModule.ViewModels.V2
             // The local AI picture named after the item key wins. After that comes a matched
             // image's local path, and last its URL, which is null when no match exists.
             string text = Path.Combine(GlobalClass.AiPicPath, item.Key + ".jpg");
-            bool flag = FileHelper.IsImageExist(text);
-            if (flag)
+            if (FileHelper.IsImageExist(text))
             {
                 item.AiImageUrl = text;
             }
             else
             {
                 AIMatchImage aImatchImage = GlobalClass.AiMatchImages.FirstOrDefault((AIMatchImage x) => x.Key == item.Key);
-                bool flag2 = aImatchImage != null && !string.IsNullOrEmpty(aImatchImage.Path) && FileHelper.IsImageExist(aImatchImage.Path);
-                if (flag2)
+                if (aImatchImage != null && !string.IsNullOrEmpty(aImatchImage.Path) && FileHelper.IsImageExist(aImatchImage.Path))
                 {
                     item.AiImageUrl = aImatchImage.Path;
                 }
@@ -77,8 +75,7 @@ namespace K.CashierModule.ViewModels.V2
         {
             // The options are changed only when the dialog closed with Yes. Otherwise the caller's
             // ref values stay as they were.
-            bool flag = dr.Result == ButtonResult.Yes;
-            if (flag)
+            if (dr.Result == ButtonResult.Yes)
             {
                 isVipQuickPay = dr.Parameters.GetValue<bool>("isVipQuickPay");
                 memberCodePay = dr.Parameters.GetValue<bool>("member_code_pay");
@@ -87,8 +84,7 @@ namespace K.CashierModule.ViewModels.V2
 
         private void OnVipPayChoiceClosed(IDialogResult drm, bool isVipQuickPay, string vipNo)
         {
-            bool flag = drm.Result == ButtonResult.Yes;
-            if (flag)
+            if (drm.Result == ButtonResult.Yes)
             {
                 // Choosing Yes sends a fixed fast-payment command string instead of the member
                 // payment path.
@@ -197,8 +193,7 @@ namespace K.CashierModule.ViewModels.V2
 
         private void OnVipFastPayPasswordClosed(IDialogResult dr)
         {
-            bool flag = dr.Result == ButtonResult.OK;
-            if (flag)
+            if (dr.Result == ButtonResult.OK)
             {
                 this.VipFastPay("1");
             }
@@ -225,16 +220,13 @@ namespace K.CashierModule.ViewModels.V2
                 // The result string is restored before parsing. The second argument is false,
                 // whereas a true value would replace the exception text rather than restore it.
                 text = CommHelper.ReplaceOrRestoreExceptionString(text, false);
-                bool flag = !string.IsNullOrEmpty(text);
-                if (flag)
+                if (!string.IsNullOrEmpty(text))
                 {
                     Response<PayDataModel> result = JsonConvert.DeserializeObject<Response<PayDataModel>>(text);
-                    bool flag2 = result != null && result.Code == CodeType.Success;
-                    if (flag2)
+                    if (result != null && result.Code == CodeType.Success)
                     {
                         this.logger?.Info("移动支付完成");
-                        bool flag3 = result.Data.Finished == "1";
-                        if (flag3)
+                        if (result.Data.Finished == "1")
                         {
                             // Passing true marks this as a completion from an outside payment
                             // path. A successful response that is not yet finished does nothing
@@ -244,8 +236,7 @@ namespace K.CashierModule.ViewModels.V2
                     }
                     else
                     {
-                        bool flag4 = result != null && result.Code == CodeType.会员有密;
-                        if (flag4)
+                        if (result != null && result.Code == CodeType.会员有密)
                         {
                             this.logger.Info("微信付款码识别会员,会员资产密码效验");
                             // The server's amount is preferred. The cart total is only a fallback
@@ -253,8 +244,7 @@ namespace K.CashierModule.ViewModels.V2
                             string vipAmount = result.Data?.amount ?? this.DataModel.Total;
                             this.dialogService.ShowDialog(typeof(VipPayPwdView).Name, new DialogParameters("amt=" + vipAmount + "&vipno=" + this.DataModel.VipNo + "&scene_str=0"), delegate (IDialogResult drPwd)
                             {
-                                bool flag5 = drPwd.Result == ButtonResult.OK;
-                                if (flag5)
+                                if (drPwd.Result == ButtonResult.OK)
                                 {
                                     // The fast-payment argument joins the scanned code, the mode
                                     // and the confirmed amount with the "#`" separator. The amount
@@ -286,8 +276,7 @@ namespace K.CashierModule.ViewModels.V2
                             }
                             else
                             {
-                                bool flag6 = result != null && result.Code == CodeType.礼券金额超过使用限制;
-                                if (flag6)
+                                if (result != null && result.Code == CodeType.礼券金额超过使用限制)
                                 {
                                     this.voiceService?.Speaking(VoiceEnum.SCPts);
                                     this.FastPayVoucherFail(result);
@@ -333,8 +322,7 @@ namespace K.CashierModule.ViewModels.V2
                     payModel.pay_order = result.FlowNo;
                     payModel.pay_no = result.PayNo;
                     Response<PayDataModel> payresult = this.dataService.OrderPay(payModel);
-                    bool flag = payresult != null && payresult.Code == CodeType.Success;
-                    if (flag)
+                    if (payresult != null && payresult.Code == CodeType.Success)
                     {
                         this.logger?.Info("移动支付完成");
                         if (payresult.Data.Finished == "1")
