@@ -30,8 +30,7 @@ namespace K.CashierModule.Helpers
             BarcodeWriter writer = new BarcodeWriter();
             writer.Format = BarcodeFormat.QR_CODE;
             writer.Options = options;
-            Bitmap map = writer.Write(asset);
-            return map;
+            return writer.Write(asset);
         }
 
         /// <summary>

@@ -1007,8 +1007,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     model.is_confirm = isconfirm;
                 }
-                Response<PayDataModel> ret = dataService.OrderPay(model);
-                return ret;
+                return dataService.OrderPay(model);
             });
             Response<PayDataModel> res = task.Result;
             // These two codes carry a balance breakdown in the message. The text is split into

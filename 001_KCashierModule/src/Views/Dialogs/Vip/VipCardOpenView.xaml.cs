@@ -229,8 +229,7 @@ namespace K.CashierModule.Views.Dialogs.Vip
             // Scroll and icon state is refreshed before validation, so a check that moves focus
             // still leaves the layout matching the focused field.
             SetLocation();
-            var result = Verify();
-            return result;
+            return Verify();
         }
         /// <summary>
         /// 页面功能快捷键
