@@ -267,8 +267,7 @@ namespace K.CashierModule.ViewModels.V2
                             // Code 505 (VipFullPayDiscountFail) reopens PaymentView with the
                             // scanned code and the vipFullPay source, and the closing callback is
                             // intentionally empty.
-                            bool flag5 = result != null && result.Code == CodeType.VipFullPayDiscountFail;
-                            if (flag5)
+                            if (result != null && result.Code == CodeType.VipFullPayDiscountFail)
                             {
                                 this.dialogService.ShowDialog("PaymentView", new DialogParameters("inputCode=" + codeStr + "&inputSrc=vipFullPay"), delegate (IDialogResult br)
                                 {
