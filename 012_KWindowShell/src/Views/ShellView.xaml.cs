@@ -443,28 +443,29 @@ namespace K.WindowShell.Views
                 else
                 {
                     logger.Info("启动服务失败！");
-                    Application.Current.Dispatcher.Invoke(() =>
-                    {
-                        // Any failure, including a null result, shows an error dialog. Dismissing
-                        // it kills the process.
-                        dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_servererror}&message={result?.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), dr =>
-                        {
-                            Process.GetCurrentProcess().Kill();
-                        });
-                    });
+                    // Any failure, including a null result, shows an error dialog.
+                    ShowServiceStartFail(result?.Message);
                 }
             }
             catch (Exception ex)
             {
                 logger.Info(ex.Message);
-                Application.Current.Dispatcher.Invoke(() =>
-                {
-                    dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_servererror}&message={ex.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), dr =>
-                    {
-                        Process.GetCurrentProcess().Kill();
-                    });
-                });
+                ShowServiceStartFail(ex.Message);
             }
+        }
+
+        /// <summary>
+        /// Shows why the local service could not be started; dismissing the dialog kills the process.
+        /// </summary>
+        private void ShowServiceStartFail(string message)
+        {
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={Lang.label_servererror}&message={message}&text={Lang.bt_understand}&EnterKeyText=Esc"), dr =>
+                {
+                    Process.GetCurrentProcess().Kill();
+                });
+            });
         }
 
         /// <summary>
