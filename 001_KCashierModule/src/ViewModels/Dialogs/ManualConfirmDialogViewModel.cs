@@ -161,14 +161,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                         }
                         else
                         {
-                            dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail" +
-                                                                                        $"&title={Lang.label_pay_fail}" +
-                                                                                        $"&message={result?.Message}" +
-                                                                                        $"&text={Lang.bt_understand}" +
-                                                                                        $"&EnterKeyText=Enter"), null);
-                            ManualConfirmDialogModel.TipTxt = result?.Message;
-                            currentView.txt.Focus();
-                            currentView.txt.SelectAll();
+                            ShowPayFail(result?.Message);
                         }
                     }));
                 }).ContinueWith((t) =>
@@ -179,20 +172,26 @@ namespace K.CashierModule.ViewModels.Dialogs
                     if (t.IsFaulted)
                     {
                         string errorMessage = t.Exception?.GetBaseException().Message;
-                        Application.Current.Dispatcher.BeginInvoke(new Action(delegate
-                        {
-                            dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail" +
-                                                                                        $"&title={Lang.label_pay_fail}" +
-                                                                                        $"&message={errorMessage}" +
-                                                                                        $"&text={Lang.bt_understand}" +
-                                                                                        $"&EnterKeyText=Enter"), null);
-                            ManualConfirmDialogModel.TipTxt = errorMessage;
-                            currentView?.txt.Focus();
-                            currentView?.txt.SelectAll();
-                        }));
+                        Application.Current.Dispatcher.BeginInvoke(new Action(() => ShowPayFail(errorMessage)));
                     }
                 });
             }
+        }
+
+        /// <summary>
+        /// Shows a failed payment with its message, which also stays as the tip, and puts the
+        /// cursor back in the password box for another try.
+        /// </summary>
+        private void ShowPayFail(string message)
+        {
+            dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail" +
+                                                                        $"&title={Lang.label_pay_fail}" +
+                                                                        $"&message={message}" +
+                                                                        $"&text={Lang.bt_understand}" +
+                                                                        $"&EnterKeyText=Enter"), null);
+            ManualConfirmDialogModel.TipTxt = message;
+            currentView.txt.Focus();
+            currentView.txt.SelectAll();
         }
 
         /// <summary>
