@@ -223,7 +223,6 @@ namespace K.CashierModule.ViewModels.Dialogs.Integraldump
             DataModel.IsShowWait = true;
             TaskExHelper.Run(()=> 
             {
-                DataModel.IsShowWait = true;
                 // Request type "300" performs the conversion for the current member and the
                 // entered points.
                 var result = dataService.IntegralToBalance("300", DataModel.Vip?.VipNo, DataModel.RolloutIntegral);
