@@ -101,19 +101,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     if (result.Data.vips != null && result.Data.vips.Count > 0)
                     {
-                        foreach (var m in result.Data.vips)
-                        {
-                            QueryVip vip = GetVipByModel(m);
-                            // Matches are de-duplicated by VipNo, and the first occurrence wins.
-                            // With three rows where two share a VipNo, the list shows two entries.
-                            if (!QueryVipModel.Vips.Any(x => x.VipNo == vip.VipNo))
-                            {
-                                QueryVipModel.Vips.Add(vip);
-                            }
-                        }
-                        // The first match is checked by default so that Ok always has a selection.
-                        // FirstOrDefault gives null on an empty list, and Select ignores null.
-                        Select(QueryVipModel.Vips.FirstOrDefault());
+                        ShowVips(result.Data.vips);
                         if (QueryVipModel.Vips.Count == 1)
                         {
                             try
@@ -132,15 +120,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                                         if (result.Code == CodeType.Success && result.Data?.vips != null && result.Data.vips.Count > 0)
                                         {
                                             QueryVipModel.Vips.Clear();
-                                            foreach (var vm in result.Data.vips)
-                                            {
-                                                QueryVip icVip = GetVipByModel(vm);
-                                                if (!QueryVipModel.Vips.Any(x => x.VipNo == icVip.VipNo))
-                                                {
-                                                    QueryVipModel.Vips.Add(icVip);
-                                                }
-                                            }
-                                            Select(QueryVipModel.Vips.FirstOrDefault());
+                                            ShowVips(result.Data.vips);
                                         }
                                     }
                                 }
@@ -352,6 +332,26 @@ namespace K.CashierModule.ViewModels.Dialogs
             vip.UserId = m.user_id;
             vip.IsQuickPay = m.is_quick_pay;
             return vip;
+        }
+
+        /// <summary>
+        /// Lists the members a lookup found and checks the first one.
+        /// </summary>
+        private void ShowVips(List<QueryVipMListModel> vips)
+        {
+            foreach (var m in vips)
+            {
+                QueryVip vip = GetVipByModel(m);
+                // Matches are de-duplicated by VipNo, and the first occurrence wins.
+                // With three rows where two share a VipNo, the list shows two entries.
+                if (!QueryVipModel.Vips.Any(x => x.VipNo == vip.VipNo))
+                {
+                    QueryVipModel.Vips.Add(vip);
+                }
+            }
+            // The first match is checked by default so that Ok always has a selection.
+            // FirstOrDefault gives null on an empty list, and Select ignores null.
+            Select(QueryVipModel.Vips.FirstOrDefault());
         }
 
         private QueryVip GetVipByModel(QueryVipMListModel m)
