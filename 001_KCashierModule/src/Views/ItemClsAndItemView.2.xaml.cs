@@ -24,7 +24,7 @@ namespace K.CashierModule.Views
         /// </summary>
         private ItemClsAndItemViewModel _vm;
         private readonly ScanCodesHelper _codesHelper;
-        private bool _handlersAttached;
+        private bool _keyActionsWired;
         public ItemClsAndItemView()
         {
             InitializeComponent();
@@ -176,9 +176,9 @@ namespace K.CashierModule.Views
                     }
                 };
 
-                if (!_handlersAttached)
+                if (!_keyActionsWired)
                 {
-                    _handlersAttached = true;
+                    _keyActionsWired = true;
                     keycontrol.UpAction += () => { _vm?.ItemUpCommand.Execute(); };
                     keycontrol.DownAction += () => { _vm?.ItemDownCommand.Execute(); };
                     keycontrol.CloseAction += () => { if (_vm?.ClsAndItemModel.IsQuery ?? false) { _vm.ReturnCommand?.Execute(); } };
