@@ -184,10 +184,10 @@ namespace K.CashierModule.ViewModels.V2 {
             return data;
         }
         /// <summary>
-        /// Returns true straight away unless the power lookup reports operate "0". In that case the
-        /// result is true only if AuthorizeDialog's callback reports Yes before this method returns.
-        /// A failed lookup gives null data, which counts as granted here; GetUserPowerAuthority has
-        /// already shown the failure notice.
+        /// Returns true straight away when the power lookup succeeds with an operate other than "0".
+        /// For "0" the result is true only if AuthorizeDialog's callback reports Yes before this
+        /// method returns. A failed lookup gives null data, which counts as refused here;
+        /// GetUserPowerAuthority has already shown the failure notice.
         /// </summary>
         private bool CheckFunctionGrant(string name, string type) {
             bool flag = false;
@@ -201,7 +201,7 @@ namespace K.CashierModule.ViewModels.V2 {
                     }
                 });
             } else {
-                flag = true;
+                flag = data != null;
             }
             return flag;
         }
