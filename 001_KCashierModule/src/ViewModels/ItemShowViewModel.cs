@@ -460,7 +460,7 @@ namespace K.CashierModule.ViewModels
             bool ok = false;
             var pw = GetUserPowerAuthority("vip_consume");
             // Only operate "0" requires authorization. A null permission, for example when the
-            // lookup failed, lets consumption through. The result comes from the modal dialog's
+            // lookup failed, refuses consumption. The result comes from the modal dialog's
             // callback.
             if (pw?.operate == "0")
             {
@@ -476,7 +476,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                ok = true;
+                ok = pw != null;
             }
             return ok;
         }
