@@ -226,15 +226,15 @@ namespace K.CashierModule.ViewModels.V2
                         request.in_price = model.in_price;
                         request.in_saleman = model.in_saleman;
                     }
-                    // A null response throws on the next line, inside the dialog callback.
+                    // A null response falls through to the failure tip below.
                     Response<InputDataModel> result = dataService.OrderInput(request);
-                    if (result.Code == CodeType.Success)
+                    if (result?.Code == CodeType.Success)
                     {
                         RefreshCart();
                         ClearText();
                         _aiService.SetFeedBack(new SetFeedBackDto { AICode = result.Data?.ai_code, AICodeNew = result.Data?.ai_code_new });
                     }
-                    else if (result.Code == CodeType.ScanQRCodeError)
+                    else if (result?.Code == CodeType.ScanQRCodeError)
                     {
                         dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title={result?.Data?.title}&message={result?.Data?.message}&text={result?.Data?.ok}&EnterKeyText=Esc"), null);
                     }
@@ -267,9 +267,8 @@ namespace K.CashierModule.ViewModels.V2
                     {
                         DataModel.ShowLoadingVis = Visibility.Collapsed;
                     }
-                    // A null or failed fetch throws here. The exception stays in the continuation
-                    // task and is never observed.
-                    if (resultcart.Code == CodeType.Success)
+                    // A null or failed fetch leaves the cart as it is.
+                    if (resultcart?.Code == CodeType.Success)
                     {
                         RefreshCart(resultcart);
                     }
@@ -293,7 +292,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 result = dataService.OrderCart(GlobalClass.User.Token);
             }
-            if (result.Code == CodeType.Success)
+            if (result?.Code == CodeType.Success)
             {
                 CurrentView.Dispatcher.Invoke(new Action(() =>
                 {
@@ -328,7 +327,7 @@ namespace K.CashierModule.ViewModels.V2
             {
                 DataModel.HotMenuList?.Clear();
                 DataModel.MoreQuickOperates?.Clear();
-                if (result.Data?.Hot_Menu_List?.Count > 0)
+                if (result?.Data?.Hot_Menu_List?.Count > 0)
                 {
                     foreach (var info in result.Data.Hot_Menu_List)
                     {
@@ -370,9 +369,9 @@ namespace K.CashierModule.ViewModels.V2
                     // measures the wait itself.
                     _DoubleScreenStartSleepDt = System.DateTime.Now;
                     var sleep = 0d;
-                    if (!string.IsNullOrEmpty(result.Data?.dual_screen?.sleep))
+                    if (!string.IsNullOrEmpty(result?.Data?.dual_screen?.sleep))
                     {
-                        bool bln = double.TryParse(result.Data?.dual_screen?.sleep, out sleep);
+                        bool bln = double.TryParse(result?.Data?.dual_screen?.sleep, out sleep);
                         if (bln && sleep > 0)
                         {
                             // This blocks the UI thread for sleep whole seconds before the second
@@ -396,7 +395,7 @@ namespace K.CashierModule.ViewModels.V2
                             return;
                         }
                     }
-                    eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result.Data);
+                    eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result?.Data);
                 }));
             }
             catch (System.Exception ex)
