@@ -245,7 +245,7 @@ namespace K.CashierModule.ViewModels
                                     dr => { drResult = dr.Result; });
                             }
                             var resultcart = dataService.OrderCart(GlobalClass.User.Token);
-                            if (resultcart.Code == CodeType.Success)
+                            if (resultcart?.Code == CodeType.Success)
                             {
                                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(resultcart);
                                 if (resultcart.Data != null && resultcart.Data.List.Count > 0)
@@ -298,7 +298,7 @@ namespace K.CashierModule.ViewModels
                                 {
                                     ShowLoadingVis = Visibility.Collapsed;
                                 }
-                                if (resultcart1.Code == CodeType.Success && resultcart1.Data != null && resultcart1.Data.List.Count > 0)
+                                if (resultcart1?.Code == CodeType.Success && resultcart1.Data != null && resultcart1.Data.List.Count > 0)
                                 {
                                     ItemShowModel.MaskTxt = resultcart1.Data.List[int.Parse(resultcart1.Data.Row_current)].Name;
                                     ItemShowModel.MaskPrice = resultcart1.Data.List[int.Parse(resultcart1.Data.Row_current)].animation_price;
