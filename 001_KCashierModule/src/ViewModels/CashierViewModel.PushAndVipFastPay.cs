@@ -615,16 +615,16 @@ namespace K.CashierModule.ViewModels
                 // 快捷支付已应答：结算键可再用（同 V2 的 OnVipFastPayCompleted）
                 CashierModel.isVipFastPay = false;
                 var result = t.Result;
-                if (result.Code == K.Model.Responses.CodeType.Success)
+                if (result?.Code == K.Model.Responses.CodeType.Success)
                 {
                     VipFastPayFinished(result);
                 }
-                else if (result.Code == K.Model.Responses.CodeType.ParameterError)
+                else if (result?.Code == K.Model.Responses.CodeType.ParameterError)
                 {
                     // A ParameterError whose result is not a ResponsePickerModel makes picker null
-                    // and throws here.
+                    // and goes to the failure handling.
                     var picker = result as ResponsePickerModel<object>;
-                    if (picker.Picker != null)
+                    if (picker?.Picker != null)
                     {
 
                     }
@@ -633,7 +633,7 @@ namespace K.CashierModule.ViewModels
                         VipFastPayFail(result);
                     }
                 }
-                else if (result.Code == K.Model.Responses.CodeType.PinError)
+                else if (result?.Code == K.Model.Responses.CodeType.PinError)
                 {
                     // A pin error whose message contains "，请重试" is retried automatically with the
                     // verified flag set. Other pin errors ask for the password again.
@@ -655,7 +655,7 @@ namespace K.CashierModule.ViewModels
                 }
                 else
                 {
-                    dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=支付失败&message=" + result.Message + "&text=我知道了&EnterKeyText=Esc"), null);
+                    dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=支付失败&message=" + result?.Message + "&text=我知道了&EnterKeyText=Esc"), null);
                 }
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
