@@ -777,7 +777,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                ok = true;
+                ok = auth != null;
             }
             return ok;
         }

@@ -808,7 +808,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                SetTopTips(IconTypes.success, result?.Message);
+                SetTopTips(IconTypes.fail, result?.Message);
             }
             return data;
         }
@@ -822,7 +822,7 @@ namespace K.CashierModule.ViewModels
         private bool CheckFunctionGrant(string name, string type)
         {
             // The function counts as granted unless the power lookup says operate "0". A null
-            // lookup, after a failed call, is treated as granted.
+            // lookup, after a failed call, is treated as refused.
             bool bl = false;
             var data = GetUserPowerAuthority(type);
             if (data?.operate == "0")
@@ -840,7 +840,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                bl = true;
+                bl = data != null;
             }
             return bl;
         }

@@ -692,7 +692,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                action = true;
+                action = power != null;
             }
             if (action)
             {

@@ -120,15 +120,14 @@ namespace K.CashierModule.ViewModels.V2
 
         /// <summary>
         /// Asks for supervisor authorization only when the "vip_consume" power returns operate "0";
-        /// any other value, or a null result, lets the caller continue without asking. The result
+        /// any other value lets the caller continue without asking, and a null result refuses. The result
         /// is read right after ShowDialog returns, so it relies on the dialog being modal and its
         /// callback running first.
         /// </summary>
         private bool AllowVipConsume()
         {
             bool ok = false;
-            // A null result counts as allowed, because the null-conditional makes the comparison
-            // with "0" false.
+            // A null result, after a failed lookup, counts as refused.
             var task = GetUserPowerAuthority("vip_consume");
             if (task?.operate == "0")
             {
@@ -145,7 +144,7 @@ namespace K.CashierModule.ViewModels.V2
             }
             else
             {
-                ok = true;
+                ok = task != null;
             }
             return ok;
         }

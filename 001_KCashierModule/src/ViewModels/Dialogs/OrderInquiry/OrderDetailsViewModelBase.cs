@@ -70,7 +70,7 @@ namespace K.CashierModule.ViewModels.Dialogs.OrderInquiry
             }
             else
             {
-                isAuth = true;
+                isAuth = power?.Data != null;
             }
             return isAuth;
         }
