@@ -1,7 +1,14 @@
+using J.Core.Events;
+using J.Core.Ioc;
+using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs;
+using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Properties;
 using K.Core.Common;
+using K.Core.Definition;
+using K.Service;
+using NLog;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -65,6 +72,36 @@ namespace K.Tests
             finally
             {
                 GlobalClass.Lang = before;
+            }
+        }
+
+        /// <summary>
+        /// The change dialog a multi-currency payment opens: when the default currency the server names is not in
+        /// the change list, the first currency of the list is chosen and named.
+        /// </summary>
+        [Fact]
+        public void ChangeDialogWithoutItsDefaultCurrencyChoosesTheFirst()
+        {
+            var before = QuickKeyManager.Instance;
+            try
+            {
+                QuickKeyManager.Instance = new QuickKeyManager();
+                var container = new UnityContainerExtension();
+                container.RegisterSingleton<IEventAggregator, EventAggregator>();
+                container.RegisterInstance<ILogger>(LogManager.CreateNullLogger());
+                container.RegisterInstance<IDataService>(new DataService.DataService());
+                container.RegisterSingleton<IDialogService, DialogService>();
+                var vm = new MultiCurrencyChangeViewModel(container);
+                vm.OnDialogOpened(new DialogParameters("default_currency_no=9&value=[{\"currency_no\":\"1\",\"currency_name\":\"US dollar\",\"currency_code\":\"USD\"}]&scene=0"));
+
+                vm.LoadData();
+
+                Assert.Equal("1", vm.DataModel.Cur_info.currency_no);
+                Assert.Equal("US dollar USD", vm.DataModel.Default_currency_name);
+            }
+            finally
+            {
+                QuickKeyManager.Instance = before;
             }
         }
     }

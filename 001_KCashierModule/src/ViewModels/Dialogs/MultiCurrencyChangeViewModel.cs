@@ -53,7 +53,7 @@ namespace K.CashierModule.ViewModels.Dialogs
 
         /// <summary>
         /// Selects the currency whose currency_no matches default_currency_no. If none matches,
-        /// Cur_info becomes null and the next line throws.
+        /// the first currency in the list is selected.
         /// </summary>
         public void LoadData()
         {
@@ -61,7 +61,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // LoadData assumes the dialog has been opened first.
             if (DataModel != null && DataModel.CurrencyList.Any())
             {
-                DataModel.Cur_info = DataModel.CurrencyList.FirstOrDefault(x => x.currency_no == default_currency_no);
+                DataModel.Cur_info = DataModel.CurrencyList.FirstOrDefault(x => x.currency_no == default_currency_no) ?? DataModel.CurrencyList.First();
                 DataModel.Default_currency_name = DataModel.Cur_info.currency_name + " " + DataModel.Cur_info.currency_code;
             }
         }
