@@ -2977,8 +2977,13 @@ namespace K.CashierModule.ViewModels.Dialogs
                 PaymentModel.ShowLoadingVis = false;
                 PaymentModel.ShowVipPayLoadVis = false;
             }
-            // res is null when MultiCurrencyPay got no confirmed change, and then this line throws
-            // NullReferenceException.
+            // res is null when MultiCurrencyPay got no confirmed change; then only tap-to-pay is
+            // updated.
+            if (res is null)
+            {
+                CallNfcCustomer(PaymentModel.OweAmt, PaymentModel.Order_id);
+                return;
+            }
             if (res.Code == CodeType.Success)
             {
                 // On success the second screen is updated first.
