@@ -347,9 +347,8 @@ namespace K.CashierModule.ViewModels.Dialogs
             };
             model.param = JsonConvert.SerializeObject(tem);
             var result = this.dataService.PayVipEnter(model);
-            // result is dereferenced here without a null check, although later branches use
-            // result?.Code; a null response throws at this line.
-            if (result.Code == CodeType.Success)
+            // A null response falls through to the failure tip.
+            if (result?.Code == CodeType.Success)
             {
                 this.eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result.Data);
                 var t = JsonConvert.SerializeObject(result);
@@ -360,7 +359,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 t = t.Replace("&", "~#").Replace("%", "`#");
                 RequestClose?.Invoke(new DialogResult(ButtonResult.Yes, new DialogParameters($"result={t}")));
             }
-            else if (result.Code == CodeType.LockVIP)
+            else if (result?.Code == CodeType.LockVIP)
             {
                 logger.Info($"VipPayList校验密码场景值：{this.scene}");
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -407,7 +406,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     //发起全额核销
                     var request_model = new FullPayModel(GlobalClass.User.Token);
                     var response = dataService.OrderFullPay(request_model);
-                    if (response.Code != K.Model.Responses.CodeType.Success)
+                    if (response?.Code != K.Model.Responses.CodeType.Success)
                     {
                         dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title={M.Lang.label_pay_fail}&message={response?.Message}&text={M.Lang.bt_understand}"));
                         logger?.Info($"会员全额支付失败:{response?.Message}结束");
@@ -433,9 +432,10 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                // Strips the "{!}" marker from the server message before it is shown.
-                result.Message = result.Message.Replace("{!}", "");
-                this.dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title={M.Lang.label_pay_fail}&message={result.Message}&text={M.Lang.bt_understand}"));
+                // Strips the "{!}" marker from the server message before it is shown; a null
+                // response shows the tip without a message.
+                var message = result?.Message?.Replace("{!}", "");
+                this.dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title={M.Lang.label_pay_fail}&message={message}&text={M.Lang.bt_understand}"));
             }
         }
 
