@@ -51,12 +51,11 @@ namespace K.CashierModule.Views.Dialogs.Integraldump
                 }
                 else
                 {
+                    // Set on the UI thread before the task starts so the key guard above takes
+                    // effect at once.
+                    vm.DataModel.IsShowWait = true;
                     TaskExHelper.Run(() =>
                     {
-                        // Set from the worker thread before the call so the key guard above takes
-                        // effect at once.
-                        vm.DataModel.IsShowWait = true;
-
                         // 调用接口
                         var result = vm.dataService.IntegralToBalance("200", vm.DataModel.Vip?.VipNo, vm.DataModel.RolloutIntegral);
 
