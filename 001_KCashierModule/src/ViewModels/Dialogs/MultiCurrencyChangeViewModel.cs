@@ -81,7 +81,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 change_amt = DataModel.Cur_info?.change_amt
             };
             var res = dataService.OrderPay(models);
-            if (res.Code == CodeType.Success)
+            if (res?.Code == CodeType.Success)
             {
                 // On success the serialized response goes back to the caller under the key
                 // "result", after passing through ReplaceOrRestoreExceptionString(true).
@@ -93,10 +93,9 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 string icontype = "fail";
                 // Falls back to the localized pay-fail label when the response carries no title.
-                string title = res.Data == null || string.IsNullOrEmpty(res.Data.title) ? Controls.Properties.Lang.label_pay_fail : res.Data.title;
+                string title = res?.Data == null || string.IsNullOrEmpty(res.Data.title) ? Controls.Properties.Lang.label_pay_fail : res.Data.title;
                 // Removes every "{!}" marker from the server message before it is shown.
-                res.Message = res.Message?.Replace("{!}", "");
-                string message = res.Message;
+                string message = res?.Message?.Replace("{!}", "");
                 string text = Controls.Properties.Lang.bt_understand;
                 // The parameters are joined into a query-style string, so a title or message
                 // containing '&' or '=' would split into extra keys. The dialog stays open so the
@@ -138,6 +137,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         }
         public void Close()
         {
+            RequestClose?.Invoke(null);
         }
         public bool CanCloseDialog() => true;
         public void OnDialogClosed() { }
