@@ -3,12 +3,14 @@ using J.Core.Ioc;
 using J.Wpf.Services.Dialogs;
 using K.CashierModule.Models;
 using K.CashierModule.Models.Dialogs;
+using K.CashierModule.Models.Dialogs.ExChangeGoods;
 using K.CashierModule.ViewModels.Dialogs;
 using K.Controls.Properties;
 using K.Core.Common;
 using K.Core.Definition;
 using K.Service;
 using NLog;
+using Newtonsoft.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -103,6 +105,18 @@ namespace K.Tests
             {
                 QuickKeyManager.Instance = before;
             }
+        }
+
+        /// <summary>
+        /// An outgoing line of a goods exchange keeps its code, quantity and amount through JSON, with its type "1".
+        /// </summary>
+        [Fact]
+        public void ExchangeOutLineKeepsItsData()
+        {
+            var line = JsonConvert.DeserializeObject<CashOutGoodsInfo>("{\"Item_code\":\"6901\",\"Qty\":\"2\",\"Amt\":\"7.00\"}");
+
+            Assert.Equal("{\"Item_type\":\"1\",\"Item_code\":\"6901\",\"Name\":null,\"Item_no\":null,\"Price\":null,\"Factor_qty\":null,\"Qty\":\"2\",\"Amt\":\"7.00\"}",
+                JsonConvert.SerializeObject(line));
         }
     }
 }
