@@ -110,9 +110,9 @@ namespace K.CashierModule.ViewModels
                             }
                             else
                             {
-                                // Any other result, including null, lands here, and result.Message
-                                // is read without a null check.
-                                SetTopTips(IconTypes.fail, result.Message);
+                                // Any other result, including null (no reply from the server),
+                                // lands here.
+                                SetTopTips(IconTypes.fail, result?.Message);
                             }
                             #endregion
                         });
