@@ -172,10 +172,10 @@ namespace K.CashierModule.ViewModels
             };
             var result = dataService.GetHotkey(request);
             UpdateHotkeyList(result);
-            // result.Data is taken without checking Code, so a failed load leaves CurSelectTemp
-            // set to whatever Data holds, possibly null. Apply is re-enabled because the lists now
-            // match the server copy.
-            CurSelectTemp = result.Data;
+            // result.Data is taken without checking Code, so a failed load (or no reply) leaves
+            // CurSelectTemp set to whatever Data holds, possibly null. Apply is re-enabled because
+            // the lists now match the server copy.
+            CurSelectTemp = result?.Data;
             // 清空当前选中
             CurSelectHotkey = null;
             // 应用按钮为可用状态
@@ -420,7 +420,7 @@ namespace K.CashierModule.ViewModels
                 no = DataModel.HotKeyTempList.FirstOrDefault(o => o.IsCheck)?.No
             };
             var result = dataService.ApplyHotkey(req);
-            if (result.Code == CodeType.Success)
+            if (result != null && result.Code == CodeType.Success)
             {
                 // The template is reloaded from the server before it is pushed to QuickKeyManager
                 // and other listeners, so they receive the applied state rather than local edits.
@@ -442,6 +442,10 @@ namespace K.CashierModule.ViewModels
         /// </summary>
         private void Save()
         {
+            if (CurSelectTemp == null)
+            {
+                return;
+            }
             // A template name such as "X_Y" offers "X" as the template number; a name without "_"
             // falls back to the PosId from local config.
             var no = CurSelectTemp.Name.Contains("_") ? CurSelectTemp.Name.Split('_')[0] : ConfigHelper.ReadValue("PosId");
@@ -474,10 +478,15 @@ namespace K.CashierModule.ViewModels
         /// <summary>
         /// This method has a side effect: it writes the current UI lists back into
         /// CurSelectTemp.Functions before serializing. The result is used both for saving and as
-        /// the baseline for HasChanged. It needs CurSelectTemp and its Functions to be non-null.
+        /// the baseline for HasChanged. With no template loaded it returns null; a loaded template
+        /// needs its Functions to be non-null.
         /// </summary>
         private string GetSaveSettingData()
         {
+            if (CurSelectTemp == null)
+            {
+                return null;
+            }
             var oModel = CurSelectTemp.Functions.FirstOrDefault(o => o.No == ItemOperateStr);
             if (oModel != null)
             {
