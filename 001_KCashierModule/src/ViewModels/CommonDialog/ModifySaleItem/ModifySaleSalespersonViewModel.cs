@@ -235,7 +235,8 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
 
         /// <summary>
         /// Operate "6" sends the typed number as the salesperson for the order. On success the cart
-        /// is refreshed. On failure the server message goes to TipTxt, which keeps the dialog open.
+        /// is refreshed. On failure the server message (or, with no reply or message, the network
+        /// tip) goes to TipTxt, which keeps the dialog open.
         /// </summary>
         private void SaveMethod()
         {
@@ -270,7 +271,7 @@ namespace K.CashierModule.ViewModels.CommonDialog.ModifySaleItem
             }
             else
             {
-                DataModel.TipTxt = responseModel.Message;
+                DataModel.TipTxt = string.IsNullOrEmpty(responseModel?.Message) ? Lang.tip_request_timed_out_check_network : responseModel.Message;
             }
         }
 
