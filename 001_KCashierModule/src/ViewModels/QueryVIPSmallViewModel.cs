@@ -130,8 +130,8 @@ namespace K.CashierModule.ViewModels
                 token = GlobalClass.User.Token
             };
 
-            // Every branch of GetType assigns Scene, default included. So the scene sent is always
-            // decided by the page type, whatever OnDialogOpened stored.
+            // Every listed page type in GetType assigns its own Scene; any other type keeps the
+            // scene OnDialogOpened stored ("0" when none was passed).
             GetType(inputType, model);
             model.scene = Scene;
             model.operate = DataModel?.QueryOperator;
@@ -219,7 +219,7 @@ namespace K.CashierModule.ViewModels
                             ShowMessage(result?.Message);
                         }
                     }
-                    else if (result.Code == CodeType.NO_MEMBER_INFORMATION_FOUND)
+                    else if (result?.Code == CodeType.NO_MEMBER_INFORMATION_FOUND)
                     {
                         string txtMesc = _type == ShowPageType.VipCardOpenRenronia.ToString() ? K.Controls.Properties.Lang.tip_no_entity_card_info_re_query : K.Controls.Properties.Lang.tip_no_member_information_found;
                         ShowMessage(txtMesc ?? "");
@@ -292,7 +292,6 @@ namespace K.CashierModule.ViewModels
                     Scene = "9";
                     break;
                 default:
-                    Scene = "0";
                     break;
             }
         }
@@ -542,7 +541,7 @@ namespace K.CashierModule.ViewModels
             // This request is synchronous on the calling thread. On success the coupon data goes
             // back as JSON. On failure the list is dropped and the input shows the error.
             var result = dataService.GiftCouponQuery(GlobalClass.User.Token, vipNo);
-            if (result.Code == CodeType.Success)
+            if (result?.Code == CodeType.Success)
             {
                 var json = JsonConvert.SerializeObject(result.Data);
                 RequestClose?.Invoke(new DialogResult(ButtonResult.Yes,
@@ -552,7 +551,7 @@ namespace K.CashierModule.ViewModels
 
             DataModel.Vips?.Clear();
             DataModel.IsShowVipData = false;
-            ShowMessage(result.Message);
+            ShowMessage(result?.Message);
             OnQueryTextError("err");
         }
 
@@ -593,7 +592,7 @@ namespace K.CashierModule.ViewModels
             var result = dataService.QueryVipMConfirm(model);
             Application.Current.Dispatcher.Invoke(() =>
             {
-                if (result.Code == CodeType.Success)
+                if (result?.Code == CodeType.Success)
                 {
                     DataModel.Vip.IsQuickPay = result.Data.is_quick_pay;
                     DataModel.Vip.VipPayPwd = result.Data.vip_pay_pwd;
@@ -605,12 +604,12 @@ namespace K.CashierModule.ViewModels
                 }
 
                 // "{!}" is stripped so it never appears in the tip text.
-                if (result.Message?.Contains("{!}") == true)
+                if (result?.Message?.Contains("{!}") == true)
                 {
                     result.Message = result.Message.Replace("{!}", "");
                 }
                 dialogService.Show("TipsDialog",
-                    new DialogParameters($"icontype=warn&title=&message={result.Message}&text={Lang.bt_understand}"), null);
+                    new DialogParameters($"icontype=warn&title=&message={result?.Message}&text={Lang.bt_understand}"), null);
             });
         }
 
