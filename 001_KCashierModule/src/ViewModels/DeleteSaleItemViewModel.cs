@@ -101,9 +101,8 @@ namespace K.CashierModule.ViewModels
             request.operate = "2";
             var result = GlobalClass.CurPageBusiness == BusinessType.Inventory ? dataService.Inventory_GoodsOperate(request) : dataService.OrderOperate(request);
 
-            // result is dereferenced without a null check, so the data service must always return
-            // a response here.
-            if (result.Code == CodeType.Success)
+            // No reply (result null) falls through to the failure tip.
+            if (result?.Code == CodeType.Success)
             {
                 // Each page refreshes its own cart, then closes the modify view.
                 if (GlobalClass.CurPageBusiness == BusinessType.Inventory)
@@ -119,7 +118,7 @@ namespace K.CashierModule.ViewModels
                     eventAggregator.GetEvent<CloseViewEvent>().Publish("ModifySaleItemView");
                 }
             }
-            else if (result.Code == CodeType.RequestAuthorize)
+            else if (result?.Code == CodeType.RequestAuthorize)
             {
                 if (result.Data != null)
                 {
@@ -152,7 +151,7 @@ namespace K.CashierModule.ViewModels
             }
             else
             {
-                dialogService.Show("TipsDialog", new J.Wpf.Services.Dialogs.DialogParameters("icontype=warn&title=&message=" + result.Message + "&text=" + Lang.bt_understand), null);
+                dialogService.Show("TipsDialog", new J.Wpf.Services.Dialogs.DialogParameters("icontype=warn&title=&message=" + result?.Message + "&text=" + Lang.bt_understand), null);
             }
         }
 
