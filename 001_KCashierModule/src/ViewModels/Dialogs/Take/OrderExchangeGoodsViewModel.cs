@@ -144,7 +144,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             this.OrderExchangeGoodsModel = new OrderExchangeGoodsModel();
 
             var result = dataService.TakeOrderChangeItemList(OrderId);
-            if (result.Code == K.Model.Responses.CodeType.Success)
+            if (result?.Code == K.Model.Responses.CodeType.Success)
             {
                 this.OrderExchangeGoodsModel.ExchangeGoods.Clear();
 
@@ -193,7 +193,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Take
             {
                 // On failure the message is shown and the dialog closes only if staff confirm;
                 // otherwise it stays open and empty.
-                dialogService.ShowDialog(nameof(PosSaveView), new DialogParameters($"text=换货提醒&msg={result.Message}&balignment=stretch&alignment=center&savetext=确定&canceltext=取消&fontsize=32"), dr =>
+                dialogService.ShowDialog(nameof(PosSaveView), new DialogParameters($"text=换货提醒&msg={result?.Message}&balignment=stretch&alignment=center&savetext=确定&canceltext=取消&fontsize=32"), dr =>
                 {
                     if (dr.Result == J.Wpf.Services.Dialogs.ButtonResult.Yes)
                     {
