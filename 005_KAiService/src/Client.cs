@@ -186,12 +186,12 @@ namespace K.AiService
                 {
                     // Detach from the old session first so step messages from an engine no longer
                     // in use stop reaching subscribers.
-                    _session.OnMessage -= OnStepChanged;
+                    _session.OnMessage -= RaiseStepChanged;
                 }
                 _session = session;
-                // The handler is copied as it stands now; subscribers added to OnStepChanged after
-                // Connect do not receive messages until the next switch.
-                _session.OnMessage += OnStepChanged;
+                // Forwards to OnStepChanged as it stands when the engine raises a message, so
+                // subscribers added after Connect receive it too.
+                _session.OnMessage += RaiseStepChanged;
                 return;
             }
             throw new Exception($"不支持的AI类型[{type}]");
@@ -230,6 +230,8 @@ namespace K.AiService
                 throw new Exception("请先连接AI服务");
             _session.InitPos(dto);
         }
+
+        private void RaiseStepChanged(string message) => OnStepChanged?.Invoke(message);
 
         private void InitSucess()
         {

@@ -41,7 +41,7 @@ namespace K.Tests
 
         /// <summary>
         /// The client as the program builds it: resolved services from the container, the engine list, one engine
-        /// connected and detection switched on. A step handler must be added before Connect to reach the engine.
+        /// connected and detection switched on. A step handler given here is added before Connect.
         /// </summary>
         private static Client Connect(string id, Action<string> onStep = null)
         {
@@ -112,6 +112,21 @@ namespace K.Tests
             Assert.False(string.IsNullOrEmpty(result.Message));
             Assert.Empty(result.Items);
             Assert.ThrowsAny<Exception>(() => client.GetDeviceInfo());
+        }
+
+        /// <summary>
+        /// A step handler added after Connect still gets the engine's step messages.
+        /// </summary>
+        [Fact]
+        public void StepHandlerAddedAfterConnectGetsMessages()
+        {
+            var steps = new List<string>();
+            var client = Connect("2");
+            client.OnStepChanged += steps.Add;
+
+            client.AutoDetect();
+
+            Assert.Contains("初始化AI服务...", steps);
         }
 
         /// <summary>
