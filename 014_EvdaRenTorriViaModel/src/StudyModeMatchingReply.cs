@@ -21,10 +21,10 @@ namespace EvdaRen.TorriVia.Model
         public long IdentifyID { get; set; }
 
         /// <summary>
-        /// Declared as a single byte, so it is written as a number from 0 to 255.
+        /// Newtonsoft writes a byte array as a base64 string and reads it back from one.
         /// </summary>
         [Newtonsoft.Json.JsonPropertyAttribute("imgData", NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public byte ImgData { get; set; }
+        public byte[] ImgData { get; set; }
 
         public override string ToString()
         {

@@ -130,6 +130,18 @@ namespace K.Tests
         }
 
         /// <summary>
+        /// 由由's study-mode matching reply carries the matched item's image as base64, as its camera frame reply does.
+        /// </summary>
+        [Fact]
+        public void StudyModeMatchingReplyKeepsItsImage()
+        {
+            var reply = EvdaRen.TorriVia.Model.StudyModeMatchingReply.FromJson("{\"identifyID\":7,\"imgData\":\"AQID\"}");
+
+            Assert.Equal(7, reply.IdentifyID);
+            Assert.Contains("\"imgData\":\"AQID\"", reply.ToJson());
+        }
+
+        /// <summary>
         /// The client's own rules: detection off answers "-1" without asking the engine; an unknown engine type is
         /// refused and the connected one stays; clearing all needs an engine that supports it.
         /// </summary>
