@@ -178,7 +178,24 @@ namespace K.AiService
             // Started only when no process with this name is running, so repeated InitAi calls
             // don't launch a second instance.
             if (processes.Length == 0)
-                System.Diagnostics.Process.Start(_exePath);
+            {
+                var server = System.Diagnostics.Process.Start(_exePath);
+                // The register query in InitAi follows at once, so wait (up to 30 s, while the
+                // process runs) until the service accepts connections on its port.
+                var until = DateTime.Now.AddSeconds(30);
+                while (server?.HasExited == false && DateTime.Now < until)
+                {
+                    try
+                    {
+                        using (new System.Net.Sockets.TcpClient("localhost", new Uri(UrlPrefix).Port))
+                            break;
+                    }
+                    catch (System.Net.Sockets.SocketException)
+                    {
+                        Thread.Sleep(100);
+                    }
+                }
+            }
         }
 
         public void InitPos(InitPOSDto dto)
