@@ -68,9 +68,9 @@ namespace K.CashierModule.Views
                             {
                                 item2.IsEdit = true;
                                 // Whenever an entry is still in edit after saving "down", this
-                                // also marks the second row as editing, and it throws if PayList
-                                // holds fewer than two entries.
-                                vm.VipPayListModel.PayList[1].IsEdit = true;
+                                // also marks the second row as editing, when PayList has one.
+                                if (vm.VipPayListModel.PayList.Count > 1)
+                                    vm.VipPayListModel.PayList[1].IsEdit = true;
                             }
                         }
                         break;
