@@ -169,7 +169,7 @@ namespace K.CashierModule.ViewModels
         /// </summary>
         private void GetOrderInputResult(Response<InputDataModel> result, object obj, string[] arr, InputModel model = null)
         {
-            if (result.Code == CodeType.Success)
+            if (result?.Code == CodeType.Success)
             {
                 // Operate picks the action family. For operate "0", Assist picks the exact step.
                 switch (result.Data.Operate)
@@ -342,7 +342,7 @@ namespace K.CashierModule.ViewModels
                         break;
                 }
             }
-            else if (result.Code == CodeType.AuthorizeUser)
+            else if (result?.Code == CodeType.AuthorizeUser)
             {
                 string dy_msg = "";
                 string dy_key = "";
@@ -361,7 +361,7 @@ namespace K.CashierModule.ViewModels
                 dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=warn&title={dy_msg}&message={result.Message}&text=我知道了&itemlist={dy_key}"), null);
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
             }
-            else if (result.Code == CodeType.AuthorizeInput)
+            else if (result?.Code == CodeType.AuthorizeInput)
             {
                 if (result.Data != null)
                 {
@@ -381,21 +381,21 @@ namespace K.CashierModule.ViewModels
                     });
                 }
             }
-            else if (result.Code == CodeType.DiscountFial)
+            else if (result?.Code == CodeType.DiscountFial)
             {
                 dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title=折扣失败&EnterKeyText=Esc&message=" + result.Message + "&text=我知道了"), dr => { });
             }
-            else if (result.Code == CodeType.CommonError)
+            else if (result?.Code == CodeType.CommonError)
             {
                 dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title=销售失败&EnterKeyText=Esc&message=" + result.Message + "&text=我知道了"), dr => { });
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
             }
-            else if (result.Code == CodeType.CommonTips)
+            else if (result?.Code == CodeType.CommonTips)
             {
                 dialogService.Show("TipsDialog", new DialogParameters($"icontype=fail&title=" + result?.Data?.title + "&message=" + result?.Data?.message + "&text=" + result?.Data?.ok + "&EnterKeyText=Esc"), null);
             }
 
-            else if (result.Code == CodeType.PracticeFail)
+            else if (result?.Code == CodeType.PracticeFail)
             {
                 var drResult = ButtonResult.Yes;//保持提醒
                 // The dialog is modal, so drResult holds the choice when it is read below. No
@@ -423,11 +423,11 @@ namespace K.CashierModule.ViewModels
                 // model.
                 GetOrderInputResult(result1, obj, arr, model);
             }
-            else if (result.Code == CodeType.SaleFail)
+            else if (result?.Code == CodeType.SaleFail)
             {
                 dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title=销售失败&EnterKeyText=Esc&message=" + result.Message + "&text=我知道了"), dr => { });
             }
-            else if (result.Code == CodeType.PaymentBalanceNotEnough)
+            else if (result?.Code == CodeType.PaymentBalanceNotEnough)
             {
                 dialogService.Show(nameof(PaymentView), br => { });
             }
@@ -448,8 +448,8 @@ namespace K.CashierModule.ViewModels
                 {
                 }
                 // The "{!}" marker is removed from the message before it is displayed.
-                result.Message = result.Message.Replace("{!}", "");
-                dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title=&EnterKeyText=Esc&message=" + result.Message + "&text=我知道了"), dr => { });
+                string message = result?.Message?.Replace("{!}", "");
+                dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title=&EnterKeyText=Esc&message=" + message + "&text=我知道了"), dr => { });
             }
             // The input text is cleared after every outcome that does not return early.
             ItemShowModel.Text = string.Empty;
