@@ -59,8 +59,8 @@ namespace K.CashierModule.ViewModels
                 CashierModel.IsHanding = true;
                 var response = dataService.OrderHang(GlobalClass.User.Token);
                 // 未挂成（须授权、失败）：不等购物车刷新，改行的快捷键即可再用
-                if (response.Code != CodeType.Success) CashierModel.IsHanding = false;
-                if (response.Code == CodeType.Success)
+                if (response?.Code != CodeType.Success) CashierModel.IsHanding = false;
+                if (response?.Code == CodeType.Success)
                 {
                     // When the server returns no hang id, the tip shows "1". That matches the
                     // restore branch, where "1" means the most recent held order.
@@ -77,7 +77,7 @@ namespace K.CashierModule.ViewModels
                     // attached. The refreshed vip info above is therefore read before the reset.
                     InitVipBilling();
                 }
-                else if (response.Code == CodeType.ParameterError)
+                else if (response?.Code == CodeType.ParameterError)
                 {
                     // A ParameterError with data asks for authorization. A ParameterError without
                     // data is dropped silently, with no tip and no retry.
@@ -103,7 +103,7 @@ namespace K.CashierModule.ViewModels
                 }
                 else
                 {
-                    dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=warn&title=挂单失败&message=" + response.Message + "&text=我知道了"), null);
+                    dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=warn&title=挂单失败&message=" + response?.Message + "&text=我知道了"), null);
                 }
             }
             //取单
@@ -116,7 +116,7 @@ namespace K.CashierModule.ViewModels
                 {
                     //订单查询
                     var response = dataService.RestoreOrderOne(GlobalClass.User.Token);
-                    if (response.Code == CodeType.Success)
+                    if (response?.Code == CodeType.Success)
                     {
                         //显示销售列表
                         RefreshCart();
@@ -710,7 +710,7 @@ namespace K.CashierModule.ViewModels
                     parm.scene = "0";
                     var response = dataService.OrderPay(parm);
 
-                    if (response.Code == CodeType.Success)
+                    if (response?.Code == CodeType.Success)
                     {
                         if (response.Data.Finished == "0")
                         {
@@ -722,7 +722,7 @@ namespace K.CashierModule.ViewModels
 
                         }
                     }
-                    else if (response.Code == CodeType.PinError)
+                    else if (response?.Code == CodeType.PinError)
                     {
                         PayVipFail(response);
                     }
@@ -798,7 +798,7 @@ namespace K.CashierModule.ViewModels
             parm.code = "";
             var response = dataService.OrderPay(parm);
 
-            if (response.Code == CodeType.Success)
+            if (response?.Code == CodeType.Success)
             {
                 if (response.Data.Finished == "1")//外卖支付继续POS外部支付
                 {
@@ -808,17 +808,17 @@ namespace K.CashierModule.ViewModels
                     PayFinished(response, true);
                 }
             }
-            else if (response.Code == CodeType.AmountSiteError)
+            else if (response?.Code == CodeType.AmountSiteError)
             {
                 dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=订单保存失败&message=" + response?.Message + "&text=我知道了&EnterKeyText=Esc"), null);
             }
-            else if (response.Code == CodeType.SystemVoucher)
+            else if (response?.Code == CodeType.SystemVoucher)
             {
                 FastPayVoucherFail(response);
             }
             else
             {
-                dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + response?.Data?.title + "&EnterKeyText=Esc&message=" + response.Message + "&text=我知道了"), null);
+                dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + response?.Data?.title + "&EnterKeyText=Esc&message=" + response?.Message + "&text=我知道了"), null);
             }
         }
         #endregion
