@@ -137,10 +137,9 @@ namespace K.CashierModule.ViewModels.V2
                         var parameters = dr.Parameters.GetValue<string>("result");
                         // The returned text is unescaped first, so the JSON can be parsed.
                         parameters = parameters.ReplaceOrRestoreExceptionString(false);
-                        // A missing or unparsable result makes result null. In that case the Code
-                        // check throws inside the dialog callback.
+                        // An empty result makes result null, and then nothing follows.
                         var result = JsonConvert.DeserializeObject<Response<PayDataModel>>(parameters);
-                        if (result.Code == CodeType.Success)
+                        if (result?.Code == CodeType.Success)
                         {
                             if (result.Data?.Finished == "1")
                             {
