@@ -2978,13 +2978,8 @@ namespace K.CashierModule.ViewModels.Dialogs
                 PaymentModel.ShowVipPayLoadVis = false;
             }
             // res is null when MultiCurrencyPay got no confirmed change; then only tap-to-pay is
-            // updated.
-            if (res is null)
-            {
-                CallNfcCustomer(PaymentModel.OweAmt, PaymentModel.Order_id);
-                return;
-            }
-            if (res.Code == CodeType.Success)
+            // updated, at the end.
+            if (res?.Code == CodeType.Success)
             {
                 // On success the second screen is updated first.
                 eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(res.Data);
@@ -3017,7 +3012,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
 
             }
-            else
+            else if (res is not null)
             {
                 // The failure callback runs before any tip is shown.
                 payFailCallback?.Invoke(null);
