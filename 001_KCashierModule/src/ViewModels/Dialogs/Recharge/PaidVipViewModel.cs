@@ -78,12 +78,12 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                     return;
                 }
                 var response = this.dataService.RechargeCancel(GlobalClass.User.Token);
-                if (response.Code == CodeType.Success)
+                if (response?.Code == CodeType.Success)
                 {
                     eventAggregator.GetEvent<K.Core.Events.CloseViewEvent>().Publish("TipsDialog#" + isRefresh);
                     return;
                 }
-                dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title=" + response.Data?.title + "&message=" + response.Data?.message + "&text=" + response.Data?.cancel_text + "#" + response.Data?.ok + "&logo=true"), o =>
+                dialogService.Show("TipsDialog", new DialogParameters($"icontype=warn&title=" + response?.Data?.title + "&message=" + response?.Data?.message + "&text=" + response?.Data?.cancel_text + "#" + response?.Data?.ok + "&logo=true"), o =>
                 {
                     if (o.Result == ButtonResult.No)
                     {
@@ -142,7 +142,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
                     DataModel.ShowLoading = Visibility.Hidden;
-                    if (response.Code == CodeType.Success)
+                    if (response?.Code == CodeType.Success)
                     {
                         DataModel.IsListError = false;
                         HandleData(response.Data);
@@ -164,7 +164,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                         // first marker is shown; for example "Plan closed{***}detail" displays as
                         // "Plan closed". Leading empty pieces are dropped, so text after the
                         // marker is shown if the message starts with it.
-                        DataModel.Msg = response.Message.Contains("{***}") ? response.Message.Split(new string[] { "{***}" }, StringSplitOptions.RemoveEmptyEntries)[0] : response.Message;
+                        DataModel.Msg = response?.Message?.Contains("{***}") == true ? response.Message.Split(new string[] { "{***}" }, StringSplitOptions.RemoveEmptyEntries)[0] : response?.Message;
                     }
                     // The list control's ItemsSource is reassigned on success and on failure, and
                     // is skipped when no view was passed to LoadCommand.
@@ -427,7 +427,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
             model.plan_id = planInfo?.Plan_id;
             // This request runs on the calling thread, unlike the plan list load.
             var response = dataService.PaidPlan(model);
-            if (response.Code == CodeType.Success)
+            if (response?.Code == CodeType.Success)
             {
                 UpdateVipInfo(response.Data);
                 SetBtnText(planInfo?.Sum_amt_desc, false);
@@ -458,7 +458,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                 requestPayInfo.scene = "1";
                 logger?.Info("-----------------PaidVipViewModel-------/order/pay/info");
                 var response = dataService.PayInfo(requestPayInfo);
-                if (response.Code == CodeType.Success)
+                if (response?.Code == CodeType.Success)
                 {
                     GlobalClass.CouponDesc = response.Data?.coupon_pay_desc;
                     dialogService.ShowDialog(nameof(RechargePaymentView), new DialogParameters("scene=" + upscene), dr =>
@@ -501,7 +501,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                         }
                     });
                 }
-                else if (response.Code == CodeType.Cash)
+                else if (response?.Code == CodeType.Cash)
                 {
                     PayModel requestPay = new PayModel();
                     requestPay.token = GlobalClass.User.Token;
@@ -510,7 +510,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                     requestPay.amount = "0";
                     requestPay.code = "";
                     var cashResult = dataService.OrderPay(requestPay);
-                    if (cashResult.Code == CodeType.Success)
+                    if (cashResult?.Code == CodeType.Success)
                     {
                         // Only a finished order leads to the success dialog; an unfinished
                         // successful answer leaves the dialog as it is.
@@ -529,7 +529,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                     }
                     else
                     {
-                        dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={cashResult?.Data?.title}&EnterKeyText=Esc&message={cashResult.Message}&text={Controls.Properties.Lang.bt_understand}"), null);
+                        dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={cashResult?.Data?.title}&EnterKeyText=Esc&message={cashResult?.Message}&text={Controls.Properties.Lang.bt_understand}"), null);
                     }
                 }
                 else
@@ -552,6 +552,7 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                 {
                     return;
                 }
+                DataModel.ShowErrorIcon = Visibility.Hidden;
                 DataModel.ShowLoading = Visibility.Visible;
                 DataModel.Msg = "";
                 DataModel.Second = 5;
@@ -563,12 +564,16 @@ namespace K.CashierModule.ViewModels.Dialogs.Recharge
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         DataModel.ShowLoading = Visibility.Hidden;
-                        // Only failures change the view here; a successful query just hides the
-                        // loading indicator.
-                        if (res.Code != CodeType.Success)
+                        // A successful query opens the success dialog, as the cash path does.
+                        if (res?.Code == CodeType.Success)
+                        {
+                            var result = CommHelper.ReplaceOrRestoreExceptionString(JsonConvert.SerializeObject(res), true);
+                            ShowPaySuccess(result, true);
+                        }
+                        else
                         {
                             DataModel.ShowErrorIcon = Visibility.Visible;
-                            DataModel.Msg = res.Message;
+                            DataModel.Msg = res?.Message;
                         }
                     }));
                 });
