@@ -298,7 +298,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             Response<PayDataModel> result = dataService.OrderPay(payModel);
 
-            if (result.Code == CodeType.Success)
+            if (result?.Code == CodeType.Success)
             {
                 // The second screen is refreshed only when the load succeeds.
                 eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result.Data);
@@ -444,9 +444,9 @@ namespace K.CashierModule.ViewModels.Dialogs
             {
                 PaymentModel.PaidAmt = "0.00";
                 // The "{!}" marker is removed from server messages before they are shown.
-                result.Message = result.Message.Replace("{!}", "");
+                string message = result?.Message?.Replace("{!}", "");
                 CommonShow("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
-                    + result.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+                    + message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
             }
             // The customer display shows the amount waiting even when the load failed.
             containerExtension.Resolve<Print>().CustomDisplay(PaymentModel.WaitAmt, "", "", "", "", "", "TOTAL");
@@ -614,7 +614,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             payModel.operate = "200";
             payModel.scene = _scene;
             var value = dataService.OrderPay(payModel);
-            if (value.Code == CodeType.Success)
+            if (value?.Code == CodeType.Success)
             {
                 ClearData();
                 eventAggregator.GetEvent<RefreshCartEvent>().Publish(null);
@@ -624,9 +624,9 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                value.Message = value.Message.Replace("{!}", "");
+                string message = value?.Message?.Replace("{!}", "");
                 CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
-                    + value.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+                    + message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
             }
         }
 
@@ -744,7 +744,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     {
                         FullPayModel fullPayModel = new FullPayModel(GlobalClass.User.Token);
                         var result = dataService.OrderFullPay(fullPayModel);
-                        if (result.Code != CodeType.Success)
+                        if (result?.Code != CodeType.Success)
                         {
                             CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
                                 + result?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
@@ -965,7 +965,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             var payRes = dataService.OrderPay(mulitCurrencyModel);
             // An overpay difference opens the change dialog. When no change list is returned, or
             // the dialog is not confirmed, null is returned.
-            if (payRes.Code == CodeType.OverriceDiff)
+            if (payRes?.Code == CodeType.OverriceDiff)
             {
                 if (payRes.Data != null)
                 {
@@ -1013,7 +1013,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // These two codes carry a balance breakdown in the message. The text is split into
             // exactly five parts by index, so a message with fewer parts throws
             // IndexOutOfRangeException.
-            if (res.Code == CodeType.ToVipid || res.Code == CodeType.Fail)
+            if (res?.Code == CodeType.ToVipid || res?.Code == CodeType.Fail)
             {
                 if (res?.Data == null)
                     return res;
@@ -1075,7 +1075,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             // confirms.
             model.is_confirm = isconfirm;
             Response<PayDataModel> res = dataService.OrderPay(model);
-            if (res.Code == CodeType.ToVipid || res.Code == CodeType.Fail)
+            if (res?.Code == CodeType.ToVipid || res?.Code == CodeType.Fail)
             {
                 if (res?.Data == null)
                     return res;
@@ -1386,10 +1386,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                     }
                     else
                     {
-                        // When result is null on this path, this line throws on result.Message.
-                        result.Message = result.Message.Replace("{!}", "");
+                        string message = result?.Message?.Replace("{!}", "");
                         CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
-                            + result.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+                            + message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                     }
                 }
                 else
@@ -1488,7 +1487,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                                 // The code is put back into Input because the wait state may have
                                 // cleared or changed it while the query ran.
                                 PaymentModel.Input = memberCode;
-                                if (strResult.Code == CodeType.Success)
+                                if (strResult?.Code == CodeType.Success)
                                 {
                                     if (strResult.Data != null)
                                     {
@@ -1612,11 +1611,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                             else
                             {
                                 _isVoucherFailDelete = false;
-                                // When the result is null, this line throws on result.Message, and
-                                // the throw happens inside the dispatcher callback.
-                                result.Message = result?.Message?.Replace("{!}", "");
+                                string message = result?.Message?.Replace("{!}", "");
                                 CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
-                                    + result.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+                                    + message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                             }
                             CallNfcCustomer(PaymentModel.OweAmt, PaymentModel.Order_id);
                         }));
@@ -1716,7 +1713,7 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else if (result != null && result.Code == CodeType.VipFullPayDiscountFail)
             {
-                result.Message = result.Message.Replace("{!}", "");
+                result.Message = result.Message?.Replace("{!}", "");
                 dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_tips + "&message="
                     + result?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                 LoadData(true, false);
@@ -1748,9 +1745,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                     }
                     else
                     {
-                        result.Message = result.Message.Replace("{!}", "");
+                        string message = result?.Message?.Replace("{!}", "");
                         CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
-                            + result.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+                            + message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                     }
                 }
                 else
@@ -1774,9 +1771,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
                 else
                 {
-                    result.Message = result.Message.Replace("{!}", "");
+                    string message = result?.Message?.Replace("{!}", "");
                     CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
-                        + result.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+                        + message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                 }
             }
             else
@@ -1977,9 +1974,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                             }
                             else
                             {
-                                logger?.Info("银联快捷支付失败:" + ret.Message);
+                                logger?.Info("银联快捷支付失败:" + ret?.Message);
                                 dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
-                                 + ret.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+                                 + ret?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                             }
                         }
                         CallNfcCustomer(PaymentModel.OweAmt, PaymentModel.Order_id);
@@ -2005,9 +2002,12 @@ namespace K.CashierModule.ViewModels.Dialogs
                            + resultPrePay?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 PaymentModel.IsEnable = true;
+                logger?.Info("银联快捷支付报错：" + ex.Message);
+                dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
+                     + ex.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
             }
             finally
             {
@@ -2103,9 +2103,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                         }
                         else
                         {
-                            logger?.Info("商联通支付失败:" + ret.Message);
+                            logger?.Info("商联通支付失败:" + ret?.Message);
                             dialogService.ShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
-                                + ret.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+                                + ret?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                         }
                     }
 
@@ -2283,7 +2283,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                     Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         PaymentModel.ShowLoadingVis = false;
-                        if (result.Code == CodeType.Success)
+                        if (result?.Code == CodeType.Success)
                         {
                             eventAggregator.GetEvent<RefreshDoubleScreenEvent>().Publish(result.Data);
                             // curIndex is read here but not used. RefreshPay always resets the
@@ -2294,9 +2294,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                         }
                         else
                         {
-                            result.Message = result.Message.Replace("{!}", "");
+                            string message = result?.Message?.Replace("{!}", "");
                             CommonShow("TipsDialog", new DialogParameters("icontype=warn&title=" + Lang.label_pay_fail + "&message="
-    + result.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+    + message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                         }
                     }));
                 });
@@ -2370,7 +2370,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 {
                     var fullPayMode = new FullPayModel(GlobalClass.User.Token);
                     var vipFullPayRes = dataService.OrderFullPay(fullPayMode);
-                    if (vipFullPayRes.Code != CodeType.Success)
+                    if (vipFullPayRes?.Code != CodeType.Success)
                     {
                         CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
                         + vipFullPayRes?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
@@ -2424,8 +2424,7 @@ namespace K.CashierModule.ViewModels.Dialogs
         /// </summary>
         InputDataModel GetOrderInputResult(Response<InputDataModel> result, InputModel inputModel = null)
         {
-            // A null result falls through to the final else branch, where it throws on
-            // result.Message.
+            // A null result falls through to the final else branch and shows the failure tip.
             if (result is not null && result.Code == CodeType.Success)
             {
                 return result?.Data;
@@ -2478,11 +2477,9 @@ namespace K.CashierModule.ViewModels.Dialogs
             }
             else
             {
-                // The null-conditional stops at result?.Message, so .Replace is still called when
-                // Message is null.
-                result.Message = result?.Message.Replace("{!}", "");
+                string message = result?.Message?.Replace("{!}", "");
                 CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + Lang.label_pay_fail + "&message="
-                                + result?.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+                                + message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
             }
             return null;
         }
@@ -3044,9 +3041,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                     {
                         // The server title is used when present.
                         string title_name = res?.Data == null || string.IsNullOrEmpty(res?.Data?.title) ? Lang.label_pay_fail : res.Data.title;
-                        res.Message = res.Message.Replace("{!}", "");
+                        string message = res?.Message?.Replace("{!}", "");
                         CommonShowDialog("TipsDialog", new DialogParameters("icontype=fail&title=" + title_name + "&message="
-                            + res.Message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
+                            + message + "&text=" + Lang.bt_understand + "&EnterKeyText=Esc"), null);
                     }
                 }
                 else
@@ -3182,15 +3179,15 @@ namespace K.CashierModule.ViewModels.Dialogs
                     {
                         // "200" is sent to cancel an applied discount.
                         var response = dataService.OrderDiscount(info.DiscountNo, "200");
-                        if (response.Code == CodeType.Success)
+                        if (response?.Code == CodeType.Success)
                         {
                             // The data is refreshed after a cancel.
                             RefreshPayData();
                         }
                         else
                         {
-                            response.Message = response.Message?.Replace("{!}", "");
-                            dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={shortTitle}{Lang.tip_fail}&message={response.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
+                            string message = response?.Message?.Replace("{!}", "");
+                            dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={shortTitle}{Lang.tip_fail}&message={message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
                         }
                     }
                 });
@@ -3200,7 +3197,7 @@ namespace K.CashierModule.ViewModels.Dialogs
                 // "100" is sent to apply a discount, which then opens the matching workbench
                 // function in scene "1".
                 var response = dataService.OrderDiscount(info.DiscountNo, "100");
-                if (response.Code == CodeType.Success)
+                if (response?.Code == CodeType.Success)
                 {
                     // The workbench function opens after the discount is applied.
                     eventAggregator.GetEvent<WorkFunctionEvent>().Publish(new WorkInfo
@@ -3212,9 +3209,9 @@ namespace K.CashierModule.ViewModels.Dialogs
                 }
                 else
                 {
-                    response.Message = response.Message?.Replace("{!}", "");
+                    string message = response?.Message?.Replace("{!}", "");
                     // The failure is shown with the short title.
-                    dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={shortTitle}{Lang.tip_fail}&message={response.Message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
+                    dialogService.ShowDialog("TipsDialog", new DialogParameters($"icontype=fail&title={shortTitle}{Lang.tip_fail}&message={message}&text={Lang.bt_understand}&EnterKeyText=Esc"), null);
                 }
             }
         }
